@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using System.Windows;
+using Welvidor.BelviLix.GUIBase;
+using Welvidor.RevitAPI;
+using MrvProperty;
+using Autodesk.Revit.UI;
+using Welvidor.BelviLix.Common.Parameter;
+
+namespace Welvidor.BelviLix
+{
+    public partial class CRevClassificationPropertiesMngr : IDisposable
+    {
+        unsafe   private CMrvProject*                                            m_prj;
+        private Window                                                  m_window;
+        unsafe   private CMrvPropertyArray*                                      m_allProps;
+        unsafe   private CMrvAdditionalPropArray*                                m_allPropReferencesWithUpdates;
+        private List<string>                                            m_updatedPropertyReferencies;
+
+        /// <summary>
+        /// The finalizer goes through Dispose(false), which still calls bgps, so the native arrays
+        /// are handed to Module1 even when Dispose() is never called.
+        /// </summary>
+        ~CRevClassificationPropertiesMngr()
+        {
+            Dispose(false);
+        }
+
+        unsafe   public CRevClassificationPropertiesMngr(CMrvProject* m_prj, Window window)
+        {
+            initialize(m_prj);
+            m_window = window;
+
+        }
+
+        private void bgpr()
+        {
+            bgps();
+        }
+
+        /// <summary>
+        /// Each native array is passed to Module1 only when its pointer is non-null, so a manager
+        /// whose arrays were never set can be disposed without error.
+        /// </summary>
+        unsafe   private void bgps()
+        {
+            CMrvPropertyArray* num = m_allProps;
+            void* ptr;
+            if (num != null)
+            {
+                ptr = Module1.azln(num, 1);
+            }
+            CMrvAdditionalPropArray* num2 = m_allPropReferencesWithUpdates;
+            void* ptr2;
+            if (num2 != null)
+            {
+                ptr2 = Module1.azlm(num2, 1);
+            }
+            // Keeps this object alive until both native calls have returned, so the finalizer
+            // cannot run against the same fields mid-call.
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// Lets corrupted-state exceptions from the native release calls reach this method instead
+        /// of bypassing it.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        {
+            // Both branches end in bgps; the managed path only adds the bgpr step in front.
+            bool flag = A_0;
+            if (flag)
+            {
+                bgpr();
+            }
+            else
+            {
+                bgps();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
+        }
+    }
+}

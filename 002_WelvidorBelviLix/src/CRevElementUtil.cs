@@ -1,0 +1,15 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+using CMcObject = Welvidor.BelviLix.CBelviLixInterop.CMcObject;
+
+namespace Welvidor.BelviLix
+{
+    /// <summary>
+    /// Empty holder type; it declares no members, so it carries no state or behaviour of its own.
+    /// </summary>
+    public class CRevElementUtil
+    {
+
+    }
+}

@@ -1,0 +1,48 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.ApplicationServices;
+using Welvidor.RevitAPI.Appl;
+using Welvidor.BelviLix;
+using Welvidor.WPFAPI.Views.Utils;
+using Welvidor.BelviLix.ViewModels.Sprinkler;
+using Autodesk.Revit.UI.Selection;
+using Welvidor.WPFAPI.Views.Controlers;
+using Binding = System.Windows.Data.Binding;
+using System.Windows.Data;
+using System.Windows;
+using Welvidor.RevitAPI.Common;
+using Welvidor.RevitAPI.Route;
+using Welvidor.RevitAPI.Duct;
+using Welvidor.RevitAPI.Wizard;
+
+namespace Welvidor.BelviLix
+{
+  public class CRevGridConnectionImp : CRevSprinklerConnectionImp
+  {
+    
+    /// <summary>
+    /// Guarded construction: a failure before the flag is set disposes the base part, so nothing is
+    /// held when the exception leaves.
+    /// </summary>
+    public unsafe CRevGridConnectionImp(UIDocument uiDdoc)
+      : base(uiDdoc)
+    {
+      bool constructed = false;
+      try
+      {
+
+
+        m_networkRouteWizard = null;
+        constructed = true;
+
+
+      }
+      finally
+      {
+        if (!constructed)
+          base.Dispose(true);
+      }
+    }
+
+  }
+}

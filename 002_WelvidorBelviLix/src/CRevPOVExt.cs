@@ -1,0 +1,64 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using BelviLix_for_Revit_UI;
+using OfficeOpenXml.ExcelFileType;
+using Welvidor.BelviLix.Interop.Constants;
+using Welvidor.BelviLix.ApplyToModel.Constants;
+using Welvidor.BelviLix.ApplyToModel.Interface;
+using Welvidor.BelviLix.ApplyToModel.Settings;
+using Welvidor.BelviLix.ClashAPI.Interface;
+using Welvidor.BelviLix.Clash.Logic.Settings;
+using Welvidor.BelviLix.Interop.Models;
+using Welvidor.BelviLix.Qpd.Interop;
+using Welvidor.BelviLix.Applier;
+using Welvidor.BelviLix.Common.Element.Element;
+using Welvidor.BelviLix.Common.Element.Element.Interface;
+using Welvidor.BelviLix.Common.Enums.Element;
+using Welvidor.BelviLix.Interop.Models.QpdUi;
+using Welvidor.BelviLix.Interop.Utilities;
+using Welvidor.BelviLix.POV;
+using Welvidor.BelviLix.POV.LogicTypes;
+using Welvidor.BelviLix.POV.LogicTypes.Exceptions;
+using Welvidor.BelviLix.POV.LogicTypes.ModelObjects;
+using Welvidor.BelviLix.POV.Mappers;
+using Welvidor.BelviLix.Common.Extensions;
+using Welvidor.BelviLix.Common.Element.Parameter;
+using Welvidor.BelviLix.Common.Element.Parameter.Interface;
+using Welvidor.BelviLix.Common.Enums.Parameter;
+
+namespace Welvidor.BelviLix
+{
+    /// <summary>
+    /// Helpers that update family symbols and classifications and build a filter matching any
+    /// provision.
+    /// </summary>
+    public static class CRevPOVExt
+    {
+        public static void update2DSymbols(Document doc)
+        {
+            CFamily.updateSymbolsToProject(doc);
+        }
+
+        public static void updateClassifications(Document doc)
+        {
+            CFamily.updateClassificationToProject(doc);
+        }
+
+        public static CRevElementFilterRuleBase getProvisionRule()
+        {
+            CRevElementFilterRuleBase ret = new CAnyProvisionFilterRule();
+            return ret;
+        }
+
+        /// <summary>
+        /// Returns a new filter holding the single any-provision rule.
+        /// </summary>
+        public static CRevElementFilter getProvisionFilter()
+        {
+            CRevElementFilter ret = null;
+            ret = new CRevElementFilter();
+            ret.addRule(getProvisionRule());
+            return ret;
+        }
+    }
+}

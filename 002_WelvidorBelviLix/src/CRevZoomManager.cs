@@ -1,0 +1,35 @@
+using System;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using System.Collections.Generic;
+
+using Welvidor.RevitAPI.Geometry;
+using Welvidor.RevitAPI.Selection;
+#if REVIT_2019_OR_NEWER
+using Welvidor.WPFAPI.Forms;
+#else
+using System.Windows.Forms;
+#endif
+
+namespace Welvidor.BelviLix
+{
+    public class CRevZoomManager : Welvidor.RevitAPI.Element.ZoomManager
+    {
+        private static string sm_showElementVmId;
+        private CRevIndeterminateProgressBar m_pbar;
+
+        static CRevZoomManager()
+        {
+            sm_showElementVmId = Guid.NewGuid().ToString();
+        }
+
+        protected override BoundingBox GetBoundigBoxOfElements(View view, List<Element> elements)
+        {
+            BoundingBoxXYZ bb = CRevElementGeometry.boundingBoxOfElements(elements, true);
+            if (bb != null)
+                return new BoundingBox(bb);
+
+            return BoundingBoxUtils.BoundingBoxOfElements(view, elements);
+        }
+    }
+}

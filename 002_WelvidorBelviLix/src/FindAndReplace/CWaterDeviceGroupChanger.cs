@@ -1,0 +1,28 @@
+using Autodesk.Revit.DB;
+using Welvidor.BelviLix;
+using Welvidor.BelviLix.Common.Data.Serialization;
+
+namespace Welvidor.BelviLix.FindAndReplace
+{
+	internal partial class CWaterDeviceGroupChanger : IGlobalChanger
+	{
+		protected CRevDomesticWaterDeviceGroupMngr m_groupMgr;
+
+		protected DomesticWaterDeviceGroups m_groups;
+
+		protected bool m_haveChanges;
+
+		/// <summary>
+		/// Created once and cached; later calls return the first manager even when doc or standard
+		/// differ.
+		/// </summary>
+		protected virtual CRevDomesticWaterDeviceGroupMngr groupMngr(Document doc, int standard)
+		{
+			if (m_groupMgr == null)
+			{
+				m_groupMgr = new CRevDomesticWaterDeviceGroupMngr(doc, standard);
+			}
+			return m_groupMgr;
+		}
+	}
+}

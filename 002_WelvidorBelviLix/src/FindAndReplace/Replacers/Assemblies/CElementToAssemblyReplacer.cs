@@ -1,0 +1,13 @@
+namespace Welvidor.BelviLix.FindAndReplace.Replacers.Assemblies
+{
+	internal class CElementToAssemblyReplacer : CAssemblyReplacer
+	{
+		/// <summary>
+		/// Null when the stored product is not an assembly product.
+		/// </summary>
+		protected CRevAssemblyProduct getProduct()
+		{
+			return m_product as CRevAssemblyProduct;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace Welvidor.BelviLix.Interop.Utils
+{
+	/// <summary>
+	/// Определения свойств файлов инсталлирования продуктов + методы работы с ними
+	/// </summary>
+	public class CRevProductUtils
+	{
+		public CRevProductUtils()
+		{
+		}
+	}
+}

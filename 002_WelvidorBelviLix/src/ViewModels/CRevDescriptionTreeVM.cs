@@ -1,0 +1,11 @@
+using Welvidor.WPFAPI.ViewModels;
+using System.Reflection;
+
+namespace Welvidor.BelviLix.ViewModels
+{
+    [DefaultMember("Item")]
+    public class CRevDescriptionTreeVM : TreeVM
+    {
+        public CRevDescription model { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace BelviLix.Plugins.Clash.UI.Views
+{
+    public partial class ClashRangeUI : Window
+    {
+        /// <summary>
+        /// Only loads the XAML, whose layout is an empty grid.
+        /// </summary>
+        public ClashRangeUI() { InitializeComponent(); }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+
+namespace BelviLix.Plugins.Features1.UI.Views.ViewManager
+{
+	/// <summary>
+	/// Interaction Logic For View Manager Main Window
+	/// </summary>
+	public partial class WinViewManagerMain : Window
+	{
+		public WinViewManagerMain()
+		{
+			// Loads the markup, which declares no content, so the window opens empty.
+			InitializeComponent();
+		}
+	}
+}

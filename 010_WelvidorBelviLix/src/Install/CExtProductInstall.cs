@@ -1,0 +1,19 @@
+using Autodesk.Revit.Attributes;
+using MagiRvtResources;
+using Autodesk.Revit.DB;
+using BelviLix.Data;
+using Welvidor.MagiQpd;
+
+namespace Welvidor.BelviLix.Install
+{
+    /// <summary>
+    /// Each discipline subclass must supply defaultDiscipline to pick its install context.
+    /// </summary>
+    public abstract class CExtProductInstall : CExtBaseCommand
+    {
+        protected abstract ViewDiscipline defaultDiscipline
+        {
+            get;
+        }// protected abstract ...
+    }// public abstract class CExtProductInstall ...
+}// namespace BelviLix.Install

@@ -1,0 +1,21 @@
+using Welvidor.BelviLix.GUI;
+using System.Windows;
+using System.Windows.Controls;
+
+
+namespace Welvidor.BelviLix.GUI.UserControls
+{
+    /// <summary>
+    /// Interaction logic for PipeComponentToolBarUC.xaml
+    /// </summary>
+    public partial class PipeComponentToolBarUC : CRevBaseToolBarUC
+    {
+        /// <summary>
+        /// Toolbar built on CRevBaseToolBarUC; the constructor only loads its XAML content.
+        /// </summary>
+        public PipeComponentToolBarUC()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows;
+using System.Windows.Controls;
+using Welvidor.BelviLix.GUI.Resources.Localisation;
+using PmResources;
+using Welvidor.WPFAPI.Views.Utils;
+
+namespace Welvidor.BelviLix.GUI.Views
+{
+    /// <summary>
+    /// Interaction logic for FilterRuleWindow.xaml
+    /// </summary>
+    public partial class FilterRuleWindow : WindowBase
+    {
+        /// <summary>
+        /// Builds the layout from the XAML; named controls are null until InitializeComponent runs.
+        /// </summary>
+        public FilterRuleWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}

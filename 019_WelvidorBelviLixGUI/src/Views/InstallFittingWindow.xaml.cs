@@ -1,0 +1,18 @@
+using Welvidor.WPFAPI.Views.Utils;
+using System.Windows;
+using System.Windows.Controls;
+using PMR = PmResources.GUI.BelviLix_GUI.BelviLix_WPFAPI.Views.Windows;
+
+namespace Welvidor.BelviLix.GUI.Views
+{
+	public partial class InstallFittingWindow : WindowBase
+	{
+		/// <summary>
+		/// Fitting installation dialog whose content is defined entirely in its XAML.
+		/// </summary>
+		public InstallFittingWindow()
+		{
+			InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,23 @@
+using System.Windows;
+using UserControl = System.Windows.Controls.UserControl;
+using Welvidor.WPFAPI.Views.Utils;
+using Welvidor.WPFAPI.Utilities.Constants;
+using Welvidor.BelviLix.GUI.Resources.Localisation;
+using Welvidor.WPFAPI.Views.Utils.FlowDocuments;
+
+namespace Welvidor.BelviLix.GUI.Views
+{
+    /// <summary>
+    /// Interaction logic for LabelWindow.xaml
+    /// </summary>
+    public partial class LabelWindow : WindowBase
+    {
+        /// <summary>
+        /// Builds the layout from the XAML; named controls are null until InitializeComponent runs.
+        /// </summary>
+        public LabelWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}

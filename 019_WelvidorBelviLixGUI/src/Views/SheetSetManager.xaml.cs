@@ -1,0 +1,28 @@
+using System.Windows.Controls;
+
+using Welvidor.WPFAPI.Models;
+using Welvidor.WPFAPI.Models.Converters;
+using Welvidor.WPFAPI.Models.ViewModels;
+using Welvidor.WPFAPI.Models.Properties;
+using Welvidor.WPFAPI.Views.UserControls;
+using Welvidor.WPFAPI.Views.Utils;
+
+namespace Welvidor.BelviLix.GUI.Views
+{
+    /// <summary>
+    /// Interaction logic for SheetSetManager.xaml
+    /// </summary>
+    public partial class SheetSetManager : WindowBase
+    {
+        #region Construction
+
+        public SheetSetManager()
+        {
+            // All the behaviour lives in the XAML bindings and in WindowBase; this file only
+            // builds the components.
+            InitializeComponent();
+        }
+
+        #endregion
+    }
+}

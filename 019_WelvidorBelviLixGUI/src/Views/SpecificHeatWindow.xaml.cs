@@ -1,0 +1,25 @@
+using Autodesk.Revit.DB;
+using Welvidor.WPFAPI.Utils;
+using Welvidor.WPFAPI.Views.Utils;
+using PmResources;
+using System.Net.Mail;
+using System.Windows;
+using System.Windows.Controls;
+
+
+namespace Welvidor.BelviLix.GUI.Views
+{
+  /// <summary>
+  /// Interaction logic for SpecificHeatWindow.xaml
+  /// </summary>
+  public partial class SpecificHeatWindow : Welvidor.WPFAPI.Views.Utils.WindowBase
+  {
+    /// <summary>
+    /// Shows information only; its single button confirms through the base OK handler.
+    /// </summary>
+    public SpecificHeatWindow()
+    {
+      InitializeComponent();
+    }
+  }
+}

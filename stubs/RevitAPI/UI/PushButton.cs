@@ -1,0 +1,13 @@
+// Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+namespace Autodesk.Revit.UI;
+
+public class PushButton : RibbonItem
+{
+	internal PushButton(PushButtonData data)
+		: base(data)
+	{
+		ClassName = data.ClassName;
+	}
+
+	public string ClassName { get; }
+}

@@ -1,0 +1,22 @@
+// Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+namespace Autodesk.Revit.UI;
+
+public abstract class RibbonItem
+{
+	protected RibbonItem(RibbonItemData data)
+	{
+		Name = data.Name;
+		ItemText = data.Text;
+		ToolTip = data.ToolTip;
+	}
+
+	public string Name { get; }
+
+	public string ItemText { get; set; }
+
+	public string ToolTip { get; set; }
+
+	public bool Enabled { get; set; } = true;
+
+	public bool Visible { get; set; } = true;
+}

@@ -21,7 +21,7 @@ namespace Welvidor.BelviLix.ViewModels
   /// CRevSheetSetManager dialog view model
   /// </summary>
   [DefaultMember("Item")]
-  internal partial class CRevSheetSetManagerVM : WindowVM, IObserver<GenericMessage<CRevParameterValueChangeMsgData>>, IDisposable
+  internal partial class CRevSheetSetManagerVM : WindowVM, Welvidor.WPFAPI.Message.IObserver<GenericMessage<CRevParameterValueChangeMsgData>>, IDisposable
   {
     #region Variables and properties
     /// <summary>

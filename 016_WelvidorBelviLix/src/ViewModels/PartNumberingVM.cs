@@ -347,7 +347,7 @@ namespace Welvidor.BelviLix.ViewModels
         {
         }
 
-        protected override string OnValidate(string propertyName)
+        public override string OnValidate(string propertyName)
         {
             string res = string.Empty;
 

@@ -4,6 +4,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Features.Common.Utils;
 using Welvidor.WPFAPI.ViewModels;
+using Welvidor.WPFAPI.ViewModels.Utils;
 using System.Windows.Data;
 using Welvidor.BelviLix.Common.Data;
 using WelvidorWPFAPI.ViewModels.Utils;

@@ -19,6 +19,12 @@ namespace Welvidor.WPFAPI.Message
             }
         }
 
+        /// <summary>Registers the observer for messages of type T (it must be an IObserver of T).</summary>
+        public void Register<T>(IObserver<T> observer)
+        {
+            Register((object)observer);
+        }
+
         public void UnRegister(object observer)
         {
             lock (m_observers)

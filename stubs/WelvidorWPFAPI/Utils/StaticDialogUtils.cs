@@ -64,9 +64,10 @@ namespace Welvidor.WPFAPI.Utils
         }
 
         /// <summary>Parses a number written with either a point or a comma as decimal separator.</summary>
-        public static bool DoubleFromString(string text, out double value)
+        public static double? DoubleFromString(string text)
         {
-            return double.TryParse((text ?? string.Empty).Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+            return double.TryParse((text ?? string.Empty).Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out double value)
+                ? value : (double?)null;
         }
     }
 }

@@ -1,127 +1,176 @@
-// Replaces Welvidor.WPFAPI's InputFieldVM<T> (maker's WPF library): an edited value with its text, parsed and checked by a validation delegate.
+// Replaces Welvidor.WPFAPI's InputFieldVM<T> (maker's WPF library): an edited value and its text (ValueString), parsed and checked by a validation delegate and an optional min/max rule.
 using System;
 using System.ComponentModel;
 using System.Globalization;
+using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels.Utils;
 
 namespace Welvidor.WPFAPI.ViewModels
 {
-    public partial class InputFieldVM<T> : VMBase, IRestorableValueHolder
+    public partial class InputFieldVM<T> : VMBase, IRestorableValueHolder, ICloneable
     {
-        /// <summary>Checks a parsed value; false with a message when it is not accepted.</summary>
-        public delegate bool ValidationDelegate(T value, out string errorMessage);
+        /// <summary>Checks a value; false with a message in err when it is not accepted.</summary>
+        public delegate bool ValidationDelegate(T val, ref string err);
 
-        private readonly string m_inputFormatError;
-        private readonly ValidationDelegate m_validation;
+        public InputFieldVM(string inputFormatError) : this(inputFormatError, null, default(T)) { }
 
-        public InputFieldVM(string inputFormatError)
-            : this(inputFormatError, null, default(T))
-        {
-        }
+        public InputFieldVM(string inputFormatError, ValidationDelegate validation) : this(inputFormatError, validation, default(T)) { }
 
-        public InputFieldVM(string inputFormatError, ValidationDelegate validation)
-            : this(inputFormatError, validation, default(T))
-        {
-        }
-
-        public InputFieldVM(string inputFormatError, T defaultValue)
-            : this(inputFormatError, null, defaultValue)
-        {
-        }
+        public InputFieldVM(string inputFormatError, T defaultValue) : this(inputFormatError, null, defaultValue) { }
 
         public InputFieldVM(string inputFormatError, ValidationDelegate validation, T defaultValue)
         {
-            m_inputFormatError = inputFormatError;
-            m_validation = validation;
+            FormatErrorMessage = inputFormatError;
+            ValueValidation = validation;
             IsEnabled = true;
-            Value = defaultValue;
+            DefaultValue = defaultValue;
+            SetValueInternal(defaultValue);
         }
 
-        /// <summary>The value; setting it rewrites the text and validates it.</summary>
+        /// <summary>A double field that accepts values from min to max.</summary>
+        public static InputFieldVM<T> CreateForDouble(string inputFormatError, double min, double max)
+        {
+            return new InputFieldVM<T>(inputFormatError) { ValidationRule = new MinMaxValidationRule(min, max) };
+        }
+
+        public event EventHandler ValueChanged;
+
+        public string FormatErrorMessage { get; protected set; }
+
+        public ValidationDelegate ValueValidation { get; set; }
+
+        public MinMaxValidationRule ValidationRule { get; set; }
+
+        public T DefaultValue { get; set; }
+
+        public T PreviousValue { get; protected set; }
+
+        /// <summary>Format the value is written with (for numbers, e.g. "F2").</summary>
+        public string StringRepresentationFormat { get; set; }
+
+        /// <summary>When set, text that does not parse shows the format error.</summary>
+        public bool InformFormatError { get; set; }
+
+        public string LabelString { get { return PropertyValue<string>(); } set { SetPropertyValue(value); } }
+
+        public bool IsEnabled { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
+
+        /// <summary>The value; setting it rewrites the text, validates and raises ValueChanged.</summary>
         public T Value
         {
             get { return PropertyValue<T>(); }
             set
             {
-                SetPropertyValue(value);
-                StoreValue(nameof(Text), Convert.ToString(value, CultureInfo.CurrentCulture));
-                Validate(value);
+                SetValueInternal(value);
+                ValueChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
-        /// <summary>The text as edited; text that parses becomes the value, text that does not sets the format error.</summary>
-        public string Text
+        /// <summary>The text as edited; text that parses becomes the value.</summary>
+        public string ValueString
         {
             get { return PropertyValue<string>(); }
             set
             {
-                SetPropertyValue(value);
-                if (TryParse(value, out T parsed))
+                StoreValue(nameof(ValueString), value);
+                T parsed;
+                try
                 {
-                    StoreValue(nameof(Value), parsed);
-                    Validate(parsed);
+                    parsed = ConvertFromString(value);
                 }
-                else
-                    SetError(m_inputFormatError);
+                catch (Exception)
+                {
+                    SetError(InformFormatError || !string.IsNullOrEmpty(FormatErrorMessage) ? FormatErrorMessage : string.Empty);
+                    return;
+                }
+                PreviousValue = Value;
+                StoreValue(nameof(Value), parsed);
+                Validate(parsed);
+                ValueChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
-        public bool IsEnabled
+        public bool IsValueValid { get { return PropertyValue<bool>(); } private set { SetPropertyValue(value); } }
+
+        public string ErrorMessage { get { return PropertyValue<string>(); } private set { SetPropertyValue(value); } }
+
+        /// <summary>Sets the value and its text without raising ValueChanged.</summary>
+        public void SetValueInternal(T value)
         {
-            get { return PropertyValue<bool>(); }
-            set { SetPropertyValue(value); }
+            PreviousValue = Value;
+            StoreValue(nameof(Value), value);
+            UpdateValueString();
+            Validate(value);
         }
 
-        public bool HasError
+        /// <summary>Writes the text again from the value.</summary>
+        public void UpdateValueString()
         {
-            get { return PropertyValue<bool>(); }
-            private set { SetPropertyValue(value); }
+            StoreValue(nameof(ValueString), ConvertToString(Value));
         }
 
-        public string ErrorMessage
+        /// <summary>Validates the current text and value again; true when valid.</summary>
+        public bool ForceValidation()
         {
-            get { return PropertyValue<string>(); }
-            private set { SetPropertyValue(value); }
+            try
+            {
+                return Validate(ConvertFromString(ValueString));
+            }
+            catch (Exception)
+            {
+                return SetError(FormatErrorMessage);
+            }
         }
 
-        /// <summary>Runs the validation on the current value; true when it is valid.</summary>
-        public bool Validate()
+        protected virtual string ConvertToString(T val)
         {
-            return TryParse(Text, out T parsed) ? Validate(parsed) : SetError(m_inputFormatError);
+            if (val is IFormattable formattable)
+                return formattable.ToString(StringRepresentationFormat, CultureInfo.CurrentCulture);
+            return val?.ToString() ?? string.Empty;
+        }
+
+        /// <summary>Parses the text (throws when it does not parse).</summary>
+        protected virtual T ConvertFromString(string valStr)
+        {
+            if (typeof(T) == typeof(string))
+                return (T)(object)(valStr ?? string.Empty);
+            string text = (valStr ?? string.Empty).Trim();
+            if (typeof(T) == typeof(double) || typeof(T) == typeof(float))
+                text = text.Replace(',', '.');
+            CultureInfo culture = typeof(T) == typeof(double) || typeof(T) == typeof(float) ? CultureInfo.InvariantCulture : CultureInfo.CurrentCulture;
+            return (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromString(null, culture, text);
         }
 
         private bool Validate(T value)
         {
             string error = null;
-            if (m_validation != null && !m_validation(value, out error))
+            if (ValidationRule != null && value is IConvertible number && !(value is string) && !(value is bool)
+                && !ValidationRule.Validate(number.ToDouble(CultureInfo.InvariantCulture), out error))
                 return SetError(error);
+            if (ValueValidation != null && !ValueValidation(value, ref error))
+                return SetError(error ?? string.Empty);
             return SetError(null);
         }
 
         private bool SetError(string error)
         {
-            HasError = error != null;
+            IsValueValid = error == null;
             ErrorMessage = error;
-            return !HasError;
+            return IsValueValid;
         }
 
-        private static bool TryParse(string text, out T value)
+        public virtual object Clone()
         {
-            value = default(T);
-            if (typeof(T) == typeof(string))
+            InputFieldVM<T> clone = new InputFieldVM<T>(FormatErrorMessage, ValueValidation, DefaultValue)
             {
-                value = (T)(object)(text ?? string.Empty);
-                return true;
-            }
-            try
-            {
-                value = (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromString(null, CultureInfo.CurrentCulture, text);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+                ValidationRule = ValidationRule,
+                StringRepresentationFormat = StringRepresentationFormat,
+                InformFormatError = InformFormatError,
+                LabelString = LabelString,
+                IsEnabled = IsEnabled,
+            };
+            clone.SetValueInternal(Value);
+            return clone;
         }
 
         Type IRestorableValueHolder.RestorableValueType => typeof(T);

@@ -11,7 +11,7 @@ namespace Welvidor.WPFAPI.ViewModels
 {
     public abstract partial class ObservableVMBase : INotifyPropertyChanged
     {
-        internal readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
+        internal Dictionary<string, object> m_values = new Dictionary<string, object>();
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -51,6 +51,19 @@ namespace Welvidor.WPFAPI.ViewModels
         public void NotifyPropertyChanged<T>(Expression<Func<T>> property)
         {
             NotifyPropertyChanged(NameOf(property));
+        }
+
+        /// <summary>After MemberwiseClone: own value store and no listeners.</summary>
+        internal void ResetValues()
+        {
+            m_values = new Dictionary<string, object>();
+            PropertyChanged = null;
+        }
+
+        internal void CopyValuesTo(ObservableVMBase target)
+        {
+            foreach (KeyValuePair<string, object> item in m_values)
+                target.m_values[item.Key] = item.Value;
         }
 
         internal static string NameOf<T>(Expression<Func<T>> property)

@@ -1,5 +1,8 @@
-// Replaces Welvidor.WPFAPI's TreeItemVM (maker's WPF library): a node of a TreeVM with text, an attached model object and child nodes.
-using System.Collections.ObjectModel;
+// Replaces Welvidor.WPFAPI's TreeItemVM (maker's WPF library): a node of a TreeVM with text, model, child nodes, check state and filtering.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Data;
 
 namespace Welvidor.WPFAPI.ViewModels
 {
@@ -7,15 +10,21 @@ namespace Welvidor.WPFAPI.ViewModels
     {
         public TreeItemVM()
         {
+            Nodes = new List<TreeItemVM>();
+            IsVisible = true;
+            InUse = true;
         }
 
-        public TreeItemVM(TreeVM ownerTree, TreeItemVM parent, string text, object model = null)
+        public TreeItemVM(TreeVM ownerTree, TreeItemVM parent, string text1, object model = null) : this()
         {
             OwnerTree = ownerTree;
             Parent = parent;
-            Text = text;
+            Text1 = text1;
             Model = model;
         }
+
+        /// <summary>Raised on the node whose count of checked leaves changed.</summary>
+        public event EventHandler CheckedNodeCountChanged;
 
         public TreeVM OwnerTree { get; set; }
 
@@ -23,15 +32,18 @@ namespace Welvidor.WPFAPI.ViewModels
 
         public object Model { get; set; }
 
-        public string Text
-        {
-            get { return PropertyValue<string>(); }
-            set { SetPropertyValue(value); }
-        }
+        public object Tag { get; set; }
 
-        public ObservableCollection<TreeItemVM> Nodes { get; } = new ObservableCollection<TreeItemVM>();
+        public long Id { get { return PropertyValue<long>(); } set { SetPropertyValue(value); } }
 
-        public bool IsSelected
+        public string Text1 { get { return PropertyValue<string>(); } set { SetPropertyValue(value); } }
+
+        public List<TreeItemVM> Nodes { get { return PropertyValue<List<TreeItemVM>>(); } set { SetPropertyValue(value); } }
+
+        /// <summary>The view the tree control shows of Nodes, when one is set.</summary>
+        public ListCollectionView NodesView { get { return PropertyValue<ListCollectionView>(); } set { SetPropertyValue(value); } }
+
+        public virtual bool IsSelected
         {
             get { return PropertyValue<bool>(); }
             set
@@ -42,10 +54,89 @@ namespace Welvidor.WPFAPI.ViewModels
             }
         }
 
-        public bool IsExpanded
+        public virtual bool IsExpanded { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
+
+        public virtual bool IsActive { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
+
+        public virtual bool InUse { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
+
+        public virtual bool IsVisible { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
+
+        /// <summary>Checking a node checks its whole branch; the checked-leaf counts up the tree follow.</summary>
+        public virtual bool IsChecked
         {
             get { return PropertyValue<bool>(); }
-            set { SetPropertyValue(value); }
+            set
+            {
+                if (IsChecked == value)
+                    return;
+                SetPropertyValue(value);
+                foreach (TreeItemVM node in Nodes)
+                    node.IsChecked = value;
+                for (TreeItemVM item = this; item != null; item = item.Parent)
+                    item.UpdateCheckedLeafNodesCount();
+            }
+        }
+
+        public int CheckedLeafNodeCount { get { return PropertyValue<int>(); } private set { SetPropertyValue(value); } }
+
+        public void UpdateCheckedLeafNodesCount()
+        {
+            int count = Nodes.Count == 0 ? (IsChecked ? 1 : 0) : Nodes.Sum(n => n.CheckedLeafNodeCount);
+            if (count == CheckedLeafNodeCount)
+                return;
+            CheckedLeafNodeCount = count;
+            CheckedNodeCountChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public virtual void SetNodes(List<TreeItemVM> nodeList)
+        {
+            Nodes = nodeList ?? new List<TreeItemVM>();
+            UpdateCheckedLeafNodesCount();
+        }
+
+        public TreeItemVM FindRootNode()
+        {
+            TreeItemVM item = this;
+            while (item.Parent != null)
+                item = item.Parent;
+            return item;
+        }
+
+        public virtual bool ContainsFilterText(string filterStr)
+        {
+            return string.IsNullOrEmpty(filterStr) || (Text1 != null && Text1.IndexOf(filterStr, StringComparison.CurrentCultureIgnoreCase) >= 0);
+        }
+
+        /// <summary>Shows the node when it or a descendant contains the filter text; true when shown.</summary>
+        public virtual bool ApplyFilter(string filterStr)
+        {
+            bool childVisible = false;
+            foreach (TreeItemVM node in Nodes)
+                childVisible |= node.ApplyFilter(filterStr);
+            IsVisible = childVisible || ContainsFilterText(filterStr);
+            return IsVisible;
+        }
+
+        public void SetExpandStateAllItems(bool expanded)
+        {
+            IsExpanded = expanded;
+            foreach (TreeItemVM node in Nodes)
+                node.SetExpandStateAllItems(expanded);
+        }
+
+        /// <summary>Expands this node and all its ancestors.</summary>
+        public void ExpandBranch()
+        {
+            for (TreeItemVM item = this; item != null; item = item.Parent)
+                item.IsExpanded = true;
+        }
+
+        internal void RefreshViews()
+        {
+            NodesView?.Refresh();
+            foreach (TreeItemVM node in Nodes)
+                node.RefreshViews();
         }
     }
 }

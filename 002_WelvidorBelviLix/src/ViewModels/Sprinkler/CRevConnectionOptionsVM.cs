@@ -1,5 +1,6 @@
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
+using Welvidor.WPFAPI.ViewModels.Utils;
 using System;
 using System.Collections.Generic;
 using System.Windows.Data;

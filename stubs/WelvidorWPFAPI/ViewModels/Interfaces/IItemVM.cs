@@ -1,8 +1,10 @@
-// Replaces Welvidor.WPFAPI's IItemVM (maker's WPF library): a selectable list item.
+// Replaces Welvidor.WPFAPI's IItemVM (maker's WPF library): a selectable list item with an id.
 namespace Welvidor.WPFAPI.ViewModels.Interfaces
 {
     public interface IItemVM
     {
+        long Id { get; }
+
         bool IsSelected { get; set; }
     }
 }

@@ -6,6 +6,15 @@ namespace Welvidor.WPFAPI.ViewModels.Utils
     [AttributeUsage(AttributeTargets.Property, Inherited = true)]
     public partial class RestorablePropertyAttribute : Attribute
     {
+        public RestorablePropertyAttribute()
+        {
+        }
+
+        public RestorablePropertyAttribute(bool isNested)
+        {
+            IsNested = isNested;
+        }
+
         /// <summary>The property holds a view model whose own restorable properties are saved as a nested group.</summary>
         public bool IsNested { get; set; }
     }

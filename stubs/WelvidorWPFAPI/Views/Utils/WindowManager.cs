@@ -11,6 +11,9 @@ namespace Welvidor.WPFAPI.Views.Utils
     {
         public static WindowManager Instance { get; } = new WindowManager();
 
+        /// <summary>Native window (Revit's) that owns the windows shown.</summary>
+        public System.IntPtr OwnerHandle { get; set; }
+
         /// <summary>Where restorable view-model states are kept.</summary>
         public IVMStateProvider StateProvider { get; set; } = new FileVMStateProvider(FileVMStateProvider.DefaultFolder);
 
@@ -52,6 +55,8 @@ namespace Welvidor.WPFAPI.Views.Utils
                 restorable.ApplyRestorableState(state, version);
             }
             window.DataContext = config.ViewModel;
+            if (OwnerHandle != System.IntPtr.Zero && window.Owner == null)
+                new System.Windows.Interop.WindowInteropHelper(window).Owner = OwnerHandle;
         }
 
         private void SaveState(WindowConfiguration config)

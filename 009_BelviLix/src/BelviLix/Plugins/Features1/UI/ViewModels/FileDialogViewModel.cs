@@ -1,4 +1,5 @@
 using Welvidor.WPFAPI.ViewModels;
+using Welvidor.WPFAPI.Utils;
 using System;
 using System.Linq.Expressions;
 using System.Windows.Input;

@@ -8,7 +8,7 @@ using System.Windows;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.Views.Windows;
 
-namespace Welvidor.WPFAPI.Views.Utils
+namespace Welvidor.WPFAPI.Utils
 {
     public partial class ModalDialogManager : FrameworkElement
     {

@@ -12,7 +12,6 @@ namespace Welvidor.WPFAPI.ViewModels
             IsVisible = true;
             IsEnabled = true;
             IsEditable = true;
-            InUse = true;
         }
 
         public SimpleItemVM(string text1) : this() { Text1 = text1; }
@@ -62,26 +61,31 @@ namespace Welvidor.WPFAPI.ViewModels
             }
         }
 
-        public virtual bool InUse { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
-
         public virtual bool IsVisible { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
-
-        public bool IsItemVisible { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 
         public virtual bool IsEnabled { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 
         public virtual bool IsEditable { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 
-        public bool IsItemEditable { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
-
         public virtual bool IsHighlighted { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 
         /// <summary>Shows the item when any of its texts contains the filter text (case-insensitive); an empty filter shows all.</summary>
-        public virtual bool ApplyFilter(string filter)
+        public virtual void ApplyFilter(string filter)
         {
             IsVisible = string.IsNullOrEmpty(filter)
                 || new[] { Text1, Text2, Text3, Text4 }.Any(t => t != null && t.IndexOf(filter, StringComparison.CurrentCultureIgnoreCase) >= 0);
-            return IsVisible;
+        }
+
+        /// <summary>Filter predicate for a collection view of items: shows visible items.</summary>
+        public static bool IsItemVisible(object item)
+        {
+            return !(item is SimpleItemVM vm) || vm.IsVisible;
+        }
+
+        /// <summary>True for an item that may be edited.</summary>
+        public static bool IsItemEditable(object item)
+        {
+            return item is SimpleItemVM vm && vm.IsEditable;
         }
 
         public virtual object Clone()

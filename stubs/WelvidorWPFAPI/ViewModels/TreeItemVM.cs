@@ -12,7 +12,6 @@ namespace Welvidor.WPFAPI.ViewModels
         {
             Nodes = new List<TreeItemVM>();
             IsVisible = true;
-            InUse = true;
         }
 
         public TreeItemVM(TreeVM ownerTree, TreeItemVM parent, string text1, object model = null) : this()
@@ -58,8 +57,6 @@ namespace Welvidor.WPFAPI.ViewModels
 
         public virtual bool IsActive { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 
-        public virtual bool InUse { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
-
         public virtual bool IsVisible { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 
         /// <summary>Checking a node checks its whole branch; the checked-leaf counts up the tree follow.</summary>
@@ -103,19 +100,21 @@ namespace Welvidor.WPFAPI.ViewModels
             return item;
         }
 
-        public virtual bool ContainsFilterText(string filterStr)
+        protected virtual bool ContainsFilterText(string filterStr)
         {
             return string.IsNullOrEmpty(filterStr) || (Text1 != null && Text1.IndexOf(filterStr, StringComparison.CurrentCultureIgnoreCase) >= 0);
         }
 
-        /// <summary>Shows the node when it or a descendant contains the filter text; true when shown.</summary>
-        public virtual bool ApplyFilter(string filterStr)
+        /// <summary>Shows the node when it or a descendant contains the filter text.</summary>
+        public virtual void ApplyFilter(string filterStr)
         {
             bool childVisible = false;
             foreach (TreeItemVM node in Nodes)
-                childVisible |= node.ApplyFilter(filterStr);
+            {
+                node.ApplyFilter(filterStr);
+                childVisible |= node.IsVisible;
+            }
             IsVisible = childVisible || ContainsFilterText(filterStr);
-            return IsVisible;
         }
 
         public void SetExpandStateAllItems(bool expanded)
@@ -123,6 +122,11 @@ namespace Welvidor.WPFAPI.ViewModels
             IsExpanded = expanded;
             foreach (TreeItemVM node in Nodes)
                 node.SetExpandStateAllItems(expanded);
+        }
+
+        public void SetExpandStateAllViewItems(bool expanded)
+        {
+            SetExpandStateAllItems(expanded);
         }
 
         /// <summary>Expands this node and all its ancestors.</summary>

@@ -7,6 +7,14 @@ namespace Welvidor.WPFAPI.ViewModels
 {
     public partial class VMBase : ObservableVMBase, IDataErrorInfo
     {
+        public VMBase()
+        {
+            InUse = true;
+        }
+
+        /// <summary>Whether the item or window is in use (enabled for its task); true at first.</summary>
+        public virtual bool InUse { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
+
         public void SetPropertyValue<T>(string propertyName, T value)
         {
             StoreValue(propertyName, value);

@@ -9,7 +9,6 @@ namespace Welvidor.WPFAPI.ViewModels
     {
         public WindowVM()
         {
-            InUse = true;
         }
 
         /// <summary>A window whose texts come from the given resources.</summary>
@@ -19,8 +18,6 @@ namespace Welvidor.WPFAPI.ViewModels
         }
 
         public ResourceManager Resources { get; }
-
-        public bool InUse { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 
         public bool IsWindowLoaded { get { return PropertyValue<bool>(); } private set { SetPropertyValue(value); } }
 

@@ -8,6 +8,6 @@ namespace Welvidor.WPFAPI.ViewModels.Interfaces
     {
         event EventHandler SelectionChanged;
 
-        IEnumerable<T> SelectedItems { get; }
+        IList<T> SelectedItems { get; }
     }
 }

@@ -18,6 +18,12 @@ namespace Welvidor.WPFAPI.Views.Utils
 
         protected void OnOkButton_Click(object sender, RoutedEventArgs e)
         {
+            OkClicked();
+        }
+
+        /// <summary>OK: closes the window with a true result once an IConfirmOnExitVM agrees.</summary>
+        protected virtual void OkClicked()
+        {
             if (DataContext is IConfirmOnExitVM confirm && !confirm.ConfirmOnOK())
                 return;
             CloseWith(true);

@@ -155,7 +155,7 @@ namespace Welvidor.BelviLix.ViewModels
 			return ret;
 		}
 
-		protected override String OnValidate( String propertyName )
+		public override String OnValidate( String propertyName )
 		{
 			String ret;
 

@@ -158,7 +158,7 @@ namespace Welvidor.BelviLix.ViewModels
     /// OK is allowed only while the dialog is in use and the code field passes validation,
     /// including the uniqueness check.
     /// </summary>
-    public override bool CanExecuteOKCloseCOmmand()
+    protected override bool CanExecuteOKCloseCOmmand()
     {
       bool flag;
       if (!InUse)

@@ -274,7 +274,7 @@ namespace Welvidor.BelviLix.ViewModels
 			FlexDuctLengthChanged = false;
 		}
 
-		private bool ValidateMaxLength(double val, out string str)
+		private bool ValidateMaxLength(double val, ref string str)
 		{
 			str = string.Empty;
 			// Accepted range is 1 to 999999 inclusive; the default of 1000 is inside it. A

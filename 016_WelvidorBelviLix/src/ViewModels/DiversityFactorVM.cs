@@ -34,7 +34,7 @@ namespace Welvidor.BelviLix.ViewModels
             string errMsg = CRevString.localStr(60554, "Invalid format"); // virheformaatti
             // The format message is for text that is not an integer; the range check adds its own
             // message.
-            DiversityFactor = new InputFieldVM<int>(errMsg, (int val, out string err) => CheckDiversityFactor(val, out err));
+            DiversityFactor = new InputFieldVM<int>(errMsg, (int val, ref string err) => CheckDiversityFactor(val, out err));
             DiversityFactor.Value = 100;
             SelectionMethod = 1;
 

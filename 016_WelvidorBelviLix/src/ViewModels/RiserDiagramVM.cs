@@ -578,7 +578,7 @@ namespace Welvidor.BelviLix.ViewModels
         /// Spacing range is 1 to 999999 inclusive. For example, 0.5 fails and 1 passes. On failure
         /// the range text is returned as the message.
         /// </summary>
-        private bool ValidateInput(float val, out string str)
+        private bool ValidateInput(float val, ref string str)
         {
             str = string.Empty;
             bool retVal = true;
@@ -594,7 +594,7 @@ namespace Welvidor.BelviLix.ViewModels
         /// <summary>
         /// Devices per line must be from 1 to 99 inclusive.
         /// </summary>
-        private bool ValidateInput(int val, out string str)
+        private bool ValidateInput(int val, ref string str)
         {
             str = string.Empty;
             bool retVal = true;

@@ -1124,7 +1124,7 @@ namespace Welvidor.BelviLix.ViewModels
 		/// uniqueness through NameValidation. The uniqueness check runs only if the earlier rules
 		/// pass. IsValid records the latest result.
 		/// </summary>
-		private bool ValidateName( string val, out string str )
+		private bool ValidateName( string val, ref string str )
 		{
 			str = string.Empty;
 

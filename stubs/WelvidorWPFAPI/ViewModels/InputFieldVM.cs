@@ -10,7 +10,7 @@ namespace Welvidor.WPFAPI.ViewModels
     public partial class InputFieldVM<T> : VMBase, IRestorableValueHolder, ICloneable
     {
         /// <summary>Checks a value; false with a message in err when it is not accepted.</summary>
-        public delegate bool ValidationDelegate(T val, out string err);
+        public delegate bool ValidationDelegate(T val, ref string err);
 
         public InputFieldVM(string inputFormatError) : this(inputFormatError, null, default(T)) { }
 
@@ -147,7 +147,7 @@ namespace Welvidor.WPFAPI.ViewModels
             if (ValidationRule != null && value is IConvertible number && !(value is string) && !(value is bool)
                 && !ValidationRule.Validate(number.ToDouble(CultureInfo.InvariantCulture), out error))
                 return SetError(error);
-            if (ValueValidation != null && !ValueValidation(value, out error))
+            if (ValueValidation != null && !ValueValidation(value, ref error))
                 return SetError(error ?? string.Empty);
             return SetError(null);
         }

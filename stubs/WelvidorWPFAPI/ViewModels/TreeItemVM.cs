@@ -105,16 +105,16 @@ namespace Welvidor.WPFAPI.ViewModels
             return string.IsNullOrEmpty(filterStr) || (Text1 != null && Text1.IndexOf(filterStr, StringComparison.CurrentCultureIgnoreCase) >= 0);
         }
 
-        /// <summary>Shows the node when it or a descendant contains the filter text.</summary>
-        public virtual void ApplyFilter(string filterStr)
+        /// <summary>Shows the node when it or a descendant contains the filter text; returns how many nodes of the branch match.</summary>
+        public virtual int ApplyFilter(string filterStr)
         {
-            bool childVisible = false;
+            int count = 0;
             foreach (TreeItemVM node in Nodes)
-            {
-                node.ApplyFilter(filterStr);
-                childVisible |= node.IsVisible;
-            }
-            IsVisible = childVisible || ContainsFilterText(filterStr);
+                count += node.ApplyFilter(filterStr);
+            if (ContainsFilterText(filterStr))
+                count++;
+            IsVisible = count > 0;
+            return count;
         }
 
         public void SetExpandStateAllItems(bool expanded)
@@ -124,9 +124,17 @@ namespace Welvidor.WPFAPI.ViewModels
                 node.SetExpandStateAllItems(expanded);
         }
 
-        public void SetExpandStateAllViewItems(bool expanded)
+        /// <summary>Expands or collapses the branch as its view shows it; returns the leaves the view shows.</summary>
+        public List<TreeItemVM> SetExpandStateAllViewItems(bool expanded)
         {
-            SetExpandStateAllItems(expanded);
+            IsExpanded = expanded;
+            List<TreeItemVM> leaves = new List<TreeItemVM>();
+            IEnumerable<TreeItemVM> shown = NodesView != null ? NodesView.Cast<TreeItemVM>().ToList() : Nodes.Where(n => n.IsVisible);
+            foreach (TreeItemVM node in shown)
+                leaves.AddRange(node.SetExpandStateAllViewItems(expanded));
+            if (Nodes.Count == 0)
+                leaves.Add(this);
+            return leaves;
         }
 
         /// <summary>Expands this node and all its ancestors.</summary>

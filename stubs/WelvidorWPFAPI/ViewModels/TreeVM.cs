@@ -52,9 +52,12 @@ namespace Welvidor.WPFAPI.ViewModels
                 item.SetExpandStateAllItems(expanded);
         }
 
-        public void SetExpandStateAllViewItems(bool expanded)
+        public List<TreeItemVM> SetExpandStateAllViewItems(bool expanded)
         {
-            SetExpandStateAllItems(expanded);
+            List<TreeItemVM> leaves = new List<TreeItemVM>();
+            foreach (TreeItemVM item in Items)
+                leaves.AddRange(item.SetExpandStateAllViewItems(expanded));
+            return leaves;
         }
 
         /// <summary>Refreshes the views of the tree and of every node.</summary>

@@ -21,6 +21,8 @@ namespace Welvidor.WPFAPI.Utils
                     oldVm.PropertyChanged -= OnOwnerPropertyChanged;
                 if (e.NewValue is INotifyPropertyChanged newVm)
                     newVm.PropertyChanged += OnOwnerPropertyChanged;
+                if (e.NewValue is ModalDlgVM ownDialog)
+                    Watch(ownDialog);
                 WatchDialogs(e.NewValue);
             };
         }
@@ -42,18 +44,31 @@ namespace Welvidor.WPFAPI.Utils
             {
                 if (property.GetValue(ownerVm) is ModalDlgVM dialog)
                 {
-                    dialog.PropertyChanged -= OnDialogPropertyChanged;
-                    dialog.PropertyChanged += OnDialogPropertyChanged;
+                    Watch(dialog);
                     if (dialog.IsOpen)
                         Open(dialog);
                 }
             }
         }
 
+        private void Watch(ModalDlgVM dialog)
+        {
+            dialog.PropertyChanged -= OnDialogPropertyChanged;
+            dialog.PropertyChanged += OnDialogPropertyChanged;
+        }
+
         private void OnDialogPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(ModalDlgVM.IsOpen) && sender is ModalDlgVM dialog && dialog.IsOpen)
+            if (!(sender is ModalDlgVM dialog))
+                return;
+            if (e.PropertyName == nameof(ModalDlgVM.IsOpen) && dialog.IsOpen && dialog != DataContext)
                 Open(dialog);
+            else if (e.PropertyName == nameof(ModalDlgVM.ExecuteShowExternalUI) && dialog.ExecuteShowExternalUI && ExternalUICallback != null)
+            {
+                Window window = Window.GetWindow(this);
+                IntPtr handle = window == null ? IntPtr.Zero : new System.Windows.Interop.WindowInteropHelper(window).Handle;
+                dialog.ExternalDialogResult = ExternalUICallback(handle, dialog.ExternalDialogAction);
+            }
         }
 
         private bool m_showing;

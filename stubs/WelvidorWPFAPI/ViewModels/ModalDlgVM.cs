@@ -19,6 +19,14 @@ namespace Welvidor.WPFAPI.ViewModels
         /// <summary>1 when the dialog closed with OK, 0 otherwise.</summary>
         public int DialogResult { get { return PropertyValue<int>(); } set { SetPropertyValue(value); } }
 
+        /// <summary>Turning it true asks the window's ModalDialogManager to run its external UI callback with ExternalDialogAction.</summary>
+        public bool ExecuteShowExternalUI { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
+
+        public object ExternalDialogAction { get { return PropertyValue<object>(); } set { SetPropertyValue(value); } }
+
+        /// <summary>What the external UI callback returned.</summary>
+        public int ExternalDialogResult { get { return PropertyValue<int>(); } set { SetPropertyValue(value); } }
+
         public RelayCommand OKCloseCommand { get; }
 
         public RelayCommand CloseCommand { get; }

@@ -37,6 +37,12 @@ namespace Welvidor.WPFAPI.ViewModels
 
         public string Text1 { get { return PropertyValue<string>(); } set { SetPropertyValue(value); } }
 
+        public string Text2 { get { return PropertyValue<string>(); } set { SetPropertyValue(value); } }
+
+        public string Text3 { get { return PropertyValue<string>(); } set { SetPropertyValue(value); } }
+
+        public virtual bool IsHighlighted { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
+
         public List<TreeItemVM> Nodes { get { return PropertyValue<List<TreeItemVM>>(); } set { SetPropertyValue(value); } }
 
         /// <summary>The view the tree control shows of Nodes, when one is set.</summary>

@@ -45,7 +45,7 @@ namespace DalneNex.Connect.Revit.ELTEZA
             }
             catch (Exception ex)
             {
-                ErrorUtils.LogMessage(ex.ToString(), Enums.ConnectErrorLevel.Critical, Enums.ConnectErrorCode.ProgramError);
+                ErrorUtils.LogMessage(ex.ToString(), Common.Enums.ConnectErrorLevel.FATAL, Common.Enums.ConnectErrorCode.ErrorModuleLoadFailed);
                 // On a first-load failure AllSettings is still null, so Key titles the dialog.
                 TaskDialog.Show(AllSettings?.AppName ?? Key, ex.Message, TaskDialogCommonButtons.Close, TaskDialogResult.Close);
                 return Result.Failed;

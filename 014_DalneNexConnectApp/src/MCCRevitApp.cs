@@ -93,7 +93,7 @@ public sealed class MCCRevitApp : MCCPlatformAppBase, IExternalApplication
 		}
 		catch (Exception ex)
 		{
-			ErrorUtils.HandleError(ex, ConnectErrorCode.SoftwareInitializationError, showToUser: true);
+			ErrorUtils.HandleError(ex, ConnectErrorCode.FatalErrorDefault, showToUser: true);
 			// Any exception before this point makes Revit treat the whole add-in as failed, even
 			// if some modules had already been registered.
 			return Result.Failed;
@@ -198,7 +198,7 @@ public sealed class MCCRevitApp : MCCPlatformAppBase, IExternalApplication
 			}
 			catch (Exception ex)
 			{
-				ErrorUtils.LogMessage(ex.ToString(), ConnectErrorLevel.Error);
+				ErrorUtils.LogMessage(ex.ToString(), ConnectErrorLevel.ERROR);
 			}
 		}
 		// Reload links and the feature hub are set up only after every module has had its chance
@@ -284,7 +284,7 @@ public sealed class MCCRevitApp : MCCPlatformAppBase, IExternalApplication
 		}
 		catch (Exception ex)
 		{
-			ErrorUtils.HandleError(ex, ConnectErrorCode.DealingWithDynamicLibrariesError, showToUser: true);
+			ErrorUtils.HandleError(ex, ConnectErrorCode.ErrorExtensionsLoadFailed, showToUser: true);
 			dynamicFuncs = null;
 			return false;
 		}
@@ -326,7 +326,7 @@ public sealed class MCCRevitApp : MCCPlatformAppBase, IExternalApplication
 		}
 		catch (Exception ex)
 		{
-			ErrorUtils.HandleError(ex, ConnectErrorCode.HandlingModuleError, showToUser: true);
+			ErrorUtils.HandleError(ex, ConnectErrorCode.ErrorModuleInitializationFailed, showToUser: true);
 			return null;
 		}
 	}

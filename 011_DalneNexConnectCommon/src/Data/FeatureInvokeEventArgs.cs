@@ -1,6 +1,5 @@
 using DalneNex.Connect.Common.Interfaces;
 using RenriRix.Data;
-using RenriRix.Data.Cloud;
 using System;
 using System.Linq;
 

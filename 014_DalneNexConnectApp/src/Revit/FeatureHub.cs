@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DalneNex.Connect.Common.Data;
+
+namespace DalneNex.Connect.Revit;
+
+/// <summary>
+/// Joins each feature to the command that runs it: a command class carries its feature info in a
+/// static property, and the hub writes the command type into that info.
+/// </summary>
+public class FeatureHub
+{
+	public static void Initialize(string featureInfoPropertyName, Type commandType, IEnumerable<Assembly> assemblies)
+	{
+		foreach (Type type in assemblies.SelectMany(a => a.GetTypes()).Where(t => !t.IsAbstract && commandType.IsAssignableFrom(t)))
+		{
+			PropertyInfo property = type.GetProperty(featureInfoPropertyName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+			if (property?.GetValue(null) is ConnectFeatureInfo info)
+			{
+				info.CommandType = type;
+			}
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.UI;
+using DalneNex.Connect.Common;
+
+namespace DalneNex.Connect.Revit.SymeRel
+{
+    /// <summary>
+    /// The SymeRel module of BelviLix Connect.
+    /// </summary>
+    [Transaction(TransactionMode.Manual)]
+    public class MCCApp : MCCAppBase, IExternalApplication
+    {
+        public override string Key { get; protected set; } = "SymeRel";
+
+        public Result OnStartup(UIControlledApplication application)
+        {
+            if (!IsStandalone)
+                return Result.Cancelled;
+
+            return InitializeOnStartup(application, true) == Result.Succeeded ? InitializeModuleUIOnStartup(application) : Result.Failed;
+        }
+
+        public Result OnShutdown(UIControlledApplication application)
+        {
+            return Result.Succeeded;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+using System;
+
+namespace Autodesk.Revit.UI;
+
+[Flags]
+public enum TaskDialogCommonButtons
+{
+	None = 0,
+	Ok = 1,
+	Yes = 2,
+	No = 4,
+	Cancel = 8,
+	Retry = 16,
+	Close = 32
+}

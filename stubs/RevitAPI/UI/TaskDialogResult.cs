@@ -1,0 +1,13 @@
+// Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+namespace Autodesk.Revit.UI;
+
+public enum TaskDialogResult
+{
+	None = 0,
+	Ok = 1,
+	Cancel = 2,
+	Retry = 4,
+	Yes = 6,
+	No = 7,
+	Close = 8
+}

@@ -11,6 +11,8 @@ using DalneNex.Connect.Revit;
 using DalneNex.Connect.Revit.Extensions;
 using RenriRix;
 using RenriRix.Data.Config;
+using Welvidor.WPFAPI.Utils;
+using Welvidor.WPFAPI.ViewModels.AboutBox;
 
 namespace DalneNex.Connect.App;
 
@@ -32,8 +34,14 @@ public abstract class MCCPlatformAppBase
 
 	protected RevitUIManager UIManager { get; set; }
 
+	/// <summary>
+	/// What the application's about box shows.
+	/// </summary>
+	public static AboutBoxVM AboutBox { get; private set; }
+
 	protected void InitializeAboutBox()
 	{
+		AboutBox = new AboutBoxVM(AllCommonSettings.AppName, AssemblyUtils.GetVersionStr());
 	}
 
 	/// <summary>

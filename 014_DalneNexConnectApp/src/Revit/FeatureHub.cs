@@ -14,13 +14,25 @@ public class FeatureHub
 {
 	public static void Initialize(string featureInfoPropertyName, Type commandType, IEnumerable<Assembly> assemblies)
 	{
-		foreach (Type type in assemblies.SelectMany(a => a.GetTypes()).Where(t => !t.IsAbstract && commandType.IsAssignableFrom(t)))
+		foreach (Type type in assemblies.SelectMany(GetLoadableTypes).Where(t => !t.IsAbstract && commandType.IsAssignableFrom(t)))
 		{
 			PropertyInfo property = type.GetProperty(featureInfoPropertyName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
 			if (property?.GetValue(null) is ConnectFeatureInfo info)
 			{
 				info.CommandType = type;
 			}
+		}
+	}
+
+	private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+	{
+		try
+		{
+			return assembly.GetTypes();
+		}
+		catch (ReflectionTypeLoadException ex)
+		{
+			return ex.Types.Where(t => t != null);
 		}
 	}
 }

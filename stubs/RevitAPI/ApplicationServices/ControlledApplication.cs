@@ -1,7 +1,7 @@
 // Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
 namespace Autodesk.Revit.ApplicationServices;
 
-public class ControlledApplication
+public partial class ControlledApplication
 {
 	public string VersionNumber { get; set; } = "2024";
 

@@ -1,9 +1,109 @@
-// Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+// Stand-in for Autodesk.Revit.DB.Element of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Autodesk.Revit.DB;
 
-public class Element
+/// <summary>An element of the in-memory document: id, category, name, parameters, location.</summary>
+public partial class Element
 {
+	internal readonly List<Parameter> parameterList = new List<Parameter>();
+
+	private string name = string.Empty;
+
+	protected internal Element()
+	{
+	}
+
+	public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
+
+	public string UniqueId { get; internal set; } = Guid.NewGuid().ToString();
+
 	public Document Document { get; internal set; }
 
-	public string Name { get; set; }
+	public virtual string Name
+	{
+		get => name;
+		set
+		{
+			Document?.LogChange(this, "Name", name, value);
+			name = value;
+		}
+	}
+
+	public Category Category { get; internal set; }
+
+	public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
+
+	public ElementId OwnerViewId { get; internal set; } = ElementId.InvalidElementId;
+
+	public ElementId GroupId { get; internal set; } = ElementId.InvalidElementId;
+
+	public ElementId AssemblyInstanceId { get; internal set; } = ElementId.InvalidElementId;
+
+	public WorksetId WorksetId { get; internal set; } = WorksetId.InvalidWorksetId;
+
+	public Location Location { get; internal set; }
+
+	public bool Pinned { get; set; }
+
+	public bool IsValidObject => Document != null && Document.GetElement(Id) == this;
+
+	internal ElementId TypeId { get; set; } = ElementId.InvalidElementId;
+
+	public ParameterSet Parameters => new ParameterSet(parameterList);
+
+	public IList<Parameter> GetOrderedParameters() => parameterList.ToList();
+
+	public Parameter get_Parameter(BuiltInParameter parameterId) => parameterList.FirstOrDefault(p => p.Definition is InternalDefinition d && d.BuiltInParameter == parameterId && parameterId != BuiltInParameter.INVALID);
+
+	public Parameter get_Parameter(Guid guid) => parameterList.FirstOrDefault(p => p.GUID == guid && guid != Guid.Empty);
+
+	public Parameter get_Parameter(Definition definition) => parameterList.FirstOrDefault(p => p.Definition == definition) ?? LookupParameter(definition?.Name);
+
+	public Parameter LookupParameter(string parameterName) => parameterList.FirstOrDefault(p => p.Definition.Name == parameterName);
+
+	public IList<Parameter> GetParameters(string parameterName) => parameterList.Where(p => p.Definition.Name == parameterName).ToList();
+
+	public ElementId GetTypeId() => TypeId;
+
+	public virtual void ChangeTypeId(ElementId typeId)
+	{
+		Document?.LogChange(this, "Type", TypeId, typeId);
+		TypeId = typeId;
+	}
+
+	public virtual BoundingBoxXYZ get_BoundingBox(View view)
+	{
+		switch (Location)
+		{
+			case LocationPoint point:
+				return new BoundingBoxXYZ { Min = point.Point, Max = point.Point };
+			case LocationCurve curve:
+			{
+				XYZ a = curve.Curve.GetEndPoint(0), b = curve.Curve.GetEndPoint(1);
+				return new BoundingBoxXYZ
+				{
+					Min = new XYZ(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Min(a.Z, b.Z)),
+					Max = new XYZ(Math.Max(a.X, b.X), Math.Max(a.Y, b.Y), Math.Max(a.Z, b.Z))
+				};
+			}
+			default:
+				return null;
+		}
+	}
+
+	/// <summary>Geometry only a renderer could fill: an empty geometry element.</summary>
+	public GeometryElement get_Geometry(Options options) => new GeometryElement();
+
+	/// <summary>Adds a parameter to this element (model file reader and family/shared parameter binding).</summary>
+	internal Parameter AddParameter(Definition definition, object value, Guid guid = default(Guid), bool isReadOnly = false)
+	{
+		Parameter parameter = new Parameter(this, definition, value, guid) { IsReadOnly = isReadOnly };
+		parameterList.Add(parameter);
+		return parameter;
+	}
+
+	public override string ToString() => $"{GetType().Name} {Id} '{Name}'";
 }

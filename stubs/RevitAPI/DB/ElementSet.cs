@@ -1,13 +1,32 @@
-// Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+// Stand-in for Autodesk.Revit.DB.ElementSet of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+using System.Collections;
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB;
 
-public class ElementSet
+public partial class ElementSet : IEnumerable<Element>
 {
 	private readonly List<Element> elements = new List<Element>();
 
 	public int Size => elements.Count;
 
-	public void Insert(Element element) => elements.Add(element);
+	public bool IsEmpty => elements.Count == 0;
+
+	public bool Insert(Element element)
+	{
+		if (elements.Contains(element))
+		{
+			return false;
+		}
+		elements.Add(element);
+		return true;
+	}
+
+	public bool Contains(Element element) => elements.Contains(element);
+
+	public void Clear() => elements.Clear();
+
+	public IEnumerator<Element> GetEnumerator() => elements.GetEnumerator();
+
+	IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
 namespace Autodesk.Revit.UI;
 
-public class PushButton : RibbonItem
+public partial class PushButton : RibbonItem
 {
 	internal PushButton(PushButtonData data)
 		: base(data)

@@ -1,7 +1,7 @@
 // Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
 namespace Autodesk.Revit.UI;
 
-public class PushButtonData : ButtonData
+public partial class PushButtonData : ButtonData
 {
 	public PushButtonData(string name, string text, string assemblyName, string className)
 		: base(name, text)

@@ -1,7 +1,7 @@
 // Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
 namespace Autodesk.Revit.UI;
 
-public abstract class RibbonItem
+public abstract partial class RibbonItem
 {
 	protected RibbonItem(RibbonItemData data)
 	{

@@ -1,7 +1,7 @@
 // Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
 namespace Autodesk.Revit.UI;
 
-public abstract class RibbonItemData
+public abstract partial class RibbonItemData
 {
 	protected RibbonItemData(string name)
 	{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.UI;
 
-public class RibbonPanel
+public partial class RibbonPanel
 {
 	private readonly List<RibbonItem> items = new List<RibbonItem>();
 

@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI;
 
-public class UIApplication
+public partial class UIApplication
 {
 	public UIApplication(Autodesk.Revit.ApplicationServices.Application application)
 	{

@@ -6,7 +6,7 @@ using Autodesk.Revit.ApplicationServices;
 namespace Autodesk.Revit.UI;
 
 /// <summary>What Revit hands an add-in at start; the ribbon calls are recorded so that the host can print them.</summary>
-public class UIControlledApplication
+public partial class UIControlledApplication
 {
 	private readonly Dictionary<string, List<RibbonPanel>> tabs = new Dictionary<string, List<RibbonPanel>>();
 

@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI;
 
-public class UIDocument
+public partial class UIDocument
 {
 	public UIDocument(Document document)
 	{

@@ -1,6 +1,6 @@
 // Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
 namespace Autodesk.Revit.UI.Events;
 
-public class ApplicationClosingEventArgs : System.EventArgs
+public partial class ApplicationClosingEventArgs : System.EventArgs
 {
 }

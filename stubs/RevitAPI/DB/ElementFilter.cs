@@ -1,0 +1,13 @@
+// Stand-in for Autodesk.Revit.DB.ElementFilter of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+namespace Autodesk.Revit.DB;
+
+public abstract partial class ElementFilter
+{
+	public bool Inverted { get; protected set; }
+
+	public bool PassesElement(Element element) => Passes(element) != Inverted;
+
+	public bool PassesElement(Document document, ElementId elementId) => document.GetElement(elementId) is Element e && PassesElement(e);
+
+	internal abstract bool Passes(Element element);
+}

@@ -1,0 +1,40 @@
+// Stand-in for Autodesk.Revit.DB.PartType of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+namespace Autodesk.Revit.DB;
+
+public enum PartType
+{
+	Undefined = 0,
+	Normal = 1,
+	DuctMounted = 2,
+	JunctionBox = 3,
+	AttachesTo = 4,
+	BreaksInto = 5,
+	Elbow = 6,
+	Transition = 7,
+	Tee = 8,
+	Cross = 9,
+	Cap = 10,
+	TapPerpendicular = 11,
+	TapAdjustable = 12,
+	Offset = 13,
+	Union = 14,
+	PanelBoard = 15,
+	Transformer = 16,
+	SwitchBoard = 17,
+	OtherPanel = 18,
+	EquipmentSwitch = 19,
+	Switch = 20,
+	Damper = 21,
+	InlineSensor = 22,
+	ValveBreaksInto = 23,
+	ValveNormal = 24,
+	SpudPerpendicular = 25,
+	SpudAdjustable = 26,
+	Wye = 27,
+	LateralTee = 28,
+	LateralCross = 29,
+	Pants = 30,
+	MultiPort = 31,
+	ChannelCableTray = 32,
+	LadderCableTray = 33
+}

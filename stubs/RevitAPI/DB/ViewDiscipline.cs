@@ -1,0 +1,12 @@
+// Stand-in for Autodesk.Revit.DB.ViewDiscipline of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+namespace Autodesk.Revit.DB;
+
+public enum ViewDiscipline
+{
+	Architectural = 1,
+	Structural = 2,
+	Mechanical = 4,
+	Electrical = 8,
+	Plumbing = 16,
+	Coordination = 4095
+}

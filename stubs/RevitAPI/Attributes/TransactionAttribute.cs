@@ -1,4 +1,4 @@
-// Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+// Stand-in for Autodesk.Revit.Attributes.TransactionAttribute of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
 using System;
 
 namespace Autodesk.Revit.Attributes;

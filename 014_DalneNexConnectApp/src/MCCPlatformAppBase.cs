@@ -107,6 +107,11 @@ public abstract class MCCPlatformAppBase
 		UIManager.TryUpdateUI(ConfigManager.Feature.GetFeatures<ConnectFeatureInfo>());
 	}
 
+	/// <summary>
+	/// Links the reload command (011's ReloadCommandLogic) to this application's ribbon and
+	/// configuration. ReloadCommandLogic is out of the build until 006's ReportHandler compiles,
+	/// so nothing is linked yet.
+	/// </summary>
 	protected void TryInitReloadButtonLinks()
 	{
 	}

@@ -6,7 +6,6 @@ using Welvidor.BelviLix;
 using Welvidor.WPFAPI.Views.Utils;
 using Welvidor.BelviLix.ViewModels.Sprinkler;
 using Autodesk.Revit.UI.Selection;
-using Welvidor.WPFAPI.Views.Controlers;
 using Binding = System.Windows.Data.Binding;
 using System.Windows.Data;
 using System.Windows;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Welvidor.WPFAPI.Controls;
 using Welvidor.RevitAPI.Element;
 
 using Welvidor.BelviLix.BCF;

@@ -10,10 +10,7 @@ using Autodesk.Revit.Attributes;
 using System.Windows.Controls;
 using Welvidor.BelviLix.Electrical;
 using PmResources;
-using PmResources.IO;
-using PmResources.Logging;
 using Welvidor.RevitAPI.Element;
-using collections = PmResources.Framework.Collections;
 using Autodesk.Revit.DB.Structure;
 
 namespace Welvidor.BelviLix

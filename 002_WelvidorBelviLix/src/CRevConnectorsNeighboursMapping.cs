@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Autodesk.Revit.DB.Mechanical;
-using PmResources.Framework.Collections;
 using Welvidor.RevitAPI.Element;
 
 namespace Welvidor.BelviLix

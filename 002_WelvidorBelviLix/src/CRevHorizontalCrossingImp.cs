@@ -15,7 +15,6 @@ namespace Welvidor.BelviLix
   using Welvidor.RevitAPI.Selection;
   using Welvidor.RevitAPI.UI;
   using Welvidor.RevitCommonUtils;
-  using Welvidor.WPFAPI.Views.Dialog;
 
   /// <summary>
   /// Class to manage crossing creation of horizontal crossings

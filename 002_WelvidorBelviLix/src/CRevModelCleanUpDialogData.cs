@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 
-using Welvidor.WPFAPI.Views.Modal;
 
 namespace Welvidor.BelviLix
 {

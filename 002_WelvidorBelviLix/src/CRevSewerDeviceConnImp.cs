@@ -13,7 +13,6 @@ using Welvidor.RevitAPI.Drainage;
 using Welvidor.RevitAPI.Duct;
 using Welvidor.RevitAPI.Route;
 using Welvidor.RevitAPI.Wizard;
-using Welvidor.WPFAPI.Views.Controlers;
 using Welvidor.WPFAPI.Views.Utils;
 using Binding = System.Windows.Data.Binding;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Welvidor.RevitAPI.Element;
-using Welvidor.WPFAPI.Forms;
 
 namespace Welvidor.BelviLix
 {

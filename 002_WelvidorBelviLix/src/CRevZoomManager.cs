@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Welvidor.RevitAPI.Geometry;
 using Welvidor.RevitAPI.Selection;
 #if REVIT_2019_OR_NEWER
-using Welvidor.WPFAPI.Forms;
 #else
 using System.Windows.Forms;
 #endif

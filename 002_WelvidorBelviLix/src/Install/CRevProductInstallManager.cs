@@ -26,7 +26,6 @@ using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Element.Providers;
 using Welvidor.RevitCommonUtils;
-using Welvidor.WPFAPI.SimpleServices;
 using Welvidor.WPFAPI.Views.Utils;
 using Welvidor.WPFAPI.ViewModels;
 

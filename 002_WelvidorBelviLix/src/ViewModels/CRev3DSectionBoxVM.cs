@@ -1,11 +1,8 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.InteropServices;
-using Welvidor.WPFAPI.Commands;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.WPFAPI.ViewModels.Conversion;
-using Welvidor.WPFAPI.ViewModels.Reflection;
 using Welvidor.WPFAPI.ViewModels.Utils;
 using System.Windows.Data;
 using System.Windows;

@@ -28,7 +28,6 @@ using Welvidor.RevitAPI.IFC;
 using Welvidor.RevitAPI.Selection;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitQPDInterop;
-using Welvidor.WPFAPI.Dialog;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using System;

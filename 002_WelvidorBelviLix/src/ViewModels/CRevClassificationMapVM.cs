@@ -1,6 +1,5 @@
 using Welvidor.WPFAPI.ViewModels;
 using System;
-using Welvidor.WPFAPI.Interfaces;
 using System.Collections.Generic;
 using Welvidor.BelviLix;
 using System.Reflection;

@@ -7,8 +7,6 @@ using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Utils;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WelvidorException;
-using Welvidor.WPFAPI.Exceptions;
-using Welvidor.WPFAPI.ViewWrappers;
 
 namespace Welvidor.BelviLix.ViewModels
 {

@@ -6,9 +6,7 @@ using System.Runtime.CompilerServices;
 using Welvidor.WelvidorException;
 using Welvidor.WPFAPI.ViewModels.Utils;
 using Welvidor.WPFAPI.Utils;
-using Welvidor.WPFAPI.Exceptions;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.WPFAPI.ViewWrappers;
 
 namespace Welvidor.BelviLix.ViewModels
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using Welvidor;
 using RevitAPI = Welvidor.RevitAPI;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.WPFAPI.ViewModels.Common;
 using CRevProject = Welvidor.BelviLix.CRevProject;
 using CRevProjectItem = Welvidor.BelviLix.CRevProjectItem;
 using CRevFrProductNameFormat = Welvidor.BelviLix.CRevFrProductNameFormat;

@@ -11,7 +11,6 @@ using Welvidor.Mvvm;
 using Welvidor.RevitCommonUtils;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WelvidorCommonUtils;
-using Welvidor.WPFAPI.Models;
 using System.Xml.Serialization;
 using Welvidor.BelviLix;
 

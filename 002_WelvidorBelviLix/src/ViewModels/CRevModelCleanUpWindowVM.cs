@@ -9,7 +9,6 @@ using Welvidor.BelviLix.UIData;
 using Welvidor.BelviLix.UIData.View;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.WPFAPI.ViewModels.Extended;
 using Welvidor.WPFAPI.ViewModels.Utils;
 using Autodesk.Revit.DB.Electrical;
 using Welvidor.WPFAPI.ViewModels.Interfaces;

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Reflection;
 using Welvidor.BelviLix.Interfaces;
 using Welvidor.WPFAPI.Utils;
-using Welvidor.WPFAPI.ViewModels.Generic.Interfaces;
 using partClassId = global::CQpd.partClassId;
 
 

@@ -15,7 +15,6 @@ using Welvidor.BelviLix.Integration;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Generic;
 using Welvidor.WPFAPI.Utils;
-using Welvidor.WPFAPIx.ViewModels;
 
 
 namespace Welvidor.BelviLix.ViewModels

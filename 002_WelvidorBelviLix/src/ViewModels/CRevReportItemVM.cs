@@ -6,7 +6,6 @@ using Welvidor.RevitAPI.Element;
 using Welvidor.BelviLix.GUI.WPF;
 using Welvidor.BelviLix.GUI;
 using Welvidor.BelviLix.Common.Controller;
-using Welvidor.WPFAPI.ViewModels.Control;
 
 using Welvidor.WPFAPI.Utils;
 using System.Collections;

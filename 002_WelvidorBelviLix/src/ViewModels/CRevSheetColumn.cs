@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Revit.DB;
 using Welvidor.RevitAPI.Element;
-using Welvidor.WPFAPI.ViewModels.DataCollection;
 
 namespace Welvidor.BelviLix.ViewModels
 {

@@ -11,8 +11,6 @@ using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.Element;
 using Welvidor.WPFAPI.Message;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.WPFAPI.ViewModels.DataCollection;
-using Welvidor.WPFAPI.ViewModels.ViewUtilities;
 
 namespace Welvidor.BelviLix.ViewModels
 {

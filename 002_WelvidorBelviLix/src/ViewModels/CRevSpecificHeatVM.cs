@@ -9,7 +9,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Media.Imaging;
-using Welvidor.WPFAPI.Types;
 
 namespace Welvidor.BelviLix.ViewModels
 {

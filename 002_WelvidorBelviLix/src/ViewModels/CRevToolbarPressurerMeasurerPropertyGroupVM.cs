@@ -1,7 +1,6 @@
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.BelviLix;
 using Welvidor.RevitCommonUtils;
-using Welvidor.WPFAPI.Controls.Generic;
 using Welvidor.WPFAPI.ViewModels;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Welvidor.WPFAPI.Controls.Generic;
 using Welvidor.WPFAPI.ViewModels;
 using System.Diagnostics.CodeAnalysis;
 using System;

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 
 using Welvidor.BelviLix;
-using Welvidor.WPFAPI.Controls.Generic;
 using Welvidor.WPFAPI.ViewModels;
 
 using System.Diagnostics.CodeAnalysis;

@@ -7,7 +7,6 @@ using Welvidor.BelviLix.Model;
 using Welvidor.BelviLix.PipeSysDefaults;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.WPFAPI.Valuechecker;
 using Welvidor.WPFAPI.ViewModels.Utils;
 using static Welvidor.BelviLix.ViewModels.CRevErrorType;
 

@@ -11,7 +11,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Data;
-using Welvidor.WPFAPI.Annotations;
 
 namespace Welvidor.BelviLix.ViewModels
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Data;
 using Welvidor.BelviLix.ObjectData;
 using Welvidor.BelviLix.Common.Data.Serialization;
-using Welvidor.WPFAPI.Data;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Interfaces;
 using Welvidor.WPFAPI.ViewModels.Utils;

@@ -6,7 +6,6 @@ using Welvidor.BelviLix;
 
 using Welvidor.BelviLix.Interop.Utils;
 
-using Welvidor.WPFAPI.MVVM;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.Utils;
 using System.Windows.Data;

@@ -7,7 +7,6 @@ using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Utils;
 using System.Windows.Data;
 using Welvidor.BelviLix.Common.Data;
-using WelvidorWPFAPI.ViewModels.Utils;
 
 namespace Welvidor.BelviLix.ViewModels
 {

@@ -3,7 +3,6 @@ using Welvidor.Extensions;
 using Welvidor.BelviLix.GUI.Utils;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.BelviLix.ViewModels.ExportImport;
-using Welvidor.WPFAPI.Contracts.Views;
 using Welvidor.WPFAPI.Views.Utils;
 using System.Windows;
 using System.Windows.Controls;

@@ -7,7 +7,6 @@ using Welvidor.BelviLix.GUI.Utils;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.Views.Utils;
-using WelvidorWPFAPI;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using PRBackgroundOperation = Welvidor.BelviLix.Commands.Addins.BackgroundOperation;
 using PRCommandValueAdapter = Welvidor.BelviLix.GUI.Utils.CommandValueAdapter;
 using PRMethodArgumentToMethodInfoConverter = Welvidor.BelviLix.GUI.Utils.MethodArgumentToMethodInfoConverter;
-using Welvidor.WPFAPI.Contracts.Views;
 using Welvidor.WPFAPI.Views.UserControls;
 
 namespace Welvidor.BelviLix.GUI.Views

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Welvidor.Extensions;
 using Welvidor.BelviLix.GUI.Utils;
 using Welvidor.BelviLix.ViewModels;
-using Welvidor.WPFAPI.Contracts.Views;
 using Welvidor.WPFAPI.Views.Utils;
 using System.Windows;
 using System.Windows.Controls;

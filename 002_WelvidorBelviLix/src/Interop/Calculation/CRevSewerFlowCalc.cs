@@ -8,7 +8,6 @@ using Welvidor.BelviLix.Interop.FlexNetwork;
 using Welvidor.BelviLix.Interop.ExchangeInterface;
 
 using Welvidor.PmUtils;
-using Welvidor.PmResources;
 
 // 25.50 #13940
 using Welvidor.RevitAPI;

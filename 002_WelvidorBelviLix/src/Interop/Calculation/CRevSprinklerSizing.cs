@@ -10,7 +10,6 @@ using Welvidor.RevitAPI;
 
 using CADInteropMrv;
 
-using Welvidor.PmResources;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Interop.ExchangeInterface;
 

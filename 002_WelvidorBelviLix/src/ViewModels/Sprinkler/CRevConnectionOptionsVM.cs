@@ -4,7 +4,6 @@ using Welvidor.WPFAPI.ViewModels.Utils;
 using System;
 using System.Collections.Generic;
 using System.Windows.Data;
-using static Welvidor.WPFAPI.ViewModels.Utils;
 
 namespace Welvidor.BelviLix.ViewModels.Sprinkler
 {

@@ -44,6 +44,8 @@ namespace Welvidor.WPFAPI.ViewModels
 
         public double ValueDouble { get { return PropertyValue<double>(); } set { SetPropertyValue(value); } }
 
+        public bool ValueBool { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
+
         /// <summary>The model object the item stands for.</summary>
         public object Model { get { return PropertyValue<object>(); } set { SetPropertyValue(value); } }
 

@@ -43,6 +43,9 @@ namespace Welvidor.WPFAPI.ViewModels
 
         public virtual bool IsHighlighted { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 
+        /// <summary>Path of a small image the tree shows beside the node; none by default.</summary>
+        public virtual string NotificationImagePath => null;
+
         public List<TreeItemVM> Nodes { get { return PropertyValue<List<TreeItemVM>>(); } set { SetPropertyValue(value); } }
 
         /// <summary>The view the tree control shows of Nodes, when one is set.</summary>

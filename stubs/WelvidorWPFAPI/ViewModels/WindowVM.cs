@@ -1,5 +1,6 @@
 // Replaces Welvidor.WPFAPI's WindowVM (maker's WPF library): view model of a window, told when it loads and closes, with restorable state.
 using System.Resources;
+using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels.Interfaces;
 using Welvidor.WPFAPI.ViewModels.Utils;
 
@@ -18,6 +19,20 @@ namespace Welvidor.WPFAPI.ViewModels
         }
 
         public ResourceManager Resources { get; }
+
+        /// <summary>Set when the user interrupted the window to act in Revit (InterruptCommand), with InterruptId telling which action.</summary>
+        public bool Interrupted { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
+
+        public int InterruptId { get { return PropertyValue<int>(); } set { SetPropertyValue(value); } }
+
+        public RelayCommand InterruptCommand { get { return PropertyValue<RelayCommand>(); } set { SetPropertyValue(value); } }
+
+        /// <summary>Records the interrupt; the command parameter is the action's id.</summary>
+        public virtual void ExecuteInterruptCommand(object param)
+        {
+            InterruptId = param == null ? 0 : System.Convert.ToInt32(param, System.Globalization.CultureInfo.InvariantCulture);
+            Interrupted = true;
+        }
 
         public bool IsWindowLoaded { get { return PropertyValue<bool>(); } private set { SetPropertyValue(value); } }
 

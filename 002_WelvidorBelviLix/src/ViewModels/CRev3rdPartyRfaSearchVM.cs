@@ -10,7 +10,6 @@ namespace Welvidor.BelviLix.ViewModels
 	using WPFAPI.ViewModels;
 	using WPFAPI.ViewModels.Utils;
 	using WPFAPI.Utils;
-	using WPFAPI.Helpers;
 
 
 	[System.Reflection.DefaultMember("Item")]

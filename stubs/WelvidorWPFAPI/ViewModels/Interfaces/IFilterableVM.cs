@@ -3,5 +3,6 @@ namespace Welvidor.WPFAPI.ViewModels.Interfaces
 {
     public interface IFilterableVM<T>
     {
+        T FilterCondition { get; set; }
     }
 }

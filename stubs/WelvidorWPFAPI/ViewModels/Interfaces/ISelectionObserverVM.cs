@@ -3,5 +3,6 @@ namespace Welvidor.WPFAPI.ViewModels.Interfaces
 {
     public interface ISelectionObserverVM
     {
+        bool SelectionHasChanged { get; set; }
     }
 }

@@ -1,6 +1,8 @@
-// Replaces Welvidor.WPFAPI's FilterTextBoxUC (maker's WPF library): a text box whose text is a filter condition, announced when it changes.
+// Replaces Welvidor.WPFAPI's FilterTextBoxUC (maker's WPF library): a text box whose text is a filter condition, announced
+// when it changes and handed to a data context that is an IFilterableVM<string>.
 using System;
 using System.Windows.Controls;
+using Welvidor.WPFAPI.ViewModels.Interfaces;
 
 namespace Welvidor.WPFAPI.Views.UserControls
 {
@@ -10,7 +12,17 @@ namespace Welvidor.WPFAPI.Views.UserControls
 
         public FilterTextBoxUC()
         {
-            m_textBox.TextChanged += (s, e) => FilterConditionChanged?.Invoke(this, EventArgs.Empty);
+            m_textBox.TextChanged += (s, e) =>
+            {
+                if (DataContext is IFilterableVM<string> filterable && filterable.FilterCondition != m_textBox.Text)
+                    filterable.FilterCondition = m_textBox.Text;
+                FilterConditionChanged?.Invoke(this, EventArgs.Empty);
+            };
+            DataContextChanged += (s, e) =>
+            {
+                if (e.NewValue is IFilterableVM<string> filterable)
+                    SetText(filterable.FilterCondition);
+            };
             Content = m_textBox;
         }
 

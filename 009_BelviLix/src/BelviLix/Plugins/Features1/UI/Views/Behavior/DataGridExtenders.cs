@@ -12,6 +12,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using Welvidor.WPFAPI.Utils;
+using Welvidor.WPFAPI.ViewModels.Interfaces;
 
 namespace BelviLix.Plugins.Features1.UI.Views.Behavior
 {

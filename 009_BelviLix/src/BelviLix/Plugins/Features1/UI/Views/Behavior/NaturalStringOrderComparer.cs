@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using Welvidor.WPFAPI.Utils;
 
 namespace BelviLix.Plugins.Features1.UI.Views.Behavior
 {

@@ -3,5 +3,6 @@ namespace Welvidor.WPFAPI.ViewModels.Interfaces
 {
     public interface IItemVM<T> : IItemVM
     {
+        T Attachment { get; }
     }
 }

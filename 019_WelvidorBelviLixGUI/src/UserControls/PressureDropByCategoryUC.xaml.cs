@@ -1,4 +1,3 @@
-using WelvidorWPFAPI.WPFCollection;
 using System.Windows.Controls;
 
 namespace Welvidor.BelviLix.GUI.UserControls;

@@ -1,13 +1,9 @@
 using Autodesk.Revit.DB;
-using Welvidor.Extensions;
-using Welvidor.BelviLix.GUI.Utils;
 using Welvidor.BelviLix.ViewModels;
-using Welvidor.BelviLix.ViewModels.ExportImport;
 using Welvidor.WPFAPI.Contracts.Views;
 using Welvidor.WPFAPI.Views.Utils;
 using System.Windows;
 using System.Windows.Controls;
-using PRCommandValueAdapter = Welvidor.BelviLix.GUI.Utils.CommandValueAdapter;
 
 namespace Welvidor.BelviLix.GUI.Views
 {

@@ -1,18 +1,11 @@
 using Autodesk.Revit.UI;
-using IW.RevitExtensions.GUI;
-using Welvidor.Extensions;
-using Welvidor.BelviLix.Commands;
-using Welvidor.BelviLix.Commands.BCFManager;
-using Welvidor.BelviLix.GUI.Utils;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.Views.Utils;
-using WelvidorWPFAPI;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using PRMethodArgumentToMethodInfoConverter = Welvidor.BelviLix.GUI.Utils.MethodArgumentToMethodInfoConverter;
 
 namespace Welvidor.BelviLix.GUI.Views
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Welvidor.BelviLix.Log;
 using Welvidor.BelviLix.GUI.Interfaces;
 
 namespace Welvidor.BelviLix.GUI.Views

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Welvidor.BelviLix.GUI.Controllers;
 #pragma warning disable CA1416
 
 namespace Welvidor.BelviLix.GUI.Views

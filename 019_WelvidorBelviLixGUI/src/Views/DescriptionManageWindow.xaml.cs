@@ -1,6 +1,5 @@
 using System.Windows;
 using Autodesk.Revit.DB;
-using Welvidor.BelviLix.DataInterface;
 using Welvidor.BelviLix.GUI;
 using Welvidor.BelviLix.GUI.UserControls;
 

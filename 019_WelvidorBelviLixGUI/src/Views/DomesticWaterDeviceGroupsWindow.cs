@@ -1,11 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Welvidor.BelviLix.GUI.Controllers;
-using Welvidor.BelviLix.GUI.Data;
-using Welvidor.BelviLix.GUI.Model;
 using Welvidor.BelviLix.GUI.UserControls;
-using Welvidor.BelviLix.GUI.Views.DataGridUtils;
 using Welvidor.WPFAPI.Views.Interfaces;
 #pragma warning disable CA1416
 

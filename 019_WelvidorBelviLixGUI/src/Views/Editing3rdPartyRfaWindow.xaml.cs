@@ -1,9 +1,4 @@
 using Autodesk.Revit.DB;
-using BelviLixSpool;
-using PDB = Welvidor.BelviLix.Common.PipeDataBase;
-using Welvidor.BelviLix.GUI.Commands;
-using Welvidor.BelviLix.PipeEngine;
-using Welvidor.BelviLix.RelayCommandLibrary;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.Views.Utils;
 using PmResources;

@@ -1,7 +1,5 @@
 using System.Windows;
-using Welvidor.BelviLix.Log;
 using Welvidor.WPFAPI.Views.Utils;
-using Welvidor.BelviLix.Utility;
 using System.Windows.Input;
 
 

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Welvidor.BelviLix.GUI.Resources.Localisation;
 using PmResources;
 using Welvidor.WPFAPI.Views.Utils;
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Welvidor.WPFAPI.Views.Utils;
-using PMR = PmResources.GUI.BelviLix_GUI.BelviLix_WPFAPI.Views.Controls;
 
 namespace Welvidor.BelviLix.GUI.Views
 {

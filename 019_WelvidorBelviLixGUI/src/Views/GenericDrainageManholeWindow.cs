@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using PmResources;
-using Welvidor.BelviLix.GUI.Resources.Localisation;
 using Welvidor.WPFAPI.Views.Utils;
 
 namespace Welvidor.BelviLix.GUI.Views

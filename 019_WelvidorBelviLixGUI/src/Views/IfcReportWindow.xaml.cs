@@ -2,9 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
 using Welvidor.BelviLix.GUI.Interfaces;
-using Welvidor.BelviLix.GUI.Models;
 using Welvidor.WPFAPI.Views.Utils;
-using Welvidor.BelviLix.Utility;
 
 
 

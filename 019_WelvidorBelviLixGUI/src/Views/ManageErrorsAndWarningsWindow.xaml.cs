@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using PmResources;
 using Welvidor.BelviLix.GUI.Interfaces;
-using Welvidor.BelviLix.GUI.Resources.Localisation;
-using Welvidor.BelviLix.GUI.ViewModels.Windows;
 using Welvidor.WPFAPI.Views.Utils;
 
 namespace Welvidor.BelviLix.GUI.Views

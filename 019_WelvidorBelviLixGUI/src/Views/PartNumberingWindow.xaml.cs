@@ -2,7 +2,6 @@ using Welvidor.WPFAPI.Views.Utils;
 using Welvidor.WPFAPI.Utils;
 using System.Windows;
 using System.Windows.Controls;
-using PMR = PmResources.GUI.BelviLix_GUI.BelviLix_WPFAPI.Views.Windows;
 
 namespace Welvidor.BelviLix.GUI.Views
 {

@@ -1,7 +1,6 @@
 using Welvidor.WPFAPI.Views.Utils;
 using System.Windows.Controls;
 using System.Windows;
-using PMR = PmResources.GUI.BelviLix_GUI.BelviLix_WPFAPI.Views.Windows;
 
 namespace Welvidor.BelviLix.GUI.Views
 {

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Welvidor.BelviLix.GUI.Interfaces;
-using Welvidor.BelviLix.GUI.Models;
 
 namespace Welvidor.BelviLix.GUI.Views
 {

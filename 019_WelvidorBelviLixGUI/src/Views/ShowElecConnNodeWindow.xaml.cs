@@ -1,6 +1,5 @@
 using Welvidor.BelviLix.GUI.Interfaces;
 using Welvidor.BelviLix.GUI.ViewModels;
-using Welvidor.BelviLix.GUI.Models;
 using Welvidor.BelviLix.GUI.UserControls;
 using Welvidor.WPFAPI.Views.Utils;
 using System.Windows;

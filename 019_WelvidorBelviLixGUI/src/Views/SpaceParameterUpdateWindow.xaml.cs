@@ -1,20 +1,14 @@
 using Autodesk.Revit.DB;
 using Microsoft.Win32;
 using Welvidor;
-using Welvidor.BelviLix.CommandLibrary;
 using Welvidor.BelviLix.GUI.UserControls;
 using Welvidor.BelviLix.GUI.ViewModels;
-using Welvidor.BelviLix.MEPRebuild;
-using Welvidor.BelviLix.MEPRebuild.Data;
-using Welvidor.BelviLix.MEPRebuild.ExtraData;
-using Welvidor.BelviLix.RebuildCommand.ToolTipUC;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.Views.Utils;
 using PmResources;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using static Welvidor.BelviLix.MEPRebuild.Data.RoomInfo;
 
 namespace Welvidor.BelviLix.GUI.Views
 {

@@ -1,5 +1,4 @@
 using System;
-using Welvidor.BelviLix.GUI.DialogContent;
 using Welvidor.WPFAPI.Utils;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,5 @@
 #nullable disable
 using System.Windows;
-using Welvidor.BelviLix.DataInterface;
 using Welvidor.WPFAPI.ViewModels;
 
 namespace Welvidor.BelviLix.GUI.Views.Windows

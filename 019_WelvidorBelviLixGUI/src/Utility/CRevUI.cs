@@ -7,7 +7,6 @@ using Welvidor.BelviLix.GUI.UserControls;
 using Welvidor.BelviLix.GUI.UserControls.Ecodial;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.BelviLix.GUI.Interfaces.Markers;
-using Welvidor.WPFAPI.Exceptions;
 using Welvidor.WPFAPI.Views.UserControls;
 using Welvidor.WPFAPI.Views.Windows;
 using System.Windows.Input;

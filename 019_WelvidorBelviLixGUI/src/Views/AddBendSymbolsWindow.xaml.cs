@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.ViewModels;
-using Welvidor.WPFAPI.Contracts.Views;
 using Welvidor.WPFAPI.Views.Utils;
 using System.Windows;
 using System.Windows.Controls;

@@ -5,7 +5,6 @@ using Welvidor.BelviLix.GUI.UserControls;
 using Welvidor.WPFAPI.Views.Utils;
 using System.Windows;
 using System.Windows.Controls;
-using Welvidor.WPFAPI.Contracts.Views;
 using Welvidor.WPFAPI.Views.UserControls;
 
 namespace Welvidor.BelviLix.GUI.Views

@@ -1,4 +1,3 @@
-using Welvidor.WPFAPI.Contracts.Views;
 using Welvidor.WPFAPI.Views.Utils;
 
 namespace Welvidor.BelviLix.GUI.Views

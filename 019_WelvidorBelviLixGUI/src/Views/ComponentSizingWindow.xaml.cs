@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Welvidor.WPFAPI.Contracts.Views;
 using Welvidor.WPFAPI.Views.Utils;
 using System.Windows;
 using System.Windows.Controls;

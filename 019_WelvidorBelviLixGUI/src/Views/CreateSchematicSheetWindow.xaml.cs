@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using PmResources;
 using Welvidor.WPFAPI.Views.Utils;
-using Welvidor.WPFAPI.Utilities.Enums;
 
 namespace Welvidor.BelviLix.GUI.Views
 {

@@ -1,8 +1,6 @@
 using System.Windows;
 using UserControl = System.Windows.Controls.UserControl;
 using Welvidor.WPFAPI.Views.Utils;
-using Welvidor.WPFAPI.Utilities.Constants;
-using Welvidor.WPFAPI.Views.Utils.FlowDocuments;
 
 namespace Welvidor.BelviLix.GUI.Views
 {

@@ -1,9 +1,5 @@
 using System.Windows.Controls;
 
-using Welvidor.WPFAPI.Models;
-using Welvidor.WPFAPI.Models.Converters;
-using Welvidor.WPFAPI.Models.ViewModels;
-using Welvidor.WPFAPI.Models.Properties;
 using Welvidor.WPFAPI.Views.UserControls;
 using Welvidor.WPFAPI.Views.Utils;
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Welvidor.WPFAPI.Models.ExceptionHandling;
 using Welvidor.WPFAPI.Views.Utils;
 
 namespace Welvidor.BelviLix.GUI.Views

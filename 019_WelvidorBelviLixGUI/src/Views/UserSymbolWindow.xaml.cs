@@ -1,11 +1,5 @@
 using Welvidor.BelviLix.GUI.ViewModels;
 
-using Welvidor.WPFAPI.Models;
-using Welvidor.WPFAPI.Models.Converters;
-using Welvidor.WPFAPI.Models.CustomTypes;
-using Welvidor.WPFAPI.Models.ExceptionHandling;
-using Welvidor.WPFAPI.Models.ViewModels;
-using Welvidor.WPFAPI.Models.Utils;
 using Welvidor.WPFAPI.Views.UserControls;
 using Welvidor.WPFAPI.Views.Utils;
 using System.Windows;

@@ -3,14 +3,6 @@ using System.Windows.Controls;
 
 using Welvidor;
 
-using Welvidor.WPFAPI.Models;
-using Welvidor.WPFAPI.Models.Converters;
-using Welvidor.WPFAPI.Models.CustomTypes;
-using Welvidor.WPFAPI.Models.Interface;
-using Welvidor.WPFAPI.Models.Main;
-using Welvidor.WPFAPI.Models.Properties;
-using Welvidor.WPFAPI.Models.Utils;
-using Welvidor.WPFAPI.Models.ViewModels;
 using Welvidor.WPFAPI.Views.Utils;
 
 namespace Welvidor.BelviLix.GUI.Views

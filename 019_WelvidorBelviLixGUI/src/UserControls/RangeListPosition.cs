@@ -1,0 +1,9 @@
+namespace Welvidor.BelviLix.GUI.UserControls
+{
+    /// <summary>Where RangeSelectionUC shows its range list.</summary>
+    public enum RangeListPosition
+    {
+        Right,
+        Bottom,
+    }
+}

@@ -14,6 +14,7 @@ public partial class Arc : Curve
 		EndAngle = endAngle;
 		XDirection = xAxis.Normalize();
 		YDirection = yAxis.Normalize();
+		points = new System.Collections.Generic.List<XYZ> { Evaluate(0, true), Evaluate(1, true) };
 	}
 
 	public XYZ Center { get; }

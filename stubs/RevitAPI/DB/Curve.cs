@@ -1,21 +1,53 @@
 // Stand-in for Autodesk.Revit.DB.Curve of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Autodesk.Revit.DB;
 
-/// <summary>A bounded or unbounded curve given by its parameter range; subclasses evaluate points.</summary>
+/// <summary>A curve given by its parameter range; the base evaluates along a list of sample points (Line and Arc compute exactly).</summary>
 public abstract partial class Curve : GeometryObject
 {
+	internal List<XYZ> points = new List<XYZ> { XYZ.Zero, XYZ.Zero };
+
 	public bool IsBound { get; protected set; } = true;
 
-	public abstract double Length { get; }
+	public virtual double Length => Enumerable.Range(1, points.Count - 1).Sum(i => points[i - 1].DistanceTo(points[i]));
+
+	public double ApproximateLength => Length;
 
 	public XYZ GetEndPoint(int index) => Evaluate(index == 0 ? 0.0 : 1.0, true);
 
+	public double GetEndParameter(int index) => index == 0 ? 0.0 : Length;
+
 	/// <summary>The point at a parameter; normalized runs 0..1 from start to end.</summary>
-	public abstract XYZ Evaluate(double parameter, bool normalized);
+	public virtual XYZ Evaluate(double parameter, bool normalized)
+	{
+		double along = normalized ? parameter * Length : parameter;
+		for (int i = 1; i < points.Count; i++)
+		{
+			double segment = points[i - 1].DistanceTo(points[i]);
+			if (along <= segment || i == points.Count - 1)
+			{
+				return segment == 0 ? points[i - 1] : points[i - 1] + (points[i] - points[i - 1]) * (along / segment);
+			}
+			along -= segment;
+		}
+		return points[0];
+	}
 
-	public abstract Curve CreateTransformed(Transform transform);
+	public virtual Curve CreateTransformed(Transform transform)
+	{
+		Curve copy = (Curve)MemberwiseClone();
+		copy.points = points.Select(transform.OfPoint).ToList();
+		return copy;
+	}
 
-	public abstract Curve CreateReversed();
+	public virtual Curve CreateReversed()
+	{
+		Curve copy = (Curve)MemberwiseClone();
+		copy.points = Enumerable.Reverse(points).ToList();
+		return copy;
+	}
 
 	public virtual XYZ ComputeDerivative(double parameter, bool normalized) => (GetEndPoint(1) - GetEndPoint(0)).Normalize();
 
@@ -27,11 +59,32 @@ public abstract partial class Curve : GeometryObject
 		return t;
 	}
 
-	public abstract IntersectionResult Project(XYZ point);
+	public virtual IntersectionResult Project(XYZ point)
+	{
+		IntersectionResult best = null;
+		double start = 0;
+		for (int i = 1; i < points.Count; i++)
+		{
+			IntersectionResult r = Line.CreateBound(points[i - 1], points[i]).Project(point);
+			if (best == null || r.Distance < best.Distance)
+			{
+				best = new IntersectionResult(r.XYZPoint, r.Distance, start + r.Parameter);
+			}
+			start += points[i - 1].DistanceTo(points[i]);
+		}
+		return best;
+	}
 
 	public double Distance(XYZ point) => Project(point).Distance;
 
 	public Curve Clone() => CreateTransformed(Transform.Identity);
 
-	public virtual System.Collections.Generic.IList<XYZ> Tessellate() => new System.Collections.Generic.List<XYZ> { GetEndPoint(0), GetEndPoint(1) };
+	public void MakeBound(double startParameter, double endParameter)
+	{
+		XYZ a = Evaluate(startParameter, false), b = Evaluate(endParameter, false);
+		points = new List<XYZ> { a, b };
+		IsBound = true;
+	}
+
+	public virtual IList<XYZ> Tessellate() => points.ToList();
 }

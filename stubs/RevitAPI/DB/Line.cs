@@ -6,16 +6,15 @@ namespace Autodesk.Revit.DB;
 /// <summary>A straight line from a start to an end point (or, unbound, through an origin along a direction).</summary>
 public partial class Line : Curve
 {
-	private readonly XYZ start;
-
-	private readonly XYZ end;
-
 	private Line(XYZ start, XYZ end, bool bound)
 	{
-		this.start = start;
-		this.end = end;
+		points = new System.Collections.Generic.List<XYZ> { start, end };
 		IsBound = bound;
 	}
+
+	private XYZ start => points[0];
+
+	private XYZ end => points[1];
 
 	public static Line CreateBound(XYZ endpoint1, XYZ endpoint2) => new Line(endpoint1, endpoint2, true);
 
@@ -28,10 +27,6 @@ public partial class Line : Curve
 	public override double Length => IsBound ? start.DistanceTo(end) : double.PositiveInfinity;
 
 	public override XYZ Evaluate(double parameter, bool normalized) => normalized ? start + (end - start) * parameter : start + Direction * parameter;
-
-	public override Curve CreateTransformed(Transform transform) => new Line(transform.OfPoint(start), transform.OfPoint(end), IsBound);
-
-	public override Curve CreateReversed() => new Line(end, start, IsBound);
 
 	public override IntersectionResult Project(XYZ point)
 	{

@@ -1,0 +1,6 @@
+// Stand-in for Autodesk.Revit.UI.PromptForFamilyInstancePlacementOptions of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+namespace Autodesk.Revit.UI;
+
+public partial class PromptForFamilyInstancePlacementOptions
+{
+}

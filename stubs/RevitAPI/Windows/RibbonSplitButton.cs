@@ -1,0 +1,6 @@
+// Stand-in for Autodesk.Windows.RibbonSplitButton of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+namespace Autodesk.Windows;
+
+public partial class RibbonSplitButton : RibbonListButton
+{
+}

@@ -14,6 +14,8 @@ using RevitMechanicalSystem = Autodesk.Revit.DB.Mechanical.MechanicalSystem;
 
 namespace Welvidor.RevitAPI.Element;
 
+using Document = Autodesk.Revit.DB.Document;
+
 public static partial class ElementIter
 {
 	private static IEnumerable<RevitElement> all(Document doc, ElementId viewId = null)

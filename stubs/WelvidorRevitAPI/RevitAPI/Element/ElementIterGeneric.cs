@@ -6,6 +6,8 @@ using RevitElement = Autodesk.Revit.DB.Element;
 
 namespace Welvidor.RevitAPI.Element;
 
+using Document = Autodesk.Revit.DB.Document;
+
 public static partial class ElementIterGeneric
 {
 	/// <summary>Every element of the class T.</summary>

@@ -117,18 +117,18 @@ namespace Welvidor.BelviLix.GUI.Utility
         public static readonly DependencyProperty ColumnDefsSpaceNoteProperty =
             DependencyProperty.RegisterAttached(
                 "ColumnDefsSpaceNote",
-                typeof(ObservableCollection<SpaceGridColumnVM>),
+                typeof(ObservableCollection<CRevGridColumnVM>),
                 typeof(DataGridColumnsBehavior), new UIPropertyMetadata(null, ColumnDefsSpaceNotePropertyChanged));
         public static readonly DependencyProperty ColumnDefsSpaceProperty =
             DependencyProperty.RegisterAttached(
                 "ColumnDefsSpace",
-                typeof(ObservableCollection<SpaceGridColumnVM>),
+                typeof(ObservableCollection<CRevGridColumnVM>),
                 typeof(DataGridColumnsBehavior), new UIPropertyMetadata(null, ColumnDefsSpacePropertyChanged));
         
         public static readonly DependencyProperty ColumnDefsErrorProperty =
             DependencyProperty.RegisterAttached(
                 "ColumnDefsError",
-                typeof(ObservableCollection<SpaceGridColumnVM>),
+                typeof(ObservableCollection<CRevGridColumnVM>),
                 typeof(DataGridColumnsBehavior), new UIPropertyMetadata(null, ColumnDefsErrorPropertyChanged));
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace Welvidor.BelviLix.GUI.Utility
         private static void ColumnDefsSpaceNotePropertyChanged(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {
             GridView gridView = source as GridView;
-            ObservableCollection<SpaceGridColumnVM> newValue = e.NewValue as ObservableCollection<SpaceGridColumnVM>;
+            ObservableCollection<CRevGridColumnVM> newValue = e.NewValue as ObservableCollection<CRevGridColumnVM>;
 
             // Columns 0 to 3 of the XAML layout are kept; everything inserted between them earlier
             // is removed before rebuilding.
@@ -236,7 +236,7 @@ namespace Welvidor.BelviLix.GUI.Utility
                 // it fill the first three slots.
                 if (i >= newValue.Count - 1 || i >= gridView.Columns.Count)
                     break;
-                SpaceGridColumnVM item = newValue[i];
+                CRevGridColumnVM item = newValue[i];
                 Style columnHeaderStyle = new Style(typeof(GridViewColumnHeader));
                 columnHeaderStyle.Setters.Add(new Setter(GridViewColumnHeader.HorizontalContentAlignmentProperty, HorizontalAlignment.Stretch));
                 gridView.Columns[i].Header = item;
@@ -252,7 +252,7 @@ namespace Welvidor.BelviLix.GUI.Utility
                 if (gridView.Columns.Count < 3)
                     break;
 
-                SpaceGridColumnVM item = newValue[i];
+                CRevGridColumnVM item = newValue[i];
                 Style columnHeaderStyle = new Style(typeof(GridViewColumnHeader));
                 columnHeaderStyle.Setters.Add(new Setter(GridViewColumnHeader.HorizontalContentAlignmentProperty, HorizontalAlignment.Stretch));
                 gridView.Columns.Insert(gridView.Columns.Count - 2, new GridViewColumn()
@@ -268,7 +268,7 @@ namespace Welvidor.BelviLix.GUI.Utility
             if (newValue.Count > 4 && gridView.Columns.Count > 3)
             {
                 int lastindex = newValue.Count - 1;
-                SpaceGridColumnVM item = newValue[lastindex];
+                CRevGridColumnVM item = newValue[lastindex];
                 Style columnHeaderStyle = new Style(typeof(GridViewColumnHeader));
                 columnHeaderStyle.Setters.Add(new Setter(GridViewColumnHeader.HorizontalContentAlignmentProperty, HorizontalAlignment.Stretch));
                 gridView.Columns[lastindex].Header = item;
@@ -279,7 +279,7 @@ namespace Welvidor.BelviLix.GUI.Utility
         private static void ColumnDefsSpacePropertyChanged(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {
             GridView gridView = source as GridView;
-            ObservableCollection<SpaceGridColumnVM> newValue = e.NewValue as ObservableCollection<SpaceGridColumnVM>;
+            ObservableCollection<CRevGridColumnVM> newValue = e.NewValue as ObservableCollection<CRevGridColumnVM>;
 
             // Only the first three fixed columns are kept; each extra definition appends a new
             // column after them.
@@ -293,7 +293,7 @@ namespace Welvidor.BelviLix.GUI.Utility
                 if (i >= newValue.Count || i >= gridView.Columns.Count)
                     break;
 
-                SpaceGridColumnVM item = newValue[i];
+                CRevGridColumnVM item = newValue[i];
                 Style columnHeaderStyle = new Style(typeof(GridViewColumnHeader));
                 columnHeaderStyle.Setters.Add(new Setter(GridViewColumnHeader.HorizontalContentAlignmentProperty, HorizontalAlignment.Stretch));
                 gridView.Columns[i].Header = item;
@@ -305,7 +305,7 @@ namespace Welvidor.BelviLix.GUI.Utility
                 if (gridView.Columns.Count < 3)
                     break;
 
-                SpaceGridColumnVM item = newValue[i];
+                CRevGridColumnVM item = newValue[i];
                 Style columnHeaderStyle = new Style(typeof(GridViewColumnHeader));
                 columnHeaderStyle.Setters.Add(new Setter(GridViewColumnHeader.HorizontalContentAlignmentProperty, HorizontalAlignment.Stretch));
                 gridView.Columns.Add(new GridViewColumn()
@@ -325,14 +325,14 @@ namespace Welvidor.BelviLix.GUI.Utility
         private static void ColumnDefsErrorPropertyChanged(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {
             GridView gridView = source as GridView;
-            ObservableCollection<SpaceGridColumnVM> newValue = e.NewValue as ObservableCollection<SpaceGridColumnVM>;
+            ObservableCollection<CRevGridColumnVM> newValue = e.NewValue as ObservableCollection<CRevGridColumnVM>;
 
             for (int i = 0; i < newValue.Count; i++)
             {
                 if (i >= gridView.Columns.Count)
                     break;
 
-                SpaceGridColumnVM item = newValue[i];
+                CRevGridColumnVM item = newValue[i];
                 Style columnHeaderStyle = new Style(typeof(GridViewColumnHeader));
                 columnHeaderStyle.Setters.Add(new Setter(GridViewColumnHeader.HorizontalContentAlignmentProperty, HorizontalAlignment.Stretch));
                 gridView.Columns[i].Header = item;

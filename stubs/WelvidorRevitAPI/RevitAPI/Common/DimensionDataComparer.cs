@@ -9,7 +9,7 @@ public partial class DimensionDataComparer : IComparer<DimensionData>
 	{
 		if (x == null || y == null)
 			return x == null ? (y == null ? 0 : -1) : 1;
-		int result = x.Area.CompareTo(y.Area);
+		int result = x.Area().CompareTo(y.Area());
 		return result != 0 ? result : x.Width.CompareTo(y.Width);
 	}
 }

@@ -27,4 +27,11 @@ public static partial class ElemId
 	{
 		return value < int.MinValue || value > int.MaxValue ? -1 : (int)value;
 	}
+
+	public static bool IsValidId(this ElementId id) => id != null && id != ElementId.InvalidElementId;
+
+	/// <summary>The id's value, or null for no id.</summary>
+	public static long? GetValueOrNull(this ElementId id) => id?.Value;
+
+	public static int GetValue32(this ElementId id) => GetValue(id).ConvertTo32();
 }

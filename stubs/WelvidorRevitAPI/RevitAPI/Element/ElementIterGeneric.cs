@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using RevitElement = Autodesk.Revit.DB.Element;
 
 namespace Welvidor.RevitAPI.Element;
+using Element = Autodesk.Revit.DB.Element;
 
 using Document = Autodesk.Revit.DB.Document;
 

@@ -12,7 +12,6 @@ namespace Welvidor.WPFAPI.ViewModels
         {
             Nodes = new List<TreeItemVM>();
             IsVisible = true;
-            InUse = true;
         }
 
         public TreeItemVM(TreeVM ownerTree, TreeItemVM parent, string text1, object model = null) : this()
@@ -58,8 +57,6 @@ namespace Welvidor.WPFAPI.ViewModels
 
         public virtual bool IsActive { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 
-        public virtual bool InUse { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
-
         public virtual bool IsVisible { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 
         /// <summary>Checking a node checks its whole branch; the checked-leaf counts up the tree follow.</summary>
@@ -103,19 +100,21 @@ namespace Welvidor.WPFAPI.ViewModels
             return item;
         }
 
-        public virtual bool ContainsFilterText(string filterStr)
+        protected virtual bool ContainsFilterText(string filterStr)
         {
             return string.IsNullOrEmpty(filterStr) || (Text1 != null && Text1.IndexOf(filterStr, StringComparison.CurrentCultureIgnoreCase) >= 0);
         }
 
-        /// <summary>Shows the node when it or a descendant contains the filter text; true when shown.</summary>
-        public virtual bool ApplyFilter(string filterStr)
+        /// <summary>Shows the node when it or a descendant contains the filter text; returns how many nodes of the branch match.</summary>
+        public virtual int ApplyFilter(string filterStr)
         {
-            bool childVisible = false;
+            int count = 0;
             foreach (TreeItemVM node in Nodes)
-                childVisible |= node.ApplyFilter(filterStr);
-            IsVisible = childVisible || ContainsFilterText(filterStr);
-            return IsVisible;
+                count += node.ApplyFilter(filterStr);
+            if (ContainsFilterText(filterStr))
+                count++;
+            IsVisible = count > 0;
+            return count;
         }
 
         public void SetExpandStateAllItems(bool expanded)
@@ -123,6 +122,19 @@ namespace Welvidor.WPFAPI.ViewModels
             IsExpanded = expanded;
             foreach (TreeItemVM node in Nodes)
                 node.SetExpandStateAllItems(expanded);
+        }
+
+        /// <summary>Expands or collapses the branch as its view shows it; returns the leaves the view shows.</summary>
+        public List<TreeItemVM> SetExpandStateAllViewItems(bool expanded)
+        {
+            IsExpanded = expanded;
+            List<TreeItemVM> leaves = new List<TreeItemVM>();
+            IEnumerable<TreeItemVM> shown = NodesView != null ? NodesView.Cast<TreeItemVM>().ToList() : Nodes.Where(n => n.IsVisible);
+            foreach (TreeItemVM node in shown)
+                leaves.AddRange(node.SetExpandStateAllViewItems(expanded));
+            if (Nodes.Count == 0)
+                leaves.Add(this);
+            return leaves;
         }
 
         /// <summary>Expands this node and all its ancestors.</summary>

@@ -1,31 +1,41 @@
-// Replaces Welvidor.WPFAPI's VMBase (maker's WPF library): view-model base with a named value store and change notification.
-using System.Collections.Generic;
+// Replaces Welvidor.WPFAPI's VMBase (maker's WPF library): view-model base with a named value store, change notification and property validation.
 using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
 
 namespace Welvidor.WPFAPI.ViewModels
 {
-    public partial class VMBase : INotifyPropertyChanged
+    public partial class VMBase : ObservableVMBase, IDataErrorInfo
     {
-        private readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public T PropertyValue<T>(string propertyName)
+        public VMBase()
         {
-            return m_values.TryGetValue(propertyName, out object value) && value is T typed ? typed : default(T);
+            InUse = true;
         }
+
+        /// <summary>Whether the item or window is in use (enabled for its task); true at first.</summary>
+        public virtual bool InUse { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 
         public void SetPropertyValue<T>(string propertyName, T value)
         {
-            if (m_values.TryGetValue(propertyName, out object old) && Equals(old, value))
-                return;
-            m_values[propertyName] = value;
-            NotifyPropertyChanged(propertyName);
+            StoreValue(propertyName, value);
         }
 
-        public void NotifyPropertyChanged(string propertyName)
+        /// <summary>The validation error of the property, or null when its value is valid.</summary>
+        public virtual string OnValidate(string propertyName)
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            return null;
         }
+
+        /// <summary>True when no public property has a validation error.</summary>
+        public bool ValidateProperties()
+        {
+            return GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.GetIndexParameters().Length == 0)
+                .All(p => string.IsNullOrEmpty(OnValidate(p.Name)));
+        }
+
+        string IDataErrorInfo.this[string columnName] => OnValidate(columnName);
+
+        string IDataErrorInfo.Error => null;
     }
 }

@@ -74,7 +74,7 @@ namespace Welvidor.BelviLix.GUI.ViewModels // CRevBendChangerSettingToolBarVM
         /// <param name="val">actual value in <see cref="PipeLength"/> field</param>
         /// <param name="str">allowed range hint when the value is out of range</param>
         /// <returns>if value is in range true</returns>
-        private bool ValidatePipeLength(int val, out string str)
+        private bool ValidatePipeLength(int val, ref string str)
         {
             // The bounds are inclusive, so 3 and 1000 pass and 2 or 1001 fail. The same bounds
             // appear in the toolbar view model, so change both together.
@@ -93,7 +93,7 @@ namespace Welvidor.BelviLix.GUI.ViewModels // CRevBendChangerSettingToolBarVM
         /// <param name="val">actual value in <see cref="PipeLengthThreshold"/> field</param>
         /// <param name="str">allowed range hint when the value is out of range</param>
         /// <returns>if value is in range true</returns>
-        private bool ValidatePipeLengthThreshold(int val, out string str)
+        private bool ValidatePipeLengthThreshold(int val, ref string str)
         {
             // This check matches ValidatePipeLength, with inclusive bounds of 3 to 1000.
             if (val >= 3 && val <= 1000)

@@ -58,7 +58,7 @@ namespace Welvidor.BelviLix.GUI.ViewModels // CRevBendChangerToolBarVM
         /// <param name="val">actual value in <see cref="PipeLength"/> field</param>
         /// <param name="str">allowed range hint when the value is out of range</param>
         /// <returns>if value is in range true</returns>
-        private bool ValidatePipeLength(int val, out string str)
+        private bool ValidatePipeLength(int val, ref string str)
         {
             // The bounds are inclusive, from 3 to 1000. Keep them in step with
             // CRevBendChangerSettingToolBarVM.
@@ -77,7 +77,7 @@ namespace Welvidor.BelviLix.GUI.ViewModels // CRevBendChangerToolBarVM
         /// <param name="val">actual value in <see cref="PipeLengthThreshold"/> field</param>
         /// <param name="str">allowed range hint when the value is out of range</param>
         /// <returns>if value is in range true</returns>
-        private bool ValidatePipeLengthThreshold(int val, out string str)
+        private bool ValidatePipeLengthThreshold(int val, ref string str)
         {
             // The bounds are inclusive, from 3 to 1000, the same as PipeLength.
             if (val >= 3 && val <= 1000)

@@ -106,7 +106,7 @@ namespace Welvidor.BelviLix.GUI.UserControls.Ecodial
                 dataGrid.BeginEdit(e);
                 // A text box is preferred so that typing goes straight into the value; any other
                 // control is the fallback.
-                var focusElement = StaticDialogUtils.FindVisualChild<TextBox>(e.OriginalSource as DataGridCell);
+                Control focusElement = StaticDialogUtils.FindVisualChild<TextBox>(e.OriginalSource as DataGridCell);
                 if (focusElement == null)
                     focusElement = StaticDialogUtils.FindVisualChild<Control>(e.OriginalSource as DataGridCell);
                 focusElement?.Focus();

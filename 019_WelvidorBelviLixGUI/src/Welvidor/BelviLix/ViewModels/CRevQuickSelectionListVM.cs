@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Welvidor.BelviLix.GUI.Utility;
 using Welvidor.WPFAPI.ViewModels;
@@ -65,10 +66,10 @@ namespace Welvidor.BelviLix.ViewModels
             };
         }
 
-        public CRevQuickSelectionListVM CreateDuplicatingTargetList(string header1, Type listType)
+        public CRevQuickSelectionListVM CreateDuplicatingTargetList(string header1, Type listType = null)
         {
             TargetList = new CRevQuickSelectionListVM(header1);
-            TargetList.SetDataSource((IList)Activator.CreateInstance(listType));
+            TargetList.SetDataSource((IList)Activator.CreateInstance(listType ?? typeof(List<SimpleItemVM>)));
             CopyActivatedItem = true;
             return TargetList;
         }

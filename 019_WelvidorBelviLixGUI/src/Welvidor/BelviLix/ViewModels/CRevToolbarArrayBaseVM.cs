@@ -135,7 +135,7 @@ namespace Welvidor.BelviLix.ViewModels
         /// <param name="val">The rotation value.</param>
         /// <param name="str">The error string of a validation error.</param>
         /// <returns>Whether the given value is acceptable.</returns>
-        protected Boolean ValidateInput(String val, out String str)
+        protected Boolean ValidateInput(String val, ref String str)
         {
             str = String.Empty;
             Boolean result = true;

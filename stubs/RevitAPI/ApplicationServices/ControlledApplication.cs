@@ -1,4 +1,7 @@
-// Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+// Stand-in for Autodesk.Revit.ApplicationServices.ControlledApplication of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+using System;
+using Autodesk.Revit.DB.Events;
+
 namespace Autodesk.Revit.ApplicationServices;
 
 public partial class ControlledApplication
@@ -8,4 +11,9 @@ public partial class ControlledApplication
 	public string VersionName => "Autodesk Revit " + VersionNumber;
 
 	public LanguageType Language { get; set; } = LanguageType.English_USA;
+
+	public event EventHandler<ApplicationInitializedEventArgs> ApplicationInitialized;
+
+	/// <summary>Raised by the host once every add-in has started.</summary>
+	public void RaiseApplicationInitialized() => ApplicationInitialized?.Invoke(this, new ApplicationInitializedEventArgs());
 }

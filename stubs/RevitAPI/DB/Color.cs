@@ -3,4 +3,20 @@ namespace Autodesk.Revit.DB;
 
 public partial class Color
 {
+	public static readonly Color InvalidColorValue = new Color(0, 0, 0) { IsValid = false };
+
+	public Color(byte red, byte green, byte blue)
+	{
+		Red = red;
+		Green = green;
+		Blue = blue;
+	}
+
+	public byte Red { get; set; }
+
+	public byte Green { get; set; }
+
+	public byte Blue { get; set; }
+
+	public bool IsValid { get; private set; } = true;
 }

@@ -43,6 +43,9 @@ public partial class Document
 
 	public Settings Settings { get; }
 
+	/// <summary>The elements the model file lists as selected when it is opened.</summary>
+	internal List<ElementId> ModelSelection { get; set; } = new List<ElementId>();
+
 	/// <summary>What changed since the document was opened, one line a change ("added …", "removed …", "changed …").</summary>
 	public List<string> ChangeLog { get; } = new List<string>();
 
@@ -105,4 +108,81 @@ public partial class Document
 	}
 
 	internal DocumentSnapshot TakeSnapshot() => new DocumentSnapshot(this);
+
+	public bool IsValidObject => true;
+
+	public Autodesk.Revit.Creation.Document Create => new Autodesk.Revit.Creation.Document(this);
+
+	public ProjectInfo ProjectInformation => elements.Values.OfType<ProjectInfo>().FirstOrDefault() ?? AddElement(new ProjectInfo { Category = GetCategory(BuiltInCategory.OST_ProjectInformation), Name = "Project Information" }, false);
+
+	public ProjectLocation ActiveProjectLocation { get; } = new ProjectLocation();
+
+	public BindingMap ParameterBindings { get; } = new BindingMap();
+
+	/// <summary>The family's types and parameters when this is a family document.</summary>
+	public FamilyManager FamilyManager { get; internal set; }
+
+	public Family OwnerFamily { get; internal set; }
+
+	public Units GetUnits() => new Units(UnitSystem.Metric);
+
+	public WorksetTable GetWorksetTable() => worksetTable ??= new WorksetTable();
+
+	private WorksetTable worksetTable;
+
+	public ElementId GetDefaultElementTypeId(ElementTypeGroup group) => elements.Values.OfType<ElementType>().FirstOrDefault(t => t.TypeGroup == group)?.Id ?? ElementId.InvalidElementId;
+
+	public event EventHandler<Autodesk.Revit.DB.Events.DocumentClosingEventArgs> DocumentClosing;
+
+	/// <summary>Closes the document: raises DocumentClosing and drops it from the application.</summary>
+	public bool Close(bool saveModified)
+	{
+		DocumentClosing?.Invoke(this, new Autodesk.Revit.DB.Events.DocumentClosingEventArgs(this));
+		Application?.documents.Remove(this);
+		return true;
+	}
+
+	public bool Close() => Close(true);
+
+	public void Dispose()
+	{
+	}
+
+	public void SaveAs(string filepath, SaveAsOptions options) => PathName = filepath;
+
+	public void SaveAs(string filepath) => PathName = filepath;
+
+	public void Save()
+	{
+	}
+
+	/// <summary>Opens a family for editing: a family document holding the family's types.</summary>
+	public Document EditFamily(Family family)
+	{
+		Document familyDocument = new Document { Title = family.Name, IsFamilyDocument = true, Application = Application };
+		familyDocument.OwnerFamily = familyDocument.AddElement(new Family { Name = family.Name, Category = familyDocument.GetCategory(family.Category?.BuiltInCategory ?? BuiltInCategory.INVALID) }, false);
+		familyDocument.FamilyManager = new FamilyManager(familyDocument, elements.Values.OfType<FamilySymbol>().Where(s => s.FamilyId == family.Id).Select(s => s.Name));
+		return familyDocument;
+	}
+
+	/// <summary>Loads a family file: in the stand-in, a family already in the document of that file's name.</summary>
+	public bool LoadFamily(string filename, out Family family)
+	{
+		family = elements.Values.OfType<Family>().FirstOrDefault(f => f.Name == System.IO.Path.GetFileNameWithoutExtension(filename));
+		return family != null;
+	}
+
+	public bool LoadFamily(string filename, IFamilyLoadOptions familyLoadOptions, out Family family) => LoadFamily(filename, out family);
+
+	public bool LoadFamily(string filename) => LoadFamily(filename, out _);
+
+	public Family LoadFamily(Document targetDocument, IFamilyLoadOptions familyLoadOptions) => targetDocument.elements.Values.OfType<Family>().FirstOrDefault(f => f.Name == Title);
+
+	public Family LoadFamily(Document targetDocument) => LoadFamily(targetDocument, null);
+
+	public bool LoadFamilySymbol(string filename, string name, out FamilySymbol symbol)
+	{
+		symbol = LoadFamily(filename, out Family family) ? elements.Values.OfType<FamilySymbol>().FirstOrDefault(s => s.FamilyId == family.Id && s.Name == name) : null;
+		return symbol != null;
+	}
 }

@@ -1,6 +1,40 @@
 // Stand-in for Autodesk.Revit.DB.MEPSystem of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+using System.Linq;
+
 namespace Autodesk.Revit.DB;
 
+/// <summary>A system of connected elements; its members are the elements whose connectors name it.</summary>
 public partial class MEPSystem : Element
 {
+	internal ElementId BaseEquipmentId { get; set; } = ElementId.InvalidElementId;
+
+	public FamilyInstance BaseEquipment => Document?.GetElement(BaseEquipmentId) as FamilyInstance;
+
+	public Connector BaseEquipmentConnector => BaseEquipment?.MEPModel?.ConnectorManager.connectors.FirstOrDefault(c => c.MEPSystem == this);
+
+	public ElementSet Elements
+	{
+		get
+		{
+			ElementSet set = new ElementSet();
+			foreach (Element element in Document.elements.Values.Where(e => e.Id != BaseEquipmentId && ConnectorsOf(e).Any(c => c.MEPSystem == this)))
+			{
+				set.Insert(element);
+			}
+			return set;
+		}
+	}
+
+	public bool IsEmpty => Elements.IsEmpty;
+
+	public ConnectorManager ConnectorManager { get; internal set; }
+
+	public bool IsValid => true;
+
+	internal static System.Collections.Generic.IEnumerable<Connector> ConnectorsOf(Element element) => element switch
+	{
+		MEPCurve curve => curve.ConnectorManager.connectors,
+		FamilyInstance instance when instance.MEPModel != null => instance.MEPModel.ConnectorManager.connectors,
+		_ => Enumerable.Empty<Connector>()
+	};
 }

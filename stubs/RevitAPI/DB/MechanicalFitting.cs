@@ -3,4 +3,11 @@ namespace Autodesk.Revit.DB;
 
 public partial class MechanicalFitting : MEPModel
 {
+	internal MechanicalFitting(Element owner, PartType partType)
+		: base(owner)
+	{
+		PartType = partType;
+	}
+
+	public PartType PartType { get; }
 }

@@ -3,4 +3,11 @@ namespace Autodesk.Revit.DB;
 
 public partial class OverrideGraphicSettings
 {
+	public Color ProjectionLineColor { get; private set; } = Color.InvalidColorValue;
+
+	public OverrideGraphicSettings SetProjectionLineColor(Color color)
+	{
+		ProjectionLineColor = color;
+		return this;
+	}
 }

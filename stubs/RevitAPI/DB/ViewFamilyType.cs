@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB;
 
 public partial class ViewFamilyType : ElementType
 {
+	public ViewFamily ViewFamily { get; internal set; }
 }

@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB;
 
 public partial class ViewSchedule : TableView
 {
+	public bool IsTitleblockRevisionSchedule { get; internal set; }
 }

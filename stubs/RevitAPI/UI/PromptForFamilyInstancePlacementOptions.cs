@@ -3,4 +3,7 @@ namespace Autodesk.Revit.UI;
 
 public partial class PromptForFamilyInstancePlacementOptions
 {
+	public FaceBasedPlacementType FaceBasedPlacementType { get; set; }
+
+	public bool PlaceAirTerminalOnDuct { get; set; }
 }

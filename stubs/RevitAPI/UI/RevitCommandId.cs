@@ -3,4 +3,16 @@ namespace Autodesk.Revit.UI;
 
 public partial class RevitCommandId
 {
+	private RevitCommandId(string name)
+	{
+		Name = name;
+	}
+
+	public string Name { get; }
+
+	public static RevitCommandId LookupPostableCommandId(PostableCommand postableCommand) => new RevitCommandId("ID_" + postableCommand);
+
+	public static RevitCommandId LookupCommandId(string name) => new RevitCommandId(name);
+
+	public override string ToString() => Name;
 }

@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB.Architecture;
 
 public partial class Room : SpatialElement
 {
+	public bool IsPointInRoom(XYZ point) => Contains(point);
 }

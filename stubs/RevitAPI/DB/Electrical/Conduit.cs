@@ -3,4 +3,6 @@ namespace Autodesk.Revit.DB.Electrical;
 
 public partial class Conduit : CableTrayConduitBase
 {
+	public static Conduit Create(Document document, ElementId typeId, XYZ startPoint, XYZ endPoint, ElementId levelId) =>
+		Create<Conduit>(document, typeId, levelId, startPoint, endPoint, BuiltInCategory.OST_Conduit, Domain.DomainCableTrayConduit);
 }

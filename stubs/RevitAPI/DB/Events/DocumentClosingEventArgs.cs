@@ -3,4 +3,18 @@ namespace Autodesk.Revit.DB.Events;
 
 public partial class DocumentClosingEventArgs : System.EventArgs
 {
+	internal DocumentClosingEventArgs(Document document)
+	{
+		Document = document;
+	}
+
+	public Document Document { get; }
+
+	public int DocumentId => Document.GetHashCode();
+
+	public bool Cancellable => true;
+
+	public bool IsCancelled { get; private set; }
+
+	public void Cancel() => IsCancelled = true;
 }

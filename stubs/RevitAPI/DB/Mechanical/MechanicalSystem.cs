@@ -3,4 +3,7 @@ namespace Autodesk.Revit.DB.Mechanical;
 
 public partial class MechanicalSystem : MEPSystem
 {
+	public DuctSystemType SystemType { get; set; }
+
+	public ElementSet DuctNetwork => Elements;
 }

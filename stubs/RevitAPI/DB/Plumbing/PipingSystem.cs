@@ -3,4 +3,9 @@ namespace Autodesk.Revit.DB.Plumbing;
 
 public partial class PipingSystem : MEPSystem
 {
+	public PipeSystemType SystemType { get; set; }
+
+	public ElementSet PipingNetwork => Elements;
+
+	public bool IsHydraulicLoopBoundary(Connector connector) => false;
 }

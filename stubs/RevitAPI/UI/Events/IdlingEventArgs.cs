@@ -3,4 +3,7 @@ namespace Autodesk.Revit.UI.Events;
 
 public partial class IdlingEventArgs : System.EventArgs
 {
+	public void SetRaiseWithoutDelay()
+	{
+	}
 }

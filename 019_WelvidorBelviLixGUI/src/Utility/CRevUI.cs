@@ -312,7 +312,7 @@ namespace Welvidor.BelviLix.GUI.Utility
             // Resource keys are the prefix plus the id zero-padded to six digits, e.g. id 42 gives
             // "QBASE_000042"; ids over 999999 keep all their digits.
             string keyId = "QBASE_" + id.ToString("D6");
-            string localString = PmResources.PmResources.getResText(keyId);
+            string localString = global::PmResources.PmResources.getResText(keyId);
             // A missing or empty resource falls back to the default, so an unlocalized id still
             // shows readable text.
             if (string.IsNullOrEmpty(localString)) return defaultStr;

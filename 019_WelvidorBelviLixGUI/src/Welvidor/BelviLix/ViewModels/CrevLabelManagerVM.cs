@@ -52,7 +52,7 @@ namespace Welvidor.BelviLix.ViewModels
       Func<string, bool, bool> isLabelOkFunc = IsLabelOk;
       LabelEditDlg = new CRevLabelItemEditDlgVM(isLabelOkFunc);
       LabelEditDlg.IsEdit = false;
-      LabelEditDlg.Message = BelviLix.GUI.Utility.LocalString.Get(74303, "Label") + ":";
+      LabelEditDlg.Message = LocalString.Get(74303, "Label") + ":";
 
       CreateLabelList();
     }

@@ -14,6 +14,20 @@ public partial class ControlledApplication
 
 	public event EventHandler<ApplicationInitializedEventArgs> ApplicationInitialized;
 
+	public event EventHandler<DocumentChangedEventArgs> DocumentChanged;
+
+	public event EventHandler<DocumentSavingEventArgs> DocumentSaving;
+
+	public event EventHandler<DocumentSavingAsEventArgs> DocumentSavingAs;
+
+	public event EventHandler<DocumentSynchronizingWithCentralEventArgs> DocumentSynchronizingWithCentral;
+
 	/// <summary>Raised by the host once every add-in has started.</summary>
 	public void RaiseApplicationInitialized() => ApplicationInitialized?.Invoke(this, new ApplicationInitializedEventArgs());
+
+	internal void RaiseDocumentChanged(DocumentChangedEventArgs args) => DocumentChanged?.Invoke(this, args);
+
+	internal void RaiseDocumentSaving(DocumentSavingEventArgs args) => DocumentSaving?.Invoke(this, args);
+
+	internal void RaiseDocumentSavingAs(DocumentSavingAsEventArgs args) => DocumentSavingAs?.Invoke(this, args);
 }

@@ -1,4 +1,6 @@
 // Stand-in for Autodesk.Revit.DB.Category of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+using System.Linq;
+
 namespace Autodesk.Revit.DB;
 
 public partial class Category
@@ -24,6 +26,8 @@ public partial class Category
 	public CategoryType CategoryType { get; internal set; } = CategoryType.Model;
 
 	public bool AllowsBoundParameters { get; internal set; } = true;
+
+	public CategoryNameMap SubCategories => new CategoryNameMap(Document.categories.Values.Where(c => c.Parent == this));
 
 	public bool IsTagCategory => Name.EndsWith("Tags");
 

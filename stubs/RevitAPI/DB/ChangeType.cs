@@ -1,6 +1,28 @@
 // Stand-in for Autodesk.Revit.DB.ChangeType of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
 namespace Autodesk.Revit.DB;
 
+/// <summary>What kind of change triggers an updater: additions, deletions, geometry, any, or a parameter.</summary>
 public partial class ChangeType
 {
+	[System.Flags]
+	internal enum Kinds
+	{
+		Addition = 1,
+		Deletion = 2,
+		Geometry = 4,
+		Parameter = 8,
+		Any = 15
+	}
+
+	internal ChangeType(Kinds kinds, ElementId parameterId = null)
+	{
+		Kind = kinds;
+		ParameterId = parameterId;
+	}
+
+	internal Kinds Kind { get; }
+
+	internal ElementId ParameterId { get; }
+
+	public static ChangeType ConcatenateChangeTypes(ChangeType changeType1, ChangeType changeType2) => new ChangeType(changeType1.Kind | changeType2.Kind, changeType1.ParameterId ?? changeType2.ParameterId);
 }

@@ -86,5 +86,48 @@ public abstract partial class Curve : GeometryObject
 		IsBound = true;
 	}
 
+	public Reference Reference { get; internal set; }
+
+	public Reference GetEndPointReference(int index) => Reference;
+
+	/// <summary>Where two curves meet (straight pieces between their sample points, in 3D).</summary>
+	public SetComparisonResult Intersect(Curve curve, out IntersectionResultArray resultArray)
+	{
+		resultArray = new IntersectionResultArray();
+		for (int i = 1; i < points.Count; i++)
+		{
+			for (int j = 1; j < curve.points.Count; j++)
+			{
+				XYZ p = SegmentIntersection(points[i - 1], points[i], curve.points[j - 1], curve.points[j]);
+				if (p != null)
+				{
+					resultArray.Append(new IntersectionResult(p, 0, Project(p).Parameter));
+				}
+			}
+		}
+		return resultArray.IsEmpty ? SetComparisonResult.Disjoint : SetComparisonResult.Overlap;
+	}
+
+	public SetComparisonResult Intersect(Curve curve) => Intersect(curve, out _);
+
+	private static XYZ SegmentIntersection(XYZ a, XYZ b, XYZ c, XYZ d)
+	{
+		XYZ u = b - a, v = d - c, w = a - c;
+		XYZ n = u.CrossProduct(v);
+		double nn = n.DotProduct(n);
+		if (nn < 1e-18)
+		{
+			return null;
+		}
+		double s = v.CrossProduct(w).DotProduct(n) / nn;
+		double t = u.CrossProduct(w).DotProduct(n) / nn;
+		if (s < -1e-9 || s > 1 + 1e-9 || t < -1e-9 || t > 1 + 1e-9)
+		{
+			return null;
+		}
+		XYZ p = a + u * s, q = c + v * t;
+		return p.DistanceTo(q) < 1e-6 ? p : null;
+	}
+
 	public virtual IList<XYZ> Tessellate() => points.ToList();
 }

@@ -148,13 +148,15 @@ public partial class Document
 	{
 	}
 
-	public void SaveAs(string filepath, SaveAsOptions options) => PathName = filepath;
-
-	public void SaveAs(string filepath) => PathName = filepath;
-
-	public void Save()
+	public void SaveAs(string filepath, SaveAsOptions options)
 	{
+		Application?.RaiseDocumentSavingAs(new Autodesk.Revit.DB.Events.DocumentSavingAsEventArgs(this));
+		PathName = filepath;
 	}
+
+	public void SaveAs(string filepath) => SaveAs(filepath, null);
+
+	public void Save() => Application?.RaiseDocumentSaving(new Autodesk.Revit.DB.Events.DocumentSavingEventArgs(this));
 
 	/// <summary>Opens a family for editing: a family document holding the family's types.</summary>
 	public Document EditFamily(Family family)

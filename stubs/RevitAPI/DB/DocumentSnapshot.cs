@@ -17,6 +17,8 @@ internal class DocumentSnapshot
 
 	private readonly int changeCount;
 
+	private readonly Dictionary<Element, Dictionary<System.Guid, ExtensibleStorage.Entity>> entities;
+
 	public DocumentSnapshot(Document document)
 	{
 		this.document = document;
@@ -24,6 +26,18 @@ internal class DocumentSnapshot
 		values = elements.SelectMany(e => e.parameterList).ToDictionary(p => p, p => p.Value);
 		names = elements.ToDictionary(e => e, e => (e.Name, e.TypeId));
 		changeCount = document.ChangeLog.Count;
+		entities = elements.ToDictionary(e => e, e => new Dictionary<System.Guid, ExtensibleStorage.Entity>(e.entities));
+	}
+
+	/// <summary>What changed since the snapshot: elements added, modified (a parameter or the name changed), deleted.</summary>
+	public Autodesk.Revit.DB.Events.DocumentChangedEventArgs Changes(Autodesk.Revit.DB.Events.UndoOperation operation)
+	{
+		HashSet<Element> before = new HashSet<Element>(elements);
+		List<Element> now = document.elements.Values.ToList();
+		List<ElementId> added = now.Where(e => !before.Contains(e)).Select(e => e.Id).ToList();
+		List<ElementId> deleted = elements.Where(e => !document.elements.ContainsKey(e.Id.Value)).Select(e => e.Id).ToList();
+		List<ElementId> modified = now.Where(e => before.Contains(e) && (names[e].Name != e.Name || e.parameterList.Any(p => !values.TryGetValue(p, out object v) || !Equals(v, p.Value)))).Select(e => e.Id).ToList();
+		return new Autodesk.Revit.DB.Events.DocumentChangedEventArgs(document, operation, added, modified, deleted);
 	}
 
 	public void Restore()
@@ -34,6 +48,11 @@ internal class DocumentSnapshot
 			document.elements[element.Id.Value] = element;
 			element.parameterList.RemoveAll(p => !values.ContainsKey(p));
 			element.TypeId = names[element].TypeId;
+			element.entities.Clear();
+			foreach (KeyValuePair<System.Guid, ExtensibleStorage.Entity> pair in entities[element])
+			{
+				element.entities[pair.Key] = pair.Value;
+			}
 		}
 		foreach (KeyValuePair<Parameter, object> pair in values)
 		{

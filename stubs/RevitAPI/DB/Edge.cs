@@ -3,4 +3,9 @@ namespace Autodesk.Revit.DB;
 
 public partial class Edge : GeometryObject
 {
+	internal Curve Curve { get; set; }
+
+	public Curve AsCurve() => Curve;
+
+	public double ApproximateLength => Curve?.Length ?? 0;
 }

@@ -105,5 +105,37 @@ public partial class Element
 		return parameter;
 	}
 
+	public static ChangeType GetChangeTypeAny() => new ChangeType(ChangeType.Kinds.Any);
+
+	public static ChangeType GetChangeTypeElementAddition() => new ChangeType(ChangeType.Kinds.Addition);
+
+	public static ChangeType GetChangeTypeElementDeletion() => new ChangeType(ChangeType.Kinds.Deletion);
+
+	public static ChangeType GetChangeTypeGeometry() => new ChangeType(ChangeType.Kinds.Geometry);
+
+	public static ChangeType GetChangeTypeParameter(ElementId parameterId) => new ChangeType(ChangeType.Kinds.Parameter, parameterId);
+
+	public static ChangeType GetChangeTypeParameter(Parameter parameter) => new ChangeType(ChangeType.Kinds.Parameter, parameter.Id);
+
+	/// <summary>The elements that belong to this one (those naming it as host, super component, group or assembly).</summary>
+	public IList<ElementId> GetDependentElements(ElementFilter filter) => Document.elements.Values
+		.Where(e => (e is FamilyInstance fi && (fi.Host == this || fi.SuperComponent == this)) || e.GroupId == Id || e.AssemblyInstanceId == Id || (e is InsulationLiningBase i && i.HostElementId == Id))
+		.Where(e => filter == null || filter.PassesElement(e)).Select(e => e.Id).ToList();
+
+	internal readonly Dictionary<System.Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity> entities = new Dictionary<System.Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity>();
+
+	public Autodesk.Revit.DB.ExtensibleStorage.Entity GetEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema schema) =>
+		entities.TryGetValue(schema.GUID, out var entity) ? entity.Copy() : new Autodesk.Revit.DB.ExtensibleStorage.Entity();
+
+	public void SetEntity(Autodesk.Revit.DB.ExtensibleStorage.Entity entity)
+	{
+		entities[entity.Schema.GUID] = entity.Copy();
+		Document?.ChangeLog.Add($"changed {this}: entity of schema {entity.Schema.SchemaName}");
+	}
+
+	public bool DeleteEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema schema) => entities.Remove(schema.GUID);
+
+	public IList<System.Guid> GetEntitySchemaGuids() => entities.Keys.ToList();
+
 	public override string ToString() => $"{GetType().Name} {Id} '{Name}'";
 }

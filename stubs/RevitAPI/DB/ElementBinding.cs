@@ -3,4 +3,14 @@ namespace Autodesk.Revit.DB;
 
 public abstract partial class ElementBinding
 {
+	protected ElementBinding()
+	{
+	}
+
+	protected ElementBinding(CategorySet categories)
+	{
+		Categories = categories;
+	}
+
+	public CategorySet Categories { get; set; } = new CategorySet();
 }

@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB;
 
 public partial class Ellipse : Curve
 {
+	public XYZ Center { get; internal set; } = XYZ.Zero;
 }

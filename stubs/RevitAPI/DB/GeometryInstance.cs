@@ -3,4 +3,13 @@ namespace Autodesk.Revit.DB;
 
 public partial class GeometryInstance : GeometryObject
 {
+	public Transform Transform { get; internal set; } = Transform.Identity;
+
+	public GeometryElement SymbolGeometry { get; internal set; } = new GeometryElement();
+
+	public GeometryElement GetInstanceGeometry() => SymbolGeometry.GetTransformed(Transform);
+
+	public GeometryElement GetInstanceGeometry(Transform transform) => SymbolGeometry.GetTransformed(transform);
+
+	public GeometryElement GetSymbolGeometry() => SymbolGeometry;
 }

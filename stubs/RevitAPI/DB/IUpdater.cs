@@ -3,4 +3,11 @@ namespace Autodesk.Revit.DB;
 
 public interface IUpdater
 {
+	void Execute(UpdaterData data);
+
+	UpdaterId GetUpdaterId();
+
+	string GetUpdaterName();
+
+	string GetAdditionalInformation();
 }

@@ -3,4 +3,12 @@ namespace Autodesk.Revit.DB;
 
 public partial class InstanceBinding : ElementBinding
 {
+	public InstanceBinding()
+	{
+	}
+
+	public InstanceBinding(CategorySet categories)
+		: base(categories)
+	{
+	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for Autodesk.Revit.DB.Plane of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
 namespace Autodesk.Revit.DB;
 
-public partial class Plane
+public partial class Plane : Surface
 {
 	private Plane(XYZ normal, XYZ origin, XYZ xVec)
 	{
@@ -31,7 +31,7 @@ public partial class Plane
 	public static Plane CreateByThreePoints(XYZ a, XYZ b, XYZ c) => new Plane((b - a).CrossProduct(c - a), a, b - a);
 
 	/// <summary>The point projected on the plane, as plane coordinates, and its distance.</summary>
-	public void Project(XYZ point, out UV uv, out double distance)
+	public override void Project(XYZ point, out UV uv, out double distance)
 	{
 		XYZ v = point - Origin;
 		uv = new UV(v.DotProduct(XVec), v.DotProduct(YVec));

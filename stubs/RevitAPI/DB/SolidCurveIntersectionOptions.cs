@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB;
 
 public partial class SolidCurveIntersectionOptions
 {
+	public SolidCurveIntersectionMode ResultType { get; set; } = SolidCurveIntersectionMode.CurveSegmentsInside;
 }

@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB;
 
 public abstract partial class Surface
 {
+	public abstract void Project(XYZ point, out UV uv, out double distance);
 }

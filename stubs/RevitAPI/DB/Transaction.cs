@@ -63,7 +63,9 @@ public partial class Transaction : IDisposable
 			throw new Autodesk.Revit.Exceptions.InvalidOperationException("The transaction has not been started.");
 		}
 		document.openTransactions--;
-		return status = TransactionStatus.Committed;
+		status = TransactionStatus.Committed;
+		document.Application?.RaiseDocumentChanged(snapshot.Changes(Autodesk.Revit.DB.Events.UndoOperation.TransactionCommitted));
+		return status;
 	}
 
 	public TransactionStatus Commit(FailureHandlingOptions options)

@@ -3,4 +3,12 @@ namespace Autodesk.Revit.DB;
 
 public partial class TypeBinding : ElementBinding
 {
+	public TypeBinding()
+	{
+	}
+
+	public TypeBinding(CategorySet categories)
+		: base(categories)
+	{
+	}
 }

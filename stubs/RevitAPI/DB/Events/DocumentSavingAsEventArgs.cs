@@ -3,4 +3,10 @@ namespace Autodesk.Revit.DB.Events;
 
 public partial class DocumentSavingAsEventArgs : System.EventArgs
 {
+	internal DocumentSavingAsEventArgs(Document document)
+	{
+		Document = document;
+	}
+
+	public Document Document { get; }
 }

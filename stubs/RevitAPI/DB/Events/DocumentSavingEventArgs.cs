@@ -3,4 +3,10 @@ namespace Autodesk.Revit.DB.Events;
 
 public partial class DocumentSavingEventArgs : System.EventArgs
 {
+	internal DocumentSavingEventArgs(Document document)
+	{
+		Document = document;
+	}
+
+	public Document Document { get; }
 }

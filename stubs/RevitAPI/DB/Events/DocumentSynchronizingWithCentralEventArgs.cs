@@ -3,4 +3,10 @@ namespace Autodesk.Revit.DB.Events;
 
 public partial class DocumentSynchronizingWithCentralEventArgs : System.EventArgs
 {
+	internal DocumentSynchronizingWithCentralEventArgs(Document document)
+	{
+		Document = document;
+	}
+
+	public Document Document { get; }
 }

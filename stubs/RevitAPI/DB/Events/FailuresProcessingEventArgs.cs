@@ -3,4 +3,16 @@ namespace Autodesk.Revit.DB.Events;
 
 public partial class FailuresProcessingEventArgs : System.EventArgs
 {
+	private readonly FailuresAccessor accessor;
+
+	internal FailuresProcessingEventArgs(FailuresAccessor accessor)
+	{
+		this.accessor = accessor;
+	}
+
+	internal FailureProcessingResult ProcessingResult { get; private set; } = FailureProcessingResult.Continue;
+
+	public FailuresAccessor GetFailuresAccessor() => accessor;
+
+	public void SetProcessingResult(FailureProcessingResult result) => ProcessingResult = result;
 }

@@ -3,4 +3,18 @@ namespace Autodesk.Revit.DB.ExtensibleStorage;
 
 public partial class FieldBuilder
 {
+	private readonly Field field;
+
+	internal FieldBuilder(Field field)
+	{
+		this.field = field;
+	}
+
+	public FieldBuilder SetDocumentation(string documentation)
+	{
+		field.Documentation = documentation;
+		return this;
+	}
+
+	public FieldBuilder SetSpec(ForgeTypeId specTypeId) => this;
 }

@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB.Mechanical;
 
 public partial class DuctInsulation : InsulationLiningBase
 {
+	public static DuctInsulation Create(Document document, ElementId hostElementId, ElementId typeId, double thickness) => Create<DuctInsulation>(document, hostElementId, typeId, thickness, BuiltInCategory.OST_DuctInsulations);
 }

@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB.Mechanical;
 
 public partial class DuctLining : InsulationLiningBase
 {
+	public static DuctLining Create(Document document, ElementId hostElementId, ElementId typeId, double thickness) => Create<DuctLining>(document, hostElementId, typeId, thickness, BuiltInCategory.OST_DuctLinings);
 }

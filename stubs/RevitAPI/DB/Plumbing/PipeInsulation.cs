@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB.Plumbing;
 
 public partial class PipeInsulation : InsulationLiningBase
 {
+	public static PipeInsulation Create(Document document, ElementId hostElementId, ElementId typeId, double thickness) => Create<PipeInsulation>(document, hostElementId, typeId, thickness, BuiltInCategory.OST_PipeInsulations);
 }

@@ -9,6 +9,17 @@ public abstract partial class CBaseParameter : IDisposable
 
 	public abstract bool hasValue { get; }
 
+	/// <summary>Whether the element has the parameter.</summary>
+	public abstract bool paramExists { get; }
+
+	public abstract string asString();
+
+	public abstract bool set(int value);
+
+	public abstract bool set(double value);
+
+	public abstract bool set(string value);
+
 	public virtual void Dispose()
 	{
 	}

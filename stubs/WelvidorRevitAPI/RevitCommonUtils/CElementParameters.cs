@@ -12,7 +12,10 @@ public partial class CElementParameters : IDisposable
 		this.element = element;
 	}
 
-	public Element element { get; }
+	public Element element { get; private set; }
+
+	/// <summary>Points the helper at another element.</summary>
+	public void setElement(Element element) => this.element = element;
 
 	/// <summary>The parameters of the element's type.</summary>
 	public static CElementParameters typeParameters(Element element) => new CElementParameters(element?.Document?.GetElement(element.GetTypeId()));

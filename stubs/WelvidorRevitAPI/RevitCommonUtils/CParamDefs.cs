@@ -12,13 +12,20 @@ public partial class CParamDefs
 
 	private readonly Dictionary<CSharedParamId, CSharedParamDef> m_definitions = new Dictionary<CSharedParamId, CSharedParamDef>();
 
+	private readonly Application m_app;
+
+	private CParamDefs(Application app)
+	{
+		m_app = app;
+	}
+
 	/// <summary>The definitions of the session.</summary>
-	public static CParamDefs instance(Application app) => sm_instances.GetValue(app, a => new CParamDefs());
+	public static CParamDefs instance(Application app) => sm_instances.GetValue(app, a => new CParamDefs(a));
 
 	public CSharedParamDef definition(CSharedParamId id)
 	{
 		if (!m_definitions.TryGetValue(id, out CSharedParamDef def))
-			m_definitions[id] = def = new CSharedParamDef(id);
+			m_definitions[id] = def = new CSharedParamDef(id, m_app);
 		return def;
 	}
 

@@ -20,6 +20,8 @@ public partial class CParameter : CBaseParameter
 
 	public override bool hasValue => parameter.HasValue;
 
+	public override bool paramExists => parameter != null;
+
 	public bool isReadOnly => parameter.IsReadOnly;
 
 	public bool isShared => parameter.IsShared;
@@ -38,7 +40,7 @@ public partial class CParameter : CBaseParameter
 	public ElementId asElementId() => parameter.AsElementId();
 
 	/// <summary>Text parameters as they are, others as their value text.</summary>
-	public string asString() => parameter.StorageType == StorageType.String ? parameter.AsString() : parameter.AsValueString();
+	public override string asString() => parameter.StorageType == StorageType.String ? parameter.AsString() : parameter.AsValueString();
 
 	/// <summary>The value as text in the given unit (numbers converted from internal units).</summary>
 	public string asString(ForgeTypeId unit)
@@ -47,6 +49,26 @@ public partial class CParameter : CBaseParameter
 	}
 
 	public string asValueString() => parameter.AsValueString();
+
+	public override bool set(int value) => setValue(value);
+
+	public override bool set(double value) => setValue(value);
+
+	public override bool set(string value) => setValue(value);
+
+	/// <summary>Takes the other parameter's value.</summary>
+	public bool copyValueFrom(CParameter source)
+	{
+		if (source?.parameter == null || !source.hasValue)
+			return false;
+		switch (source.storageType)
+		{
+			case StorageType.Double: return setValue(source.asDouble());
+			case StorageType.Integer: return setValue(source.asInteger());
+			case StorageType.ElementId: return setValue(source.asElementId());
+			default: return setValue(source.parameter.AsString() ?? string.Empty);
+		}
+	}
 
 	public bool setValue(double value) => !parameter.IsReadOnly && parameter.Set(value);
 

@@ -13,4 +13,14 @@ public partial class CSimpleParameter : CBaseParameter
 	public override string name => m_name;
 
 	public override bool hasValue => false;
+
+	public override bool paramExists => false;
+
+	public override string asString() => string.Empty;
+
+	public override bool set(int value) => false;
+
+	public override bool set(double value) => false;
+
+	public override bool set(string value) => false;
 }

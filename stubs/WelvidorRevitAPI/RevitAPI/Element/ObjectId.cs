@@ -11,6 +11,11 @@ public partial class ObjectId : IEquatable<ObjectId>, IComparable<ObjectId>
 
 	public static ObjectId Empty { get; } = new ObjectId(string.Empty, string.Empty);
 
+	public ObjectId()
+		: this(string.Empty, string.Empty)
+	{
+	}
+
 	public ObjectId(string projectId, string uniqueId)
 		: this(projectId, uniqueId, ElementId.InvalidElementId)
 	{

@@ -20,8 +20,8 @@ public static partial class XYZExtensions
 		return new XYZ(UnitUtils.ConvertFromInternalUnits(p.X, unit), UnitUtils.ConvertFromInternalUnits(p.Y, unit), UnitUtils.ConvertFromInternalUnits(p.Z, unit));
 	}
 
-	/// <summary>The point in the coordinate system that the transform places.</summary>
-	public static XYZ TransformTo(this XYZ p, Transform transform) => transform.Inverse.OfPoint(p);
+	/// <summary>The point (or direction) in the coordinate system that the transform places.</summary>
+	public static XYZ TransformTo(this XYZ p, Transform transform, bool isVector = false) => isVector ? transform.Inverse.OfVector(p) : transform.Inverse.OfPoint(p);
 
 	public static bool IsParallelTo(this XYZ a, XYZ b) => a.IsParallelTo(b, DefaultTolerance);
 

@@ -1,0 +1,17 @@
+// Replaces the maker's Revit helper library (Welvidor.RevitAPI.Unit.ForgeSupport): Revit calls that take spec and group ids.
+using Autodesk.Revit.DB;
+
+namespace Welvidor.RevitAPI.Unit.ForgeSupport;
+
+public static partial class ForgeCalls
+{
+	/// <summary>The spec (data type) of a parameter definition.</summary>
+	public static ForgeTypeId Definition_ParameterType(Definition definition) => definition.GetDataType();
+
+	public static bool BindingMap_ReInsert(BindingMap map, Definition definition, Binding binding, ForgeTypeId group) => map.ReInsert(definition, binding, group);
+
+	public static FamilyParameter FamilyManager_AddParameter(FamilyManager manager, string name, ForgeTypeId group, ForgeTypeId spec, bool isInstance)
+	{
+		return manager.AddParameter(name, group, spec, isInstance);
+	}
+}

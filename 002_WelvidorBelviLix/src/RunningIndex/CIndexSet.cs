@@ -16,9 +16,8 @@ namespace Welvidor.BelviLix.RunningIndex
         /// </summary>
         public void init(int start, int end)
         {
-            // The message names end twice, but the check rejects an end below start.
             if (end < start)
-                throw new ArgumentException("End cannot be smaller than end.");
+                throw new ArgumentException("End cannot be smaller than start.");
 
             if (m_indexList != null)
                 m_indexList.Clear();

@@ -1,3 +1,4 @@
+using BelviLix.Plugins.Features1.UI.ViewModels;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;

@@ -19,5 +19,7 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
         private static CRevCableTrayDrawingVM m_instance;
+
+        public static CRevCableTrayDrawingVM instance => m_instance ?? (m_instance = new CRevCableTrayDrawingVM());
     }
 }

@@ -21,11 +21,15 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
         private static CRevConduitDrawingVM m_instance;
+
+        public static CRevConduitDrawingVM instance => m_instance ?? (m_instance = new CRevConduitDrawingVM());
     }
 
     public class CRevCablePacketRoutingVM : CRevConduitDrawingVM, IDisposable
     {
         private static CRevCablePacketRoutingVM m_instance;
+
+        public static new CRevCablePacketRoutingVM instance => m_instance ?? (m_instance = new CRevCablePacketRoutingVM());
 
         public virtual InputFieldVM<double> verticalOffset { get => PropertyValue<InputFieldVM<double>>( "verticalOffset" ); set => SetPropertyValue( "verticalOffset", value ); }
         [RestorableProperty] public virtual InputFieldVM<double> bendRadius { get => PropertyValue<InputFieldVM<double>>("bendRadius"); set => SetPropertyValue("bendRadius", value); }

@@ -16,6 +16,8 @@ namespace Welvidor.BelviLix.ViewModels {
 
         static CRevDuctDrawingVM  m_instance;
 
+        public static CRevDuctDrawingVM instance => m_instance ?? (m_instance = new CRevDuctDrawingVM());
+
         /// <summary>
         /// Selects the reference duct's system in the system list before the base class fills the
         /// remaining fields.

@@ -1,5 +1,6 @@
 #region Imports
 
+using BelviLix.Plugins.Features1.UI.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,3 +1,4 @@
+using BelviLix.Plugins.Features1.UI.ViewModels;
 using System;
 using Welvidor.BelviLix;
 using Welvidor.WPFAPI.Utils;

@@ -1,3 +1,4 @@
+using BelviLix.Plugins.Features1.UI.ViewModels;
 using System;
 using System.Reflection;
 using Welvidor.WPFAPI.ViewModels;

@@ -6,5 +6,7 @@ namespace Welvidor.BelviLix.ViewModels {
     public class CRevPipeDrawingVM : CRevPvCurveDrawingBaseVM {
 
         static CRevPipeDrawingVM m_instance;
+
+        public static CRevPipeDrawingVM instance => m_instance ?? (m_instance = new CRevPipeDrawingVM());
     }
 }

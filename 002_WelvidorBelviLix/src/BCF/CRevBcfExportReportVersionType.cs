@@ -1,0 +1,10 @@
+namespace Welvidor.BelviLix
+{
+	/// <summary>
+	/// Version choice of a BCF report export; the export settings dialog's versionType (1 by
+	/// default) holds these values.
+	/// </summary>
+	public enum CRevBcfExportReportVersionType
+	{
+	}
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Windows.Media.Imaging;
+using Welvidor.WPFAPI.ViewModels;
+
+namespace Welvidor.BelviLix.ViewModels
+{
+	/// <summary>
+	/// One comment of the current BCF topic, with the snapshot of its viewpoint.
+	/// </summary>
+	public class CRevBcfCommentItemVM : SimpleItemVM
+	{
+		public virtual Guid UniqueId
+		{
+			get { return PropertyValue<Guid>("UniqueId"); }
+			set { SetPropertyValue<Guid>("UniqueId", value); }
+		}
+		public virtual BitmapImage BitmapImage
+		{
+			get { return PropertyValue<BitmapImage>("BitmapImage"); }
+			set { SetPropertyValue<BitmapImage>("BitmapImage", value); }
+		}
+	}
+}

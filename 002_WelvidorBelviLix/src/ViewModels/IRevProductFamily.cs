@@ -1,0 +1,13 @@
+namespace Welvidor.BelviLix.Interfaces
+{
+	/// <summary>
+	/// A product family: its code, class, preview and the size variants to choose from.
+	/// </summary>
+	public interface IRevProductFamily
+	{
+		string code { get; }
+		CRevProductClassification classification { get; }
+		System.Drawing.Image previewImage { get; }
+		IRevSizeData sizeData { get; }
+	}
+}

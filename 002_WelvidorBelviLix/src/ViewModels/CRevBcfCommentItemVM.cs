@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Media.Imaging;
 using Welvidor.WPFAPI.ViewModels;
 
@@ -9,11 +8,6 @@ namespace Welvidor.BelviLix.ViewModels
 	/// </summary>
 	public class CRevBcfCommentItemVM : SimpleItemVM
 	{
-		public virtual Guid UniqueId
-		{
-			get { return PropertyValue<Guid>("UniqueId"); }
-			set { SetPropertyValue<Guid>("UniqueId", value); }
-		}
 		public virtual BitmapImage BitmapImage
 		{
 			get { return PropertyValue<BitmapImage>("BitmapImage"); }

@@ -1,4 +1,3 @@
-using System;
 using Welvidor.WPFAPI.ViewModels;
 
 namespace Welvidor.BelviLix.ViewModels
@@ -8,11 +7,6 @@ namespace Welvidor.BelviLix.ViewModels
 	/// </summary>
 	public class CRevBcfTopicItemVM : SimpleItemVM
 	{
-		public virtual Guid UniqueId
-		{
-			get { return PropertyValue<Guid>("UniqueId"); }
-			set { SetPropertyValue<Guid>("UniqueId", value); }
-		}
 		public virtual string Title
 		{
 			get { return PropertyValue<string>("Title"); }

@@ -27,9 +27,9 @@ namespace Welvidor.BelviLix.BCF
     [return: MarshalAs(UnmanagedType.Bool)]
     protected bool archiveFileExists( String file )
     {
-      // The second argument to GetEntry asks for a case-insensitive match.
+      // The archive's indexer matches names case-insensitively.
       ZipEntry zipEntry = null;
-      zipEntry = m_handle.file.GetEntry(file, true);
+      zipEntry = m_handle.file[file];
       GC.KeepAlive(this);
       return (zipEntry != null);
     }

@@ -1,0 +1,8 @@
+// Stand-in for the native engine's CPrjProduct::productParameterFlag (enum), which the add-in's C++/CLI code reaches; no engine here.
+
+public unsafe partial struct CPrjProduct
+{
+    public enum productParameterFlag
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the native engine's MrvBOM::CReportValue (struct), which the add-in's C++/CLI code reaches; no engine here.
+
+namespace MrvBOM;
+
+public unsafe partial struct CReportValue
+{
+}

@@ -14,11 +14,6 @@ namespace Welvidor.BelviLix.ViewModels
 			get { return PropertyValue<string>("Message"); }
 			set { SetPropertyValue<string>("Message", value); }
 		}
-		public virtual string Tittle
-		{
-			get { return PropertyValue<string>("Tittle"); }
-			set { SetPropertyValue<string>("Tittle", value); }
-		}
 		public virtual MessageBoxImage Image
 		{
 			get { return PropertyValue<MessageBoxImage>("Image"); }

@@ -173,6 +173,15 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		protected virtual void setCalculationStandard()
 		{ }
 
+		protected virtual void setReportUnits()
+		{ }
+
+		protected virtual void setExistingCalculationReportSettings()
+		{ }
+
+		protected virtual void writeCalculationReportSettingsToRegistry()
+		{ }
+
 		/// <summary>
 		/// Search calculated elements that failed from Revit project
 		/// add it to error

@@ -180,6 +180,10 @@ namespace Welvidor.BelviLix.Interop.Calculation
                 result = this.m_ductSizingOptions;
                 return result;
             }
+            set
+            {
+                this.m_ductSizingOptions = value;
+            }
         }
         unsafe public CMrvDuctBalancingOptions* balancingOptions
         {
@@ -189,6 +193,10 @@ namespace Welvidor.BelviLix.Interop.Calculation
                 result = this.m_balancingOptions;
                 return result;
             }
+            set
+            {
+                this.m_balancingOptions = value;
+            }
         }
         unsafe public CMrvPressureDropOptions* pressureDropOptions
         {
@@ -197,6 +205,10 @@ namespace Welvidor.BelviLix.Interop.Calculation
                 CMrvPressureDropOptions* result;
                 result = this.m_pressureDropOptions;
                 return result;
+            }
+            set
+            {
+                this.m_pressureDropOptions = value;
             }
         }
         public CRevOperationResult sizingResult

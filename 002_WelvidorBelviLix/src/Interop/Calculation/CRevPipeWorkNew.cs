@@ -998,7 +998,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
             // Assign actual task
             updateErrorsAndWarningsFunction = updateErrorsAndWarningsToDoc;
 
-            string message = CRevString.localStr(76001, "Update warnings");
+            string message = CRevString.localStr(76001, "Errors and Warnings");
 
             // Perform the operation for the document.
             bool isSucceed = m_documentRange.Execute(updateErrorsAndWarningsFunction, message);

@@ -13,6 +13,15 @@ namespace Welvidor.BelviLix.FindAndReplace
 		protected bool m_haveChanges;
 
 		/// <summary>
+		/// Creates the group manager of the given standard (a derived changer's groupMngr decides
+		/// which manager).
+		/// </summary>
+		public CWaterDeviceGroupChanger(Document doc, int standard)
+		{
+			groupMngr(doc, standard);
+		}
+
+		/// <summary>
 		/// Created once and cached; later calls return the first manager even when doc or standard
 		/// differ.
 		/// </summary>

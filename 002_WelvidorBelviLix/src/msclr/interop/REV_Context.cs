@@ -74,11 +74,11 @@ namespace msclr.interop
 
         private void releaseNative()
         {
-            // Guards against a double free by skipping a zero handle. _ip is not reset after
-            // freeing, so a second Dispose would free it again.
+            // Guards against a double free by skipping a zero handle; _ip is reset after freeing.
             if( _ip != IntPtr.Zero )
             {
                 Marshal.FreeHGlobal( _ip );
+                _ip = IntPtr.Zero;
             }
 
             GC.KeepAlive( this );

@@ -779,25 +779,6 @@ internal partial class Module1
 		return false;
 	}
 
-	/// <summary>
-	/// Returns null rather than throwing when the projection gives no point.
-	/// </summary>
-	internal static XYZ ProjectPointOnLine(Line line, XYZ pt)
-	{
-		IntersectionResult intersectionResult = null;
-		intersectionResult = line.Project(pt);
-		XYZ projectedPoint;
-		if (intersectionResult == null || intersectionResult.XYZPoint == null)
-		{
-			projectedPoint = null;
-		}
-		else
-		{
-			projectedPoint = intersectionResult.XYZPoint;
-		}
-		return projectedPoint;
-	}
-
 	internal static CRevConnectorSet GetEndConnectors(CRevElement elem)
 	{
 		return elem.endConnectorsNonElectrical;

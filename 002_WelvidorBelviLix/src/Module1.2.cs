@@ -448,69 +448,6 @@ internal partial class Module1
     }
   }
 
-  internal static RVA.XYZ ProjectPointOnLine(RVA.Line line, RVA.XYZ pt)
-  {
-    RVA.IntersectionResult intersectionResult = null;
-    intersectionResult = line.Project(pt);
-    if (intersectionResult == null || intersectionResult.XYZPoint == null)
-    {
-      return null;
-    }
-    return intersectionResult.XYZPoint;
-  }
-
-  /// <summary>
-  /// A bound line runs from lineOrigin to lineOrigin + lineDir, so the length of lineDir sets the
-  /// segment length. An unbound line uses only the direction of lineDir.
-  /// </summary>
-  internal static RVA.XYZ ProjectPointOnLine(RVA.XYZ pt, RVA.XYZ lineOrigin, RVA.XYZ lineDir, [MarshalAs(UnmanagedType.U1)] bool unbound)
-  {
-    RVA.Line line = null;
-    if (unbound)
-    {
-      line = RVA.Line.CreateUnbound(lineOrigin, lineDir);
-    }
-    else
-    {
-      line = RVA.Line.CreateBound(lineOrigin, lineOrigin + lineDir);
-    }
-    if (line == null)
-    {
-      return null;
-    }
-    return Module1.ProjectPointOnLine(line, pt);
-  }
-
-  [return: MarshalAs(UnmanagedType.U1)]
-  internal static bool AreCollinear(RVA.XYZ origin1_mm, RVA.XYZ dir1, RVA.XYZ origin2_mm, RVA.XYZ dir2, double maxDisp_mm)
-  {
-    RVA.XYZ projected = null;
-    if (origin1_mm == null || dir1 == null || origin2_mm == null || dir2 == null || dir1.IsZeroLength() || dir2.IsZeroLength())
-    {
-      throw new ArgumentException("areCollinear / invalid parameters");
-    }
-    // A negative tolerance is treated as 0, so only an exact on-line origin passes.
-    if (maxDisp_mm < 0.0)
-    {
-      maxDisp_mm = 0.0;
-    }
-    if (!Module1.azmh(dir1, dir2))
-    {
-      return false;
-    }
-    projected = Module1.ProjectPointOnLine(origin2_mm, origin1_mm, dir1, true);
-    if (projected == null)
-    {
-      return false;
-    }
-    double distance = projected.DistanceTo(origin2_mm);
-    if (distance > maxDisp_mm)
-    {
-      return false;
-    }
-    return true;
-  }
-
   /// <summary>
   /// Null points are skipped. When no non-null point is found, both minPt and maxPt are left null.
   /// </summary>

@@ -86,49 +86,6 @@ internal partial class Module1
         return builder.ToString();
     }
 
-    /// <summary>
-    /// Returns null if the element, its family instance or its symbol is missing, so callers need
-    /// no checks of their own.
-    /// </summary>
-    internal unsafe static string GetFamilyName(CRevElement elem)
-    {
-        if ((object)elem == null)
-        {
-            return null;
-        }
-        if ((object)elem.famInstance == null)
-        {
-            return null;
-        }
-        if ((object)elem.famInstance.Symbol == null)
-        {
-            return null;
-        }
-
-        return GetFamilyName(elem.famInstance.Symbol);
-    }
-
-    /// <summary>
-    /// Returns null when the symbol, its family or the family name is missing.
-    /// </summary>
-    internal unsafe static string GetFamilyName(FamilySymbol symbol)
-    {
-        if ((object)symbol == null)
-        {
-            return null;
-        }
-        if ((object)symbol.Family == null)
-        {
-            return null;
-        }
-        if (symbol.Family.Name == null)
-        {
-            return null;
-        }
-
-        return symbol.Family.Name;
-    }
-
     internal unsafe static void delete(void* A_0, void* A_1, jj.__clr_placement_new_t A_2)
     {
     }

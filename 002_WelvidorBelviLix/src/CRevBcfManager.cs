@@ -121,7 +121,7 @@ namespace Welvidor.BelviLix
                     topicInfo.topicType = CRevString.localStr(CRevString.LocalString.str_BCF_Type_Error, "Error");
                 } else if (message.resultType == CRevResultMessage.ResultType.Warning) {
                     topicInfo.topicType = CRevString.localStr(CRevString.LocalString.str_BCF_Type_Warning, "Warning");
-                } else if (message.resultType == CRevResultMessage.ResultType.OK) {
+                } else if (message.resultType == CRevResultMessage.ResultType.Info) {
                     topicInfo.topicType = CRevString.localStr(CRevString.LocalString.str_BCF_Type_Info, "Info");
                 }
                 topicInfo.creationAuthor = m_userName;

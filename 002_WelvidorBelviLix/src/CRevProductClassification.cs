@@ -14,6 +14,11 @@ namespace Welvidor.BelviLix
 		private partClassId m_partClassId;
 
 		/// <summary>
+		/// BelviLix part class.
+		/// </summary>
+		public partClassId partClassId { get { return m_partClassId; } set { m_partClassId = value; } }
+
+		/// <summary>
 		/// The Revit Category
 		/// </summary>
 		public BuiltInCategory category { get; set; }

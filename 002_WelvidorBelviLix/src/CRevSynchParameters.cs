@@ -241,7 +241,7 @@ namespace Welvidor.BelviLix
         public bool showResult( CRevOperationResult result )
         {
             CRevOperationResult.OperationResultCode status = result.overAllResult;
-            if ( status != CRevOperationResult.OperationResultCode.OK )
+            if ( status != CRevOperationResult.OperationResultCode.Success )
             {
                 CRevResultReportView.show( m_uiDocument.Application, result, true );
             }

@@ -79,7 +79,7 @@ namespace Welvidor.BelviLix
     /// <param name="updaterId">Id of updater.</param>
     /// <param name="filter">Filter for updater.</param>
     /// <param name="cFlags">Change flag for updater.</param>
-    public CRevUpdater(UpdaterId updaterId, ElementFilter filter, Enum cFlags)
+    public CRevUpdater(UpdaterId updaterId, ElementFilter filter, Enum cFlags) : this(updaterId)
     {
     }
     
@@ -303,6 +303,15 @@ namespace Welvidor.BelviLix
     {
       string updaterName = "BelviLix for Revit Updater";
       return updaterName;
+    }
+
+    /// <summary>
+    /// Adds a trigger for the elements passing the filter on the changes the flags name; the
+    /// updater must be registered first.
+    /// </summary>
+    public void addTrigger(ElementFilter filter, CRevChangeTypeFlag cFlags)
+    {
+      UpdaterRegistry.AddTrigger(m_updaterId, filter, changeTypeOf(cFlags));
     }
 
     /// <summary>

@@ -65,6 +65,34 @@ namespace Welvidor.BelviLix
         }
 
         /// <summary>
+        /// Reads the groups stored under the storage key, each item refreshed from its element;
+        /// no stored groups give an empty set.
+        /// </summary>
+        public ElementGroups readGroups()
+        {
+            string xml = CRevStorageManagerUtils.readXmlData(m_document, storageKey);
+            ElementGroups groups = string.IsNullOrEmpty(xml) ? null : SerializeXmlBase.FromXmlString<ElementGroups>(xml);
+            if (groups == null)
+                groups = new ElementGroups("BelviLix", currentXMLFormat);
+            foreach (ElementGroup group in groups.GroupList)
+            {
+                foreach (ElementGroupItem dev in group.DeviceList)
+                    updateChangingDeviceData(dev);
+            }
+            return groups;
+        }
+
+        /// <summary>
+        /// Stores the groups under the storage key; needs an open transaction.
+        /// </summary>
+        public bool saveGroups(ElementGroups groups)
+        {
+            string xml = null;
+            groups.SaveToString(out xml);
+            return CRevStorageManagerUtils.saveXmlData(m_document, storageKey, xml);
+        }
+
+        /// <summary>
         /// Hook for subclasses; the base class adds nothing.
         /// </summary>
         protected virtual void getAdditionalElementData(Element elem, ElementGroupItem dev)

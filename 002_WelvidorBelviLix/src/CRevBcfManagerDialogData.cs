@@ -100,13 +100,13 @@ namespace Welvidor.BelviLix
     /// </summary>
     public void exportProject( Document doc, CRevBcfExportData exportData )
     {
-      if (exportData.reportType == CRevBcfExportReportType.EXML)
+      if (exportData.reportType == CRevBcfExportReportType.bcf)
       {
         // exports the whole project
         exportBcfProject(exportData);
 
       }
-      else if (exportData.reportType == CRevBcfExportReportType.EXCEL)
+      else if (exportData.reportType == CRevBcfExportReportType.spreadsheet)
       {
         // export to excel
         if (exportToExcel(doc, exportData))
@@ -115,14 +115,14 @@ namespace Welvidor.BelviLix
 
         }
       }
-      else if (exportData.reportType == CRevBcfExportReportType.PDF)
+      else if (exportData.reportType == CRevBcfExportReportType.pdf)
       {
         if (exportToPDF(doc, exportData))
         {
           Welvidor.BelviLix.Common.Utility.Misc.Processes.StartAndOpenFile(exportData.fileName);
         }
       }
-      else if (exportData.reportType == CRevBcfExportReportType.PRINT)
+      else if (exportData.reportType == CRevBcfExportReportType.print)
       {
         exportToPrinter(doc, exportData);
       }

@@ -63,6 +63,18 @@ namespace Welvidor.BelviLix
 		}
 
 		/// <summary>
+		/// Makes the variant with the product id the active one; false when there is none.
+		/// </summary>
+		public virtual bool setActiveVariant(string productId)
+		{
+			IRevProduct variant = variants?.Find(v => v.id == productId);
+			if (variant == null)
+				return false;
+			m_activeSize = variant;
+			return true;
+		}
+
+		/// <summary>
 		/// property that sets the active width as string value (variants are trying to get autodims from this and active with)
 		/// </summary>
 		public virtual string activeWidth

@@ -479,7 +479,7 @@ namespace Welvidor.BelviLix
         element1 = new CRevElementFilter();
         CRevCategoryFilterRule element2 = new CRevCategoryFilterRule();
         element2.addCondition(BuiltInCategory.OST_PipeCurves);
-        element1.addRule((CRevFilterRule) element2);
+        element1.addRule((CRevElementFilterRuleBase) element2);
         GC.KeepAlive((object) this);
         crevElementFilter = element1;
       }
@@ -489,12 +489,12 @@ namespace Welvidor.BelviLix
         categoryFilterRule.clearConditions();
         categoryFilterRule.addCondition(BuiltInCategory.OST_PipeFitting);
         element1 = new CRevElementFilter();
-        element1.addRule((CRevFilterRule) new CRevFittingTypeFilterRule((PartType) 5));
+        element1.addRule((CRevElementFilterRuleBase) new CRevFittingTypeFilterRule((PartType) 5));
         CRevFittingAngleFilterRule element2 = new CRevFittingAngleFilterRule();
         // The 90 degree condition uses zero tolerance in the negative direction.
         element2.addCondition(90.0, 0.0, AngleToleranceDirection.Negative);
-        element1.addRule((CRevFilterRule) element2);
-        element1.addRule((CRevFilterRule) categoryFilterRule);
+        element1.addRule((CRevElementFilterRuleBase) element2);
+        element1.addRule((CRevElementFilterRuleBase) categoryFilterRule);
         GC.KeepAlive((object) this);
         crevElementFilter = element1;
       }

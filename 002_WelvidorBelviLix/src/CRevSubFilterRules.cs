@@ -280,7 +280,7 @@ namespace Welvidor.BelviLix
 	//
 	//FilterRule for level
 	//
-	public class CRevLevelFilterRule : CRevElementFilterRuleBaseLongs
+	public class CRevLevelFilterRule : CFilterCondition
 	{
 		public CRevLevelFilterRule( List<Level> levels )
 		{

@@ -144,7 +144,7 @@ namespace Welvidor.BelviLix
 	/// <summary>
 	/// LayoutRule for filtering by element category
 	/// </summary>
-	public class CRevCategoryFilterRule : CRevInt64ElementFilterRuleBase
+	public class CRevCategoryFilterRule : CFilterCondition
 	{
 		/// <summary>
 		/// Constructor that takes a list of BuiltInCatergory objects as an LayoutRule.

@@ -1,0 +1,10 @@
+namespace Welvidor.BelviLix
+{
+    /// <summary>
+    /// State of the wire type management.
+    /// </summary>
+    public enum CurrentManagementState
+    {
+        BEFORE_START
+    }
+}

@@ -11,7 +11,6 @@ using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.Electrical;
 using Welvidor.BelviLix.Interfaces;
-using Welvidor.BelviLix.Database;
 
 namespace Welvidor.BelviLix
 {

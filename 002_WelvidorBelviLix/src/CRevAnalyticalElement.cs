@@ -13,7 +13,6 @@ using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Geometry;
 using Welvidor.SDK;
-using Welvidor.BelviLix.Library.RevitFamilyData.RevitPartInfo;
 
 namespace Welvidor.BelviLix
 {

@@ -5,7 +5,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using Welvidor.RevitAPI;
-using Welvidor.BelviLix.Data;
 using Welvidor.BelviLix.Common.Data.Serialization;
 
 namespace Welvidor.BelviLix

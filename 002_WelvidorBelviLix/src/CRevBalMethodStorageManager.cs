@@ -7,7 +7,6 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using System.Windows;
 
 using Welvidor.RevitAPI.Element;
-using Welvidor.BelviLix.Data;
 
 namespace Welvidor.BelviLix
 {

@@ -4,7 +4,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.DB.Mechanical;
 using mrvNetwork;
-using Welvidor.BelviLix.Data;
 using Welvidor.RevitAPI.Element;
 
 namespace Welvidor.BelviLix

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Revit.DB;
-using Welvidor.BelviLix.ComponentData;
 using Welvidor.RevitAPI.Common;
 
 namespace Welvidor.BelviLix

@@ -8,7 +8,6 @@ using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
 using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.GUI.ViewModels;
-using Welvidor.BelviLix.BelviLixExtension;
 using Welvidor.BelviLix.ViewModels;
 
 namespace Welvidor.BelviLix

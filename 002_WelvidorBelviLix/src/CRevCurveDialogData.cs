@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Welvidor.BelviLix.Common.Data;
-using Welvidor.BelviLix.UnitUtils;
 using Welvidor.Profiler.Helper;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Connector;

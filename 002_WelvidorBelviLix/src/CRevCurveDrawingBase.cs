@@ -13,7 +13,6 @@ using Welvidor.BelviLix.Common.Data;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.CurveDrawing;
 using Welvidor.BelviLix.GUI.Views;
-using Welvidor.BelviLix.Interop.Message;
 using Welvidor.BelviLix.Interop.Utils;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.WPFAPI.Message;

@@ -10,7 +10,6 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Welvidor.RevitAPI;
-using Welvidor.BelviLix.Data;
 using Welvidor.RevitCommonUtils;
 
 #endregion

@@ -2,7 +2,6 @@ using System;
 using CMcObject = Welvidor.BelviLix.CBelviLixInterop.CMcObject;
 using System.Runtime.InteropServices;
 using Autodesk.Revit.DB;
-using Welvidor.BelviLix.LogService;
 
 namespace Welvidor.BelviLix
 {

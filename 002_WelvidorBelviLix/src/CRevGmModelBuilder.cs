@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using IGeometryConversion;
-using BelviLix.Clash.Utils;
 using Mep.Interop;
 using MEPInteropServer;
 using Welvidor.MagiQpd;

@@ -15,8 +15,6 @@ using Welvidor;
 using Welvidor.BelviLix;
 using Welvidor.RevitAPI;
 using Welvidor.BelviLix.Interfaces;
-using BelviLix.Clash.Interface;
-using BelviLix.Clash.Interface.APIData;
 using BelviLix.Clash.Interop;
 
 

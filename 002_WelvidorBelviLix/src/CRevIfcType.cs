@@ -6,7 +6,6 @@ using System;
 using System.Runtime.CompilerServices;
 using CRevProductInfoId = Welvidor.BelviLix.Interfaces.CRevProductInfoId;
 using Autodesk.Revit.DB;
-using BelviLix.Revit.UI.Report;
 
 namespace Welvidor.BelviLix
 {

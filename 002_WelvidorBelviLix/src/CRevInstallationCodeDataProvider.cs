@@ -1,5 +1,4 @@
 using Welvidor.BelviLix.Common.Data;
-using Welvidor.BelviLix.Electrical.Ecodial;
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;

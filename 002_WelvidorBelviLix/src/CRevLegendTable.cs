@@ -9,9 +9,6 @@ using Welvidor.RevitCommonUtils.LocalizationManager;
 using CommandResult = Autodesk.Revit.UI.Result;
 using System.Collections.Generic;
 using System;
-using Welvidor.BelviLix.BOMnQpd;
-using Welvidor.BelviLix.UserInterface;
-using Welvidor.BelviLix.ReportTemplateCaller;
 using Welvidor.BelviLix.Common.Element;
 
 namespace Welvidor.BelviLix

@@ -7,7 +7,6 @@ using Welvidor.RevitCommonUtils.LocalizationManager;
 using System.Collections.Generic;
 using System;
 using Welvidor.BelviLix.Interfaces;
-using Welvidor.BelviLix.BOMnQpd;
 using Welvidor.RevitUIAPI.ElectricalDesignUI;
 using Welvidor.RevitAPI.ProgressEventArgs;
 using Welvidor.RevitAPI.Element.PE;

@@ -5,8 +5,6 @@ using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Welvidor;
 using Welvidor.BelviLix;
-using Welvidor.BelviLix.Revit;
-using Welvidor.BelviLix.Revit.Common;
 using Welvidor.RevitAPI.Element;
 
 namespace Welvidor.BelviLix

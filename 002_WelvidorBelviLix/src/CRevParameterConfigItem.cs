@@ -4,9 +4,6 @@ using System.Security.Permissions;
 using System.Xml.Serialization;
 
 using Autodesk.Revit.DB;
-using Welvidor.BelviLix.Material;
-using Welvidor.BelviLix.Utilities;
-using Welvidor.BelviLix.Unit;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;

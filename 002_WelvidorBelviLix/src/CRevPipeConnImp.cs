@@ -14,14 +14,10 @@ using Welvidor.RevitAPI.Common.Exceptions;
 using Welvidor.MepCad.ProductInfos;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.ElementBases;
-using Welvidor.BelviLix.MepStandard;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.BelviLix.GUI.Resources;
 using Welvidor.BelviLix.GUI.ViewModels;
 using Welvidor.BelviLix.GUI.Views;
-using Welvidor.BelviLix.Mechanical;
-using Welvidor.BelviLix.UserLocalLog;
 using Welvidor.RevitAPI.Common;
 
 namespace Welvidor.BelviLix

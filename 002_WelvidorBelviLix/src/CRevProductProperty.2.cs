@@ -8,12 +8,9 @@ using Welvidor.BelviLix.Common.Geometry;
 using Welvidor.BelviLix.Common.Geometry.OperationArea;
 using Welvidor.RevitAPI.Xml;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.BelviLix.Logging;
 using Welvidor.WPFAPI.Message;
 using Welvidor.RevitAPI.Log;
 using Welvidor.RevitAPI.Value;
-using Welvidor.BelviLix.QPD;
-using Welvidor.BelviLix.GenericExport.Tray;
 using Welvidor.BelviLix.ViewModels;
 using System.Linq;
 

@@ -1,7 +1,5 @@
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Interfaces;
-using Welvidor.BelviLix.MagiQpd;
-using Welvidor.BelviLix.QTO.GenericExport;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
 using System;

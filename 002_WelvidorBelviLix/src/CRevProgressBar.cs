@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using Welvidor.BelviLix.ProgressBar2;
 using Welvidor.BelviLix.Interfaces;
 
 namespace Welvidor.BelviLix

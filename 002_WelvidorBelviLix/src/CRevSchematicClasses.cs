@@ -10,9 +10,7 @@ using Autodesk.Revit.UI;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
 using Welvidor.BelviLix.Common;
-using Welvidor.BelviLix.BelviLixExtension;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.BelviLixExtension.RevitUtil;
 
 namespace Welvidor.BelviLix
 {

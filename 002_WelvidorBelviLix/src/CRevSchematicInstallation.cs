@@ -18,10 +18,7 @@ using System.Windows.Forms;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.Element;
-using Welvidor.BelviLix.Data;
-using Welvidor.BelviLix.UserControls;
 using Welvidor.BelviLix.ViewModels;
-using Welvidor.BelviLix.Enums;
 using Welvidor.BelviLix.Interfaces;
 using mrvNetwork;
 

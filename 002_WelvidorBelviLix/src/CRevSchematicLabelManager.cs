@@ -12,7 +12,6 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI.Selection;
 #endregion
 using Welvidor.RevitCommonUtils;
-using Welvidor.BelviLix.Data;
 using Welvidor.RevitAPI.Family;
 using Welvidor.RevitAPI.Selection;
 using Welvidor.RevitAPI.Geometry;

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using Welvidor.BelviLix.Data;
 using Welvidor.BelviLix.GUI.Views;
 using Welvidor.BelviLix.Interfaces;
 using Welvidor.BelviLix.ViewModels;

@@ -1,9 +1,6 @@
 using Autodesk.Revit.DB;
 using Welvidor;
 using Welvidor.BelviLix;
-using Welvidor.BelviLix.Elec;
-using Welvidor.BelviLix.Feed;
-using Welvidor.BelviLix.Pipes;
 using Welvidor.RevitAPI.Document;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Solid;

@@ -2,8 +2,6 @@ using Autodesk.Revit.DB;
 using CQpd;
 using BelviLix_for_Revit_UI;
 using Welvidor.BelviLix.Common;
-using Welvidor.BelviLix.Model;
-using Welvidor.BelviLix.Util;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitCommonUtils;
 using System;

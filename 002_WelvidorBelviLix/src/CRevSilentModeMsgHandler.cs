@@ -1,4 +1,3 @@
-using Welvidor.BelviLix.Data;
 using Welvidor.BelviLix.Interfaces;
 using System;
 

@@ -6,7 +6,6 @@ using Welvidor.BelviLix;
 using Welvidor.BelviLix.GUI.Controls.PlantView;
 using Welvidor.BelviLix.GUI.Interfaces;
 using Welvidor.BelviLix.GUI.ViewModels;
-using Welvidor.BelviLix.ModelToOutput.DAL;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.BelviLix.ViewModels.PlantView;
 using Welvidor.PlantView;

@@ -6,7 +6,6 @@ using Welvidor;
 using Welvidor.RevitAPI.Template;
 using Welvidor.RevitAPI.Unit;
 using Welvidor.RevitCommonUtils;
-using BelviLix.ProductXMLData;
 using Autodesk.Revit.DB;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;

@@ -15,8 +15,6 @@ using Welvidor.BelviLix;
 
 using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Connectors;
-using Welvidor.BelviLix.Providers;
 
 namespace Welvidor.BelviLix
 {

@@ -3,7 +3,6 @@ using Autodesk.Revit.DB;
 
 using Welvidor.RevitAPI.Element;
 using Welvidor.BelviLix.Common;
-using Welvidor.BelviLix.BelviLixExtension.Utility;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Interop.Calculation;
 

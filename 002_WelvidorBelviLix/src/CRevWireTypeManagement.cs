@@ -1,7 +1,6 @@
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix.ViewModels;
 using System.Collections.Generic;
-using Welvidor.BelviLix.Electrical.Element;
 using Autodesk.Revit.Attributes;
 using System;
 

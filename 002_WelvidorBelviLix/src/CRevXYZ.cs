@@ -6,7 +6,6 @@ using Autodesk.Revit.DB;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
 using Welvidor.BelviLix.Common;
-using Welvidor.BelviLix.BelviLixExtension.RevitUtil;
 
 namespace Welvidor.BelviLix
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using Welvidor;
 using Welvidor.BelviLix;
-using Welvidor.BelviLix.Geom;
 using Welvidor.BelviLix.POV;
 using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.Geometry;

@@ -12,12 +12,12 @@ namespace Welvidor.BelviLix
     /// </summary>
     public class CRevDatasetSource
     {
-        private Welvidor.CRevDocument m_doc;
+        private Welvidor.BelviLix.CRevDocument m_doc;
         private DatasetDocumentReference m_dsRef;
 
         public CRevDatasetSource(Document doc)
         {
-            this.m_doc = Welvidor.CRevDocument.get(doc);
+            this.m_doc = Welvidor.BelviLix.CRevDocument.get(doc);
             this.m_dsRef = new Welvidor.BelviLix.Common.Project.DatasetDocumentReference(doc);
         }
 

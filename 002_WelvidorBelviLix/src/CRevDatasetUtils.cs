@@ -24,7 +24,7 @@ namespace Welvidor.BelviLix
         {
             CRevDocument rDoc = null;
 
-            rDoc = Welvidor.CRevDocument.get(doc);
+            rDoc = Welvidor.BelviLix.CRevDocument.get(doc);
 
             return writeDatasetToMemoryStream(rDoc.datasetProject(), ref ms);
         }

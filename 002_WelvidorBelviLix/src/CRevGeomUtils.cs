@@ -12,7 +12,7 @@ using Welvidor.RevitAPI.Geometry;
 
 namespace Welvidor.BelviLix
 {
-    public class CRevGeomUtils
+    public partial class CRevGeomUtils
     {
         #region "Unmanaged API Interop Support"
         public static unsafe CGmVector* vector(CGmVector* a, XYZ dir)

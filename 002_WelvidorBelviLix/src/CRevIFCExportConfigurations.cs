@@ -11,7 +11,7 @@ namespace Welvidor.BelviLix
     /// Container of all saved IFC export configurations, rooted at IFCExportConfigurations.
     /// </summary>
     [XmlRoot(ElementName = "IFCExportConfigurations")]
-    public class CRevIFCExportConfigurations : Welvidor.CRevSerializeXmlBase
+    public class CRevIFCExportConfigurations : Welvidor.BelviLix.CRevSerializeXmlBase
     {
         public CRevIFCExportConfigurations(Boolean fromScratch)
         {

@@ -10,7 +10,7 @@ namespace Welvidor.BelviLix
     /// Settings for exporting spaces to IFC, stored with its own format tag.
     /// </summary>
     [XmlRoot(ElementName = "IFCSpaceExportConfiguration")]
-    public class CRevIFCSpaceExportConfiguration : Welvidor.CRevSerializeXmlBase
+    public class CRevIFCSpaceExportConfiguration : Welvidor.BelviLix.CRevSerializeXmlBase
     {
         /// <summary>
         /// Integer values are persisted through SchemaId, so member order must not change.

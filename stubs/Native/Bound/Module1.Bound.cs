@@ -1,0 +1,291 @@
+// Stand-in for the global Module1's native functions that no file declares (bound); the native engine can't be had.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+#pragma warning disable CS8500
+internal unsafe partial class Module1
+{
+    internal static CConnectionHostArray* bdga(CRouteWizard* p)
+    {
+        return (CConnectionHostArray*)NativeHeap.Get<IntPtr>(p, "bdga");
+    }
+
+    internal static CConnectionHost* bfdw(CConnectionHostArray* p, CConnectionHost.hostTypeKinds kind, int nth)
+    {
+        return (CConnectionHost*)NativeHeap.Get<IntPtr>(p, "host_" + kind + "_" + nth);
+    }
+
+    internal static int bfdt(CConnectionHost* p)
+    {
+        return NativeHeap.Get<int>(p, "bfdt");
+    }
+
+    internal static void* azlp(CConnectionHostArray* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static CConnectionHost* bdea(CConnectionHostArray* p, int a1)
+    {
+        return (CConnectionHost*)NativeHeap.Get<IntPtr>(p, $"bdea_{a1}");
+    }
+
+    internal static std.rn* ayvh(std.rn* p, std.rn* a1)
+    {
+        return (std.rn*)NativeHeap.Get<IntPtr>(p, $"ayvh_{a1}");
+    }
+
+    internal static std.rn* ayvh(std.rn* p, char* a1, ulong a2)
+    {
+        return (std.rn*)NativeHeap.Get<IntPtr>(p, $"ayvh_{a1}_{a2}");
+    }
+
+    internal static void ayvm(std.rp* p)
+    {
+    }
+
+    internal static bool ayxr(std.rp* p)
+    {
+        return NativeHeap.Get<bool>(p, "ayxr");
+    }
+
+    internal static void aywv(std.exception* p)
+    {
+    }
+
+    internal static void azaf(std.xa* p, MrvBOM.CReportValue* a1)
+    {
+    }
+
+    internal static Autodesk.Revit.DB.ForgeTypeId bdna(MrvProperty.CProperty* p)
+    {
+        return NativeHeap.Get<Autodesk.Revit.DB.ForgeTypeId>(p, "type");
+    }
+
+    internal static void azyl(std.agc* p, CRevArrayInstallation.CElementRotation* a1)
+    {
+    }
+
+    internal static void azyg(std.agc* p)
+    {
+    }
+
+    internal static void azyn(std.agf* p)
+    {
+    }
+
+    internal static ulong azyx(std.agc* p)
+    {
+        return NativeHeap.Get<ulong>(p, "azyx");
+    }
+
+    internal static ulong azyw(std.agc* p)
+    {
+        return NativeHeap.Get<ulong>(p, "azyw");
+    }
+
+    internal static void bisv(CRevArrayInstallation.CElementRotation* p, CRevArrayInstallation.CElementRotation* a1)
+    {
+    }
+
+    internal static void azxv(CRevArrayInstallation.CElementRotation* p, CRevArrayInstallation.CElementRotation* a1)
+    {
+    }
+
+    internal static ifcTypeIds GetIfcTypeEx(Welvidor.BelviLix.CIfcExporterObjectRvt* p, bool a1)
+    {
+        return NativeHeap.Get<ifcTypeIds>(p, "GetIfcTypeEx");
+    }
+
+    internal static ifcTypeIds GetIfcTypeByCategory(Welvidor.BelviLix.CIfcExporterObjectRvt* p, int a1)
+    {
+        return NativeHeap.Get<ifcTypeIds>(p, "GetIfcTypeByCategory");
+    }
+
+    internal static int GetPredefinedTypeFromClauses(Welvidor.BelviLix.CIfcExporterObjectRvt* p)
+    {
+        return NativeHeap.Get<int>(p, "GetPredefinedTypeFromClauses");
+    }
+
+    internal static int GetPredefinedTypeFromPlugin(Welvidor.BelviLix.CIfcExporterObjectRvt* p)
+    {
+        return NativeHeap.Get<int>(p, "GetPredefinedTypeFromPlugin");
+    }
+
+    internal static void DestroyIfcElementGeometry(Welvidor.BelviLix.CIfcElementGeometry* p)
+    {
+    }
+
+    internal static void DestroyIfcExporterObjectRvt(Welvidor.BelviLix.CIfcExporterObjectRvt* p)
+    {
+    }
+
+    internal static void DestroyRevCommandWrapper(Welvidor.BelviLix.CRevCommandWrapper* p)
+    {
+    }
+
+    internal static int GetObjectTypeId(Welvidor.BelviLix.CIfcExporterObjectRvt* p)
+    {
+        return NativeHeap.Get<int>(p, "GetObjectTypeId");
+    }
+
+    internal static void DestroyBaseStorage(std.BaseStorage* p)
+    {
+    }
+
+    internal static void disposeCByteBuffer(CByteBuffer* p)
+    {
+    }
+
+    internal static bool azch(Autodesk.Revit.DB.XYZ v)
+    {
+        return v != null && !v.IsZeroLength();
+    }
+
+    internal static Autodesk.Revit.DB.XYZ azce(Autodesk.Revit.DB.XYZ mm)
+    {
+        return mm / 304.8;
+    }
+
+    internal static Autodesk.Revit.DB.XYZ azcd(Autodesk.Revit.DB.XYZ ft)
+    {
+        return ft * 304.8;
+    }
+
+    internal static Autodesk.Revit.DB.XYZ ayym(Autodesk.Revit.DB.XYZ mm)
+    {
+        return mm / 304.8;
+    }
+
+    internal static List<Autodesk.Revit.DB.PlanarFace> azmt(List<Autodesk.Revit.DB.Face> faces)
+    {
+        var planar = new List<Autodesk.Revit.DB.PlanarFace>();
+        foreach (var face in faces)
+            if (face is Autodesk.Revit.DB.PlanarFace pf && (planar.Count == 0 || planar[0].FaceNormal.IsAlmostEqualTo(pf.FaceNormal))) planar.Add(pf);
+        foreach (var pf in planar) faces.Remove(pf);
+        return planar;
+    }
+
+    internal static Autodesk.Revit.DB.Solid aznb(Welvidor.RevitAPI.Geometry.BoundingBox box, Welvidor.BelviLix.POV.CCoordinateSystem cs)
+    {
+        var min = box.Min;
+        var max = box.Max;
+        var profile = new List<Autodesk.Revit.DB.CurveLoop> { Autodesk.Revit.DB.CurveLoop.Create(new List<Autodesk.Revit.DB.Curve>
+        {
+            Autodesk.Revit.DB.Line.CreateBound(new Autodesk.Revit.DB.XYZ(min.X, min.Y, min.Z), new Autodesk.Revit.DB.XYZ(max.X, min.Y, min.Z)),
+            Autodesk.Revit.DB.Line.CreateBound(new Autodesk.Revit.DB.XYZ(max.X, min.Y, min.Z), new Autodesk.Revit.DB.XYZ(max.X, max.Y, min.Z)),
+            Autodesk.Revit.DB.Line.CreateBound(new Autodesk.Revit.DB.XYZ(max.X, max.Y, min.Z), new Autodesk.Revit.DB.XYZ(min.X, max.Y, min.Z)),
+            Autodesk.Revit.DB.Line.CreateBound(new Autodesk.Revit.DB.XYZ(min.X, max.Y, min.Z), new Autodesk.Revit.DB.XYZ(min.X, min.Y, min.Z)),
+        }) };
+        var solid = Autodesk.Revit.DB.GeometryCreationUtilities.CreateExtrusionGeometry(profile, Autodesk.Revit.DB.XYZ.BasisZ, max.Z - min.Z);
+        return Autodesk.Revit.DB.SolidUtils.CreateTransformed(solid, cs.transform);
+    }
+
+    internal static Autodesk.Revit.DB.Solid aznh(Autodesk.Revit.DB.Solid a, Autodesk.Revit.DB.Solid b)
+    {
+        return Autodesk.Revit.DB.BooleanOperationsUtils.ExecuteBooleanOperation(a, b, Autodesk.Revit.DB.BooleanOperationsType.Intersect);
+    }
+
+    internal static Autodesk.Revit.DB.Solid azng(Autodesk.Revit.DB.Solid a, Autodesk.Revit.DB.Solid b)
+    {
+        return Autodesk.Revit.DB.BooleanOperationsUtils.ExecuteBooleanOperation(a, b, Autodesk.Revit.DB.BooleanOperationsType.Intersect);
+    }
+
+    internal static Autodesk.Revit.DB.Solid azni(Autodesk.Revit.DB.Solid a, Autodesk.Revit.DB.Solid b)
+    {
+        return Autodesk.Revit.DB.BooleanOperationsUtils.ExecuteBooleanOperation(a, b, Autodesk.Revit.DB.BooleanOperationsType.Difference);
+    }
+
+    internal static bool azmh(Autodesk.Revit.DB.XYZ dir1, Autodesk.Revit.DB.XYZ dir2)
+    {
+        return AreParallel(dir1, dir2);
+    }
+
+    internal static bool azou(Box2D* p, Box2D* a1)
+    {
+        return NativeHeap.Get<bool>(p, "azou");
+    }
+
+    internal static void azoo(Box2D* p, Box2D* a1)
+    {
+    }
+
+    internal static void bisr(Box2D* p, Box2D* a1, Box2D* a2)
+    {
+    }
+
+    internal static bool azpd(Box3D* p, Box3D* a1)
+    {
+        return NativeHeap.Get<bool>(p, "azpd");
+    }
+
+    internal static void azox(Box3D* p, Box3D* a1)
+    {
+    }
+
+    internal static void biss(Box3D* p, Box3D* a1, Box3D* a2)
+    {
+    }
+
+    internal static int bboh(CConnectionId* p)
+    {
+        return NativeHeap.Get<int>(p, "bboh");
+    }
+
+    internal static int bdqb(CConnectionId* p)
+    {
+        return NativeHeap.Get<int>(p, "bdqb");
+    }
+
+    internal static bool bahb(Autodesk.Revit.DB.Connector conn, ref string description, ref Autodesk.Revit.DB.FlowDirectionType flowDirection, ref int portNumber)
+    {
+        if (conn == null) return false;
+        description = conn.Description;
+        flowDirection = conn.Direction;
+        portNumber = conn.Id;
+        return true;
+    }
+
+    internal static Native.BsDistribution.enumFlowDirection bahc(Autodesk.Revit.DB.Connector conn)
+    {
+        return flowDirectionTypeToIfcFlowDirection(conn.Direction);
+    }
+
+    internal static Autodesk.Revit.DB.XYZ RevitUnitsToMM(Autodesk.Revit.DB.XYZ ft)
+    {
+        return ft * 304.8;
+    }
+
+    internal static Autodesk.Revit.DB.XYZ azcn(Autodesk.Revit.DB.XYZ point, Autodesk.Revit.DB.XYZ planeOrigin, Autodesk.Revit.DB.XYZ planeNormal)
+    {
+        return point - planeNormal * (point - planeOrigin).DotProduct(planeNormal);
+    }
+
+    internal static Welvidor.RevitAPI.Geometry.BoundingBox getSolidsBoundingBox(List<Autodesk.Revit.DB.Solid> solids, Autodesk.Revit.DB.Transform transform)
+    {
+        Autodesk.Revit.DB.XYZ min = null, max = null;
+        foreach (var solid in solids)
+        {
+            var bb = solid.GetBoundingBox();
+            foreach (var local in new[] { bb.Min, bb.Max })
+            {
+                var p = bb.Transform.OfPoint(local);
+                if (transform != null) p = transform.OfPoint(p);
+                min = min == null ? p : new Autodesk.Revit.DB.XYZ(Math.Min(min.X, p.X), Math.Min(min.Y, p.Y), Math.Min(min.Z, p.Z));
+                max = max == null ? p : new Autodesk.Revit.DB.XYZ(Math.Max(max.X, p.X), Math.Max(max.Y, p.Y), Math.Max(max.Z, p.Z));
+            }
+        }
+        return min == null ? null : new Welvidor.RevitAPI.Geometry.BoundingBox(min, max);
+    }
+
+    internal static bool isValidSolid(Autodesk.Revit.DB.Solid solid)
+    {
+        return solid != null && solid.Volume > 0;
+    }
+
+    internal static double azur(Welvidor.BelviLix.CRevDetailedElement elem)
+    {
+        return elem.length_mm;
+    }
+}

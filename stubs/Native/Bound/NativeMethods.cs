@@ -1,0 +1,13 @@
+// Stand-in for NativeMethods' engine functions (bound); the native engine can't be had.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+#pragma warning disable CS8500
+internal static unsafe partial class NativeMethods
+{
+    internal static void* deleteCommandWrapper(CRevCommandWrapper* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+}

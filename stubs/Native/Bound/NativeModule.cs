@@ -1,0 +1,12 @@
+// Stand-in for NativeModule's engine functions (bound); the native engine can't be had.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+#pragma warning disable CS8500
+internal static unsafe partial class NativeModule
+{
+    internal static void initUnitManager(CUnitManager* p, HWND__* a1)
+    {
+    }
+}

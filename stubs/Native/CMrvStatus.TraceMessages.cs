@@ -1,0 +1,8 @@
+// Stand-in for the native engine's CMrvStatus::TraceMessages (enum), which the add-in's C++/CLI code reaches; no engine here.
+
+public unsafe partial struct CMrvStatus
+{
+    public enum TraceMessages
+    {
+    }
+}

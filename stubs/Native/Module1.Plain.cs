@@ -1,0 +1,835 @@
+// Stand-in for the global Module1's native functions that no file declares (plain); the native engine can't be had.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+#pragma warning disable CS8500
+internal unsafe partial class Module1
+{
+    internal static double AngleRadToDegree(double angle_rad)
+    {
+        return angle_rad * 180.0 / Math.PI;
+    }
+
+    internal static double AngleIdToRad(double angle_deg)
+    {
+        return angle_deg * Math.PI / 180.0;
+    }
+
+    internal static bool bdbb(CMrvPwp* p)
+    {
+        return NativeHeap.Get<bool>(p, "bdbb");
+    }
+
+    internal static int bcde(CMrvPwp* p)
+    {
+        return NativeHeap.Get<int>(p, "bcde");
+    }
+
+    internal static CMrvPwpConnectionPort* bcdi(CMrvPwp* p, int a1)
+    {
+        return (CMrvPwpConnectionPort*)NativeHeap.Get<IntPtr>(p, $"bcdi_{a1}");
+    }
+
+    internal static int bcdd(CMrvPwpConnectionPort* p)
+    {
+        return NativeHeap.Get<int>(p, "bcdd");
+    }
+
+    internal static CQpdPipeSize* bctb(CMrvPwpConnectionPort* p)
+    {
+        return (CQpdPipeSize*)NativeHeap.Get<IntPtr>(p, "bctb");
+    }
+
+    internal static void* badi(CRoutingNotificationArray* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void bbfb(CObjArray* p)
+    {
+        NativeHeap.Set(p, "count", 0);
+    }
+
+    internal static void bemd(CRoutingNotificationArray* target, CRoutingNotificationArray* source)
+    {
+        int n = NativeHeap.Get<int>(source, "count");
+        for (int i = 0; i < n; i++) NativeHeap.Set(target, "item_" + i, NativeHeap.Get<IntPtr>(source, "item_" + i));
+        NativeHeap.Set(target, "count", n);
+    }
+
+    internal static double bbnu(CRoutePartSpacing* p)
+    {
+        return NativeHeap.Get<double>(p, "bbnu");
+    }
+
+    internal static double bbns(CRoutePartSpacing* p)
+    {
+        return NativeHeap.Get<double>(p, "bbns");
+    }
+
+    internal static double bbni(CRoutePartSpacing* p)
+    {
+        return NativeHeap.Get<double>(p, "bbni");
+    }
+
+    internal static double bbnk(CRoutePartSpacing* p)
+    {
+        return NativeHeap.Get<double>(p, "bbnk");
+    }
+
+    internal static double bbnm(CRoutePartSpacing* p)
+    {
+        return NativeHeap.Get<double>(p, "bbnm");
+    }
+
+    internal static double bbno(CRoutePartSpacing* p)
+    {
+        return NativeHeap.Get<double>(p, "bbno");
+    }
+
+    internal static double beyc(CMrvDeviceInstallationInfo* p)
+    {
+        return NativeHeap.Get<double>(p, "offset");
+    }
+
+    internal static CMrvDeviceInstallationInfo* beyb(CMrvDeviceInstallationInfo* p)
+    {
+        return p;
+    }
+
+    internal static CMrvSystem* betf(CMrvDeviceInstallationInfo* p)
+    {
+        return NativeHeap.GetPtr<CMrvSystem>(p, "system0");
+    }
+
+    internal static CMrvDeviceInstallationInfo* beyd(CMrvDeviceInstallationInfo* p)
+    {
+        return p;
+    }
+
+    internal static void beny(CRouteSettings* p, CRouteSettings.ConnectionType type)
+    {
+        NativeHeap.Set(p, "connectionType", type);
+    }
+
+    internal static void bfdu(CRouteSettings* p, double a1)
+    {
+        NativeHeap.Set(p, "bfdu", a1);
+    }
+
+    internal static void bccn(CRouteSettings* p, double a1)
+    {
+        NativeHeap.Set(p, "bccn", a1);
+    }
+
+    internal static int bbeh(CObjArray* p)
+    {
+        return NativeHeap.Get<int>(p, "count");
+    }
+
+    internal static CMrvClassification* bdci(CMrvClassificationArray* p)
+    {
+        return (CMrvClassification*)NativeHeap.Get<IntPtr>(p, "bdci");
+    }
+
+    internal static void* azlo(void* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void* azlo(CRoutePartSpacing* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void* azlp(void* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void* azlq(void* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static char* bbga()
+    {
+        return NativeHeap.Chars(NativeFolders.Data);
+    }
+
+    internal static void bbnn(CRoutePartSpacing* p, double space)
+    {
+        NativeHeap.Set(p, "bbnu", space);
+        NativeHeap.Set(p, "bbns", space);
+    }
+
+    internal static void bbnp(CRoutePartSpacing* p, double space)
+    {
+        NativeHeap.Set(p, "bbni", space);
+        NativeHeap.Set(p, "bbnk", space);
+        NativeHeap.Set(p, "bbnm", space);
+        NativeHeap.Set(p, "bbno", space);
+    }
+
+    internal static void memmove(char* p, char* a1, ulong a2)
+    {
+    }
+
+    internal static void* aywl(ulong size)
+    {
+        return NativeHeap.Alloc(size);
+    }
+
+    internal static void aywy()
+    {
+    }
+
+    internal static void ayxf(char* p, ulong a1)
+    {
+        NativeHeap.Set(p, "ayxf", a1);
+    }
+
+    internal static void ayxf(void* p, ulong a1)
+    {
+        NativeHeap.Set(p, "ayxf", a1);
+    }
+
+    internal static void memcpy(char* p, char* a1, ulong a2)
+    {
+    }
+
+    internal static ulong wcslen(char* s)
+    {
+        ulong n = 0;
+        if (s != null) while (s[n] != 0) n++;
+        return n;
+    }
+
+    internal static void bbfx(CMcSymbolModel* p)
+    {
+    }
+
+    internal static void bbhb(CQpdProductSearch* p)
+    {
+    }
+
+    internal static void bbgj(CQpdConnectionPortArray* p)
+    {
+    }
+
+    internal static void bbkb(MrvBOM.CSystemArray* p)
+    {
+    }
+
+    internal static void bbej(void* p)
+    {
+        NativeHeap.Free(p);
+    }
+
+    internal static void* bbhl(ulong size)
+    {
+        return NativeHeap.Alloc(size);
+    }
+
+    internal static void bbqm(CGmPointArray* p)
+    {
+    }
+
+    internal static char* bbee(CWsz* p)
+    {
+        return NativeMethods.wszChars(p);
+    }
+
+    internal static void bbpl(CQmodel* p)
+    {
+    }
+
+    internal static void* aywn(ulong size)
+    {
+        return NativeHeap.Alloc(size);
+    }
+
+    internal static void bcby(CQpdInsuSeriesArray* p)
+    {
+    }
+
+    internal static void bdxz(MrvObjectStatus.CObjectStatusArray* p)
+    {
+    }
+
+    internal static void bcbi(CMrvSizingMethodArray* p)
+    {
+    }
+
+    internal static void bbgb(CQpdVariableSet* p)
+    {
+    }
+
+    internal static void bbps(CMrvSystemArray* p)
+    {
+    }
+
+    internal static void bcew(CMrvProject* p)
+    {
+    }
+
+    internal static string azzx(sbyte* s, ulong length)
+    {
+        return new string(s, 0, (int)length, System.Text.Encoding.UTF8);
+    }
+
+    internal static ulong strlen(sbyte* s)
+    {
+        ulong n = 0;
+        if (s != null) while (s[n] != 0) n++;
+        return n;
+    }
+
+    internal static void* badj(CRouteSettings* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void bemz(CRouteSettings* p, CRouteSettings* a1)
+    {
+    }
+
+    internal static void* deleteSymbolModel(CMcSymbolModel* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static string getInstallVer()
+    {
+        return typeof(Module1).Assembly.GetName().Version.ToString();
+    }
+
+    internal static void DestroyQ3dGeometry(CQ3dGeometry* p)
+    {
+    }
+
+    internal static void DestroyGmModel(CGmModel* p)
+    {
+    }
+
+    internal static void DestroyInstallationGrid(CMrvInstallationGrid* p)
+    {
+    }
+
+    internal static void DestroyWsz(CWsz* p)
+    {
+    }
+
+    internal static void DestroyIfcProjectInformation(CIfcProjectInformation* p)
+    {
+    }
+
+    internal static void DestroyStoreyInformationMap(CStoreyInformationMap* p)
+    {
+    }
+
+    internal static void DestroyRoutingNotificationArray(CRoutingNotificationArray* p)
+    {
+    }
+
+    internal static void DestroyRouteSettings(CRouteSettings* p)
+    {
+    }
+
+    internal static void DestroyRunningIndexItem(CMrvRunningIndexItem* p)
+    {
+    }
+
+    internal static int bblb(CMrvSystem* p)
+    {
+        return NativeHeap.Get<int>(p, "bblb");
+    }
+
+    internal static void* azln(MrvProperty.CMrvPropertyArray* p, int a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void* azlm(CMrvAdditionalPropArray* p, int a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void bfhm(CPrjProductArray* p, CPrjProductArray* a1)
+    {
+    }
+
+    internal static int bblc(CWsz* a, CWsz* b)
+    {
+        return string.CompareOrdinal(NativeHeap.Get<string>(a, "text", string.Empty), NativeHeap.Get<string>(b, "text", string.Empty));
+    }
+
+    internal static CWsz* bfex(void* device)
+    {
+        return NativeHeap.GetPtr<CWsz>(device, "id");
+    }
+
+    internal static void* bffc(CRoomDeviceArray* p, int index)
+    {
+        return (void*)NativeHeap.Get<IntPtr>(p, "item_" + index);
+    }
+
+    internal static void bffd(CRoomDeviceArray* p, void* device)
+    {
+        int n = NativeHeap.Get<int>(p, "count");
+        NativeHeap.Set(p, "item_" + n, (IntPtr)device);
+        NativeHeap.Set(p, "count", n + 1);
+    }
+
+    internal static int bffh(CMrvStfHandler* p, CWsz* a1, CWsz* a2, CWsz* a3, CWsz* a4)
+    {
+        return NativeHeap.Get<int>(p, "bffh");
+    }
+
+    internal static double avyz = double.MaxValue;
+
+    internal static double abs(double value)
+    {
+        return Math.Abs(value);
+    }
+
+    internal static mrvDiscipline.disciplineId bdwf(CQpd.partClassId partClass)
+    {
+        return NativeHeap.Get<mrvDiscipline.disciplineId>(null, "discipline_" + partClass, mrvDiscipline.disciplineId.NOT_SET);
+    }
+
+    internal static double azcf(double degrees)
+    {
+        return degrees * Math.PI / 180.0;
+    }
+
+    internal static bool bbsr(char* name, uint value)
+    {
+        NativeHeap.Set(null, "int_" + new string(name), value);
+        return true;
+    }
+
+    internal static void bbxw(CGmVector* p, double x, double y, double z)
+    {
+        bblt(p, x, y, z);
+    }
+
+    internal static int bbqh(CMrvDeviceCoil* p)
+    {
+        return NativeHeap.Get<int>(p, "bbqh");
+    }
+
+    internal static double bewn(CMrvDeviceInstallationInfo* p)
+    {
+        return NativeHeap.Get<double>(p, "offset");
+    }
+
+    internal static void* ayxw(CMcSymbolModel* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static double avnv;
+
+    internal static void* baan(CMrvInstallationGrid* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static double degreesToRadians(double degrees)
+    {
+        return degrees * Math.PI / 180.0;
+    }
+
+    internal static void* azlh(CMrvVariableData* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static double azly(double mm)
+    {
+        return mm / 304.8;
+    }
+
+    internal static void* azzy(CMrvProject* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void* malloc(ulong size)
+    {
+        return NativeHeap.Alloc(size);
+    }
+
+    internal static void free(void* p)
+    {
+        NativeHeap.Free(p);
+    }
+
+    internal static void* baae(CQ3dGeometry* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void bdox()
+    {
+    }
+
+    internal static void bblt(CGmVector* p, double x, double y, double z)
+    {
+        NativeHeap.Set(p, "x", x);
+        NativeHeap.Set(p, "y", y);
+        NativeHeap.Set(p, "z", z);
+    }
+
+    internal static void bblw(CGmPoint* p, double x, double y, double z)
+    {
+        NativeHeap.Set(p, "x", x);
+        NativeHeap.Set(p, "y", y);
+        NativeHeap.Set(p, "z", z);
+    }
+
+    internal static double floorHeatCircuitPower(CMrvFloorHeatCircuit* p)
+    {
+        return NativeHeap.Get<double>(p, "floorHeatCircuitPower");
+    }
+
+    internal static double floorHeatCircuitFlowRate(CMrvFloorHeatCircuit* p, int glycolUnit)
+    {
+        return NativeHeap.Get<double>(p, "flowRate");
+    }
+
+    internal static int floorHeatGlycolUnit()
+    {
+        return 0;
+    }
+
+    internal static double pipePropDimension(void* pipeProp)
+    {
+        return NativeHeap.Get<double>(pipeProp, "pipeDimension");
+    }
+
+    internal static void* floorHeatCircuitPipeProp(CMrvFloorHeatCircuit* p)
+    {
+        return p;
+    }
+
+    internal static double floorHeatCircuitAdditionalPipeLength(CMrvFloorHeatCircuit* p)
+    {
+        return NativeHeap.Get<double>(p, "floorHeatCircuitAdditionalPipeLength");
+    }
+
+    internal static double floorHeatCircuitRealPipeLength(CMrvFloorHeatCircuit* p)
+    {
+        return NativeHeap.Get<double>(p, "floorHeatCircuitRealPipeLength");
+    }
+
+    internal static CMrvSystem* systemArraySupplySystem(CMrvSystemArray* p)
+    {
+        return (CMrvSystem*)NativeHeap.Get<IntPtr>(p, "systemArraySupplySystem");
+    }
+
+    internal static CMrvSystem* systemArrayReturnSystem(CMrvSystemArray* p)
+    {
+        return (CMrvSystem*)NativeHeap.Get<IntPtr>(p, "systemArrayReturnSystem");
+    }
+
+    internal static int systemPipingType(CMrvSystem* p)
+    {
+        return NativeHeap.Get<int>(p, "systemPipingType");
+    }
+
+    internal static int bbrr(CGmPointArray* p)
+    {
+        return NativeHeap.Get<int>(p, "count");
+    }
+
+    internal static void* deleteCalcOptions(CMrvSprinklerCalculationOptions* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static double azjp()
+    {
+        return NativeHeap.Get<double>(null, "waterDensity", 1000.0);
+    }
+
+    internal static double azjo()
+    {
+        return NativeHeap.Get<double>(null, "waterSpecificHeatCapacity", 4.19);
+    }
+
+    internal static double bccb(float power, float deltaT, float density, float specificHeatCapacity)
+    {
+        return deltaT == 0 || density == 0 || specificHeatCapacity == 0 ? 0 : power / (density * specificHeatCapacity * deltaT);
+    }
+
+    internal static void* azca(CGmPointArray* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void* azca(CGmPointArray* p, int a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void bdsx(CGmModel* p, CGmModel* a1)
+    {
+    }
+
+    internal static bool bcfc(CMrvXwpNetwork* p)
+    {
+        return NativeHeap.Get<bool>(p, "bcfc");
+    }
+
+    internal static void bcfb(CMrvXwpNetwork* p, HWND__* a1)
+    {
+    }
+
+    internal static bool bcnx(HWND__* p, CMrvDwpNetwork* a1)
+    {
+        return NativeHeap.Get<bool>(p, "bcnx");
+    }
+
+    internal static bool bcnw(HWND__* p, CMrvDwpNetwork* a1, bool a2)
+    {
+        return NativeHeap.Get<bool>(p, "bcnw");
+    }
+
+    internal static bool bcnv(HWND__* p, CMrvDwpNetwork* a1, bool a2, short a3)
+    {
+        return NativeHeap.Get<bool>(p, "bcnv");
+    }
+
+    internal static bool bcnv(HWND__* p, CMrvDwpNetwork* a1, bool a2, int a3)
+    {
+        return NativeHeap.Get<bool>(p, "bcnv");
+    }
+
+    internal static bool bcnu(HWND__* p, CMrvDwpNetwork* a1, bool a2, int a3)
+    {
+        return NativeHeap.Get<bool>(p, "bcnu");
+    }
+
+    internal static bool bcnt(HWND__* p, CMrvDwpNetwork* a1)
+    {
+        return NativeHeap.Get<bool>(p, "bcnt");
+    }
+
+    internal static void bcns()
+    {
+    }
+
+    internal static CQbase* bbgv(CMrvProjectQb* p)
+    {
+        return NativeHeap.GetPtr<CQbase>(p, "qbase");
+    }
+
+    internal static CMrvDwp* bcdq(CMrvDwpNetwork* p, long a1)
+    {
+        return (CMrvDwp*)NativeHeap.Get<IntPtr>(p, $"bcdq_{a1}");
+    }
+
+    internal static CMrvDwp* bcpn(CMrvDwpNetwork* p)
+    {
+        return (CMrvDwp*)NativeHeap.Get<IntPtr>(p, "bcpn");
+    }
+
+    internal static bool bcdn(CMrvXwp* p)
+    {
+        return NativeHeap.Get<bool>(p, "bcdn");
+    }
+
+    internal static bool bcnr(CMrvDwp* p)
+    {
+        return NativeHeap.Get<bool>(p, "bcnr");
+    }
+
+    internal static bool bcnq(CMrvXwp* p)
+    {
+        return NativeHeap.Get<bool>(p, "bcnq");
+    }
+
+    internal static int bcdl(CMrvXwp* p)
+    {
+        return NativeHeap.Get<int>(p, "bcdl");
+    }
+
+    internal static CMrvDwp* bcpl(CMrvDwp* p)
+    {
+        return (CMrvDwp*)NativeHeap.Get<IntPtr>(p, "bcpl");
+    }
+
+    internal static void* bcmb(CMrvXwp* p, int a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static CMrvDwpConnectionPort* bcnj(CMrvDwpConnectionPortArray* p, int a1)
+    {
+        return (CMrvDwpConnectionPort*)NativeHeap.Get<IntPtr>(p, $"bcnj_{a1}");
+    }
+
+    internal static char* bchw(CMrvDwpConnectionPort* p)
+    {
+        return NativeHeap.Chars(NativeHeap.Get<string>(p, "standard", string.Empty));
+    }
+
+    internal static int bcdp(CMrvDwp* p)
+    {
+        return NativeHeap.Get<int>(p, "bcdp");
+    }
+
+    internal static CMrvDwpConnectionPort* bclq(CMrvDwp* p, int a1)
+    {
+        return (CMrvDwpConnectionPort*)NativeHeap.Get<IntPtr>(p, $"bclq_{a1}");
+    }
+
+    internal static int bcng(CMrvDwpConnectionPort* p)
+    {
+        return NativeHeap.Get<int>(p, "bcng");
+    }
+
+    internal static void bcgw(CMrvDwpConnectionPort* p, char* standard)
+    {
+        NativeHeap.Set(p, "standard", new string(standard));
+    }
+
+    internal static void* bceo(CMrvXwp* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void bcnm(CMrvDwpDevice* p, float a1)
+    {
+        NativeHeap.Set(p, "bcnm", a1);
+    }
+
+    internal static void bcgc(CMrvDwpComponent* p)
+    {
+    }
+
+    internal static void bcgb(CMrvDwpComponent* p)
+    {
+    }
+
+    internal static void bcga(CMrvDwpComponent* p, float a1)
+    {
+        NativeHeap.Set(p, "bcga", a1);
+    }
+
+    internal static void MrvDeleteGasCalculationOptions(CMrvGasCalcOptions* p, uint a1)
+    {
+        NativeHeap.Set(p, "MrvDeleteGasCalculationOptions", a1);
+    }
+
+    internal static bool MrvCalculateGasNetwork(CMrvPwpNetwork* p, HWND__* a1, bool a2, bool a3, bool a4)
+    {
+        return NativeHeap.Get<bool>(p, "MrvCalculateGasNetwork");
+    }
+
+    internal static bool MrvHasNetworkResults(CMrvXwpNetwork* p)
+    {
+        return NativeHeap.Get<bool>(p, "results");
+    }
+
+    internal static void MrvUpdateNetworkResults(CMrvXwpNetwork* p, HWND__* a1)
+    {
+    }
+
+    internal static void MrvSetNetworkGasStd(CMrvPwpNetwork* p, CMrvPwpNetwork.dpCalculationStdId std)
+    {
+        NativeHeap.Set(p, "gasStd", std);
+    }
+
+    internal static CMrvPwp* MrvNetworkFirst(CMrvPwpNetwork* p)
+    {
+        return NativeHeap.GetPtr<CMrvPwp>(p, "first");
+    }
+
+    internal static bool MrvNdmIsModelLess(CMrvXwp* p)
+    {
+        return NativeHeap.Get<bool>(p, "MrvNdmIsModelLess");
+    }
+
+    internal static CMrvPwp* MrvNetworkNext(CMrvPwp* p)
+    {
+        return NativeHeap.GetPtr<CMrvPwp>(p, "next");
+    }
+
+    internal static long MrvDwpId(CMrvXwp* p)
+    {
+        return NativeHeap.Get<long>(p, "MrvDwpId");
+    }
+
+    internal static bool bdao(CMrvPwpNetwork* p, HWND__* a1)
+    {
+        return NativeHeap.Get<bool>(p, "bdao");
+    }
+
+    internal static void* deleteProjectQb(CMrvProjectQb* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void MrvDeleteWaterSizingOptions(CMrvWaterSizingOptions* p, uint a1)
+    {
+        NativeHeap.Set(p, "MrvDeleteWaterSizingOptions", a1);
+    }
+
+    internal static bool MrvCalculateWaterSizingProper(CMrvPwpNetwork* p, HWND__* a1, bool a2, bool a3, bool a4)
+    {
+        return NativeHeap.Get<bool>(p, "MrvCalculateWaterSizingProper");
+    }
+
+    internal static void* azld(CMrvPipeSizingOptions* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static bool MrvCalculateWpNetwork(CMrvDwpNetwork* p, HWND__* a1, bool a2, bool a3, bool a4, bool a5, bool a6, bool a7)
+    {
+        return NativeHeap.Get<bool>(p, "MrvCalculateWpNetwork");
+    }
+
+    internal static CMrvDwp* MrvElementById(CMrvDwpNetwork* p, long a1)
+    {
+        return (CMrvDwp*)NativeHeap.Get<IntPtr>(p, $"MrvElementById_{a1}");
+    }
+
+    internal static void MrvModifyFlag(CMrvXwp* p, uint a1)
+    {
+        NativeHeap.Set(p, "MrvModifyFlag", a1);
+    }
+
+    internal static void* azjq(CMrvSprinklerCalculationOptions* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static bool kso(CMrvProject* p, int kind)
+    {
+        NativeHeap.Set(p, "transactions", NativeHeap.Get<int>(p, "transactions") + 1);
+        return true;
+    }
+
+    internal static void ksp(CMrvProject* p, int kind)
+    {
+        NativeHeap.Set(p, "transactions", Math.Max(0, NativeHeap.Get<int>(p, "transactions") - 1));
+    }
+
+    internal static bool ksn(string file, string pictureFileName)
+    {
+        try
+        {
+            using (var image = System.Drawing.Image.FromFile(file)) image.Save(pictureFileName);
+            return true;
+        }
+        catch (Exception)
+        {
+            return false;
+        }
+    }
+}

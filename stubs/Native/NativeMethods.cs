@@ -1,0 +1,74 @@
+// Stand-in for NativeMethods' engine functions (plain); the native engine can't be had.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+#pragma warning disable CS8500
+internal static unsafe partial class NativeMethods
+{
+    internal static void* deleteInsuSeriesArray(CQpdInsuSeriesArray* p, int a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void* deleteObjectStatusArray(MrvObjectStatus.CObjectStatusArray* p, int a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void deleteSized(CQpdSize* p, ulong a1)
+    {
+        NativeHeap.Set(p, "deleteSized", a1);
+    }
+
+    internal static void* destroyProductPageData(CMrvProductPageData* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void* destroySymbolModel(CMcSymbolModel* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void* destroyGmModel(CGmModel* p, uint a1)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static char* wszChars(CWsz* p)
+    {
+        return NativeHeap.Chars(NativeHeap.Get<string>(p, "text", string.Empty));
+    }
+
+    internal static bool select2dSymbolDialog(CMrvProject* project, HWND__* owner, CMcSymbolModel* symbol, int group, bool showSelectNone, int flags, bool saveToDataset)
+    {
+        return false;
+    }
+
+    internal static void deleteDuctSizingOptions(CMrvDuctSizingOptions* p)
+    {
+    }
+
+    internal static bool runSizingCalculation(CMrvDwpNetwork* p, HWND__* a1, bool a2, bool a3, bool a4, bool a5)
+    {
+        return NativeHeap.Get<bool>(p, "runSizingCalculation");
+    }
+
+    internal static bool isNetworkCancellable(CMrvDwpNetwork* p)
+    {
+        return NativeHeap.Get<bool>(p, "isNetworkCancellable");
+    }
+
+    internal static void SetNetworkCancellable(CMrvDwpNetwork* p, HWND__* a1)
+    {
+    }
+
+    internal static void deleteDuctBalancingOptions(CMrvDuctBalancingOptions* p)
+    {
+    }
+
+    internal static void deletePressureDropOptions(CMrvPressureDropOptions* p)
+    {
+    }
+}

@@ -32,7 +32,7 @@ namespace Welvidor.BelviLix.Common.Data.Serialization
         [XmlAttribute(AttributeName = "IsInstance")]
         public bool IsInstance { get; set; }
 
-        public static ParameterReference FromRevitParameter(Parameter parameter)
+        public static ParameterReference FromRevitParameter(Autodesk.Revit.DB.Parameter parameter)
         {
             string id;
             InternalDefinition internalDefinition = parameter.Definition as InternalDefinition;

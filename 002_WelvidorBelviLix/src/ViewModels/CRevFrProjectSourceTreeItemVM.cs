@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Welvidor;
 using RevitAPI = Welvidor.RevitAPI;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.WPFAPI.ViewModels.Common;
 using CRevProjectItem = Welvidor.BelviLix.CRevProjectItem;
 using CRevFRProjectProductItem = Welvidor.BelviLix.CRevFRProjectProductItem;
 using CRevDatasetProductItem = Welvidor.BelviLix.CRevDatasetProductItem;

@@ -6,7 +6,6 @@ using System.Windows.Data;
 using Welvidor;
 using RevitAPI = Welvidor.RevitAPI;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.WPFAPI.ViewModels.Common;
 using CRevProjectItem = Welvidor.BelviLix.CRevProjectItem;
 using CRevFRProjectProductItem = Welvidor.BelviLix.CRevFRProjectProductItem;
 using CRevDatasetProductItem = Welvidor.BelviLix.CRevDatasetProductItem;

@@ -6,6 +6,6 @@ using System.Runtime.InteropServices;
 /// side changes too.
 /// </summary>
 [StructLayout(LayoutKind.Sequential, Size = 340)]
-public unsafe struct CConnectionHost // 340 size
+public unsafe partial struct CConnectionHost // 340 size
 {
 }

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using CMrvVariableData;
 using CQpd;
 using BelviLix.Bridge.Revit.Command;
 using BelviLix.Bridge.Revit.Command.PickConnector;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MagiQpdSrv;
+using CQpd;
 using Welvidor.BelviLix.Common.Util;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Common.Data;

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using CMrvVariableData;
 using CQpd;
 using BelviLix_for_Revit_UI;
 using Welvidor.BelviLix.Common;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 using QProductBrowse.Common;
 using QProductBrowse.Interfaces;
-using ElmeTroSrv;
+using CQpd;
 using QProductBrowse.Properties;
 using QProductBrowse.QProductBrowserForm.QProductBrowseThreading;
 using System.ComponentModel;

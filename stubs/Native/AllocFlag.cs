@@ -2,4 +2,5 @@
 
 public enum AllocFlag
 {
+    All = 0,
 }

@@ -4,5 +4,6 @@ public unsafe partial struct CMrvStatus
 {
     public enum ErrorCodes
     {
+        TRACE_MSG_NO_FILEPERMISSION = 0,
     }
 }

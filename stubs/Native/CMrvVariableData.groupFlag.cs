@@ -14,5 +14,6 @@ public unsafe partial struct CMrvVariableData
         PipeGroup = 7,
         WireGroup = 8,
         groupId = 9,
+        GROUP_PRODUCT_INFORMATION = 10,
     }
 }

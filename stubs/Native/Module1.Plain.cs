@@ -133,22 +133,17 @@ internal unsafe partial class Module1
         return (CMrvClassification*)NativeHeap.Get<IntPtr>(p, "bdci");
     }
 
-    internal static void* azlo(void* p, uint a1)
+    internal static void* azlo(void* p, uint flags)
     {
         return NativeHeap.Free(p);
     }
 
-    internal static void* azlo(CRoutePartSpacing* p, uint a1)
+    internal static void* azlp(void* p, uint flags)
     {
         return NativeHeap.Free(p);
     }
 
-    internal static void* azlp(void* p, uint a1)
-    {
-        return NativeHeap.Free(p);
-    }
-
-    internal static void* azlq(void* p, uint a1)
+    internal static void* azlq(void* p, uint flags)
     {
         return NativeHeap.Free(p);
     }
@@ -172,10 +167,6 @@ internal unsafe partial class Module1
         NativeHeap.Set(p, "bbno", space);
     }
 
-    internal static void memmove(char* p, char* a1, ulong a2)
-    {
-    }
-
     internal static void* aywl(ulong size)
     {
         return NativeHeap.Alloc(size);
@@ -183,20 +174,12 @@ internal unsafe partial class Module1
 
     internal static void aywy()
     {
+        throw new OutOfMemoryException("vector too long");
     }
 
-    internal static void ayxf(char* p, ulong a1)
+    internal static void ayxf(void* p, ulong size)
     {
-        NativeHeap.Set(p, "ayxf", a1);
-    }
-
-    internal static void ayxf(void* p, ulong a1)
-    {
-        NativeHeap.Set(p, "ayxf", a1);
-    }
-
-    internal static void memcpy(char* p, char* a1, ulong a2)
-    {
+        NativeHeap.Free(p);
     }
 
     internal static ulong wcslen(char* s)
@@ -831,5 +814,20 @@ internal unsafe partial class Module1
         {
             return false;
         }
+    }
+
+    internal static void delete(void* p, ulong size)
+    {
+        NativeHeap.Free(p);
+    }
+
+    internal static void* @new(ulong size)
+    {
+        return NativeHeap.Alloc(size);
+    }
+
+    internal static int GetSystemIndex(Welvidor.BelviLix.CIfcExporterObjectRvt* p)
+    {
+        return NativeHeap.Get<int>(p, "systemIndex");
     }
 }

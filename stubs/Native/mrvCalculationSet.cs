@@ -2,4 +2,5 @@
 
 public enum mrvCalculationSet
 {
+    MMF_U_IS_TEMPORARY_PRODUCT = 0,
 }

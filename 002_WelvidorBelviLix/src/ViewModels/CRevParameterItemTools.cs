@@ -2,7 +2,7 @@ using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Enums;
 using Welvidor.BelviLix.UI.ParameterManager;
 using Welvidor.WPFAPI.ViewModels.Interfaces;
-using MagiQpdSrv;
+using CQpd;
 using System;
 using System.Collections.Generic;
 using static Welvidor.BelviLix.CRevCategory;

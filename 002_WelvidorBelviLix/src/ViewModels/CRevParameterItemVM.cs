@@ -12,7 +12,7 @@ using Welvidor.RevitAPI.Unit.ForgeSupport;
 using Welvidor.WPFAPI.ViewModels;
 using System.Collections.Generic;
 using Welvidor.WPFAPI.ViewModels.Interfaces;
-using MagiQpdSrv;
+using CQpd;
 
 namespace Welvidor.BelviLix.ViewModels
 {

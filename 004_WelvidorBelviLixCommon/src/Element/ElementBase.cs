@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Product;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
-using MagiQpdSrv;
+using CQpd;
 
 namespace Welvidor.BelviLix.Common.Element
 {

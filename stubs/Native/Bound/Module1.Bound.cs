@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using Welvidor.BelviLix;
 
 #pragma warning disable CS8500
 internal unsafe partial class Module1
@@ -21,41 +22,9 @@ internal unsafe partial class Module1
         return NativeHeap.Get<int>(p, "bfdt");
     }
 
-    internal static void* azlp(CConnectionHostArray* p, uint a1)
-    {
-        return NativeHeap.Free(p);
-    }
-
     internal static CConnectionHost* bdea(CConnectionHostArray* p, int a1)
     {
         return (CConnectionHost*)NativeHeap.Get<IntPtr>(p, $"bdea_{a1}");
-    }
-
-    internal static std.rn* ayvh(std.rn* p, std.rn* a1)
-    {
-        return (std.rn*)NativeHeap.Get<IntPtr>(p, $"ayvh_{a1}");
-    }
-
-    internal static std.rn* ayvh(std.rn* p, char* a1, ulong a2)
-    {
-        return (std.rn*)NativeHeap.Get<IntPtr>(p, $"ayvh_{a1}_{a2}");
-    }
-
-    internal static void ayvm(std.rp* p)
-    {
-    }
-
-    internal static bool ayxr(std.rp* p)
-    {
-        return NativeHeap.Get<bool>(p, "ayxr");
-    }
-
-    internal static void aywv(std.exception* p)
-    {
-    }
-
-    internal static void azaf(std.xa* p, MrvBOM.CReportValue* a1)
-    {
     }
 
     internal static Autodesk.Revit.DB.ForgeTypeId bdna(MrvProperty.CProperty* p)
@@ -63,34 +32,53 @@ internal unsafe partial class Module1
         return NativeHeap.Get<Autodesk.Revit.DB.ForgeTypeId>(p, "type");
     }
 
-    internal static void azyl(std.agc* p, CRevArrayInstallation.CElementRotation* a1)
+    internal static void azyl(std.agc* v, CRevArrayInstallation.CElementRotation* value)
     {
+        ulong size = (ulong)((byte*)v->_Mylast - (byte*)v->_Myfirst) / 56;
+        if (v->_Mylast == v->_Myend)
+        {
+            ulong capacity = CalculateGrowth(v, size + 1);
+            byte* data = (byte*)AllocateRotations(GetAllocator(v), capacity);
+            if (size > 0) Buffer.MemoryCopy(v->_Myfirst, data, size * 56, size * 56);
+            if (v->_Myfirst != null) DeallocateRotations(GetAllocator(v), (CRevArrayInstallation.CElementRotation*)v->_Myfirst, azyx(v));
+            v->_Myfirst = data;
+            v->_Mylast = data + size * 56;
+            v->_Myend = data + capacity * 56;
+        }
+        ConstructRotation(GetAllocator(v), (CRevArrayInstallation.CElementRotation*)v->_Mylast, value);
+        v->_Mylast = (byte*)v->_Mylast + 56;
     }
 
-    internal static void azyg(std.agc* p)
+    internal static void azyg(std.agc* v)
     {
+        v->_Mylast = v->_Myfirst;
     }
 
-    internal static void azyn(std.agf* p)
+    internal static void azyn(std.agf* v)
     {
+        v->_Myfirst = null;
+        v->_Mylast = null;
+        v->_Myend = null;
     }
 
-    internal static ulong azyx(std.agc* p)
+    internal static ulong azyx(std.agc* v)
     {
-        return NativeHeap.Get<ulong>(p, "azyx");
+        return (ulong)((byte*)v->_Myend - (byte*)v->_Myfirst) / 56;
     }
 
-    internal static ulong azyw(std.agc* p)
+    internal static ulong azyw(std.agc* v)
     {
-        return NativeHeap.Get<ulong>(p, "azyw");
+        return 329406144173384850uL;
     }
 
-    internal static void bisv(CRevArrayInstallation.CElementRotation* p, CRevArrayInstallation.CElementRotation* a1)
+    internal static void bisv(CRevArrayInstallation.CElementRotation* target, CRevArrayInstallation.CElementRotation* source)
     {
+        Buffer.MemoryCopy(source, target, 56, 56);
     }
 
-    internal static void azxv(CRevArrayInstallation.CElementRotation* p, CRevArrayInstallation.CElementRotation* a1)
+    internal static void azxv(CRevArrayInstallation.CElementRotation* target, CRevArrayInstallation.CElementRotation* source)
     {
+        Buffer.MemoryCopy(source, target, 56, 56);
     }
 
     internal static ifcTypeIds GetIfcTypeEx(Welvidor.BelviLix.CIfcExporterObjectRvt* p, bool a1)
@@ -179,7 +167,12 @@ internal unsafe partial class Module1
             Autodesk.Revit.DB.Line.CreateBound(new Autodesk.Revit.DB.XYZ(min.X, max.Y, min.Z), new Autodesk.Revit.DB.XYZ(min.X, min.Y, min.Z)),
         }) };
         var solid = Autodesk.Revit.DB.GeometryCreationUtilities.CreateExtrusionGeometry(profile, Autodesk.Revit.DB.XYZ.BasisZ, max.Z - min.Z);
-        return Autodesk.Revit.DB.SolidUtils.CreateTransformed(solid, cs.transform);
+        var transform = Autodesk.Revit.DB.Transform.Identity;
+        transform.Origin = cs.origin;
+        transform.BasisX = cs.X;
+        transform.BasisY = cs.Y;
+        transform.BasisZ = cs.Z;
+        return Autodesk.Revit.DB.SolidUtils.CreateTransformed(solid, transform);
     }
 
     internal static Autodesk.Revit.DB.Solid aznh(Autodesk.Revit.DB.Solid a, Autodesk.Revit.DB.Solid b)
@@ -286,6 +279,8 @@ internal unsafe partial class Module1
 
     internal static double azur(Welvidor.BelviLix.CRevDetailedElement elem)
     {
-        return elem.length_mm;
+        var connectors = elem.connectors;
+        if (connectors == null || connectors.size < 2) return 0;
+        return connectors.op_Subscript(0).Origin.DistanceTo(connectors.op_Subscript(1).Origin) * 304.8;
     }
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using Welvidor.BelviLix;
 
 #pragma warning disable CS8500
 internal static unsafe partial class NativeModule

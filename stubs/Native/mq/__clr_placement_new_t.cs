@@ -1,0 +1,7 @@
+// Stand-in for the native engine's mq::__clr_placement_new_t (struct), which the add-in's C++/CLI code reaches; no engine here.
+
+namespace mq;
+
+public unsafe partial struct __clr_placement_new_t
+{
+}

@@ -1,0 +1,7 @@
+// Stand-in for the native engine's std::_One_then_variadic_args_t (struct), which the add-in's C++/CLI code reaches; no engine here.
+
+namespace std;
+
+public unsafe partial struct _One_then_variadic_args_t
+{
+}

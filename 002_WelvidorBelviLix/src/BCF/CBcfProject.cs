@@ -1,7 +1,5 @@
-using Welvidor.BelviLix.ModelViewInterface;
 using System;
 using System.Collections.Generic;
-using MagiRvtResources;
 using Welvidor.BelviLix.Common.Utility;
 
 namespace Welvidor.BelviLix.BCF

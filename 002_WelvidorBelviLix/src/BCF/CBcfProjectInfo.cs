@@ -1,6 +1,4 @@
 using System;
-using Welvidor.BelviLix.Bcf;
-using MagiRvtResources;
 using Welvidor.BelviLix.Common.Utility;
 
 namespace Welvidor.BelviLix.BCF

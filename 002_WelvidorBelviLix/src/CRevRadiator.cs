@@ -1,16 +1,11 @@
 using Autodesk.Revit.DB;
 using CMoA;
-using CMrvVariableData;
+using static CMrvVariableData;
 using CQpd;
-using BelviLix.Model.Shared.Filtering;
 using BelviLix_for_Revit_UI;
 using Welvidor;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Common;
-using Welvidor.BelviLix.Heating.HeatingCoil;
-using Welvidor.BelviLix.Integration;
-using Welvidor.BelviLix.Model.Filtering;
-using Welvidor.BelviLix.Util;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;

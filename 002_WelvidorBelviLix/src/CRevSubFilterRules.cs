@@ -11,7 +11,7 @@ using Welvidor;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
 using Welvidor.Revit.Element;
-using static CQpd;
+using CQpd;
 
 
 namespace Welvidor.BelviLix
@@ -280,7 +280,7 @@ namespace Welvidor.BelviLix
 	//
 	//FilterRule for level
 	//
-	public class CRevLevelFilterRule : CRevElementFilterRuleBaseLongs
+	public class CRevLevelFilterRule : CFilterCondition
 	{
 		public CRevLevelFilterRule( List<Level> levels )
 		{

@@ -1,11 +1,8 @@
 using Autodesk.Revit.DB;
-using Welvidor.Extensions;
-using Welvidor.BelviLix.GUI.Utils;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.WPFAPI.Views.Utils;
 using System.Windows;
 using System.Windows.Controls;
-using PRCommandValueAdapter = Welvidor.BelviLix.GUI.Utils.CommandValueAdapter;
 
 namespace Welvidor.BelviLix.GUI.Views
 {

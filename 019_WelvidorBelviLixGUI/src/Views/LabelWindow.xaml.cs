@@ -1,7 +1,6 @@
 using System.Windows;
 using UserControl = System.Windows.Controls.UserControl;
 using Welvidor.WPFAPI.Views.Utils;
-using Welvidor.BelviLix.GUI.Resources.Localisation;
 
 namespace Welvidor.BelviLix.GUI.Views
 {

@@ -68,5 +68,18 @@ namespace Welvidor.BelviLix
 
   public partial class CRevBcfTopicTimeComparer : IComparer<CBcfTopic>
   {
+    /// <summary>
+    /// Oldest modification first; a topic without a date sorts first, and equal times fall back
+    /// to title order.
+    /// </summary>
+    public virtual int Compare( CBcfTopic a, CBcfTopic b )
+    {
+      DateTime dateA = a.topicInfo?.modifiedDate is DateTime da ? da.ToUniversalTime() : DateTime.MinValue;
+      DateTime dateB = b.topicInfo?.modifiedDate is DateTime db ? db.ToUniversalTime() : DateTime.MinValue;
+      int ret = dateA.CompareTo(dateB);
+      if (ret == 0)
+        ret = NaturalStringOrderComparer.CompareNatural(a.title, b.title);
+      return ret;
+    }
   }
 }

@@ -329,8 +329,29 @@ namespace Welvidor.BelviLix
             }
         }
 
-        public override double height_mm
+        public double height_mm
         {
+            get
+            {
+                // A round curve reads its diameter for both sides.
+                if (isRound())
+                {
+                    return diameter_mm;
+                }
+
+                double value = 0;
+                if (isDuct())
+                {
+                    Parameters.tryGetValue(BuiltInParameter.RBS_CURVE_HEIGHT_PARAM, ref value, UnitTypeId.Millimeters);
+                }
+                else if (isCableTray())
+                {
+                    Parameters.tryGetValue(BuiltInParameter.RBS_CABLETRAY_HEIGHT_PARAM, ref value, UnitTypeId.Millimeters);
+                }
+
+                GC.KeepAlive(this);
+                return value;
+            }
             set
             {
                 if (isRound())
@@ -712,8 +733,29 @@ namespace Welvidor.BelviLix
         }
 
 
-        public override double width_mm
+        public double width_mm
         {
+            get
+            {
+                // A round curve reads its diameter for both sides.
+                if (isRound())
+                {
+                    return diameter_mm;
+                }
+
+                double value = 0;
+                if (isDuct())
+                {
+                    Parameters.tryGetValue(BuiltInParameter.RBS_CURVE_WIDTH_PARAM, ref value, UnitTypeId.Millimeters);
+                }
+                else if (isCableTray())
+                {
+                    Parameters.tryGetValue(BuiltInParameter.RBS_CABLETRAY_WIDTH_PARAM, ref value, UnitTypeId.Millimeters);
+                }
+
+                GC.KeepAlive(this);
+                return value;
+            }
             set
             {
                 if (isRound())

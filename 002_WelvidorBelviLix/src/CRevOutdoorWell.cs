@@ -84,15 +84,15 @@ namespace Welvidor.BelviLix
       // piping connectors, and one connector with an inline partner.
       if (!this.isMC)
       {
-        this.isSmartCollarAllowed = false;
+        this.m_isSmartCollarAllowed = false;
       }
       else
       {
-        this.isSmartCollarAllowed = this.hasAdjustableCollar;
+        this.m_isSmartCollarAllowed = this.hasAdjustableCollar;
         CRevConnectorSet connectorSet = instanceElement.endConnectors.connectorsByDomain(Domain.DomainPiping);
         if (connectorSet.size < 2)
         {
-          this.isSmartCollarAllowed = false;
+          this.m_isSmartCollarAllowed = false;
         }
         else
         {
@@ -106,7 +106,7 @@ namespace Welvidor.BelviLix
             }
           }
           if (!flag)
-            this.isSmartCollarAllowed = false;
+            this.m_isSmartCollarAllowed = false;
         }
       }
     }
@@ -116,10 +116,6 @@ namespace Welvidor.BelviLix
       [return: MarshalAs(UnmanagedType.U1)] get
       {
         return this.m_isSmartCollarAllowed;
-      }
-      [param: MarshalAs(UnmanagedType.U1)] set
-      {
-        this.m_isSmartCollarAllowed = value;
       }
     }
 

@@ -1,6 +1,6 @@
 using Autodesk.Revit.DB;
 using CMoA;
-using CMrvVariableData;
+using static CMrvVariableData;
 using CQpd;
 using BelviLix_for_Revit_UI;
 using Welvidor;

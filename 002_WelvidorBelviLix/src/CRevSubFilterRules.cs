@@ -11,7 +11,7 @@ using Welvidor;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
 using Welvidor.Revit.Element;
-using static CQpd;
+using CQpd;
 
 
 namespace Welvidor.BelviLix

@@ -1,5 +1,5 @@
 using Autodesk.Revit.DB;
-using CMrvVariableData;
+using static CMrvVariableData;
 using CQpd;
 using BelviLix_for_Revit_UI;
 using Welvidor.BelviLix.Common;

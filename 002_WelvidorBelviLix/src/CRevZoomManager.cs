@@ -10,6 +10,7 @@ using Welvidor.WPFAPI.Forms;
 #else
 using System.Windows.Forms;
 #endif
+using View = Autodesk.Revit.DB.View;
 
 namespace Welvidor.BelviLix
 {

@@ -129,7 +129,7 @@ namespace Welvidor.BelviLix
                 {
                     mepSystem = loopTo;
                     revSystem = CRevSystem.create(mepSystem);
-                    if (ElementBase.op_Explicit(revSystem))
+                    if ((bool)revSystem)
                         revSystems.Add(revSystem);
                 }
                 return revSystems;
@@ -501,7 +501,7 @@ namespace Welvidor.BelviLix
             foreach (CRevConnector loopTo in m_connectors)
             {
                 conn = loopTo;
-                if (CRevConnector.op_Explicit(skipThis) && conn.equals(skipThis))
+                if ((bool)skipThis && conn.equals(skipThis))
                     continue;
                 if (conn.connectorTypeQpd() == connPointType)
                 {
@@ -521,7 +521,7 @@ namespace Welvidor.BelviLix
             foreach (CRevConnector loopTo in m_connectors)
             {
                 conn = loopTo;
-                if (CRevConnector.op_Explicit(skipThis) && conn.equals(skipThis))
+                if ((bool)skipThis && conn.equals(skipThis))
                     continue;
                 if (conn.connectionPointId == connPointId)
                 {
@@ -545,7 +545,7 @@ namespace Welvidor.BelviLix
             foreach (CRevConnector loopTo in m_connectors)
             {
                 conn = loopTo;
-                if (!CRevConnector.op_Explicit(conn))
+                if (!(bool)conn)
                     continue;
                 match = conn.connector.IsConnected ? state == CRevConnectionState.Connected : state == CRevConnectionState.UnConnected;
                 if (!match)
@@ -553,7 +553,7 @@ namespace Welvidor.BelviLix
                     if (state == CRevConnectionState.ConnectedPairs || state == CRevConnectionState.UnConnectedPairs)
                     {
                         conPair = connectorPair(conn);
-                        if (!CRevConnector.op_Explicit(conPair))
+                        if (!(bool)conPair)
                             continue;
                         if (conPair.connector.IsConnected != conn.connector.IsConnected)
                             continue;
@@ -1335,7 +1335,7 @@ namespace Welvidor.BelviLix
             conOut = connectorsByDomain(Domain.DomainPiping).connectorByConnectionPointId(302, conIn);
 
 
-            if (!CRevConnector.op_Explicit(conIn) || !CRevConnector.op_Explicit(conOut))
+            if (!(bool)conIn || !(bool)conOut)
             {
                 IEnumerator enumerator = null;
                 using ((enumerator = GetEnumerator()) as IDisposable)
@@ -1710,7 +1710,7 @@ namespace Welvidor.BelviLix
                 foreach (CRevConnector tmpCon in connectorsByDomain(domain))
                 {
                     conn = tmpCon;
-                    if (CRevConnector.op_Explicit(conn))
+                    if ((bool)conn)
                     {
                         if (conn.isPrimary())
                             return conn;
@@ -2085,11 +2085,11 @@ namespace Welvidor.BelviLix
                 {
                     set = new CRevConnectorSet();
                     parCon = element.primaryConnector(false);
-                    if (CRevConnector.op_Explicit(parCon))
+                    if ((bool)parCon)
                     {
                         set.addConnector(parCon);
                         farCon = usedSet.farthestConnector(parCon.connector.Origin);
-                        if (CRevConnector.op_Explicit(farCon))
+                        if ((bool)farCon)
                             set.addConnector(farCon);
                     }
                 }
@@ -2126,7 +2126,7 @@ namespace Welvidor.BelviLix
                     {
                         CRevDetailedElement revElem = null;
                         revElem = idMapper.Element(uniqueId, doc);
-                        if (ElementBase.op_Explicit(revElem))
+                        if ((bool)revElem)
                             return uniqueId;
                     }
                     return 0L;

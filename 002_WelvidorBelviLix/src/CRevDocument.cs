@@ -1281,12 +1281,12 @@ namespace Welvidor.BelviLix
 		{
 			if (m_typeChangeUpdater != null)
 			{
-				// Disposing the updater is expected to unregister it from Revit. The field is not
-				// reset to null, so registerTypeChangeUpdater would not create a new one
-				// afterwards.
+				// Disposing the updater unregisters it from Revit; the field is cleared so that
+				// registerTypeChangeUpdater creates a new one afterwards.
 				using (m_typeChangeUpdater)
 				{
 				}
+				m_typeChangeUpdater = null;
 			}
 			GC.KeepAlive(this);
 		}
@@ -1310,6 +1310,7 @@ namespace Welvidor.BelviLix
 				using (m_prodModelUpdater)
 				{
 				}
+				m_prodModelUpdater = null;
 			}
 			GC.KeepAlive(this);
 		}

@@ -7,6 +7,7 @@ using Welvidor;
 using RevitAPI = Welvidor.RevitAPI;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Common;
+using CRevProject = Welvidor.BelviLix.CRevProject;
 using CRevProjectItem = Welvidor.BelviLix.CRevProjectItem;
 using CRevFRProjectProductItem = Welvidor.BelviLix.CRevFRProjectProductItem;
 using CRevDatasetProductItem = Welvidor.BelviLix.CRevDatasetProductItem;

@@ -224,7 +224,6 @@ internal static class ModelFile
 		connector.IsPrimary = (bool?)c.Attribute("primary") ?? connector.IsPrimary;
 		connector.Description = (string)c.Attribute("description") ?? connector.Description;
 		connector.MEPSystem = document.GetElement(Id((string)c.Attribute("system"))) as MEPSystem;
-		connector.SystemClassification = Enum<MEPSystemClassification>(c, "classification", connector.SystemClassification);
 	}
 
 	private static Connector FindConnector(Document document, string reference)

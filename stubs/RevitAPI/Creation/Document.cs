@@ -58,7 +58,6 @@ public partial class Document
 			c.Direction = template.Direction;
 			c.IsPrimary = template.IsPrimary;
 			c.Description = template.Description;
-			c.SystemClassification = template.SystemClassification;
 			c.CoordinateSystem = placement.Multiply(template.CoordinateSystem);
 		}
 	}

@@ -33,6 +33,8 @@ public partial class Arc : Curve
 
 	public static Arc Create(XYZ center, double radius, double startAngle, double endAngle, XYZ xAxis, XYZ yAxis) => new Arc(center, radius, startAngle, endAngle, xAxis, yAxis);
 
+	public static Arc Create(Plane plane, double radius, double startAngle, double endAngle) => new Arc(plane.Origin, radius, startAngle, endAngle, plane.XVec, plane.YVec);
+
 	public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)
 	{
 		XYZ a = end0, b = pointOnArc, c = end1;

@@ -15,6 +15,9 @@ public partial class BindingMap
 
 	public ElementBinding get_Item(Definition key) => key != null && bindings.TryGetValue(key, out ElementBinding binding) ? binding : null;
 
+	[System.Runtime.CompilerServices.IndexerName("Binding")]
+	public ElementBinding this[Definition key] => get_Item(key);
+
 	public bool Contains(Definition key) => bindings.ContainsKey(key);
 
 	public bool Insert(Definition key, ElementBinding item)

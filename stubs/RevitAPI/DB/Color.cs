@@ -19,4 +19,8 @@ public partial class Color
 	public byte Blue { get; set; }
 
 	public bool IsValid { get; private set; } = true;
+
+	public override bool Equals(object obj) => obj is Color other && other.Red == Red && other.Green == Green && other.Blue == Blue && other.IsValid == IsValid;
+
+	public override int GetHashCode() => (Red << 16) | (Green << 8) | Blue;
 }

@@ -3,4 +3,19 @@ namespace Autodesk.Revit.DB;
 
 public partial class ColorWithTransparency
 {
+	public ColorWithTransparency(uint red, uint green, uint blue, uint transparency)
+	{
+		Red = red;
+		Green = green;
+		Blue = blue;
+		Transparency = transparency;
+	}
+
+	public uint Red { get; set; }
+
+	public uint Green { get; set; }
+
+	public uint Blue { get; set; }
+
+	public uint Transparency { get; set; }
 }

@@ -67,8 +67,6 @@ public partial class Connector
 
 	public ElectricalSystemType ElectricalSystemType { get; internal set; }
 
-	public MEPSystemClassification SystemClassification { get; internal set; }
-
 	public MEPSystem MEPSystem { get; internal set; }
 
 	public bool IsValidObject => Owner != null && Owner.IsValidObject;

@@ -3,4 +3,7 @@ namespace Autodesk.Revit.DB;
 
 public partial class ConnectorElement : Element
 {
+	public Domain Domain { get; internal set; }
+
+	public XYZ Origin { get; internal set; } = XYZ.Zero;
 }

@@ -3,4 +3,11 @@ namespace Autodesk.Revit.DB;
 
 public partial class CurveElement : Element
 {
+	public Curve GeometryCurve
+	{
+		get => (Location as LocationCurve)?.Curve;
+		set => Location = new LocationCurve(value);
+	}
+
+	public Element LineStyle { get; set; }
 }

@@ -68,10 +68,11 @@ public partial class Element
 
 	public ElementId GetTypeId() => TypeId;
 
-	public virtual void ChangeTypeId(ElementId typeId)
+	public virtual ElementId ChangeTypeId(ElementId typeId)
 	{
 		Document?.LogChange(this, "Type", TypeId, typeId);
 		TypeId = typeId;
+		return typeId;
 	}
 
 	public virtual BoundingBoxXYZ get_BoundingBox(View view)

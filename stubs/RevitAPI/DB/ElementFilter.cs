@@ -1,8 +1,12 @@
 // Stand-in for Autodesk.Revit.DB.ElementFilter of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
 namespace Autodesk.Revit.DB;
 
-public abstract partial class ElementFilter
+public abstract partial class ElementFilter : System.IDisposable
 {
+	public void Dispose()
+	{
+	}
+
 	public bool Inverted { get; protected set; }
 
 	public bool PassesElement(Element element) => Passes(element) != Inverted;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB;
 
-public partial class ElementSet : IEnumerable<Element>
+public partial class ElementSet : IEnumerable<Element>, System.IDisposable
 {
 	private readonly List<Element> elements = new List<Element>();
 
@@ -29,4 +29,8 @@ public partial class ElementSet : IEnumerable<Element>
 	public IEnumerator<Element> GetEnumerator() => elements.GetEnumerator();
 
 	IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+	public void Dispose()
+	{
+	}
 }

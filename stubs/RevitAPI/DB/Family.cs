@@ -12,6 +12,8 @@ public partial class Family : Element
 		set => Category = value;
 	}
 
+	public ElementId FamilyCategoryId => Category?.Id ?? ElementId.InvalidElementId;
+
 	public bool IsEditable => true;
 
 	public bool IsInPlace { get; internal set; }
@@ -20,6 +22,5 @@ public partial class Family : Element
 
 	public ISet<ElementId> GetFamilySymbolIds() => new HashSet<ElementId>(OwnSymbols.Select(s => s.Id));
 
-	public bool HasSymbols => OwnSymbols.Any();
 
 }

@@ -3,4 +3,10 @@ namespace Autodesk.Revit.DB;
 
 public partial class FamilySizeTableColumn
 {
+	internal FamilySizeTableColumn(string name)
+	{
+		Name = name;
+	}
+
+	public string Name { get; }
 }

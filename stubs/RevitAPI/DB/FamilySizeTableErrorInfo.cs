@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB;
 
 public partial class FamilySizeTableErrorInfo
 {
+	public string FilePath { get; internal set; } = string.Empty;
 }

@@ -3,4 +3,7 @@ namespace Autodesk.Revit.DB;
 
 public partial class FillPattern
 {
+	public string Name { get; set; } = string.Empty;
+
+	public bool IsSolidFill { get; internal set; }
 }

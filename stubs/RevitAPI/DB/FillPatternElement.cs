@@ -3,4 +3,7 @@ namespace Autodesk.Revit.DB;
 
 public partial class FillPatternElement : Element
 {
+	internal bool IsSolid { get; set; }
+
+	public FillPattern GetFillPattern() => new FillPattern { Name = Name, IsSolidFill = IsSolid || Name.Contains("Solid") };
 }

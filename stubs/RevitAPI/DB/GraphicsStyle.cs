@@ -3,4 +3,7 @@ namespace Autodesk.Revit.DB;
 
 public partial class GraphicsStyle : Element
 {
+	public Category GraphicsStyleCategory => Category;
+
+	public GraphicsStyleType GraphicsStyleType { get; internal set; }
 }

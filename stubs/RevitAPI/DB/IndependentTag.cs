@@ -3,4 +3,24 @@ namespace Autodesk.Revit.DB;
 
 public partial class IndependentTag : Element
 {
+	internal ElementId TaggedId { get; set; } = ElementId.InvalidElementId;
+
+	public XYZ TagHeadPosition { get; set; }
+
+	public bool HasLeader { get; set; }
+
+	public TagOrientation TagOrientation { get; set; }
+
+	public ElementId GetFirstTaggedLocalElementId() => TaggedId;
+
+	public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader, TagMode tagMode, TagOrientation tagOrientation, XYZ pnt)
+	{
+		Element tagged = document.GetElement(referenceToTag);
+		IndependentTag tag = new IndependentTag { TaggedId = referenceToTag.ElementId, OwnerViewId = ownerDBViewId, HasLeader = addLeader, TagOrientation = tagOrientation, TagHeadPosition = pnt };
+		if (tagged?.Category != null && System.Enum.TryParse(tagged.Category.BuiltInCategory.ToString().TrimEnd('s') + "Tags", out BuiltInCategory tagCategory))
+		{
+			tag.Category = document.GetCategory(tagCategory);
+		}
+		return document.AddElement(tag);
+	}
 }

@@ -11,4 +11,10 @@ public partial class InternalDefinition : Definition
 	}
 
 	public BuiltInParameter BuiltInParameter { get; }
+
+	public new ElementId Id => BuiltInParameter != BuiltInParameter.INVALID ? new ElementId(BuiltInParameter) : base.Id;
+
+	public bool Visible { get; internal set; } = true;
+
+	public bool IsValidObject => true;
 }

@@ -23,6 +23,9 @@ public partial class IntersectionResultArray : IEnumerable
 
 	public IntersectionResult get_Item(int index) => items[index];
 
+	[System.Runtime.CompilerServices.IndexerName("Result")]
+	public IntersectionResult this[int index] => items[index];
+
 	public void Append(IntersectionResult item) => items.Add(item);
 
 	public void Insert(IntersectionResult item, int index) => items.Insert(index, item);

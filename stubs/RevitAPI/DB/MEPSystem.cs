@@ -10,7 +10,17 @@ public partial class MEPSystem : Element
 
 	public FamilyInstance BaseEquipment => Document?.GetElement(BaseEquipmentId) as FamilyInstance;
 
-	public Connector BaseEquipmentConnector => BaseEquipment?.MEPModel?.ConnectorManager.connectors.FirstOrDefault(c => c.MEPSystem == this);
+	private Connector baseEquipmentConnector;
+
+	public Connector BaseEquipmentConnector
+	{
+		get => baseEquipmentConnector ?? BaseEquipment?.MEPModel?.ConnectorManager.connectors.FirstOrDefault(c => c.MEPSystem == this);
+		set
+		{
+			baseEquipmentConnector = value;
+			BaseEquipmentId = value?.Owner?.Id ?? ElementId.InvalidElementId;
+		}
+	}
 
 	public ElementSet Elements
 	{

@@ -3,4 +3,9 @@ namespace Autodesk.Revit.DB;
 
 public partial class Material : Element
 {
+	public Color Color { get; set; } = new Color(127, 127, 127);
+
+	public Color SurfaceForegroundPatternColor { get; set; } = new Color(0, 0, 0);
+
+	public ElementId SurfaceForegroundPatternId { get; set; } = ElementId.InvalidElementId;
 }

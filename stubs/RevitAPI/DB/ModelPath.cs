@@ -3,4 +3,16 @@ namespace Autodesk.Revit.DB;
 
 public partial class ModelPath
 {
+	internal ModelPath(string path)
+	{
+		Path = path;
+	}
+
+	internal string Path { get; }
+
+	public bool ServerPath => false;
+
+	public string CentralServerPath => string.Empty;
+
+	public bool Empty => string.IsNullOrEmpty(Path);
 }

@@ -12,6 +12,11 @@ public partial class Outline
 		MaximumPoint = maximumPoint;
 	}
 
+	public Outline(Outline other)
+		: this(other.MinimumPoint, other.MaximumPoint)
+	{
+	}
+
 	public XYZ MinimumPoint { get; set; }
 
 	public XYZ MaximumPoint { get; set; }

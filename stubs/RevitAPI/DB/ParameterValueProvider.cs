@@ -13,5 +13,13 @@ public partial class ParameterValueProvider
 
 	public ElementId Parameter { get; set; }
 
+	public bool IsStringValueSupported(Element element) => Find(element)?.StorageType == StorageType.String;
+
+	public string GetStringValue(Element element) => Find(element)?.AsString();
+
+	public bool IsDoubleValueSupported(Element element) => Find(element)?.StorageType == StorageType.Double;
+
+	public double GetDoubleValue(Element element) => Find(element)?.AsDouble() ?? 0;
+
 	internal Parameter Find(Element element) => element.parameterList.FirstOrDefault(p => p.Id == Parameter);
 }

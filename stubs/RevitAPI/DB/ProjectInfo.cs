@@ -3,4 +3,11 @@ namespace Autodesk.Revit.DB;
 
 public partial class ProjectInfo : Element
 {
+	public string Number { get; set; } = string.Empty;
+
+	public string Address { get; set; } = string.Empty;
+
+	public string ClientName { get; set; } = string.Empty;
+
+	public string Status { get; set; } = string.Empty;
 }

@@ -3,4 +3,15 @@ namespace Autodesk.Revit.DB;
 
 public partial class ReferenceWithContext
 {
+	internal ReferenceWithContext(Reference reference, double proximity)
+	{
+		Reference = reference;
+		Proximity = proximity;
+	}
+
+	internal Reference Reference { get; }
+
+	public double Proximity { get; }
+
+	public Reference GetReference() => Reference;
 }

@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB;
 
 public partial class SaveAsOptions
 {
+	public bool OverwriteExistingFile { get; set; }
 }

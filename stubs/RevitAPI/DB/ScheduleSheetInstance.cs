@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB;
 
 public partial class ScheduleSheetInstance : Element
 {
+	public ElementId ScheduleId { get; internal set; } = ElementId.InvalidElementId;
 }

@@ -3,10 +3,16 @@ namespace Autodesk.Revit.DB;
 
 public partial class Settings
 {
+	private readonly Document document;
+
 	internal Settings(Document document)
 	{
+		this.document = document;
 		Categories = new Categories(document);
 	}
 
 	public Categories Categories { get; }
+
+	public Electrical.ElectricalSetting ElectricalSetting => System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<Electrical.ElectricalSetting>(document.elements.Values))
+		?? document.AddElement(new Electrical.ElectricalSetting { Name = "Electrical Settings" }, false);
 }

@@ -3,4 +3,20 @@ namespace Autodesk.Revit.DB;
 
 public partial class TextNoteOptions
 {
+	public TextNoteOptions()
+	{
+	}
+
+	public TextNoteOptions(ElementId typeId)
+	{
+		TypeId = typeId;
+	}
+
+	public ElementId TypeId { get; set; } = ElementId.InvalidElementId;
+
+	public HorizontalTextAlignment HorizontalAlignment { get; set; }
+
+	public VerticalTextAlignment VerticalAlignment { get; set; }
+
+	public double Rotation { get; set; }
 }

@@ -73,5 +73,65 @@ public partial class View : Element
 
 	public OverrideGraphicSettings GetElementOverrides(ElementId elementId) => overrides.TryGetValue(elementId, out OverrideGraphicSettings settings) ? settings : new OverrideGraphicSettings();
 
+	internal readonly List<ElementId> filters = new List<ElementId>();
+
+	internal readonly Dictionary<ElementId, OverrideGraphicSettings> filterOverrides = new Dictionary<ElementId, OverrideGraphicSettings>();
+
+	internal readonly HashSet<ElementId> hiddenFilters = new HashSet<ElementId>();
+
+	internal readonly HashSet<ElementId> disabledFilters = new HashSet<ElementId>();
+
+	public ICollection<ElementId> GetFilters() => filters.ToList();
+
+	public void AddFilter(ElementId filterElementId)
+	{
+		if (!filters.Contains(filterElementId))
+		{
+			filters.Add(filterElementId);
+		}
+	}
+
+	public void RemoveFilter(ElementId filterElementId)
+	{
+		filters.Remove(filterElementId);
+		filterOverrides.Remove(filterElementId);
+	}
+
+	public OverrideGraphicSettings GetFilterOverrides(ElementId filterElementId) => filterOverrides.TryGetValue(filterElementId, out OverrideGraphicSettings settings) ? settings : new OverrideGraphicSettings();
+
+	public void SetFilterOverrides(ElementId filterElementId, OverrideGraphicSettings settings)
+	{
+		AddFilter(filterElementId);
+		filterOverrides[filterElementId] = settings;
+	}
+
+	public bool GetFilterVisibility(ElementId filterElementId) => !hiddenFilters.Contains(filterElementId);
+
+	public void SetFilterVisibility(ElementId filterElementId, bool visibility)
+	{
+		if (visibility)
+		{
+			hiddenFilters.Remove(filterElementId);
+		}
+		else
+		{
+			hiddenFilters.Add(filterElementId);
+		}
+	}
+
+	public bool GetIsFilterEnabled(ElementId filterElementId) => !disabledFilters.Contains(filterElementId);
+
+	public void SetIsFilterEnabled(ElementId filterElementId, bool enable)
+	{
+		if (enable)
+		{
+			disabledFilters.Remove(filterElementId);
+		}
+		else
+		{
+			disabledFilters.Add(filterElementId);
+		}
+	}
+
 	public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings) => overrides[elementId] = overrideGraphicSettings;
 }

@@ -3,4 +3,15 @@ namespace Autodesk.Revit.DB;
 
 public partial class WorksetPreview
 {
+	internal WorksetPreview(WorksetId id, string name)
+	{
+		Id = id;
+		Name = name;
+	}
+
+	public WorksetId Id { get; }
+
+	public string Name { get; }
+
+	public string Owner { get; internal set; } = string.Empty;
 }

@@ -12,6 +12,15 @@ public abstract partial class RibbonItem
 
 	public string Name { get; }
 
+	public RibbonItemType ItemType => this switch
+	{
+		ToggleButton => RibbonItemType.ToggleButton,
+		PushButton => RibbonItemType.PushButton,
+		PulldownButton => RibbonItemType.PulldownButton,
+		RadioButtonGroup => RibbonItemType.RadioButtonGroup,
+		_ => RibbonItemType.PushButton
+	};
+
 	public string ItemText { get; set; }
 
 	public string ToolTip { get; set; }

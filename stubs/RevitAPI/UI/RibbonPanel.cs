@@ -14,10 +14,14 @@ public partial class RibbonPanel
 
 	public string Name { get; }
 
+	/// <summary>This panel as the host's ribbon library shows it.</summary>
+	internal Autodesk.Windows.RibbonPanel Mirror { get; } = new Autodesk.Windows.RibbonPanel();
+
 	public RibbonItem AddItem(RibbonItemData itemData)
 	{
 		RibbonItem item = itemData.CreateItem();
 		items.Add(item);
+		Mirror.Source.Items.Add(new Autodesk.Windows.RibbonButton { Id = "CustomCtrl_%CustomCtrl_%" + Name + "%" + item.Name, Name = item.Name, Text = item.ItemText });
 		return item;
 	}
 

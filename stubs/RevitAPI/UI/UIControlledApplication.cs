@@ -27,6 +27,7 @@ public partial class UIControlledApplication
 			throw new Autodesk.Revit.Exceptions.ArgumentException("Tab " + tabName + " already exists.");
 		}
 		tabs[tabName] = new List<RibbonPanel>();
+		Autodesk.Windows.ComponentManager.Ribbon.Tabs.Add(new Autodesk.Windows.RibbonTab { Id = tabName, Name = tabName, Title = tabName });
 	}
 
 	public RibbonPanel CreateRibbonPanel(string panelName) => CreateRibbonPanel("Add-Ins", panelName);
@@ -43,6 +44,12 @@ public partial class UIControlledApplication
 		}
 		RibbonPanel panel = new RibbonPanel(panelName);
 		panels.Add(panel);
+		Autodesk.Windows.RibbonTab tab = Autodesk.Windows.ComponentManager.Ribbon.FindTab(tabName);
+		if (tab == null)
+		{
+			Autodesk.Windows.ComponentManager.Ribbon.Tabs.Add(tab = new Autodesk.Windows.RibbonTab { Id = tabName, Name = tabName, Title = tabName });
+		}
+		tab.Panels.Add(panel.Mirror);
 		return panel;
 	}
 

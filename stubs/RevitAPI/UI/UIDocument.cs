@@ -5,7 +5,7 @@ using Autodesk.Revit.DB;
 namespace Autodesk.Revit.UI;
 
 /// <summary>A document as the user sees it: active view and selection (picks are answered from the selection).</summary>
-public partial class UIDocument
+public partial class UIDocument : System.IDisposable
 {
 	public UIDocument(Document document)
 	{
@@ -34,6 +34,10 @@ public partial class UIDocument
 	public List<ElementType> PostedPlacements { get; } = new List<ElementType>();
 
 	public IList<UIView> GetOpenUIViews() => Document.ActiveView == null ? new List<UIView>() : new List<UIView> { new UIView(Document.ActiveView.Id) };
+
+	public void Dispose()
+	{
+	}
 
 	public void RefreshActiveView()
 	{

@@ -26,6 +26,10 @@ public partial class UIView
 	{
 	}
 
+	public void ZoomToFit()
+	{
+	}
+
 	public void Close()
 	{
 	}

@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Windows.RibbonButton of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+// Stand-in for Autodesk.Windows.RibbonButton of the Autodesk Revit host's ribbon library (AdWindows; the host program, which is not rebuilt): called members only.
 namespace Autodesk.Windows;
 
 public partial class RibbonButton : RibbonItem

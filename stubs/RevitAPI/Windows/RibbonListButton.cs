@@ -1,6 +1,7 @@
-// Stand-in for Autodesk.Windows.RibbonListButton of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+// Stand-in for Autodesk.Windows.RibbonListButton of the Autodesk Revit host's ribbon library (AdWindows; the host program, which is not rebuilt): called members only.
 namespace Autodesk.Windows;
 
 public partial class RibbonListButton : RibbonButton
 {
+	public RibbonItemCollection Items { get; } = new RibbonItemCollection();
 }

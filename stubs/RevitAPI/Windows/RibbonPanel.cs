@@ -1,6 +1,7 @@
-// Stand-in for Autodesk.Windows.RibbonPanel of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+// Stand-in for Autodesk.Windows.RibbonPanel of the Autodesk Revit host's ribbon library (AdWindows; the host program, which is not rebuilt): called members only.
 namespace Autodesk.Windows;
 
 public partial class RibbonPanel
 {
+	public RibbonPanelSource Source { get; set; } = new RibbonPanelSource();
 }

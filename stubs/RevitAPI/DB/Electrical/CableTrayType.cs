@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB.Electrical;
 
 public partial class CableTrayType : MEPCurveType
 {
+	public bool IsWithFitting { get; internal set; } = true;
 }

@@ -3,4 +3,7 @@ namespace Autodesk.Revit.DB.Electrical;
 
 public partial class DistributionSysType : ElementType
 {
+	public VoltageType VoltageLineToGround { get; set; }
+
+	public VoltageType VoltageLineToLine { get; set; }
 }

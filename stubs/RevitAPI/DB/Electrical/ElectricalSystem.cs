@@ -15,8 +15,6 @@ public partial class ElectricalSystem : MEPSystem
 
 	public double Voltage { get; set; }
 
-	public bool IsELVCircuit => SystemType != ElectricalSystemType.PowerCircuit && SystemType != ElectricalSystemType.PowerBalanced && SystemType != ElectricalSystemType.PowerUnBalanced;
-
 	public WireType WireType { get; set; }
 
 	public void SelectPanel(FamilyInstance panel) => BaseEquipmentId = panel.Id;

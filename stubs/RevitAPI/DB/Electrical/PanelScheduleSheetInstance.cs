@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB.Electrical;
 
 public partial class PanelScheduleSheetInstance : Element
 {
+	public ElementId ScheduleId { get; internal set; } = ElementId.InvalidElementId;
 }

@@ -3,4 +3,9 @@ namespace Autodesk.Revit.DB.Electrical;
 
 public partial class VoltageType : ElementType
 {
+	public double ActualValue { get; set; }
+
+	public double MinValue { get; set; }
+
+	public double MaxValue { get; set; }
 }

@@ -25,7 +25,7 @@ public partial class Wire : MEPCurve
 
 	public bool IsVertexPointValid(XYZ vertex) => !vertices.Any(v => v.IsAlmostEqualTo(vertex));
 
-	public ISet<MEPSystem> GetMEPSystems() => new HashSet<MEPSystem>(ConnectorManager.connectors.Select(c => c.MEPSystem).Where(s => s != null));
+	public IList<ElementId> GetMEPSystems() => ConnectorManager.connectors.Select(c => c.MEPSystem).Where(s => s != null).Select(s => s.Id).Distinct().ToList();
 
 	public static Wire Create(Document document, ElementId wireTypeId, ElementId viewId, WiringType wiringType, IList<XYZ> vertexPoints, Connector startConnectorTo, Connector endConnectorTo)
 	{

@@ -3,4 +3,16 @@ namespace Autodesk.Revit.DB.Plumbing;
 
 public partial class FluidTemperature
 {
+	public FluidTemperature(double temperature, double viscosity, double density)
+	{
+		Temperature = temperature;
+		Viscosity = viscosity;
+		Density = density;
+	}
+
+	public double Temperature { get; }
+
+	public double Viscosity { get; set; }
+
+	public double Density { get; set; }
 }

@@ -7,5 +7,6 @@ public partial class PipingSystem : MEPSystem
 
 	public ElementSet PipingNetwork => Elements;
 
-	public bool IsHydraulicLoopBoundary(Connector connector) => false;
+	/// <summary>Whether an element separates two hydronic loops; the stand-in knows no such elements.</summary>
+	public static bool IsHydraulicLoopBoundary(Element element) => false;
 }

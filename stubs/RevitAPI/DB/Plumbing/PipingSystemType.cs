@@ -3,4 +3,8 @@ namespace Autodesk.Revit.DB.Plumbing;
 
 public partial class PipingSystemType : MEPSystemType
 {
+	public ElementId FluidType { get; set; } = ElementId.InvalidElementId;
+
+	/// <summary>Kelvin, as Revit keeps it inside.</summary>
+	public double FluidTemperature { get; set; } = 293.15;
 }

@@ -2,4 +2,6 @@
 
 public unsafe partial struct CGmPointArray
 {
+    public int count;
+    public void** items;
 }

@@ -2,4 +2,6 @@
 
 public unsafe partial struct CMrvAdditionalPropArray
 {
+    public int count;
+    public void** items;
 }

@@ -2,4 +2,6 @@
 
 public unsafe partial struct CMrvClassificationArray
 {
+    public int count;
+    public void** items;
 }

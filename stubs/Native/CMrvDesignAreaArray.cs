@@ -2,4 +2,6 @@
 
 public unsafe partial struct CMrvDesignAreaArray
 {
+    public int count;
+    public void** items;
 }

@@ -1,5 +1,17 @@
-// Stand-in for the native engine's CMrvDeviceCoil (struct), which the add-in's C++/CLI code reaches; no engine here.
+// Stand-in for the native engine's CMrvDeviceCoil (a heating or cooling coil of a device), which the add-in's C++/CLI code reaches; no engine here.
 
 public unsafe partial struct CMrvDeviceCoil
 {
+    public double m_minimumInflowTemp;
+    public double m_nominalCapacity;
+    public double m_nominalFlow;
+    public double m_nominalPressureDrop;
+
+    public double minimumInflowTemp() => m_minimumInflowTemp;
+
+    public double nominalCapacity() => m_nominalCapacity;
+
+    public double nominalFlow() => m_nominalFlow;
+
+    public double nominalPressureDrop() => m_nominalPressureDrop;
 }

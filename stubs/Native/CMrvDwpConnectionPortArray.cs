@@ -2,4 +2,6 @@
 
 public unsafe partial struct CMrvDwpConnectionPortArray
 {
+    public int count;
+    public void** items;
 }

@@ -1,5 +1,7 @@
-// Stand-in for the native engine's CMrvPipeSizingOptions (struct), which the add-in's C++/CLI code reaches; no engine here.
+// Stand-in for the native engine's CMrvPipeSizingOptions (pipe sizing options), which the add-in's C++/CLI code reaches; no engine here.
 
 public unsafe partial struct CMrvPipeSizingOptions
 {
+    public int m_calculateWholeSystem;
+    public CADInteropMrv.mrvNetwork.calculationRange calculationRange;
 }

@@ -2,4 +2,6 @@
 
 public unsafe partial struct CMrvSchematicSymbolArray
 {
+    public int count;
+    public void** items;
 }

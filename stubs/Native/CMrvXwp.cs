@@ -1,5 +1,7 @@
-// Stand-in for the native engine's CMrvXwp (struct), which the add-in's C++/CLI code reaches; no engine here.
+// Stand-in for the native engine's CMrvXwp (a part of a calculation network), which the add-in's C++/CLI code reaches; no engine here.
 
 public unsafe partial struct CMrvXwp
 {
+    public long m_calcId;
+    public long m_revitId;
 }

@@ -2,4 +2,6 @@
 
 public unsafe partial struct CPrjProductArray
 {
+    public int count;
+    public void** items;
 }

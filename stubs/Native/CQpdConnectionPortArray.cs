@@ -2,4 +2,6 @@
 
 public unsafe partial struct CQpdConnectionPortArray
 {
+    public int count;
+    public void** items;
 }

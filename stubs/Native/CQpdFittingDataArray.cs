@@ -2,4 +2,6 @@
 
 public unsafe partial struct CQpdFittingDataArray
 {
+    public int count;
+    public void** items;
 }

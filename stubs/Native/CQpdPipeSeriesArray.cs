@@ -2,4 +2,6 @@
 
 public unsafe partial struct CQpdPipeSeriesArray
 {
+    public int count;
+    public void** items;
 }

@@ -2,4 +2,6 @@
 
 public unsafe partial struct CRoomDeviceArray
 {
+    public int count;
+    public void** items;
 }

@@ -2,4 +2,6 @@
 
 public unsafe partial struct CRouteArray
 {
+    public int count;
+    public void** items;
 }

@@ -2,4 +2,6 @@
 
 public unsafe partial struct CRoutePartSpacingArray
 {
+    public int count;
+    public void** items;
 }

@@ -2,4 +2,6 @@
 
 public unsafe partial struct CRoutingNotificationArray
 {
+    public int count;
+    public void** items;
 }

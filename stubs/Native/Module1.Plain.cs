@@ -48,14 +48,12 @@ internal unsafe partial class Module1
 
     internal static void bbfb(CObjArray* p)
     {
-        NativeHeap.Set(p, "count", 0);
+        p->count = 0;
     }
 
     internal static void bemd(CRoutingNotificationArray* target, CRoutingNotificationArray* source)
     {
-        int n = NativeHeap.Get<int>(source, "count");
-        for (int i = 0; i < n; i++) NativeHeap.Set(target, "item_" + i, NativeHeap.Get<IntPtr>(source, "item_" + i));
-        NativeHeap.Set(target, "count", n);
+        for (int i = 0; i < source->count; i++) NativeArrays.Add((CObjArray*)target, source->items[i]);
     }
 
     internal static double bbnu(CRoutePartSpacing* p)
@@ -90,7 +88,7 @@ internal unsafe partial class Module1
 
     internal static double beyc(CMrvDeviceInstallationInfo* p)
     {
-        return NativeHeap.Get<double>(p, "offset");
+        return p->m_offset.mm;
     }
 
     internal static CMrvDeviceInstallationInfo* beyb(CMrvDeviceInstallationInfo* p)
@@ -100,7 +98,7 @@ internal unsafe partial class Module1
 
     internal static CMrvSystem* betf(CMrvDeviceInstallationInfo* p)
     {
-        return NativeHeap.GetPtr<CMrvSystem>(p, "system0");
+        return p->m_system0;
     }
 
     internal static CMrvDeviceInstallationInfo* beyd(CMrvDeviceInstallationInfo* p)
@@ -110,7 +108,7 @@ internal unsafe partial class Module1
 
     internal static void beny(CRouteSettings* p, CRouteSettings.ConnectionType type)
     {
-        NativeHeap.Set(p, "connectionType", type);
+        p->m_connection = type;
     }
 
     internal static void bfdu(CRouteSettings* p, double a1)
@@ -125,7 +123,7 @@ internal unsafe partial class Module1
 
     internal static int bbeh(CObjArray* p)
     {
-        return NativeHeap.Get<int>(p, "count");
+        return p->count;
     }
 
     internal static CMrvClassification* bdci(CMrvClassificationArray* p)
@@ -219,6 +217,11 @@ internal unsafe partial class Module1
     {
     }
 
+    internal static double azlr(double degrees)
+    {
+        return degrees * Math.PI / 180.0;
+    }
+
     internal static char* bbee(CWsz* p)
     {
         return NativeMethods.wszChars(p);
@@ -274,8 +277,9 @@ internal unsafe partial class Module1
         return NativeHeap.Free(p);
     }
 
-    internal static void bemz(CRouteSettings* p, CRouteSettings* a1)
+    internal static void bemz(CRouteSettings* target, CRouteSettings* source)
     {
+        *target = *source;
     }
 
     internal static void* deleteSymbolModel(CMcSymbolModel* p, uint a1)
@@ -326,7 +330,7 @@ internal unsafe partial class Module1
 
     internal static int bblb(CMrvSystem* p)
     {
-        return NativeHeap.Get<int>(p, "bblb");
+        return p->getType();
     }
 
     internal static void* azln(MrvProperty.CMrvPropertyArray* p, int a1)
@@ -345,7 +349,7 @@ internal unsafe partial class Module1
 
     internal static int bblc(CWsz* a, CWsz* b)
     {
-        return string.CompareOrdinal(NativeHeap.Get<string>(a, "text", string.Empty), NativeHeap.Get<string>(b, "text", string.Empty));
+        return string.CompareOrdinal(a->ToString(), b->ToString());
     }
 
     internal static CWsz* bfex(void* device)
@@ -355,14 +359,12 @@ internal unsafe partial class Module1
 
     internal static void* bffc(CRoomDeviceArray* p, int index)
     {
-        return (void*)NativeHeap.Get<IntPtr>(p, "item_" + index);
+        return p->items[index];
     }
 
     internal static void bffd(CRoomDeviceArray* p, void* device)
     {
-        int n = NativeHeap.Get<int>(p, "count");
-        NativeHeap.Set(p, "item_" + n, (IntPtr)device);
-        NativeHeap.Set(p, "count", n + 1);
+        NativeArrays.Add((CObjArray*)p, device);
     }
 
     internal static int bffh(CMrvStfHandler* p, CWsz* a1, CWsz* a2, CWsz* a3, CWsz* a4)
@@ -405,7 +407,7 @@ internal unsafe partial class Module1
 
     internal static double bewn(CMrvDeviceInstallationInfo* p)
     {
-        return NativeHeap.Get<double>(p, "offset");
+        return p->m_offset.mm;
     }
 
     internal static void* ayxw(CMcSymbolModel* p, uint a1)
@@ -525,7 +527,7 @@ internal unsafe partial class Module1
 
     internal static int bbrr(CGmPointArray* p)
     {
-        return NativeHeap.Get<int>(p, "count");
+        return ((CObjArray*)p)->count;
     }
 
     internal static void* deleteCalcOptions(CMrvSprinklerCalculationOptions* p, uint a1)
@@ -652,7 +654,7 @@ internal unsafe partial class Module1
 
     internal static CMrvDwpConnectionPort* bcnj(CMrvDwpConnectionPortArray* p, int a1)
     {
-        return (CMrvDwpConnectionPort*)NativeHeap.Get<IntPtr>(p, $"bcnj_{a1}");
+        return (CMrvDwpConnectionPort*)((CObjArray*)p)->items[a1];
     }
 
     internal static char* bchw(CMrvDwpConnectionPort* p)

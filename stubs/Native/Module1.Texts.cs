@@ -15,4 +15,6 @@ internal unsafe partial class Module1
     internal static int appr;
 
     internal static int aoca;
+
+    internal static int LINK_ERROR;
 }

@@ -39,6 +39,9 @@ internal unsafe partial class Module1
     [DllImport("user32.dll")]
     internal static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
 
+    [DllImport("user32.dll")]
+    internal static extern int SetWindowsHookEx(int idHook, [MarshalAs(UnmanagedType.FunctionPtr)] Delegate lpfn, IntPtr hMod, int dwThreadId);
+
     [DllImport("kernel32.dll")]
     internal static extern int GetCurrentThreadId();
 

@@ -1,4 +1,4 @@
-// Stand-in for MrvNative's engine functions (plain); the native engine can't be had.
+// Stand-in for MrvNative's native engine functions (plain); the native engine can't be had.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

@@ -8,12 +8,12 @@ internal static unsafe partial class NativeBom
 {
     internal static int getSize(CObjArray* p)
     {
-        return NativeHeap.Get<int>(p, "count");
+        return p->count;
     }
 
     internal static MrvBOM.CBomProperty* getProperty(MrvBOM.CBomPropertyArray* p, int a1)
     {
-        return (MrvBOM.CBomProperty*)NativeHeap.Get<IntPtr>(p, $"getProperty_{a1}");
+        return (MrvBOM.CBomProperty*)((CObjArray*)p)->items[a1];
     }
 
     internal static char* getBuffer(CWsz* p)
@@ -38,7 +38,7 @@ internal static unsafe partial class NativeBom
 
     internal static MrvBOM.CReportValue* getValue(MrvBOM.CReportValueArray* p, int a1)
     {
-        return (MrvBOM.CReportValue*)NativeHeap.Get<IntPtr>(p, $"getValue_{a1}");
+        return (MrvBOM.CReportValue*)((CObjArray*)p)->items[a1];
     }
 
     internal static CWsz* getValueText(MrvBOM.CReportValue* p)

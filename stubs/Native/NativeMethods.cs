@@ -1,4 +1,4 @@
-// Stand-in for NativeMethods' engine functions (plain); the native engine can't be had.
+// Stand-in for NativeMethods's native engine functions (plain); the native engine can't be had.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -38,7 +38,7 @@ internal static unsafe partial class NativeMethods
 
     internal static char* wszChars(CWsz* p)
     {
-        return NativeHeap.Chars(NativeHeap.Get<string>(p, "text", string.Empty));
+        return p->c_str();
     }
 
     internal static bool select2dSymbolDialog(CMrvProject* project, HWND__* owner, CMcSymbolModel* symbol, int group, bool showSelectNone, int flags, bool saveToDataset)

@@ -1,4 +1,4 @@
-// Stand-in for NativeModule's engine functions (plain); the native engine can't be had.
+// Stand-in for NativeModule's native engine functions (plain); the native engine can't be had.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -18,12 +18,12 @@ internal static unsafe partial class NativeModule
 
     internal static CMrvSystem.systemGroupId systemGroup(CMrvSystem* p)
     {
-        return NativeHeap.Get(p, "group", CMrvSystem.systemGroupId.UNDEFINED);
+        return p->m_group;
     }
 
     internal static CMrvSystem* connectedSystem(CMrvDeviceInstallationInfo* p, int index)
     {
-        return NativeHeap.GetPtr<CMrvSystem>(p, "system" + index);
+        return p->system(index);
     }
 
     internal static CMrvDeviceInstallationInfo* systems(CMrvDeviceInstallationInfo* p)
@@ -33,12 +33,12 @@ internal static unsafe partial class NativeModule
 
     internal static CMrvSystem* firstSystem(CMrvDeviceInstallationInfo* p)
     {
-        return NativeHeap.GetPtr<CMrvSystem>(p, "system0");
+        return p->m_system0;
     }
 
     internal static double ductOffset(CMrvDeviceInstallationInfo* p)
     {
-        return NativeHeap.Get<double>(p, "ductOffset");
+        return p->m_ductOffset;
     }
 
     internal static CMrvDeviceInstallationInfo* position(CMrvDeviceInstallationInfo* p)
@@ -48,7 +48,7 @@ internal static unsafe partial class NativeModule
 
     internal static bool endOfDuct(CMrvDeviceInstallationInfo* p)
     {
-        return NativeHeap.Get<bool>(p, "endOfDuct");
+        return p->m_endOfDuct;
     }
 
     internal static char* systemSuffix(CMrvSystem* p)
@@ -63,12 +63,12 @@ internal static unsafe partial class NativeModule
 
     internal static double deviceOffset(CMrvDeviceInstallationInfo* p)
     {
-        return NativeHeap.Get<double>(p, "offset");
+        return p->m_offset.mm;
     }
 
     internal static CMrvSystem* elecSystem(CMrvDeviceInstallationInfo* p)
     {
-        return NativeHeap.GetPtr<CMrvSystem>(p, "elecSystem");
+        return p->m_elecSystem;
     }
 
     internal static char* getDataPath()

@@ -101,12 +101,12 @@ internal static unsafe partial class mrvModule
 
     internal static int ia32_length(CInt32Array* p)
     {
-        return NativeHeap.Get<int>(p, "count");
+        return p->count();
     }
 
     internal static int ia32_element(CInt32Array* p, int index)
     {
-        return NativeHeap.Get<int>(p, "item_" + index);
+        return p->getAt(index);
     }
 
     internal static bool upw_is_hyd_point(CMrvPwp* p)
@@ -171,12 +171,12 @@ internal static unsafe partial class mrvModule
 
     internal static int xoa_length(CObjArray* p)
     {
-        return NativeHeap.Get<int>(p, "count");
+        return p->count;
     }
 
     internal static CQpdPipeSeries* psa_element(CQpdPipeSeriesArray* p, int index)
     {
-        return (CQpdPipeSeries*)NativeHeap.Get<IntPtr>(p, "item_" + index);
+        return (CQpdPipeSeries*)((CObjArray*)p)->items[index];
     }
 
     internal static int ps_material(CQpdPipeSeries* p)

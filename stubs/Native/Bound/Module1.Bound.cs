@@ -24,7 +24,7 @@ internal unsafe partial class Module1
 
     internal static CConnectionHost* bdea(CConnectionHostArray* p, int a1)
     {
-        return (CConnectionHost*)NativeHeap.Get<IntPtr>(p, $"bdea_{a1}");
+        return (CConnectionHost*)((CObjArray*)p)->items[a1];
     }
 
     internal static Autodesk.Revit.DB.ForgeTypeId bdna(MrvProperty.CProperty* p)

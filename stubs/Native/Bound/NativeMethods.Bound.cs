@@ -1,4 +1,4 @@
-// Stand-in for NativeMethods' engine functions (bound); the native engine can't be had.
+// Stand-in for NativeMethods's native engine functions (bound); the native engine can't be had.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -7,7 +7,7 @@ using Welvidor.BelviLix;
 #pragma warning disable CS8500
 internal static unsafe partial class NativeMethods
 {
-    internal static void* deleteCommandWrapper(CRevCommandWrapper* p, uint a1)
+    internal static void* deleteCommandWrapper(Welvidor.BelviLix.CRevCommandWrapper* p, uint a1)
     {
         return NativeHeap.Free(p);
     }

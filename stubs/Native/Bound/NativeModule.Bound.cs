@@ -1,4 +1,4 @@
-// Stand-in for NativeModule's engine functions (bound); the native engine can't be had.
+// Stand-in for NativeModule's native engine functions (bound); the native engine can't be had.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

@@ -4,4 +4,6 @@ namespace MrvBOM;
 
 public unsafe partial struct CBomPropertyArray
 {
+    public int count;
+    public void** items;
 }

@@ -4,4 +4,6 @@ namespace MrvBOM;
 
 public unsafe partial struct CReportValueArray
 {
+    public int count;
+    public void** items;
 }

@@ -4,4 +4,6 @@ namespace MrvObjectStatus;
 
 public unsafe partial struct CObjectStatusArray
 {
+    public int count;
+    public void** items;
 }

@@ -4,4 +4,6 @@ namespace MrvProperty;
 
 public unsafe partial struct CMrvPropertyArray
 {
+    public int count;
+    public void** items;
 }

@@ -1,0 +1,13 @@
+// Stand-in for MrvUnitConversion's native engine functions (plain); the native engine can't be had.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+#pragma warning disable CS8500
+internal static unsafe partial class MrvUnitConversion
+{
+    internal static double fromMillimeters(double mm)
+    {
+        return mm / 304.8;
+    }
+}

@@ -48,14 +48,12 @@ internal unsafe partial class Module1
 
     internal static void bbfb(CObjArray* p)
     {
-        NativeHeap.Set(p, "count", 0);
+        p->count = 0;
     }
 
     internal static void bemd(CRoutingNotificationArray* target, CRoutingNotificationArray* source)
     {
-        int n = NativeHeap.Get<int>(source, "count");
-        for (int i = 0; i < n; i++) NativeHeap.Set(target, "item_" + i, NativeHeap.Get<IntPtr>(source, "item_" + i));
-        NativeHeap.Set(target, "count", n);
+        for (int i = 0; i < source->count; i++) NativeArrays.Add((CObjArray*)target, source->items[i]);
     }
 
     internal static double bbnu(CRoutePartSpacing* p)
@@ -90,7 +88,7 @@ internal unsafe partial class Module1
 
     internal static double beyc(CMrvDeviceInstallationInfo* p)
     {
-        return NativeHeap.Get<double>(p, "offset");
+        return p->m_offset.mm;
     }
 
     internal static CMrvDeviceInstallationInfo* beyb(CMrvDeviceInstallationInfo* p)
@@ -100,7 +98,7 @@ internal unsafe partial class Module1
 
     internal static CMrvSystem* betf(CMrvDeviceInstallationInfo* p)
     {
-        return NativeHeap.GetPtr<CMrvSystem>(p, "system0");
+        return p->m_system0;
     }
 
     internal static CMrvDeviceInstallationInfo* beyd(CMrvDeviceInstallationInfo* p)
@@ -110,7 +108,7 @@ internal unsafe partial class Module1
 
     internal static void beny(CRouteSettings* p, CRouteSettings.ConnectionType type)
     {
-        NativeHeap.Set(p, "connectionType", type);
+        p->m_connection = type;
     }
 
     internal static void bfdu(CRouteSettings* p, double a1)
@@ -125,7 +123,7 @@ internal unsafe partial class Module1
 
     internal static int bbeh(CObjArray* p)
     {
-        return NativeHeap.Get<int>(p, "count");
+        return p->count;
     }
 
     internal static CMrvClassification* bdci(CMrvClassificationArray* p)
@@ -133,22 +131,17 @@ internal unsafe partial class Module1
         return (CMrvClassification*)NativeHeap.Get<IntPtr>(p, "bdci");
     }
 
-    internal static void* azlo(void* p, uint a1)
+    internal static void* azlo(void* p, uint flags)
     {
         return NativeHeap.Free(p);
     }
 
-    internal static void* azlo(CRoutePartSpacing* p, uint a1)
+    internal static void* azlp(void* p, uint flags)
     {
         return NativeHeap.Free(p);
     }
 
-    internal static void* azlp(void* p, uint a1)
-    {
-        return NativeHeap.Free(p);
-    }
-
-    internal static void* azlq(void* p, uint a1)
+    internal static void* azlq(void* p, uint flags)
     {
         return NativeHeap.Free(p);
     }
@@ -172,10 +165,6 @@ internal unsafe partial class Module1
         NativeHeap.Set(p, "bbno", space);
     }
 
-    internal static void memmove(char* p, char* a1, ulong a2)
-    {
-    }
-
     internal static void* aywl(ulong size)
     {
         return NativeHeap.Alloc(size);
@@ -183,20 +172,12 @@ internal unsafe partial class Module1
 
     internal static void aywy()
     {
+        throw new OutOfMemoryException("vector too long");
     }
 
-    internal static void ayxf(char* p, ulong a1)
+    internal static void ayxf(void* p, ulong size)
     {
-        NativeHeap.Set(p, "ayxf", a1);
-    }
-
-    internal static void ayxf(void* p, ulong a1)
-    {
-        NativeHeap.Set(p, "ayxf", a1);
-    }
-
-    internal static void memcpy(char* p, char* a1, ulong a2)
-    {
+        NativeHeap.Free(p);
     }
 
     internal static ulong wcslen(char* s)
@@ -234,6 +215,11 @@ internal unsafe partial class Module1
 
     internal static void bbqm(CGmPointArray* p)
     {
+    }
+
+    internal static double azlr(double degrees)
+    {
+        return degrees * Math.PI / 180.0;
     }
 
     internal static char* bbee(CWsz* p)
@@ -291,8 +277,9 @@ internal unsafe partial class Module1
         return NativeHeap.Free(p);
     }
 
-    internal static void bemz(CRouteSettings* p, CRouteSettings* a1)
+    internal static void bemz(CRouteSettings* target, CRouteSettings* source)
     {
+        *target = *source;
     }
 
     internal static void* deleteSymbolModel(CMcSymbolModel* p, uint a1)
@@ -343,7 +330,7 @@ internal unsafe partial class Module1
 
     internal static int bblb(CMrvSystem* p)
     {
-        return NativeHeap.Get<int>(p, "bblb");
+        return p->getType();
     }
 
     internal static void* azln(MrvProperty.CMrvPropertyArray* p, int a1)
@@ -362,7 +349,7 @@ internal unsafe partial class Module1
 
     internal static int bblc(CWsz* a, CWsz* b)
     {
-        return string.CompareOrdinal(NativeHeap.Get<string>(a, "text", string.Empty), NativeHeap.Get<string>(b, "text", string.Empty));
+        return string.CompareOrdinal(a->ToString(), b->ToString());
     }
 
     internal static CWsz* bfex(void* device)
@@ -372,14 +359,12 @@ internal unsafe partial class Module1
 
     internal static void* bffc(CRoomDeviceArray* p, int index)
     {
-        return (void*)NativeHeap.Get<IntPtr>(p, "item_" + index);
+        return p->items[index];
     }
 
     internal static void bffd(CRoomDeviceArray* p, void* device)
     {
-        int n = NativeHeap.Get<int>(p, "count");
-        NativeHeap.Set(p, "item_" + n, (IntPtr)device);
-        NativeHeap.Set(p, "count", n + 1);
+        NativeArrays.Add((CObjArray*)p, device);
     }
 
     internal static int bffh(CMrvStfHandler* p, CWsz* a1, CWsz* a2, CWsz* a3, CWsz* a4)
@@ -422,7 +407,7 @@ internal unsafe partial class Module1
 
     internal static double bewn(CMrvDeviceInstallationInfo* p)
     {
-        return NativeHeap.Get<double>(p, "offset");
+        return p->m_offset.mm;
     }
 
     internal static void* ayxw(CMcSymbolModel* p, uint a1)
@@ -542,7 +527,7 @@ internal unsafe partial class Module1
 
     internal static int bbrr(CGmPointArray* p)
     {
-        return NativeHeap.Get<int>(p, "count");
+        return ((CObjArray*)p)->count;
     }
 
     internal static void* deleteCalcOptions(CMrvSprinklerCalculationOptions* p, uint a1)
@@ -669,7 +654,7 @@ internal unsafe partial class Module1
 
     internal static CMrvDwpConnectionPort* bcnj(CMrvDwpConnectionPortArray* p, int a1)
     {
-        return (CMrvDwpConnectionPort*)NativeHeap.Get<IntPtr>(p, $"bcnj_{a1}");
+        return (CMrvDwpConnectionPort*)((CObjArray*)p)->items[a1];
     }
 
     internal static char* bchw(CMrvDwpConnectionPort* p)
@@ -831,5 +816,20 @@ internal unsafe partial class Module1
         {
             return false;
         }
+    }
+
+    internal static void delete(void* p, ulong size)
+    {
+        NativeHeap.Free(p);
+    }
+
+    internal static void* @new(ulong size)
+    {
+        return NativeHeap.Alloc(size);
+    }
+
+    internal static int GetSystemIndex(Welvidor.BelviLix.CIfcExporterObjectRvt* p)
+    {
+        return NativeHeap.Get<int>(p, "systemIndex");
     }
 }

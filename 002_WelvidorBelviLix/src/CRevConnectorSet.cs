@@ -195,6 +195,14 @@ namespace Welvidor.BelviLix
         }
 
         /// <summary>
+        /// The Revit connector at the index.
+        /// </summary>
+        public Connector this[int index]
+        {
+            get { return connectorAt(index).connector; }
+        }
+
+        /// <summary>
         /// Returns system classifications of connectors in domain
         /// </summary>
         [IndexerName("domainSystemClassification")]

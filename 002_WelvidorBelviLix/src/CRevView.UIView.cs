@@ -12,9 +12,8 @@ namespace Welvidor.BelviLix
         /// </summary>
         public UIView uiView(UIDocument uiDoc)
         {
-            if (m_uiView == null || !m_uiView.IsValidObject)
+            if (m_uiView == null)
             {
-                m_uiView = null;
                 foreach (UIView openView in uiDoc.GetOpenUIViews())
                 {
                     if (openView.ViewId == m_view.Id)

@@ -1946,7 +1946,7 @@ namespace Welvidor.BelviLix
 					sm_options.routingType == CRevWireRoutingType.OrthoSideOffset)
 				{
 					m_toolVm.Offset.Value = Math.Abs(sm_options.offset_mm);
-					if (sm_options.wiringType != CRevWiringType.CWT_Flat ||
+					if (sm_options.wiringType != CRevWiringType.Arc ||
 						sm_options.routingType != CRevWireRoutingType.SideOffset)
 					{
 						// The angle is shown for every combination except flat wiring with
@@ -2466,7 +2466,7 @@ namespace Welvidor.BelviLix
 			tempCfg = null;
 			if (UserConfigManager.Instance.GetDialogConfig(UserConfigIds.WireDrawToolbar, out tempCfg) == hasValue)
 			{
-				iv = (int)CRevWiringType.CWT_Flat;
+				iv = (int)CRevWiringType.Arc;
 				dv = 0;
 				bv = false;
 				if (tempCfg.TryGetValue<int>("WiringType", out iv) == hasValue)

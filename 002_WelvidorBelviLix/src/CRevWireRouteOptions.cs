@@ -112,6 +112,18 @@ namespace Welvidor.BelviLix
             m_wiringType = value;
          }
       }
+      /// <summary>
+      /// The Revit wiring type of a wire drawn with these options: Arc for arc wiring, Chamfer
+      /// for any other.
+      /// </summary>
+      public WiringType revitWiringType
+      {
+         get
+         {
+            return wiringType == CRevWiringType.Arc ? WiringType.Arc : WiringType.Chamfer;
+         }
+      }
+
       public CRevWireRoutingType routingType
       {
          get

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 namespace RevitHost;
@@ -52,6 +53,69 @@ public class Host
 		return assembly.GetType(entry.FullClassName, throwOnError: true);
 	}
 
+	/// <summary>A class of any add-in assembly the manifest names.</summary>
+	public Type FindType(string fullClassName)
+	{
+		string directory = Path.GetDirectoryName(Path.GetFullPath(manifestPath));
+		foreach (string assemblyName in Entries.Select(e => e.Assembly).Distinct())
+		{
+			Type type = System.Reflection.Assembly.LoadFrom(Path.Combine(directory, assemblyName)).GetType(fullClassName);
+			if (type != null)
+			{
+				return type;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Runs an external command the way Revit does: opens the model file as the active document, builds the command data over
+	/// it, calls Execute and prints the result, the message and what changed in the document.
+	/// </summary>
+	public Result Run(string fullClassName, string modelPath)
+	{
+		Type type = FindType(fullClassName);
+		if (type == null || !typeof(IExternalCommand).IsAssignableFrom(type))
+		{
+			output.WriteLine($"{fullClassName}: no external command of that name in the add-ins");
+			return Result.Failed;
+		}
+		Application application = new Application();
+		UIApplication uiApplication = new UIApplication(application, UIApplication);
+		Document document = application.OpenDocumentFile(modelPath);
+		uiApplication.ActiveUIDocument = new UIDocument(document);
+		ExternalCommandData commandData = new ExternalCommandData { Application = uiApplication };
+		ElementSet elements = new ElementSet();
+		string message = string.Empty;
+		Result result;
+		try
+		{
+			IExternalCommand command = (IExternalCommand)Activator.CreateInstance(type);
+			result = command.Execute(commandData, ref message, elements);
+		}
+		catch (Exception ex)
+		{
+			output.WriteLine($"{fullClassName}: {ex}");
+			result = Result.Failed;
+		}
+		output.WriteLine($"Execute {fullClassName}: {result}");
+		output.WriteLine($"Message: {message}");
+		foreach (Element element in elements)
+		{
+			output.WriteLine($"Element: {element}");
+		}
+		output.WriteLine($"Changes in {document.Title}: {document.ChangeLog.Count}");
+		foreach (string change in document.ChangeLog)
+		{
+			output.WriteLine($"  {change}");
+		}
+		foreach (RevitCommandId posted in uiApplication.PostedCommands)
+		{
+			output.WriteLine($"Posted command: {posted}");
+		}
+		return result;
+	}
+
 	public void Start()
 	{
 		foreach (AddinEntry entry in Entries.Where(e => e.Type == "Application"))
@@ -71,6 +135,7 @@ public class Host
 			StartupResults[entry.FullClassName] = result;
 			output.WriteLine($"OnStartup {entry.FullClassName}: {result}");
 		}
+		UIApplication.ControlledApplication.RaiseApplicationInitialized();
 	}
 
 	public void PrintRibbon()

@@ -1,5 +1,6 @@
 // Stand-in for Revit's own start (the host program, which is not rebuilt): it reads BelviLix.addin,
-// loads the add-in assemblies, calls each Application's OnStartup and prints the ribbon they built.
+// loads the add-in assemblies, calls each Application's OnStartup and prints the ribbon they built;
+// "run <FullClassName> <model file>" then runs one command on a document opened from a model file.
 using System;
 using System.IO;
 
@@ -19,7 +20,15 @@ public static class Program
 			host.Shutdown();
 			return 0;
 		}
-		Console.Error.WriteLine("usage: RevitHost [start]");
+		if (args.Length == 3 && args[0] == "run")
+		{
+			Host host = new Host(manifest, Console.Out);
+			host.Start();
+			Autodesk.Revit.UI.Result result = host.Run(args[1], args[2]);
+			host.Shutdown();
+			return result == Autodesk.Revit.UI.Result.Failed ? 1 : 0;
+		}
+		Console.Error.WriteLine("usage: RevitHost [start] | run <FullClassName> <model file>");
 		return 2;
 	}
 }

@@ -38,6 +38,8 @@ internal static class ModelFile
 		["ViewSheet"] = BuiltInCategory.OST_Sheets
 	};
 
+	private static readonly string[] ElementNamespaces = { "Autodesk.Revit.DB", "Autodesk.Revit.DB.Mechanical", "Autodesk.Revit.DB.Plumbing", "Autodesk.Revit.DB.Electrical", "Autodesk.Revit.DB.Architecture", "Autodesk.Revit.DB.ExtensibleStorage" };
+
 	public static Document Read(string path)
 	{
 		XElement root = XDocument.Load(path).Root;
@@ -64,7 +66,7 @@ internal static class ModelFile
 	private static Element ReadElement(Document document, XElement e)
 	{
 		string className = (string)e.Attribute("class") ?? "Element";
-		Type type = typeof(Element).Assembly.GetTypes().Where(t => t.Name == className && typeof(Element).IsAssignableFrom(t) && !t.IsAbstract).OrderBy(t => t.Namespace.Length).FirstOrDefault()
+		Type type = ElementNamespaces.Select(ns => typeof(Element).Assembly.GetType(ns + "." + className)).FirstOrDefault(t => t != null && typeof(Element).IsAssignableFrom(t) && !t.IsAbstract)
 			?? throw new FormatException("Unknown element class " + className);
 		Element element = (Element)Activator.CreateInstance(type, true);
 		element.Id = Id((string)e.Attribute("id"));

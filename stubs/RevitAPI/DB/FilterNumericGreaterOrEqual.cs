@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB;
 
 public partial class FilterNumericGreaterOrEqual : FilterNumericRuleEvaluator
 {
+	internal override bool Evaluate(double value, double ruleValue, double epsilon) => value >= ruleValue - epsilon;
 }

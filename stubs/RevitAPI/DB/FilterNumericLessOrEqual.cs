@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB;
 
 public partial class FilterNumericLessOrEqual : FilterNumericRuleEvaluator
 {
+	internal override bool Evaluate(double value, double ruleValue, double epsilon) => value <= ruleValue + epsilon;
 }

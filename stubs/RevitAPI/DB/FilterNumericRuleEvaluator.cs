@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB;
 
 public abstract partial class FilterNumericRuleEvaluator
 {
+	internal abstract bool Evaluate(double value, double ruleValue, double epsilon);
 }

@@ -17,7 +17,8 @@ public partial class IndependentTag : Element
 	{
 		Element tagged = document.GetElement(referenceToTag);
 		IndependentTag tag = new IndependentTag { TaggedId = referenceToTag.ElementId, OwnerViewId = ownerDBViewId, HasLeader = addLeader, TagOrientation = tagOrientation, TagHeadPosition = pnt };
-		if (tagged?.Category != null && System.Enum.TryParse(tagged.Category.BuiltInCategory.ToString().TrimEnd('s') + "Tags", out BuiltInCategory tagCategory))
+		string name = tagged?.Category?.BuiltInCategory.ToString();
+		if (name != null && (System.Enum.TryParse(name + "Tags", out BuiltInCategory tagCategory) || System.Enum.TryParse(name.TrimEnd('s') + "Tags", out tagCategory)))
 		{
 			tag.Category = document.GetCategory(tagCategory);
 		}

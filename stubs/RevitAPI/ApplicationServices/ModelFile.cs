@@ -17,7 +17,7 @@ namespace Autodesk.Revit.ApplicationServices;
 /// &lt;Connector&gt; children, then &lt;Connection from="id:connector" to="id:connector"/&gt;, &lt;Selection ids=".."/&gt;,
 /// &lt;ActiveView id=".."/&gt;. Lengths are feet, as Revit keeps them inside.
 /// </summary>
-internal static class ModelFile
+internal static partial class ModelFile
 {
 	private static readonly Dictionary<string, BuiltInCategory> DefaultCategories = new Dictionary<string, BuiltInCategory>
 	{

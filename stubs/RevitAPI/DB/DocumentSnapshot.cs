@@ -5,7 +5,7 @@ using System.Linq;
 namespace Autodesk.Revit.DB;
 
 /// <summary>The elements, their names, types and parameter values and the change log length at one moment.</summary>
-internal class DocumentSnapshot
+internal partial class DocumentSnapshot
 {
 	private readonly Document document;
 

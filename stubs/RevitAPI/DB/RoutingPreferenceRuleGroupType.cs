@@ -5,14 +5,14 @@ public enum RoutingPreferenceRuleGroupType
 {
 	Undefined = -1,
 	Segments = 0,
-	Elbows = 0,
-	Junctions = 1,
-	Crosses = 2,
-	Transitions = 3,
-	Unions = 4,
-	MechanicalJoints = 5,
-	TransitionsRectangularToRound = 6,
-	TransitionsRectangularToOval = 7,
-	TransitionsOvalToRound = 8,
-	Caps = 9
+	Elbows = 1,
+	Junctions = 2,
+	Crosses = 3,
+	Transitions = 4,
+	Unions = 5,
+	MechanicalJoints = 6,
+	TransitionsRectangularToRound = 7,
+	TransitionsRectangularToOval = 8,
+	TransitionsOvalToRound = 9,
+	Caps = 10
 }

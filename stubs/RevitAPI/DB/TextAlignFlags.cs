@@ -4,7 +4,6 @@ namespace Autodesk.Revit.DB;
 [System.Flags]
 public enum TextAlignFlags
 {
-	TEF_ALIGN_TOP = 0,
 	TEF_ALIGN_LEFT = 0,
 	TEF_ALIGN_BOTTOM = 2,
 	TEF_ALIGN_RIGHT = 4,

@@ -4,23 +4,13 @@ namespace Autodesk.Revit.DB;
 /// <summary>What kind of change triggers an updater: additions, deletions, geometry, any, or a parameter.</summary>
 public partial class ChangeType
 {
-	[System.Flags]
-	internal enum Kinds
-	{
-		Addition = 1,
-		Deletion = 2,
-		Geometry = 4,
-		Parameter = 8,
-		Any = 15
-	}
-
-	internal ChangeType(Kinds kinds, ElementId parameterId = null)
+	internal ChangeType(ChangeKinds kinds, ElementId parameterId = null)
 	{
 		Kind = kinds;
 		ParameterId = parameterId;
 	}
 
-	internal Kinds Kind { get; }
+	internal ChangeKinds Kind { get; }
 
 	internal ElementId ParameterId { get; }
 

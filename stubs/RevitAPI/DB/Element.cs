@@ -106,17 +106,17 @@ public partial class Element
 		return parameter;
 	}
 
-	public static ChangeType GetChangeTypeAny() => new ChangeType(ChangeType.Kinds.Any);
+	public static ChangeType GetChangeTypeAny() => new ChangeType(ChangeKinds.Any);
 
-	public static ChangeType GetChangeTypeElementAddition() => new ChangeType(ChangeType.Kinds.Addition);
+	public static ChangeType GetChangeTypeElementAddition() => new ChangeType(ChangeKinds.Addition);
 
-	public static ChangeType GetChangeTypeElementDeletion() => new ChangeType(ChangeType.Kinds.Deletion);
+	public static ChangeType GetChangeTypeElementDeletion() => new ChangeType(ChangeKinds.Deletion);
 
-	public static ChangeType GetChangeTypeGeometry() => new ChangeType(ChangeType.Kinds.Geometry);
+	public static ChangeType GetChangeTypeGeometry() => new ChangeType(ChangeKinds.Geometry);
 
-	public static ChangeType GetChangeTypeParameter(ElementId parameterId) => new ChangeType(ChangeType.Kinds.Parameter, parameterId);
+	public static ChangeType GetChangeTypeParameter(ElementId parameterId) => new ChangeType(ChangeKinds.Parameter, parameterId);
 
-	public static ChangeType GetChangeTypeParameter(Parameter parameter) => new ChangeType(ChangeType.Kinds.Parameter, parameter.Id);
+	public static ChangeType GetChangeTypeParameter(Parameter parameter) => new ChangeType(ChangeKinds.Parameter, parameter.Id);
 
 	/// <summary>The elements that belong to this one (those naming it as host, super component, group or assembly).</summary>
 	public IList<ElementId> GetDependentElements(ElementFilter filter) => Document.elements.Values

@@ -37,6 +37,35 @@ public partial class MEPSystem : Element
 
 	public bool IsEmpty => Elements.IsEmpty;
 
+	/// <summary>Puts the connectors (and so their elements) into this system.</summary>
+	public void Add(ConnectorSet connectors)
+	{
+		foreach (Connector connector in connectors)
+		{
+			connector.MEPSystem = this;
+			Document?.ChangeLog.Add($"added {connector.Owner} #{connector.Id} to {this}");
+		}
+	}
+
+	public void Remove(ConnectorSet connectors)
+	{
+		foreach (Connector connector in connectors)
+		{
+			if (connector.MEPSystem == this)
+			{
+				connector.MEPSystem = null;
+				Document?.ChangeLog.Add($"removed {connector.Owner} #{connector.Id} from {this}");
+			}
+		}
+	}
+
+	internal static T Create<T>(Document document, ElementId typeId, string name, BuiltInCategory category) where T : MEPSystem, new()
+	{
+		T system = new T { TypeId = typeId, Category = document.GetCategory(category) };
+		system.Name = name ?? string.Empty;
+		return document.AddElement(system);
+	}
+
 	public ConnectorManager ConnectorManager { get; internal set; }
 
 	public bool IsValid => true;

@@ -6,4 +6,6 @@ public partial class MechanicalSystem : MEPSystem
 	public DuctSystemType SystemType { get; set; }
 
 	public ElementSet DuctNetwork => Elements;
+
+	public static MechanicalSystem Create(Document document, ElementId typeId, string name) => Create<MechanicalSystem>(document, typeId, name, BuiltInCategory.OST_DuctSystem);
 }

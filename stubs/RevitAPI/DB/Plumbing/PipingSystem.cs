@@ -7,6 +7,8 @@ public partial class PipingSystem : MEPSystem
 
 	public ElementSet PipingNetwork => Elements;
 
+	public static PipingSystem Create(Document document, ElementId typeId, string name) => Create<PipingSystem>(document, typeId, name, BuiltInCategory.OST_PipingSystem);
+
 	/// <summary>Whether an element separates two hydronic loops; the stand-in knows no such elements.</summary>
 	public static bool IsHydraulicLoopBoundary(Element element) => false;
 }

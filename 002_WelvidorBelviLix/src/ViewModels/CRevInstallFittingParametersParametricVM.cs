@@ -294,14 +294,14 @@ namespace Welvidor.BelviLix.ViewModels
     }
 
     /// <summary>
-    /// Connection_3 takes its size from the size2 fields, the same as Connection_2. An enum value
+    /// CONNECTION_SECONDARY_1 takes its size from the size2 fields, the same as CONNECTION_MAIN_2. An enum value
     /// outside the four cases returns null.
     /// </summary>
     public DimensionData connectorSize([MarshalAs(UnmanagedType.U1)] bool isRound, connectionTypeEnum connectionEnum)
     {
       DimensionData local = null;
       local = null;
-      if (connectionEnum == connectionTypeEnum.Connection_1)
+      if (connectionEnum == connectionTypeEnum.CONNECTION_MAIN)
       {
         if (isRound)
         {
@@ -312,7 +312,7 @@ namespace Welvidor.BelviLix.ViewModels
           local = new DimensionData(size1.Value, size1_2.Value);
         }
       }
-      else if (connectionEnum == connectionTypeEnum.Connection_2)
+      else if (connectionEnum == connectionTypeEnum.CONNECTION_MAIN_2)
       {
         if (isRound)
         {
@@ -323,7 +323,7 @@ namespace Welvidor.BelviLix.ViewModels
           local = new DimensionData(size2.Value, size2_2.Value);
         }
       }
-      else if (connectionEnum == connectionTypeEnum.Connection_3)
+      else if (connectionEnum == connectionTypeEnum.CONNECTION_SECONDARY_1)
       {
         if (isRound)
         {
@@ -334,7 +334,7 @@ namespace Welvidor.BelviLix.ViewModels
           local = new DimensionData(size2.Value, size2_2.Value);
         }
       }
-      else if (connectionEnum == connectionTypeEnum.Connection_4)
+      else if (connectionEnum == connectionTypeEnum.CONNECTION_SECONDARY_2)
       {
         if (isRound)
         {

@@ -6,6 +6,7 @@ using Autodesk.Revit.DB.Electrical;
 using RevitElement = Autodesk.Revit.DB.Element;
 
 namespace Welvidor.RevitAPI.Element;
+using Parameter = Autodesk.Revit.DB.Parameter;
 
 public static partial class ElementExtensions
 {

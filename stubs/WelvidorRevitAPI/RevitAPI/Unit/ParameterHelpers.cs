@@ -2,6 +2,7 @@
 using Autodesk.Revit.DB;
 
 namespace Welvidor.RevitAPI.Unit;
+using Parameter = Autodesk.Revit.DB.Parameter;
 
 public static partial class ParameterHelpers
 {

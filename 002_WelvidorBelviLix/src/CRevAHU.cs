@@ -10,8 +10,6 @@ using Welvidor;
 using Welvidor.BelviLix;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitRuntime;
-using Welvidor.RevitRuntime.Element;
 using Welvidor.RevitAPI.Common;
 
 namespace Welvidor.BelviLix

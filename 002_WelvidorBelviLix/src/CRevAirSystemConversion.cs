@@ -4,7 +4,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using System.Windows.Forms;
 using Welvidor.RevitAPI.Element;
-using Welvidor.Overlord;
 using Autodesk.Revit.DB.Mechanical;
 using MagiQpdSrv;
 

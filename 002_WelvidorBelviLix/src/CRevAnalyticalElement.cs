@@ -5,14 +5,12 @@ using System.Windows.Media.Media3D;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Analytical;
 using Welvidor.BelviLix.Common.Geometry;
-using Welvidor.RevitAPI.Conversion;
 using Pm;
 using Joint = Welvidor.RevitAPI.Common.Joint;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Geometry;
-using Welvidor.SDK;
 using Welvidor.BelviLix.Library.RevitFamilyData.RevitPartInfo;
 
 namespace Welvidor.BelviLix

@@ -6,11 +6,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 using Welvidor;
-using Welvidor.Windows;
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitCommonUtils.Prompting;
 using Welvidor.BelviLix;
-using Welvidor.IFC;
 using Welvidor.BelviLix.Common.Element;
 
 namespace Welvidor.BelviLix

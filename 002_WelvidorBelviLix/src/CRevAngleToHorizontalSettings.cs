@@ -9,7 +9,6 @@ namespace Welvidor.BelviLix
  
   using Welvidor.RevitCommonUtils;
 
-  using Welvidor.Revit;
   using Welvidor.RevitAPI.Common;
   
   /// <summary>

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.ApplicationServices;
-using Welvidor.RevitAPI.Appl;
 using Welvidor.BelviLix;
 using Welvidor.WPFAPI.Views.Utils;
 using Welvidor.BelviLix.ViewModels.Sprinkler;
@@ -11,9 +10,6 @@ using Binding = System.Windows.Data.Binding;
 using System.Windows.Data;
 using System.Windows;
 using Welvidor.RevitAPI.Common;
-using Welvidor.RevitAPI.Route;
-using Welvidor.RevitAPI.Duct;
-using Welvidor.RevitAPI.Wizard;
 
 namespace Welvidor.BelviLix
 {

@@ -4,7 +4,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Welvidor;
 using Welvidor.RevitAPI.Communication;
-using Welvidor.RevitAPI.Communication.Interfaces;
 using Welvidor.BelviLix;
 using System.Windows.Media.Imaging;
 using Welvidor.BelviLix.BCF;

@@ -6,14 +6,10 @@ using Welvidor;
 using Welvidor.BelviLix.RvtElementData;
 using Welvidor.BelviLix.UIControl;
 using Welvidor.RevitAPI.Communication;
-using Welvidor.RevitAPI.Placing;
-using Welvidor.RevitAPI.Utilities;
 using BelviLix;
 using Ionic.Zip;
-using Welvidor.ClashInterface;
 using Welvidor.BelviLix.Paths;
 using Welvidor.BelviLix.ETIM;
-using Welvidor.RevitAPI.Utilities.Exceptions;
 using System.Runtime.InteropServices;
 using System.Linq;
 

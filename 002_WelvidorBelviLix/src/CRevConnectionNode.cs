@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Welvidor;
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitUtils;
 using Welvidor.BelviLix;
 using System;
 

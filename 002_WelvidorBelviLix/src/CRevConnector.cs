@@ -14,7 +14,6 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Mechanical;
 
 using Welvidor;
-using Welvidor.Revit;
 using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Element;

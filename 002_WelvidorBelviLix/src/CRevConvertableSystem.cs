@@ -4,14 +4,9 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 
-using Welvidor.RevitUIAPI.ElectricalDesignUI;
-using Welvidor.RevitAPI.Application;
 using Welvidor.RevitAPI.Document;
 using Welvidor.RevitAPI.Element;
-using Welvidor.RevitAPI.Selection;
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitCommonUtils.GUI;
-using Welvidor.RevitCommonUtils.LocalizationManager;
 
 namespace Welvidor.BelviLix
 {

@@ -2,7 +2,6 @@ namespace Welvidor.BelviLix
 {
   using System;
   using Autodesk.Revit.DB;
-  using Welvidor.Diagnostics;
   using Welvidor.BelviLix.Common;
   using Welvidor.RevitCommonUtils;
 

@@ -8,7 +8,6 @@ using Autodesk.Revit.UI;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Geometry;
-using Welvidor.RevitAPI.BuiltInElementCategories;
 using Welvidor.RevitAPI.Electrical;
 using Welvidor.RevitCommonUtils;
 using Welvidor.BelviLix.Interfaces;

@@ -4,7 +4,6 @@ using Autodesk.Revit.DB;
 using CQpd;
 using Welvidor;
 using Welvidor.RevitAPI.Element;
-using Welvidor.RevitAPI.Fam;
 
 namespace Welvidor.BelviLix
 {

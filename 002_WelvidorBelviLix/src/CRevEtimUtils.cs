@@ -1,12 +1,9 @@
 using System.Security.Cryptography.X509Certificates;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI;
-using Welvidor.QpdWrapper;
-using Welvidor.RevitUI.RevitTools;
 
 using Autodesk.Revit.DB;
 using Ionic.Zip;
-using Welvidor.RevitUI.RevitTools.AEsdk;
 
 namespace Welvidor.BelviLix
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using Welvidor.RevitAPI.Element;
-using Welvidor.RevitAPI.FamilyDocument;
 using Welvidor.RevitAPI.Unit;
 using Welvidor.RevitCommonUtils;
 using Welvidor.BelviLix.Common.Element;

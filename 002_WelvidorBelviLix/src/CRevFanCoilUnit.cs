@@ -7,8 +7,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitGUI;
-using Welvidor.MagiQpdSrv;
 
 
 namespace Welvidor.BelviLix

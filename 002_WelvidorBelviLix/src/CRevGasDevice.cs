@@ -18,7 +18,6 @@ using Welvidor.BelviLix.Integration;
 using Welvidor.BelviLix.UI.AddIn.Command.ArgFilter;
 using Welvidor.BelviLix.Util;
 using Welvidor.RevitAPI.Common;
-using Welvidor.RevitAPI.ElectricalElement.ElementCategoryTranslator;
 using Welvidor.RevitCommonUtils;
 using System;
 using System.Runtime.CompilerServices;

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Structure;
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitAPI.View;
 
 
 namespace Welvidor.BelviLix

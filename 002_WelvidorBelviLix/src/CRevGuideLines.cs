@@ -5,7 +5,6 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Welvidor;
 using Welvidor.BelviLix;
-using Welvidor.Revit;
 using Welvidor.RevitAPI.Geometry;
 
 namespace Welvidor.BelviLix

@@ -10,10 +10,7 @@ namespace Welvidor.BelviLix
   using Welvidor.BelviLix.Common.Element;
   using Welvidor.BelviLix.GUI.Views;
   using Welvidor.BelviLix.ViewModels;
-  using Welvidor.RevitAPI.DataType;
   using Welvidor.RevitAPI.Element;
-  using Welvidor.RevitAPI.Selection;
-  using Welvidor.RevitAPI.UI;
   using Welvidor.RevitCommonUtils;
   using Welvidor.WPFAPI.Views.Dialog;
 

@@ -1,11 +1,7 @@
 using Autodesk.Revit.DB;
-using Welvidor.RevitAPI.Application;
 using Welvidor.RevitAPI.Document;
 using Welvidor.RevitAPI.Element;
-using Welvidor.RevitAPI.ElementFilter;
-using Welvidor.RevitCommonAPI.AutodeskAPI;
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitCommonUtils.LocalizationManager;
 using CommandResult = Autodesk.Revit.UI.Result;
 using System.Collections.Generic;
 using System;

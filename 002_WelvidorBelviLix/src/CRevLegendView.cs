@@ -1,17 +1,10 @@
 using Autodesk.Revit.DB;
 using Welvidor.RevitAPI.Element;
-using Welvidor.RevitAPI.View;
-using Welvidor.RevitCommonAPI.AutodeskAPI;
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitCommonUtils.LocalizationManager;
 using System.Collections.Generic;
 using System;
 using Welvidor.BelviLix.Interfaces;
 using Welvidor.BelviLix.BOMnQpd;
-using Welvidor.RevitUIAPI.ElectricalDesignUI;
-using Welvidor.RevitAPI.ProgressEventArgs;
-using Welvidor.RevitAPI.Element.PE;
-using Welvidor.RevitCommonUtils.CommonLocalizatioManager;
 
 namespace Welvidor.BelviLix
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using MagiRvtResources.Properties;
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitCommonUtils.ParameterProperties;
-using Welvidor.RevitCommonUtils.ConnectorProperties;
 
 namespace Welvidor.BelviLix
 {

@@ -1,8 +1,6 @@
 using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
-using Welvidor.Multilingual;
-using Welvidor.View.Utils;
 
 
 namespace Welvidor.BelviLix

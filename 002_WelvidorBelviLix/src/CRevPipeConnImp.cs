@@ -9,9 +9,6 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.ApplicationServices;
 
 using Welvidor;
-using Welvidor.Revit;
-using Welvidor.RevitAPI.Common.Exceptions;
-using Welvidor.MepCad.ProductInfos;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.ElementBases;

@@ -4,8 +4,6 @@ using Autodesk.Revit.DB;
 
 using MagiRvtResources.Properties;
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitCommonUtils.ParameterProperties;
-using Welvidor.RevitCommonUtils.ConnectorProperties;
 
 namespace Welvidor.BelviLix
 {

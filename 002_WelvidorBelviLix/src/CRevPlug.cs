@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 using Welvidor;
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitUtils;
 using Welvidor.BelviLix;
 using System.Windows.Forms;
 using System.Windows;

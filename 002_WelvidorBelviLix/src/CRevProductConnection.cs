@@ -8,7 +8,6 @@ using System.Runtime.InteropServices;
 
 using Welvidor;
 using Welvidor.RevitCommonUtils;
-using Welvidor.ApplicationProgress;
 using Welvidor.BelviLix.QpdSingleSrvWrapper;
 
 namespace Welvidor.BelviLix

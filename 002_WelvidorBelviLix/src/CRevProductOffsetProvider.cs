@@ -6,7 +6,6 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Welvidor;
 using Welvidor.BelviLix;
-using Welvidor.Revit;
 
 namespace Welvidor.BelviLix
 {

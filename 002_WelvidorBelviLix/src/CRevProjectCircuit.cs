@@ -6,7 +6,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 
 using Welvidor;
-using Welvidor.Revit;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI;
@@ -18,7 +17,6 @@ using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Connectors;
 using Welvidor.BelviLix.Providers;
 
-using Welvidor.Revit.Categories;
 
 namespace Welvidor.BelviLix
 {

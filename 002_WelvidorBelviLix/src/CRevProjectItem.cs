@@ -6,13 +6,10 @@ using System.IO;
 using System.Windows;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Interfaces;
-using Welvidor.Controls.Rendering;
 using Qdraw;
 using System.Runtime.CompilerServices;
 using Welvidor.BelviLix.ViewModels.Utils;
 using WelvidorGenericExport;
-using Welvidor.Utils.Serialisation.Format;
-using Welvidor.Utils.Logging;
 using CQpd;
 
 namespace Welvidor.BelviLix

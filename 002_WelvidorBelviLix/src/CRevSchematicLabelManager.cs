@@ -13,11 +13,7 @@ using Autodesk.Revit.UI.Selection;
 #endregion
 using Welvidor.RevitCommonUtils;
 using Welvidor.BelviLix.Data;
-using Welvidor.RevitAPI.Family;
-using Welvidor.RevitAPI.Selection;
 using Welvidor.RevitAPI.Geometry;
-using Welvidor.RevitAPI.ElectricalObjects;
-using Welvidor.RevitAPI.ElementData;
 using mrvNetwork;
 
 namespace Welvidor.BelviLix

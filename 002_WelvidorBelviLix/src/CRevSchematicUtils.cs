@@ -8,7 +8,6 @@ using Welvidor.BelviLix.Common.Data;
 using Welvidor.BelviLix.Common.Data.Serialization;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.ViewModels;
-using Welvidor.MagiQpdSrv;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Unit.ForgeSupport;
 using Welvidor.RevitCommonUtils;

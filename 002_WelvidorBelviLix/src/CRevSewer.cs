@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using CQpd;
 using Ionic.Zlib;
-using Welvidor.HVACECC;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitCommonUtils;
 using RevitCommonUtils;

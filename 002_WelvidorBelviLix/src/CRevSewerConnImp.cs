@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.ApplicationServices;
-using Welvidor.RevitAPI.Appl;
 using Welvidor.BelviLix;
 using Welvidor.WPFAPI.Views.Utils;
 using Welvidor.BelviLix.ViewModels.Sprinkler;
@@ -15,9 +14,6 @@ using Binding = System.Windows.Data.Binding;
 using System.Windows.Data;
 using System.Windows;
 using Welvidor.RevitAPI.Common;
-using Welvidor.RevitAPI.Route;
-using Welvidor.RevitAPI.Duct;
-using Welvidor.RevitAPI.Wizard;
 
 namespace Welvidor.BelviLix
 {

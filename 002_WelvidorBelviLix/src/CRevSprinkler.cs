@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Welvidor.RevitAPI;
 using Welvidor;
-using Welvidor.RevitAPI.Template;
 using Welvidor.RevitAPI.Unit;
 using Welvidor.RevitCommonUtils;
 using BelviLix.ProductXMLData;

@@ -5,7 +5,6 @@ using System.Text;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.ApplicationServices;
-using Welvidor.RevitAPI.Appl;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.GUI.Views;
 using Welvidor.WPFAPI.Views.Utils;
@@ -16,9 +15,6 @@ using Binding = System.Windows.Data.Binding;
 using System.Windows.Data;
 using System.Windows;
 using Welvidor.RevitAPI.Common;
-using Welvidor.RevitAPI.Route;
-using Welvidor.RevitAPI.Duct;
-using Welvidor.RevitAPI.Wizard;
 
 namespace Welvidor.BelviLix
 {

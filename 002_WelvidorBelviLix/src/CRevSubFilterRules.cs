@@ -10,7 +10,6 @@ using Autodesk.Revit.DB.Plumbing;
 using Welvidor;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
-using Welvidor.Revit.Element;
 using static CQpd;
 
 

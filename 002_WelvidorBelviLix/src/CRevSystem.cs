@@ -4,7 +4,6 @@ using System.Windows;
 using System.Collections;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Exceptions;
-using Welvidor.RevitAPI.Mep;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI;
@@ -12,8 +11,6 @@ using Welvidor.WPFAPI.Utils;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.RevitAPI.Mep.Domain;
-using Welvidor.RevitAPI.Database;
 
 namespace Welvidor.BelviLix
 {

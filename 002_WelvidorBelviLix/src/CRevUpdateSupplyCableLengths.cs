@@ -6,7 +6,6 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.UI;
 
 using Welvidor;
-using Welvidor.Revit;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI;

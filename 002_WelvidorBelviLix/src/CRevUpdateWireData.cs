@@ -12,7 +12,6 @@ namespace Welvidor.BelviLix
  
   using Welvidor.RevitCommonUtils;
 
-  using Welvidor.Revit;
   
   /// <summary>
   /// Holds the element selection and the wire-count threshold used by the wire data update.

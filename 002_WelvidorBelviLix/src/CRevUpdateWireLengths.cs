@@ -9,11 +9,8 @@ namespace Welvidor.BelviLix
   using Autodesk.Revit.DB.Electrical ;
   using RevitCommonUtils;
   
-  using Welvidor.Electrical;
   using RevitTransaction = Autodesk.Revit.DB.Transaction;
 
-  using Welvidor.RevitCommonUtils.ExceptionHelper;
-  using Welvidor.Revit;
   
   /// <summary>
   /// Collects selected wires and splits them by cable packet connection, forced supply cable and

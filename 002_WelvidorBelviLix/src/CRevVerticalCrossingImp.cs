@@ -15,7 +15,6 @@ using Welvidor.BelviLix.Crossings.Interface;
 using Welvidor.BelviLix.Common.Enums.SearchAndFilter;
 using Welvidor.BelviLix.Common.Data.Serialization.Crossing;
 using Welvidor.BelviLix.Common.Element.Connection;
-using Welvidor.WelvidorAPI.Compatibility;
 using Welvidor.BelviLix.Common.Enums.Crossing;
 using Welvidor.BelviLix.Common.Utilities.Material;
 using Welvidor.WPFAPI.Utils;

@@ -12,7 +12,6 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Mechanical;
 using System.IO;
-using Welvidor.RevitAPI.View;
 
 namespace Welvidor.BelviLix
 {

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Welvidor.RevitAPI.View;
 
 namespace Welvidor.BelviLix
 {

@@ -7,7 +7,6 @@ using Welvidor.BelviLix.Integration;
 using Welvidor.BelviLix.Query.Revit;
 using Welvidor.BelviLix.Util;
 using Welvidor.RevitAPI.Common;
-using Welvidor.RevitAPI.Shared;
 using Welvidor.RevitCommonUtils;
 using System;
 using System.Runtime.CompilerServices;

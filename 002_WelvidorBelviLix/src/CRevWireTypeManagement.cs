@@ -7,7 +7,6 @@ using System;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
-using Welvidor.RevitCommonUtils.Param;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI.Element;
 

@@ -1,7 +1,6 @@
 using System;
 using Ionic.Zip;
 using Welvidor;
-using Welvidor.WelvidorResources;
 
 namespace Welvidor.BelviLix
 {

@@ -4,7 +4,6 @@ using Autodesk.Revit.UI;
 using System.Collections.Generic;
 
 using Welvidor.RevitAPI.Geometry;
-using Welvidor.RevitAPI.Selection;
 #if REVIT_2019_OR_NEWER
 using Welvidor.WPFAPI.Forms;
 #else

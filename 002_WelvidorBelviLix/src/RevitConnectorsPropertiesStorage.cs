@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Element;
-using Welvidor.RevitAPI.Extensions;
 
 namespace Welvidor.BelviLix
 {

@@ -23,7 +23,6 @@ using Welvidor.BelviLix.Command.Batch;
 using Welvidor.BelviLix.Features.Common;
 using Welvidor.BelviLix.Features.Export;
 using Welvidor.BelviLix.Interfaces;
-using Welvidor.RevitAPI.Application.CommandReplacer;
 using Welvidor.WPFAPI.SimpleServices;
 
 

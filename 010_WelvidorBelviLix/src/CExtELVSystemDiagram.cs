@@ -2,9 +2,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 
 using Welvidor;
-using Welvidor.Localization;
-using Welvidor.Model.Project;
-using Welvidor.ModelSystem;
 using Welvidor.BelviLix.Command;
 using Welvidor.BelviLix.PropertyArray;
 using Welvidor.BelviLix.Utility;

@@ -5,9 +5,6 @@ using Welvidor.BelviLix.Command;
 using Welvidor.BelviLix.PropertyArray;
 using Welvidor.BelviLix;
 
-using Welvidor.Localization;
-using Welvidor.Model.Project;
-using Welvidor.ModelSystem;
 using Welvidor;
 
 namespace Welvidor.BelviLix

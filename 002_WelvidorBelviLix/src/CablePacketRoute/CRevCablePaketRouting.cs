@@ -5,11 +5,9 @@ using Autodesk.Revit.UI;
 using Welvidor;
 using Welvidor.BelviLix.GUI.Views;
 using Welvidor.BelviLix.ViewModels;
-using Welvidor.MiscUtils;
 using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Element;
-using Welvidor.RevitAPI.Environ;
 using Welvidor.RevitAPI.Geometry;
 
 namespace Welvidor.BelviLix.CablePacketRoute

@@ -2,7 +2,6 @@ using System;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.Creation;
 using Autodesk.Revit.DB;
-using Welvidor.RevitAPI.Application;
 
 namespace Welvidor.BelviLix.ExceptionReports
 {

@@ -3,7 +3,6 @@ using System.Security.Cryptography;
 using System.Text;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Welvidor.RevitAPI.Application;
 
 namespace Welvidor.BelviLix.ExceptionReports
 {

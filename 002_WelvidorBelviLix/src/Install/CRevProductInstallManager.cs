@@ -20,8 +20,6 @@ using Welvidor.BelviLix.Interfaces;
 using Welvidor.BelviLix.Interop;
 using Welvidor.BelviLix.Interop.Utils;
 using Welvidor.BelviLix.ViewModels;
-using Welvidor.QpdData;
-using Welvidor.QpdData.XMLInterface;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Element.Providers;

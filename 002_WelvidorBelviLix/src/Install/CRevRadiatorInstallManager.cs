@@ -6,7 +6,6 @@ using Autodesk.Revit.UI;
 using Welvidor.BelviLix.Interfaces;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.RevitAPI.Element;
-using Welvidor.RevitAPI.Events;
 using Welvidor.RevitAPI.Geometry;
 using Welvidor.WPFAPI.ViewModels;
 using System;

@@ -3,7 +3,6 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix.Interfaces;
-using Welvidor.RevitAPI.Connector;
 using Welvidor.RevitAPI.Element;
 
 namespace Welvidor.BelviLix.Interop

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using Welvidor;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Install;
-using Welvidor.DalneNex;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.BelviLix.ViewModels;
 

@@ -6,7 +6,6 @@ using System.Runtime.ExceptionServices;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Utils;
 using Welvidor.WPFAPI.Utils;
-using Welvidor.WelvidorException;
 using Welvidor.WPFAPI.Exceptions;
 using Welvidor.WPFAPI.ViewWrappers;
 

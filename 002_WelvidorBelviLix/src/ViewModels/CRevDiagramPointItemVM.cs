@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using Welvidor.WelvidorException;
 using Welvidor.WPFAPI.ViewModels.Utils;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.Exceptions;

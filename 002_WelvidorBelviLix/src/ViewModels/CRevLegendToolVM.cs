@@ -8,7 +8,6 @@ using Autodesk.Revit.UI;
 
 using Welvidor;
 using Welvidor.BelviLix;
-using Welvidor.Revit;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Utils;

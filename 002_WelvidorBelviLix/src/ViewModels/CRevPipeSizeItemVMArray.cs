@@ -3,10 +3,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 
 using Welvidor.WPFAPI.Utils;
-using Welvidor.Mvvm;
 using Welvidor.RevitCommonUtils;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.WelvidorCommonUtils;
 using Welvidor.WPFAPI.Models;
 using System.Xml.Serialization;
 using Welvidor.BelviLix;

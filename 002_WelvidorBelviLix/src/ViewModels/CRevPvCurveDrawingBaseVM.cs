@@ -4,7 +4,6 @@ using System.Windows;
 
 using Autodesk.Revit.DB;
 
-using Welvidor.Revit2024ModelResources;
 using Welvidor.WPFAPI.ViewModels.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.BelviLix.Utils;

@@ -11,7 +11,6 @@ using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Utils;
 using Welvidor.RevitAPI.Element;
-using Welvidor.WelvidorAPI;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Interop;
 using Welvidor.BelviLix.GUI.Utility;

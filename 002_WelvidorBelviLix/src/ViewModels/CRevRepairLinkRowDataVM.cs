@@ -1,6 +1,5 @@
 using System;
 
-using Welvidor.Windows;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
@@ -8,7 +7,6 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Mechanical;
 
-using Welvidor.Windows.UI;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Resources;
 using Welvidor.RevitAPI.Element;

@@ -12,12 +12,8 @@ using Welvidor.BelviLix.ModelToOutput.DAL;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.BelviLix.ViewModels.PlantView;
 
-using Welvidor.PlantView;
 
 using Welvidor.RevitAPI.Common;
-using Welvidor.RevitAPI.Duct;
-using Welvidor.RevitAPI.Electric;
-using Welvidor.RevitAPI.System;
 
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels.Interfaces;

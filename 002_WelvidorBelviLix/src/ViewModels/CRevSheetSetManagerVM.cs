@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.RevitAPI.Element;
-using Welvidor.RevitAPI.Project;
 using Welvidor.RevitCommonUtils;
 using Welvidor.WPFAPI.Message;
 using Welvidor.WPFAPI.Utils;

@@ -4,7 +4,6 @@ using Autodesk.Revit.DB.Electrical;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Geometry;
-using Welvidor.RevitAPI.Hanger;
 using Welvidor.WPFAPI.Message;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;

@@ -1,5 +1,4 @@
 using System;
-using Welvidor.Windows;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Common;
 

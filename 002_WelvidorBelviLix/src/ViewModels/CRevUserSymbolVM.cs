@@ -5,7 +5,6 @@ using System.Windows.Data;
 using Welvidor.WPFAPI.Message;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.Schematic.Symbol;
 using BelviLix.Spec;
 using Welvidor.BelviLix.Interop.Utils;
 using BelviLix.BelviLixUtils.PlatformHelpers;

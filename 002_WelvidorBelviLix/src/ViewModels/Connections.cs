@@ -1,7 +1,6 @@
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
-using Welvidor.Mcad.Api;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Model;
 using Welvidor.BelviLix.PipeSysDefaults;

@@ -1,6 +1,6 @@
 using Welvidor.BelviLix.Common.Data.Serialization;
 using Welvidor.BelviLix.Common.Utility.IO;
-using Welvidor.RevitCommonUtils.Trace;
+using Welvidor.BelviLix.Interop.Utils;
 using Welvidor.WPFAPI.Utils.Interfaces;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Interfaces;

@@ -9,7 +9,7 @@ using Autodesk.Revit.UI.Events;
 
 using Welvidor.BelviLix.Common.Project;
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitCommonUtils.Trace;
+using Welvidor.BelviLix.Interop.Utils;
 
 using Welvidor.BelviLix.Common.Utility.Misc;
 using Welvidor.BelviLix.Common.Data.Serialization;

@@ -1,8 +1,7 @@
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Data.Serialization;
-using Welvidor.RevitAPI.ExtStorage;
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitCommonUtils.Trace;
+using Welvidor.BelviLix.Interop.Utils;
 using System.Reflection;
 
 namespace Welvidor.BelviLix.Common.Element

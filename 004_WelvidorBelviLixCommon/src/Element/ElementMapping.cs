@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitCommonUtils.Trace;
+using Welvidor.BelviLix.Interop.Utils;
 
 namespace Welvidor.BelviLix.Common.Element
 {

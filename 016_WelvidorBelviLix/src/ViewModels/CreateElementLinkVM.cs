@@ -1,7 +1,7 @@
 using Welvidor.BelviLix.Features.Common;
 using Welvidor.BelviLix.Utils;
 using Welvidor.RevitAPI.Common;
-using Welvidor.RevitCommonUtils.Trace;
+using Welvidor.BelviLix.Interop.Utils;
 using Welvidor.WPFAPI.Utils;
 using System;
 using System.Collections.Generic;

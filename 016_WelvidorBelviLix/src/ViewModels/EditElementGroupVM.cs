@@ -11,7 +11,6 @@ using Welvidor.BelviLix.GUI.Interfaces;
 using Welvidor.BelviLix.GUI.ViewModels;
 using Welvidor.BelviLix.GUI.Views;
 using Welvidor.RevitAPI.Element;
-using Welvidor.RevitAPI.UI;
 using Welvidor.WPFAPI.Message;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;

@@ -1,4 +1,3 @@
-using Welvidor.ViewModels.Utils;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Welvidor.Extensions;
 using Welvidor.BelviLix.GUI.Utils;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.BelviLix.ViewModels.ExportImport;

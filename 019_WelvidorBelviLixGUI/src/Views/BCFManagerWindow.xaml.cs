@@ -1,6 +1,5 @@
 using Autodesk.Revit.UI;
 using IW.RevitExtensions.GUI;
-using Welvidor.Extensions;
 using Welvidor.BelviLix.Commands;
 using Welvidor.BelviLix.Commands.BCFManager;
 using Welvidor.BelviLix.GUI.Utils;

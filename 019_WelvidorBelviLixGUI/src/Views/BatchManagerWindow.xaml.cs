@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
-using Welvidor.Extensions;
 using Welvidor.BelviLix.Commands.Addins;
 using Welvidor.BelviLix.GUI.Utils;
 using Welvidor.BelviLix.GUI.UserControls;

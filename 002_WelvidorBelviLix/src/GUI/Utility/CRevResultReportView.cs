@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix.GUI.WPF;
-using Welvidor.RevitAPI.Settings.Single;
 
 namespace Welvidor.BelviLix.GUI.Utility
 {

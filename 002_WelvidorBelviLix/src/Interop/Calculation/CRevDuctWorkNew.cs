@@ -8,7 +8,6 @@ using Welvidor;
 using Welvidor.BelviLix.Common;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Communication;
-using Welvidor.RevitAPI.Communication.Interfaces;
 using Welvidor.RevitAPI.Document;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;

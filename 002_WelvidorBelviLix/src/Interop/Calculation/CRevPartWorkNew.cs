@@ -8,14 +8,12 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
 using Ionic.Zip;
-using Welvidor.Clash;
 using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.GUI.Views;
 using Welvidor.BelviLix.BelviLixRevitAPI;
 using Welvidor.BelviLix.Progress;
 using Welvidor.BelviLix.QBase;
 using Welvidor.BelviLix.QBase.Model.ModelAIR;
-using Welvidor.RevitAPI.Curve;
 using MagiRvtResources = Welvidor.BelviLix.CommonResources.MagiResources.MagiRevitResourceStrings.MCRevitResourceStrings;
 using MagiResources = Welvidor.BelviLix.CommonResources.MagiResources.MagiResourceStrings;
 using Welvidor.BelviLix.BelviLix.GuiUtilities;
@@ -33,12 +31,7 @@ using Welvidor.BelviLixQBase.ParameterResources;
 using Welvidor.BelviLixQBase.QBaseInterface.Sizing;
 using Welvidor.BelviLix.BelviLixRevitAPI.FittingCatalog;
 using Welvidor.BelviLix.BelviLixRevitAPI.Parameters;
-using Welvidor.ProgResources;
 using Welvidor.RevitAPI.Document;
-using Welvidor.RevitAPI.FamilyLoad;
-using Welvidor.RevitAPI.GUI.ViewElement;
-using Welvidor.RevitAPI.Network;
-using Welvidor.RevitAPI.Schedule;
 using Welvidor.RevitCommonUtils;
 using Welvidor.BelviLix.Common.BuildingComponentConfigurations;
 using Welvidor.BelviLix.Common.Geometry;
@@ -47,7 +40,6 @@ using Welvidor.BelviLix.BelviLixRevitAPI.BuildingComponent;
 using Welvidor.BelviLix.BelviLixRevitAPI.Calculation;
 using Welvidor.BelviLix.BelviLixRevitAPI.Element.Common;
 using Welvidor.BelviLix.BelviLixRevitAPI.ErrorMapping;
-using Welvidor.WelviDorRevitAPI.UI;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {

@@ -14,14 +14,11 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.ApplicationServices;
 using System.Reflection;
 using Welvidor.RevitAPI.Common;
-using Welvidor.RevitAPI.Ifc;
 using System.ComponentModel.DataAnnotations;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Document;
 using Welvidor.RevitCommonUtils;
 
-using Welvidor.DalneNex.Controller;
-using Welvidor.DalneNex.Controller.Services;
 using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.Qpd;
 using Welvidor.BelviLix.Common.Data;
@@ -33,8 +30,6 @@ using Welvidor.BelviLix.Interfaces;
 using Welvidor.BelviLix.Common.FileSystem;
 using Welvidor.BelviLix.Common.Settings;
 using Welvidor.RevitAPI.Communication;
-using Welvidor.RevitAPI.Communication.Interfaces;
-using Welvidor.RevitAPI.Communication.Serialization.ExternalEvent;
 
 using partClassId = global::CQpd.partClassId;
 using qSystemTypeId = global::CQpd.systemTypeId;

@@ -2,12 +2,10 @@ using System;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB;
-using Welvidor.Networking;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Common.DocumentData;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
-using Welvidor.Graphic3d;
 using System.Windows;
 using Welvidor.BelviLix.Vectors;
 

@@ -7,8 +7,6 @@ using Ace;
 using Welvidor.BelviLix.Interop.FlexNetwork;
 using Welvidor.BelviLix.Interop.ExchangeInterface;
 
-using Welvidor.PmUtils;
-using Welvidor.PmResources;
 
 // 25.50 #13940
 using Welvidor.RevitAPI;

@@ -8,7 +8,6 @@ using Welvidor;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 
-using Welvidor.PmResources;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Interop.ExchangeInterface;
 using Ace;

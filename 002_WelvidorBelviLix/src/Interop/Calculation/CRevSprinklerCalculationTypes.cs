@@ -9,7 +9,6 @@ using Welvidor;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 
-using Welvidor.PmResources;
 using Welvidor.BelviLix.Common.Element;
 
 namespace Welvidor.BelviLix.Interop.Calculation

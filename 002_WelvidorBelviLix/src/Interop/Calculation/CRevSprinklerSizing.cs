@@ -10,11 +10,9 @@ using Welvidor.RevitAPI;
 
 using CADInteropMrv;
 
-using Welvidor.PmResources;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Interop.ExchangeInterface;
 
-using Welvidor.PmUtils;
 using Welvidor.BelviLix.Common;
 
 

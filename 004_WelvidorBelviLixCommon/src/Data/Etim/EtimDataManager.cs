@@ -1,7 +1,7 @@
 using Welvidor.BelviLix.Common.Utility.Services;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitCommonUtils.Trace;
+using Welvidor.BelviLix.Interop.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,6 @@ using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI.Geometry;
 
 using Autodesk.Revit.DB;
-using Welvidor.RevitAPI.Utility;
 
 using UnitTypeId = Autodesk.Revit.DB.UnitTypeId;
 

@@ -9,7 +9,6 @@ using Welvidor.BelviLix.Common.ExtensibleStorage;
 using Welvidor.BelviLix.Common.ExtensibleStorage.Serialization;
 
 using Welvidor.RevitAPI.Geometry;
-using Welvidor.RevitAPI.Utility;
 
 namespace Welvidor.BelviLix.Common.Geometry.OperationArea
 {

@@ -13,8 +13,6 @@ using Welvidor.BelviLix.Common.Utility.Misc;
 
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Communication;
-using Welvidor.RevitAPI.Communication.Interfaces;
-using Welvidor.RevitAPI.Communication.Executor;
 
 namespace Welvidor.BelviLix.Command.Batch
 {

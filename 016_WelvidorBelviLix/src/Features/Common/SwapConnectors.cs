@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Welvidor.CREV.RevitAPI.Filters;
 using Welvidor.BelviLix.CrevElSr;
 using Welvidor.BelviLix.RevitAPI;
 using WelvidorResource;

@@ -9,9 +9,6 @@ using Welvidor;
 using Colour = System.Drawing.Color;
 using Line = Autodesk.Revit.DB.Line;
 
-using static Welvidor.Homeless.CommonConstants;
-using static Welvidor.Homeless.CTransactionHelper;
-using static Welvidor.Homeless.MCrvMathUtils;
 
 namespace Welvidor.BelviLix.FindAndReplace.Replacers.Radiators
 {

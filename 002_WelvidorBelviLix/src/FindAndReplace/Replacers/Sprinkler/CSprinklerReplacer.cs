@@ -1,4 +1,3 @@
-using static Welvidor.Homeless.CommonConstants;
 
 namespace Welvidor.BelviLix.FindAndReplace.Replacers.Sprinkler
 {

@@ -3,4 +3,10 @@ namespace Autodesk.Revit.DB.Plumbing;
 
 public partial class PipingSystem : MEPSystem
 {
+	public PipeSystemType SystemType { get; set; }
+
+	public ElementSet PipingNetwork => Elements;
+
+	/// <summary>Whether an element separates two hydronic loops; the stand-in knows no such elements.</summary>
+	public static bool IsHydraulicLoopBoundary(Element element) => false;
 }

@@ -11,7 +11,6 @@ using Welvidor.RevitAPI.Common;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Geometry;
-using Welvidor.BelviLix.Library.RevitFamilyData.RevitPartInfo;
 
 namespace Welvidor.BelviLix
 {

@@ -3,13 +3,9 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Welvidor;
-using Welvidor.BelviLix.RvtElementData;
-using Welvidor.BelviLix.UIControl;
 using Welvidor.RevitAPI.Communication;
 using BelviLix;
 using Ionic.Zip;
-using Welvidor.BelviLix.Paths;
-using Welvidor.BelviLix.ETIM;
 using System.Runtime.InteropServices;
 using System.Linq;
 

@@ -12,7 +12,6 @@ namespace Welvidor.BelviLix
   using Welvidor.BelviLix.ViewModels;
   using Welvidor.RevitAPI.Element;
   using Welvidor.RevitCommonUtils;
-  using Welvidor.WPFAPI.Views.Dialog;
 
   /// <summary>
   /// Class to manage crossing creation of horizontal crossings

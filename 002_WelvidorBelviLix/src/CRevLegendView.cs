@@ -1,10 +1,10 @@
 using Autodesk.Revit.DB;
 using Welvidor.RevitAPI.Element;
+using Welvidor.RevitAPI.View;
 using Welvidor.RevitCommonUtils;
 using System.Collections.Generic;
 using System;
 using Welvidor.BelviLix.Interfaces;
-using Welvidor.BelviLix.BOMnQpd;
 
 namespace Welvidor.BelviLix
 {

@@ -7,10 +7,7 @@ using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Common.Geometry;
 using Welvidor.BelviLix.Common.Geometry.OperationArea;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.BelviLix.Logging;
 using Welvidor.WPFAPI.Message;
-using Welvidor.BelviLix.QPD;
-using Welvidor.BelviLix.GenericExport.Tray;
 using Welvidor.BelviLix.ViewModels;
 using System.Linq;
 

@@ -8,6 +8,7 @@ using Welvidor.BelviLix.Common.Data;
 using Welvidor.BelviLix.Common.Data.Serialization;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.ViewModels;
+using CQpd;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Unit.ForgeSupport;
 using Welvidor.RevitCommonUtils;

@@ -9,7 +9,6 @@ using Autodesk.Revit.UI.Selection;
 using Welvidor.BelviLix.GUI.Views;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.RevitAPI.Common;
-using Welvidor.WPFAPI.Views.Controlers;
 using Welvidor.WPFAPI.Views.Utils;
 using Binding = System.Windows.Data.Binding;
 

@@ -5,7 +5,6 @@ using Welvidor.RevitAPI;
 using Welvidor;
 using Welvidor.RevitAPI.Unit;
 using Welvidor.RevitCommonUtils;
-using BelviLix.ProductXMLData;
 using Autodesk.Revit.DB;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;

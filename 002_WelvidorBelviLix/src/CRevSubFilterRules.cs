@@ -10,7 +10,7 @@ using Autodesk.Revit.DB.Plumbing;
 using Welvidor;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
-using static CQpd;
+using CQpd;
 
 
 namespace Welvidor.BelviLix
@@ -279,7 +279,7 @@ namespace Welvidor.BelviLix
 	//
 	//FilterRule for level
 	//
-	public class CRevLevelFilterRule : CRevElementFilterRuleBaseLongs
+	public class CRevLevelFilterRule : CFilterCondition
 	{
 		public CRevLevelFilterRule( List<Level> levels )
 		{

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using Welvidor.RevitAPI.Geometry;
 #if REVIT_2019_OR_NEWER
-using Welvidor.WPFAPI.Forms;
 #else
 using System.Windows.Forms;
 #endif

@@ -1,3 +1,4 @@
+using BelviLix.Plugins.Features1.UI.ViewModels;
 using System;
 using System.Collections.Generic;
 
@@ -10,7 +11,6 @@ namespace Welvidor.BelviLix.ViewModels
 	using WPFAPI.ViewModels;
 	using WPFAPI.ViewModels.Utils;
 	using WPFAPI.Utils;
-	using WPFAPI.Helpers;
 
 
 	[System.Reflection.DefaultMember("Item")]

@@ -5,9 +5,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using Welvidor.WPFAPI.ViewModels.Utils;
 using Welvidor.WPFAPI.Utils;
-using Welvidor.WPFAPI.Exceptions;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.WPFAPI.ViewWrappers;
 
 namespace Welvidor.BelviLix.ViewModels
 {

@@ -9,7 +9,6 @@ using System.Windows.Data;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.RevitCommonUtils;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.WPFAPI.Models;
 using System.Xml.Serialization;
 using Welvidor.BelviLix;
 

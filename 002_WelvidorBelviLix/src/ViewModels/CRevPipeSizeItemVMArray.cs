@@ -5,7 +5,6 @@ using Autodesk.Revit.DB.Plumbing;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.RevitCommonUtils;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.WPFAPI.Models;
 using System.Xml.Serialization;
 using Welvidor.BelviLix;
 

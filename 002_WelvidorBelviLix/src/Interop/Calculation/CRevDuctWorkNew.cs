@@ -179,6 +179,10 @@ namespace Welvidor.BelviLix.Interop.Calculation
                 result = this.m_ductSizingOptions;
                 return result;
             }
+            set
+            {
+                this.m_ductSizingOptions = value;
+            }
         }
         unsafe public CMrvDuctBalancingOptions* balancingOptions
         {
@@ -188,6 +192,10 @@ namespace Welvidor.BelviLix.Interop.Calculation
                 result = this.m_balancingOptions;
                 return result;
             }
+            set
+            {
+                this.m_balancingOptions = value;
+            }
         }
         unsafe public CMrvPressureDropOptions* pressureDropOptions
         {
@@ -196,6 +204,10 @@ namespace Welvidor.BelviLix.Interop.Calculation
                 CMrvPressureDropOptions* result;
                 result = this.m_pressureDropOptions;
                 return result;
+            }
+            set
+            {
+                this.m_pressureDropOptions = value;
             }
         }
         public CRevOperationResult sizingResult

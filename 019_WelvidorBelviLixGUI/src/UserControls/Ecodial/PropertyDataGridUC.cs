@@ -1,5 +1,4 @@
 using System;
-using Welvidor.BelviLix.GUI.DialogContent;
 using Welvidor.WPFAPI.Utils;
 using System.Windows;
 using System.Windows.Controls;
@@ -107,7 +106,7 @@ namespace Welvidor.BelviLix.GUI.UserControls.Ecodial
                 dataGrid.BeginEdit(e);
                 // A text box is preferred so that typing goes straight into the value; any other
                 // control is the fallback.
-                var focusElement = StaticDialogUtils.FindVisualChild<TextBox>(e.OriginalSource as DataGridCell);
+                Control focusElement = StaticDialogUtils.FindVisualChild<TextBox>(e.OriginalSource as DataGridCell);
                 if (focusElement == null)
                     focusElement = StaticDialogUtils.FindVisualChild<Control>(e.OriginalSource as DataGridCell);
                 focusElement?.Focus();

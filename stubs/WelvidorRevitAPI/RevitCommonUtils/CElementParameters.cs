@@ -147,9 +147,9 @@ public partial class CElementParameters : IDisposable
 		if (type == typeof(string))
 			return p.StorageType == StorageType.String ? p.AsString() : p.AsValueString();
 		if (type == typeof(double))
-			return p.StorageType == StorageType.String ? (double.TryParse(p.AsString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double d) ? d : (object)null) : p.AsDouble();
+			return p.StorageType == StorageType.String && double.TryParse(p.AsString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double d) ? d : p.AsDouble();
 		if (type == typeof(int))
-			return p.StorageType == StorageType.String ? (int.TryParse(p.AsString(), out int i) ? i : (object)null) : p.AsInteger();
+			return p.StorageType == StorageType.String && int.TryParse(p.AsString(), out int i) ? i : p.AsInteger();
 		if (type == typeof(short))
 			return (short)p.AsInteger();
 		if (type == typeof(long))

@@ -46,7 +46,7 @@ public partial class CSharedParamDef : CParamDef
 				return null;
 			DefinitionGroup group = file.Groups.get_Item(GroupName) ?? file.Groups.Create(GroupName);
 			return (group.Definitions.get_Item(Name)
-				?? group.Definitions.Create(new ExternalDefinitionCreationOptions(Name, SpecTypeId.String.Text) { GUID = guid })) as ExternalDefinition;
+				?? group.Definitions.Create(new ExternalDefinitionCreationOptions(Name, new ForgeTypeId("autodesk.spec:spec.string-2.0.0")) { GUID = guid })) as ExternalDefinition;
 		}
 	}
 
@@ -59,10 +59,10 @@ public partial class CSharedParamDef : CParamDef
 		ExternalDefinition definition = externalDefinition;
 		if (definition == null)
 			return false;
-		CategorySet set = m_app.Create.NewCategorySet();
+		CategorySet set = new CategorySet();
 		foreach (BuiltInCategory c in categories)
 			set.Insert(Category.GetCategory(doc, c));
-		InstanceBinding binding = m_app.Create.NewInstanceBinding(set);
+		InstanceBinding binding = new InstanceBinding(set);
 		return doc.ParameterBindings.Insert(definition, binding) || doc.ParameterBindings.ReInsert(definition, binding);
 	}
 }

@@ -7,6 +7,7 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using RevitElement = Autodesk.Revit.DB.Element;
 
 namespace Welvidor.RevitAPI.Element;
+using View = Autodesk.Revit.DB.View;
 using Document = Autodesk.Revit.DB.Document;
 
 public static partial class DocumentExtension

@@ -6,6 +6,7 @@ using Autodesk.Revit.DB.Electrical;
 using RevitElement = Autodesk.Revit.DB.Element;
 
 namespace Welvidor.RevitAPI.Element;
+using View = Autodesk.Revit.DB.View;
 using Parameter = Autodesk.Revit.DB.Parameter;
 
 public static partial class ElementExtensions
@@ -50,10 +51,10 @@ public static partial class ElementExtensions
 		return previous;
 	}
 
-	/// <summary>Sets the line colour of a type (a dimension type's colour).</summary>
+	/// <summary>Sets the line colour of a type (a dimension type's "Color", stored as red + green*256 + blue*65536).</summary>
 	public static void SetColor(this ElementType type, Color color)
 	{
-		Parameter p = type.get_Parameter(BuiltInParameter.LINE_COLOR);
+		Parameter p = type.LookupParameter("Color");
 		p?.Set(color.Red + (color.Green << 8) + (color.Blue << 16));
 	}
 }

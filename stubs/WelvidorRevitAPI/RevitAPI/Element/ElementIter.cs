@@ -13,6 +13,7 @@ using RevitFamilyInstance = Autodesk.Revit.DB.FamilyInstance;
 using RevitMechanicalSystem = Autodesk.Revit.DB.Mechanical.MechanicalSystem;
 
 namespace Welvidor.RevitAPI.Element;
+using View = Autodesk.Revit.DB.View;
 using Element = Autodesk.Revit.DB.Element;
 
 using Document = Autodesk.Revit.DB.Document;

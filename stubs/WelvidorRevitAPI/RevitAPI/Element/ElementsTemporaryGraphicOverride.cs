@@ -6,9 +6,10 @@ using Autodesk.Revit.DB;
 using Application = Autodesk.Revit.ApplicationServices.Application;
 
 namespace Welvidor.RevitAPI.Element;
+using View = Autodesk.Revit.DB.View;
 using Element = Autodesk.Revit.DB.Element;
 
-/// <summary>Overrides the graphics of elements in a view and gives the old graphics back on Dispose.</summary>
+/// <summary>Colours the lines of elements in a view (every override type alike) and gives the old graphics back on Dispose.</summary>
 public partial class ElementsTemporaryGraphicOverride : IDisposable
 {
 	private readonly Dictionary<ElementId, OverrideGraphicSettings> m_previous = new Dictionary<ElementId, OverrideGraphicSettings>();
@@ -26,14 +27,7 @@ public partial class ElementsTemporaryGraphicOverride : IDisposable
 			if (e == null || m_previous.ContainsKey(e.Id))
 				continue;
 			m_previous[e.Id] = view.GetElementOverrides(e.Id);
-			OverrideGraphicSettings settings = new OverrideGraphicSettings();
-			if (type == OverrideType.BACKGROUND)
-				settings.SetSurfaceForegroundPatternColor(color);
-			else
-				settings.SetProjectionLineColor(color);
-			if (type == OverrideType.Halftone)
-				settings.SetHalftone(true);
-			view.SetElementOverrides(e.Id, settings);
+			view.SetElementOverrides(e.Id, new OverrideGraphicSettings().SetProjectionLineColor(color));
 		}
 	}
 

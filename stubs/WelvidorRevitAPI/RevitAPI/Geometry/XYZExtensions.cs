@@ -30,5 +30,9 @@ public static partial class XYZExtensions
 
 	public static bool IsParallelTo(this UV a, UV b) => a.IsParallelTo(b, DefaultTolerance);
 
-	public static bool IsParallelTo(this UV a, UV b, double tolerance) => Math.Abs(a.Normalize().CrossProduct(b.Normalize())) <= tolerance;
+	public static bool IsParallelTo(this UV a, UV b, double tolerance)
+	{
+		UV n = a.Normalize(), m = b.Normalize();
+		return Math.Abs(n.U * m.V - n.V * m.U) <= tolerance;
+	}
 }

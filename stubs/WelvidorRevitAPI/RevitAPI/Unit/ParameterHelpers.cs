@@ -8,5 +8,9 @@ public static partial class ParameterHelpers
 {
 	public static ForgeTypeId GetSpecTypeId(Definition definition) => definition.GetDataType();
 
-	public static ForgeTypeId GetUnitTypeId(Parameter parameter) => parameter.GetUnitTypeId();
+	/// <summary>The unit the document shows the parameter's values in.</summary>
+	public static ForgeTypeId GetUnitTypeId(Parameter parameter)
+	{
+		return parameter.Element.Document.GetUnits().GetFormatOptions(parameter.Definition.GetDataType()).GetUnitTypeId();
+	}
 }

@@ -8,7 +8,8 @@ public static partial class ForgeCalls
 	/// <summary>The spec (data type) of a parameter definition.</summary>
 	public static ForgeTypeId Definition_ParameterType(Definition definition) => definition.GetDataType();
 
-	public static bool BindingMap_ReInsert(BindingMap map, Definition definition, Binding binding, ForgeTypeId group) => map.ReInsert(definition, binding, group);
+	/// <summary>Binds the definition again (the group only places it in Revit's user interface).</summary>
+	public static bool BindingMap_ReInsert(BindingMap map, Definition definition, ElementBinding binding, ForgeTypeId group) => map.ReInsert(definition, binding);
 
 	public static FamilyParameter FamilyManager_AddParameter(FamilyManager manager, string name, ForgeTypeId group, ForgeTypeId spec, bool isInstance)
 	{

@@ -409,7 +409,7 @@ namespace Welvidor.BelviLix
             //If given connectionPointType was not found, then search connector with correct system classifation
             if (connector == null)
             {
-                CRevConnector otherConnector = instanceElem.endConnectors.connectorBySystemClassification(NativeModule.systemGroup(system));
+                CRevConnector otherConnector = instanceElem.endConnectors.connectorBySystemClassification((int)NativeModule.systemGroup(system));
                 if ((bool)otherConnector && (otherConnector.connectorTypeQpd() == (int)CMrvConnectionPoint.connectionPointType.OTHER_CONNECTOR))
                     connector = otherConnector;
             }

@@ -194,10 +194,11 @@ namespace Welvidor.BelviLix
             // Each part class is kept when allowedCategoriesByPartClass lists cat, so the result
             // follows the partClassId.Get index order, and an unmatched cat gives an empty list,
             // not null.
-            int pcl_cnt = partClassId.GetCount();
+            var partClasses = (partClassId[])Enum.GetValues(typeof(partClassId));
+            int pcl_cnt = partClasses.Length;
             for (int i = 0; i < pcl_cnt; ++i)
             {
-                partClassId partClass = partClassId.Get(i);
+                partClassId partClass = partClasses[i];
                 List<BuiltInCategory> revCategories=allowedCategoriesByPartClass(partClass);
                 if (revCategories.Contains(cat))
                     retVal.Add((int)partClass);

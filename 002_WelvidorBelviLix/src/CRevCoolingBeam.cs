@@ -13,7 +13,7 @@ namespace Welvidor.BelviLix
   /// <summary>
   /// Vastaa 401 ContinuousHeatBeam
   /// </summary>
-  public class CRevCoolingBeam : CRevAirTerminal, IRevHybridPipeDevice
+  public unsafe class CRevCoolingBeam : CRevAirTerminal, IRevHybridPipeDevice
   {
     /// <summary>
     /// Defaults to false in the constructor and nothing shown sets it, so end-of-duct installation
@@ -43,8 +43,8 @@ namespace Welvidor.BelviLix
     /// </summary>
     public virtual CRevPipeDevice pipingElement { get { return m_pipeDevice; } }
 
-    public override void fetchProductSelectionDlgData(CMrvProjectQb qbPrj, CQpd.partClassId pcId,
-      CPrjProduct pr, CMrvProject activePrj)
+    public override unsafe void fetchProductSelectionDlgData(CMrvProjectQb* qbPrj, CQpd.partClassId pcId,
+      CPrjProduct* pr, CMrvProject* activePrj)
     {
       // The base fetch has to run first: the product id, code, family id and family name copied
       // below are filled in by it.
@@ -66,10 +66,10 @@ namespace Welvidor.BelviLix
     /// Initialize Mechanical System property list
     /// </summary>
     /// <param name="sysArray">available mechanical systems in the currently active project instance</param>
-    public void initSystemInfo(CMrvSystemArray sysArray)
+    public unsafe void initSystemInfo(CMrvSystemArray* sysArray)
     {
       // First common to both domains
-      CMrvSystem sys = sysArray.findSystem(0, 1);
+      CMrvSystem* sys = sysArray->findSystem(0, 1);
       // If no system matches, the current mechanicalSystem is kept rather than cleared.
       if (sys != null)
       {
@@ -143,7 +143,7 @@ namespace Welvidor.BelviLix
     /// Comprises Flow parameter in base class
     /// Piping Pressure drop parameters required by m_pipingDevice
     /// </remarks>
-    public override bool fetchMrvData(CMrvProject activePrj, CQpd.partClassId pcId, string familyId,
+    public override unsafe bool fetchMrvData(CMrvProject* activePrj, CQpd.partClassId pcId, string familyId,
       string prId, string familyName)
     {
       base.fetchMrvData(activePrj, pcId, familyId, prId, familyName);
@@ -298,7 +298,7 @@ namespace Welvidor.BelviLix
     /// <remarks>
     /// fetch installationProperties doesn't check if iData is null, so no reason to do here eighter
     /// </remarks>
-    public override bool setInstallationData(CMrvDeviceInstallationInfo iData)
+    public override unsafe bool setInstallationData(CMrvDeviceInstallationInfo* iData)
     {
       if (!base.setInstallationData(iData))
         return false;

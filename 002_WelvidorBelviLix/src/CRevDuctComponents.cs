@@ -10,12 +10,12 @@ using Welvidor.RevitAPI.Common;
 
 namespace Welvidor.BelviLix
 {
-  public class CRevDuctComponent : CRevComponent
+  public unsafe class CRevDuctComponent : CRevComponent
   {
     /// <summary>
     /// Selected duct component's size if offered
     /// </summary>
-    private CQpdDuctSize m_componentSize = null;
+    private unsafe CQpdDuctSize* m_componentSize = null;
 
     /// <summary>
     /// Set only when flags bit 1 is present in fetchCalculationData; it is never cleared there once
@@ -23,7 +23,7 @@ namespace Welvidor.BelviLix
     /// </summary>
     private bool m_isAHUComponent = false;
 
-    public CQpdDuctSize componentSize { get { return m_componentSize; } }
+    public unsafe CQpdDuctSize* componentSize { get { return m_componentSize; } }
 
     /// <summary>
     /// Is component installation inline or angled

@@ -15,7 +15,7 @@ namespace Welvidor.BelviLix
   /// <summary>
   /// Vastaa 402 FanCoil
   /// </summary>
-  public class CRevFanCoilUnit : CRevAirTerminal, IRevHybridPipeDevice
+  public unsafe class CRevFanCoilUnit : CRevAirTerminal, IRevHybridPipeDevice
   {
     private CRevPipeDevice m_pipeDevice;
 
@@ -40,10 +40,10 @@ namespace Welvidor.BelviLix
     /// Initialize Mechanical System property list
     /// </summary>
     /// <param name="sysArray">available mechanical systems in the currently active project instance</param>
-    public void initSystemInfo(CMrvSystemArray sysArray)
+    public unsafe void initSystemInfo(CMrvSystemArray* sysArray)
     {
       // First common to both domains
-      CMrvSystem sys = sysArray.findSystem(0, 1);
+      CMrvSystem* sys = sysArray->findSystem(0, 1);
       if (sys != null)
       {
         // If no system matches, the earlier mechanicalSystem stays in place.
@@ -124,7 +124,7 @@ namespace Welvidor.BelviLix
     /// Comprises Flow parameter in base class
     /// Piping Pressure drop parameters required by m_pipingDevice
     /// </remarks>
-    public override bool fetchMrvData(CMrvProject activePrj, CQpd.partClassId pcId, string familyId, string prId, string familyName)
+    public override unsafe bool fetchMrvData(CMrvProject* activePrj, CQpd.partClassId pcId, string familyId, string prId, string familyName)
     {
       base.fetchMrvData(activePrj, pcId, familyId, prId, familyName);
 
@@ -203,7 +203,7 @@ namespace Welvidor.BelviLix
       base.setInstanceParameters(productInstance);
 
       // add to system
-      if (m_mechanicalSystem != null && m_mechanicalSystem.classification() != 99)
+      if (m_mechanicalSystem != null && m_mechanicalSystem->classification() != 99)
       {
         foreach (CRevConnector con in productInstance.endConnectors)
         {
@@ -280,7 +280,7 @@ namespace Welvidor.BelviLix
     /// <remarks>
     /// fetch installationProperties doesn't check if iData is null, so no reason to do here eighter
     /// </remarks>
-    public override bool setInstallationData(CMrvDeviceInstallationInfo iData)
+    public override unsafe bool setInstallationData(CMrvDeviceInstallationInfo* iData)
     {
       if (!base.setInstallationData(iData))
         return false;

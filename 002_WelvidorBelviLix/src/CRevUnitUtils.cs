@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using MrvApp;
 using MrvUnits;
 
 namespace Welvidor.BelviLix {

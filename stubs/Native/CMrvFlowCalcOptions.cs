@@ -2,5 +2,5 @@
 
 public unsafe partial struct CMrvFlowCalcOptions
 {
-    public CADInteropMrv.mrvNetwork.calculationRange calculationRange;
+    public mrvNetwork.calculationRange calculationRange;
 }

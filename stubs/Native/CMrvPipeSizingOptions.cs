@@ -3,5 +3,5 @@
 public unsafe partial struct CMrvPipeSizingOptions
 {
     public int m_calculateWholeSystem;
-    public CADInteropMrv.mrvNetwork.calculationRange calculationRange;
+    public mrvNetwork.calculationRange calculationRange;
 }

@@ -1,5 +1,23 @@
-// Stand-in for the native engine's CMrvPwpNetwork (struct), which the add-in's C++/CLI code reaches; no engine here.
+// Stand-in for the native engine's CMrvPwpNetwork (a piping calculation network), which the add-in's C++/CLI code reaches. The calculation
+// engine is absent: a calculation reports that it did not run, and the error is kept for the caller to ask.
 
 public unsafe partial struct CMrvPwpNetwork
 {
+    public bool m_calculated;
+    public bool m_error;
+
+    public bool calculate(System.IntPtr window)
+    {
+        m_calculated = false;
+        m_error = true;
+        return false;
+    }
+
+    public bool balance(System.IntPtr window) => calculate(window);
+
+    public bool calculationError() => m_error;
+
+    public void showError(System.IntPtr window)
+    {
+    }
 }

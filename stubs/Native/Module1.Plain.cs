@@ -379,9 +379,9 @@ internal unsafe partial class Module1
         return Math.Abs(value);
     }
 
-    internal static mrvDiscipline.disciplineId bdwf(CQpd.partClassId partClass)
+    internal static CQpd.disciplineId bdwf(CQpd.partClassId partClass)
     {
-        return NativeHeap.Get<mrvDiscipline.disciplineId>(null, "discipline_" + partClass, mrvDiscipline.disciplineId.NOT_SET);
+        return NativeHeap.Get<CQpd.disciplineId>(null, "discipline_" + partClass);
     }
 
     internal static double azcf(double degrees)

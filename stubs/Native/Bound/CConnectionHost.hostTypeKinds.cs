@@ -4,5 +4,6 @@ public unsafe partial struct CConnectionHost
 {
     public enum hostTypeKinds
     {
+        htPipe = 0,
     }
 }

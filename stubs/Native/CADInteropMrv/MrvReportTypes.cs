@@ -1,9 +1,9 @@
-// Stand-in for the native engine's CADInteropMrv::MrvReportTypes (enum), which the add-in's C++/CLI code reaches; no engine here.
+// Stand-in for the native engine's CADInteropMrv::MrvReportTypes (calculation report kinds, plain C++ enum values the code uses as ints).
 
 namespace CADInteropMrv;
 
-public enum MrvReportTypes
+public static class MrvReportTypes
 {
-    REPORT_TYPE_FLOW_CALCULATION = 0,
-    REPORT_TYPE_SIZING_CALCULATION = 1,
+    public const int REPORT_TYPE_SIZING_CALCULATION = 0;
+    public const int REPORT_TYPE_FLOW_CALCULATION = 2;
 }

@@ -1,8 +1,8 @@
-// Stand-in for the native engine's CADInteropMrv::MrvSystemTypes (enum), which the add-in's C++/CLI code reaches; no engine here.
+// Stand-in for the native engine's CADInteropMrv::MrvSystemTypes (network system kinds, plain C++ enum values the code uses as ints).
 
 namespace CADInteropMrv;
 
-public enum MrvSystemTypes
+public static class MrvSystemTypes
 {
-    SYSTEM_TYPE_SEWER = 0,
+    public const int SYSTEM_TYPE_SEWER = 3;
 }

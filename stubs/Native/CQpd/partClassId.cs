@@ -80,4 +80,5 @@ public enum partClassId
     pcV_Device = 73,
     pcW_Device = 74,
     pcpSprinkler = 75,
+    PART_CLASS_ID_UNKNOWN = 76,
 }

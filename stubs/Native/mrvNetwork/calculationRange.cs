@@ -12,4 +12,6 @@ public enum calculationRange
     brSelectionRange = 5,
     wholeNetwork = 6,
     whole_System = 7,
+    RANGE_BRANCH = 8,
+    RANGE_NETWORK = 9,
 }

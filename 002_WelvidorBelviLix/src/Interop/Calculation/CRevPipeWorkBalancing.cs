@@ -81,14 +81,14 @@ namespace Welvidor.BelviLix.Interop.Calculation
 
             // Warning limits are set before balancing so the results are checked against them.
             pipeWork.setBalancingWarningLimits();
-            ret = pipeWork.calculationNetwork().balance(GalbeFenModule.activeAddIn.WindowHandle);
+            ret = pipeWork.calculationNetwork()->balance(GalbeFenModule.activeAddIn.WindowHandle);
             if (!ret)
             {
-                if (pipeWork.calculationNetwork().calculationError())
+                if (pipeWork.calculationNetwork()->calculationError())
                 {
                     // Error dialog shows only for a calculation error; the results view is shown
                     // on every failure.
-                    pipeWork.calculationNetwork().showError(GalbeFenModule.activeAddIn.WindowHandle);
+                    pipeWork.calculationNetwork()->showError(GalbeFenModule.activeAddIn.WindowHandle);
                 }
                 pipeWork.showNetworkResults(m_uiApp, 0, false, true);
                 GC.KeepAlive(this);

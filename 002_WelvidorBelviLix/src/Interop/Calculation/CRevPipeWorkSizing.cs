@@ -73,12 +73,12 @@ namespace Welvidor.BelviLix.Interop.Calculation
             bool ret;
 
             // Sizing uses calculate rather than balance; a false result means failure or cancel.
-            ret = pipeWork.calculationNetwork().calculate(GalbeFenModule.activeAddIn.WindowHandle, true, true, false);
+            ret = pipeWork.calculationNetwork()->calculate(GalbeFenModule.activeAddIn.WindowHandle, true, true, false);
             if (!ret)
             {
-                if (pipeWork.calculationNetwork().calculationError())
+                if (pipeWork.calculationNetwork()->calculationError())
                 {
-                    pipeWork.calculationNetwork().showError(GalbeFenModule.activeAddIn.WindowHandle);
+                    pipeWork.calculationNetwork()->showError(GalbeFenModule.activeAddIn.WindowHandle);
                 }
                 // Results view is shown on every failure, even without a calculation error.
                 pipeWork.showNetworkResults(m_uiApp, 0, false, true);

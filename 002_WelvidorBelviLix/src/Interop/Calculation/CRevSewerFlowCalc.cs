@@ -41,7 +41,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
 			get
 			{
 				// With no options allocated the calculation always runs over the whole network.
-				return m_sewerCalcOptions != null && m_sewerCalcOptions->calculationRange == CADInteropMrv.mrvNetwork.calculationRange.RANGE_BRANCH;
+				return m_sewerCalcOptions != null && m_sewerCalcOptions->calculationRange == mrvNetwork.calculationRange.RANGE_BRANCH;
 			}
 		}
 		
@@ -77,11 +77,11 @@ namespace Welvidor.BelviLix.Interop.Calculation
 			// ask for.
 			if ( branchCalculation )
 			{
-				partWork.setRange( CADInteropMrv.mrvNetwork.calculationRange.RANGE_BRANCH );
+				partWork.setRange( mrvNetwork.calculationRange.RANGE_BRANCH );
 			}
 			else
 			{
-				partWork.setRange( CADInteropMrv.mrvNetwork.calculationRange.RANGE_NETWORK );
+				partWork.setRange( mrvNetwork.calculationRange.RANGE_NETWORK );
 			}
 			
 			

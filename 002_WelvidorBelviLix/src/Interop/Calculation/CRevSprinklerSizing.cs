@@ -72,7 +72,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
 			get
 			{
 				// Without options the sizing always covers the whole network.
-				return m_pipeSizingOptions != null && m_pipeSizingOptions->calculationRange == CADInteropMrv.mrvNetwork.calculationRange.RANGE_BRANCH;
+				return m_pipeSizingOptions != null && m_pipeSizingOptions->calculationRange == mrvNetwork.calculationRange.RANGE_BRANCH;
 			}
 		}
 		

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using CMcObject = Welvidor.BelviLix.CBelviLixInterop.CMcObject;
 
 namespace Welvidor.BelviLix
 {

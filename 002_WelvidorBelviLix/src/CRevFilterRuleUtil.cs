@@ -1,5 +1,4 @@
 using System;
-using CMcObject = Welvidor.BelviLix.CBelviLixInterop.CMcObject;
 using System.Runtime.InteropServices;
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.LogService;

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using CMoA;
 using static CMrvVariableData;
 using CQpd;
 using BelviLix.Model.Shared.Filtering;

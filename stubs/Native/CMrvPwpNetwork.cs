@@ -3,19 +3,13 @@
 
 public unsafe partial struct CMrvPwpNetwork
 {
-    public bool m_calculated;
-    public bool m_error;
+    public CMrvXwpNetwork xnet;
 
-    public bool calculate(System.IntPtr window)
-    {
-        m_calculated = false;
-        m_error = true;
-        return false;
-    }
+    public bool calculate(System.IntPtr window) => xnet.calculate(window);
 
-    public bool balance(System.IntPtr window) => calculate(window);
+    public bool balance(System.IntPtr window) => xnet.calculate(window);
 
-    public bool calculationError() => m_error;
+    public bool calculationError() => xnet.m_error;
 
     public void showError(System.IntPtr window)
     {

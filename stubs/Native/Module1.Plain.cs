@@ -566,41 +566,36 @@ internal unsafe partial class Module1
 
     internal static bool bcfc(CMrvXwpNetwork* p)
     {
-        return NativeHeap.Get<bool>(p, "bcfc");
+        return p->m_error;
     }
 
     internal static void bcfb(CMrvXwpNetwork* p, HWND__* a1)
     {
     }
 
-    internal static bool bcnx(HWND__* p, CMrvDwpNetwork* a1)
+    internal static bool bcnx(HWND__* a0, CMrvDwpNetwork* a1)
     {
-        return NativeHeap.Get<bool>(p, "bcnx");
+        return a1->xnet.m_results;
     }
 
-    internal static bool bcnw(HWND__* p, CMrvDwpNetwork* a1, bool a2)
+    internal static bool bcnw(HWND__* a0, CMrvDwpNetwork* a1, bool a2)
     {
-        return NativeHeap.Get<bool>(p, "bcnw");
+        return a1->xnet.m_results;
     }
 
-    internal static bool bcnv(HWND__* p, CMrvDwpNetwork* a1, bool a2, short a3)
+    internal static bool bcnv(HWND__* a0, CMrvDwpNetwork* a1, bool a2, short a3)
     {
-        return NativeHeap.Get<bool>(p, "bcnv");
+        return a1->xnet.m_results;
     }
 
-    internal static bool bcnv(HWND__* p, CMrvDwpNetwork* a1, bool a2, int a3)
+    internal static bool bcnu(HWND__* a0, CMrvDwpNetwork* a1, bool a2, int a3)
     {
-        return NativeHeap.Get<bool>(p, "bcnv");
+        return a1->xnet.m_results;
     }
 
-    internal static bool bcnu(HWND__* p, CMrvDwpNetwork* a1, bool a2, int a3)
+    internal static bool bcnt(HWND__* a0, CMrvDwpNetwork* a1)
     {
-        return NativeHeap.Get<bool>(p, "bcnu");
-    }
-
-    internal static bool bcnt(HWND__* p, CMrvDwpNetwork* a1)
-    {
-        return NativeHeap.Get<bool>(p, "bcnt");
+        return a1->xnet.m_results;
     }
 
     internal static void bcns()
@@ -612,14 +607,14 @@ internal unsafe partial class Module1
         return NativeHeap.GetPtr<CQbase>(p, "qbase");
     }
 
-    internal static CMrvDwp* bcdq(CMrvDwpNetwork* p, long a1)
+    internal static CMrvDwp* bcdq(CMrvDwpNetwork* p, long calcId)
     {
-        return (CMrvDwp*)NativeHeap.Get<IntPtr>(p, $"bcdq_{a1}");
+        return (CMrvDwp*)p->xnet.find(calcId);
     }
 
     internal static CMrvDwp* bcpn(CMrvDwpNetwork* p)
     {
-        return (CMrvDwp*)NativeHeap.Get<IntPtr>(p, "bcpn");
+        return (CMrvDwp*)p->xnet.m_first;
     }
 
     internal static bool bcdn(CMrvXwp* p)
@@ -639,17 +634,17 @@ internal unsafe partial class Module1
 
     internal static int bcdl(CMrvXwp* p)
     {
-        return NativeHeap.Get<int>(p, "bcdl");
+        return (int)p->m_calcId;
     }
 
     internal static CMrvDwp* bcpl(CMrvDwp* p)
     {
-        return (CMrvDwp*)NativeHeap.Get<IntPtr>(p, "bcpl");
+        return (CMrvDwp*)p->xwp.m_next;
     }
 
-    internal static void* bcmb(CMrvXwp* p, int a1)
+    internal static void bcmb(CMrvXwp* p, int flag)
     {
-        return NativeHeap.Free(p);
+        p->m_flags |= (uint)flag;
     }
 
     internal static CMrvDwpConnectionPort* bcnj(CMrvDwpConnectionPortArray* p, int a1)
@@ -682,9 +677,9 @@ internal unsafe partial class Module1
         NativeHeap.Set(p, "standard", new string(standard));
     }
 
-    internal static void* bceo(CMrvXwp* p, uint a1)
+    internal static void bceo(CMrvXwp* p, uint flag)
     {
-        return NativeHeap.Free(p);
+        p->m_flags |= flag;
     }
 
     internal static void bcnm(CMrvDwpDevice* p, float a1)
@@ -705,19 +700,19 @@ internal unsafe partial class Module1
         NativeHeap.Set(p, "bcga", a1);
     }
 
-    internal static void MrvDeleteGasCalculationOptions(CMrvGasCalcOptions* p, uint a1)
+    internal static void MrvDeleteGasCalculationOptions(CMrvGasCalcOptions* p, uint flags)
     {
-        NativeHeap.Set(p, "MrvDeleteGasCalculationOptions", a1);
+        if ((flags & 1) != 0) NativeHeap.Free(p);
     }
 
-    internal static bool MrvCalculateGasNetwork(CMrvPwpNetwork* p, HWND__* a1, bool a2, bool a3, bool a4)
+    internal static bool MrvCalculateGasNetwork(CMrvPwpNetwork* p, HWND__* window, bool a2, bool a3, bool a4)
     {
-        return NativeHeap.Get<bool>(p, "MrvCalculateGasNetwork");
+        return p->calculate((IntPtr)window);
     }
 
     internal static bool MrvHasNetworkResults(CMrvXwpNetwork* p)
     {
-        return NativeHeap.Get<bool>(p, "results");
+        return p->m_results;
     }
 
     internal static void MrvUpdateNetworkResults(CMrvXwpNetwork* p, HWND__* a1)
@@ -731,7 +726,7 @@ internal unsafe partial class Module1
 
     internal static CMrvPwp* MrvNetworkFirst(CMrvPwpNetwork* p)
     {
-        return NativeHeap.GetPtr<CMrvPwp>(p, "first");
+        return (CMrvPwp*)p->xnet.m_first;
     }
 
     internal static bool MrvNdmIsModelLess(CMrvXwp* p)
@@ -741,17 +736,17 @@ internal unsafe partial class Module1
 
     internal static CMrvPwp* MrvNetworkNext(CMrvPwp* p)
     {
-        return NativeHeap.GetPtr<CMrvPwp>(p, "next");
+        return (CMrvPwp*)p->xwp.m_next;
     }
 
     internal static long MrvDwpId(CMrvXwp* p)
     {
-        return NativeHeap.Get<long>(p, "MrvDwpId");
+        return p->m_calcId;
     }
 
-    internal static bool bdao(CMrvPwpNetwork* p, HWND__* a1)
+    internal static bool bdao(CMrvPwpNetwork* p, HWND__* window)
     {
-        return NativeHeap.Get<bool>(p, "bdao");
+        return p->calculate((IntPtr)window);
     }
 
     internal static void* deleteProjectQb(CMrvProjectQb* p, uint a1)
@@ -759,14 +754,14 @@ internal unsafe partial class Module1
         return NativeHeap.Free(p);
     }
 
-    internal static void MrvDeleteWaterSizingOptions(CMrvWaterSizingOptions* p, uint a1)
+    internal static void MrvDeleteWaterSizingOptions(CMrvWaterSizingOptions* p, uint flags)
     {
-        NativeHeap.Set(p, "MrvDeleteWaterSizingOptions", a1);
+        if ((flags & 1) != 0) NativeHeap.Free(p);
     }
 
-    internal static bool MrvCalculateWaterSizingProper(CMrvPwpNetwork* p, HWND__* a1, bool a2, bool a3, bool a4)
+    internal static bool MrvCalculateWaterSizingProper(CMrvPwpNetwork* p, HWND__* window, bool a2, bool a3, bool a4)
     {
-        return NativeHeap.Get<bool>(p, "MrvCalculateWaterSizingProper");
+        return p->calculate((IntPtr)window);
     }
 
     internal static void* azld(CMrvPipeSizingOptions* p, uint a1)
@@ -774,19 +769,19 @@ internal unsafe partial class Module1
         return NativeHeap.Free(p);
     }
 
-    internal static bool MrvCalculateWpNetwork(CMrvDwpNetwork* p, HWND__* a1, bool a2, bool a3, bool a4, bool a5, bool a6, bool a7)
+    internal static bool MrvCalculateWpNetwork(CMrvDwpNetwork* p, HWND__* window, bool a2, bool a3, bool a4, bool a5, bool a6, bool a7)
     {
-        return NativeHeap.Get<bool>(p, "MrvCalculateWpNetwork");
+        return p->xnet.calculate((IntPtr)window);
     }
 
-    internal static CMrvDwp* MrvElementById(CMrvDwpNetwork* p, long a1)
+    internal static CMrvDwp* MrvElementById(CMrvDwpNetwork* p, long calcId)
     {
-        return (CMrvDwp*)NativeHeap.Get<IntPtr>(p, $"MrvElementById_{a1}");
+        return (CMrvDwp*)p->xnet.find(calcId);
     }
 
-    internal static void MrvModifyFlag(CMrvXwp* p, uint a1)
+    internal static void MrvModifyFlag(CMrvXwp* p, uint flag)
     {
-        NativeHeap.Set(p, "MrvModifyFlag", a1);
+        p->m_flags |= flag;
     }
 
     internal static void* azjq(CMrvSprinklerCalculationOptions* p, uint a1)

@@ -17,4 +17,6 @@ internal unsafe partial class Module1
     internal static int aoca;
 
     internal static int LINK_ERROR;
+
+    internal static int gos;
 }

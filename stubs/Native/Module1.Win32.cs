@@ -13,7 +13,7 @@ internal unsafe partial class Module1
     internal static extern long SendMessageW(HWND__* hWnd, uint msg, ulong wParam, long lParam);
 
     [DllImport("kernel32.dll")]
-    internal static extern int MultiByteToWideChar(uint codePage, uint flags, sbyte* str, int count, char* wide, int wideCount);
+    internal static extern int MultiByteToWideChar(uint codePage, uint flags, sbyte* str, int count, long wide, int wideCount);
 
     [DllImport("user32.dll")]
     internal static extern int SetCursorPos(int x, int y);

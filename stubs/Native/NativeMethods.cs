@@ -50,9 +50,9 @@ internal static unsafe partial class NativeMethods
     {
     }
 
-    internal static bool runSizingCalculation(CMrvDwpNetwork* p, HWND__* a1, bool a2, bool a3, bool a4, bool a5)
+    internal static bool runSizingCalculation(CMrvDwpNetwork* p, HWND__* window, bool a2, bool a3, bool a4, bool a5)
     {
-        return NativeHeap.Get<bool>(p, "runSizingCalculation");
+        return p->xnet.calculate((IntPtr)window);
     }
 
     internal static bool isNetworkCancellable(CMrvDwpNetwork* p)

@@ -8,71 +8,71 @@ internal static unsafe partial class mrvModule
 {
     internal static CMrvPwp* pwp_first(CMrvPwpNetwork* p)
     {
-        return NativeHeap.GetPtr<CMrvPwp>(p, "first");
+        return (CMrvPwp*)p->xnet.m_first;
     }
 
     internal static long xwp_element_id(CMrvXwp* p)
     {
-        return NativeHeap.Get<long>(p, "xwp_element_id");
+        return p->m_calcId;
     }
 
     internal static uint xwp_upw_flags(CMrvXwp* p)
     {
-        return NativeHeap.Get<uint>(p, "xwp_upw_flags");
+        return p->m_flags;
     }
 
     internal static CMrvPwp* pwp_next(CMrvPwp* p)
     {
-        return NativeHeap.GetPtr<CMrvPwp>(p, "next");
+        return (CMrvPwp*)p->xwp.m_next;
     }
 
     internal static bool pwpn_have_fatal_error(CMrvXwpNetwork* p)
     {
-        return NativeHeap.Get<bool>(p, "pwpn_have_fatal_error");
+        return p->m_error;
     }
 
     internal static void pwpn_show_fatal_errors(CMrvXwpNetwork* p, HWND__* a1)
     {
     }
 
-    internal static bool pwpn_show_errors_and_warnings(HWND__* p, CMrvPwpNetwork* a1, bool a2, bool a3)
+    internal static bool pwpn_show_errors_and_warnings(HWND__* a0, CMrvPwpNetwork* a1, bool a2, bool a3)
     {
-        return NativeHeap.Get<bool>(p, "pwpn_show_errors_and_warnings");
+        return a1->xnet.m_results;
     }
 
-    internal static bool pwpn_show_results_index(HWND__* p, CMrvPwpNetwork* a1, bool a2)
+    internal static bool pwpn_show_results_index(HWND__* a0, CMrvPwpNetwork* a1, bool a2)
     {
-        return NativeHeap.Get<bool>(p, "pwpn_show_results_index");
+        return a1->xnet.m_results;
     }
 
-    internal static bool pwpn_show_results_domhw(HWND__* p, CMrvPwpNetwork* a1, bool a2)
+    internal static bool pwpn_show_results_domhw(HWND__* a0, CMrvPwpNetwork* a1, bool a2)
     {
-        return NativeHeap.Get<bool>(p, "pwpn_show_results_domhw");
+        return a1->xnet.m_results;
     }
 
-    internal static bool pwpn_show_results_hpd(HWND__* p, CMrvPwpNetwork* a1, bool a2)
+    internal static bool pwpn_show_results_hpd(HWND__* a0, CMrvPwpNetwork* a1, bool a2)
     {
-        return NativeHeap.Get<bool>(p, "pwpn_show_results_hpd");
+        return a1->xnet.m_results;
     }
 
-    internal static bool pwpn_show_results_gas(HWND__* p, CMrvPwpNetwork* a1, bool a2)
+    internal static bool pwpn_show_results_gas(HWND__* a0, CMrvPwpNetwork* a1, bool a2)
     {
-        return NativeHeap.Get<bool>(p, "pwpn_show_results_gas");
+        return a1->xnet.m_results;
     }
 
-    internal static bool pwpn_show_results_hydraulic(HWND__* p, CMrvPwpNetwork* a1, bool a2)
+    internal static bool pwpn_show_results_hydraulic(HWND__* a0, CMrvPwpNetwork* a1, bool a2)
     {
-        return NativeHeap.Get<bool>(p, "pwpn_show_results_hydraulic");
+        return a1->xnet.m_results;
     }
 
-    internal static bool pwpn_show_results_domcw(HWND__* p, CMrvPwpNetwork* a1, bool a2)
+    internal static bool pwpn_show_results_domcw(HWND__* a0, CMrvPwpNetwork* a1, bool a2)
     {
-        return NativeHeap.Get<bool>(p, "pwpn_show_results_domcw");
+        return a1->xnet.m_results;
     }
 
-    internal static bool pwpn_show_results_sprinkler(HWND__* p, CMrvPwpNetwork* a1, bool a2)
+    internal static bool pwpn_show_results_sprinkler(HWND__* a0, CMrvPwpNetwork* a1, bool a2)
     {
-        return NativeHeap.Get<bool>(p, "pwpn_show_results_sprinkler");
+        return a1->xnet.m_results;
     }
 
     internal static bool pwpn_show_sizing_results(CMrvPwpNetwork* p, HWND__* owner, CMrvSprinklerCalculationOptions* options, void* a3, void* a4)

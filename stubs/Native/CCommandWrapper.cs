@@ -1,0 +1,5 @@
+// Stand-in for the native engine's CCommandWrapper (struct), which the add-in's C++/CLI code reaches; no engine here.
+
+public unsafe partial struct CCommandWrapper
+{
+}

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using Autodesk.Revit.DB;
-using Welvidor.BelviLix.LogService;
 
 namespace Welvidor.BelviLix
 {

@@ -6,7 +6,6 @@ using Welvidor.BelviLix;
 
 using Welvidor.BelviLix.Interop.Utils;
 
-using Welvidor.WPFAPI.MVVM;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.Utils;
 using System.Windows.Data;
@@ -578,7 +577,7 @@ namespace Welvidor.BelviLix.ViewModels
         /// Spacing range is 1 to 999999 inclusive. For example, 0.5 fails and 1 passes. On failure
         /// the range text is returned as the message.
         /// </summary>
-        private bool ValidateInput(float val, out string str)
+        private bool ValidateInput(float val, ref string str)
         {
             str = string.Empty;
             bool retVal = true;
@@ -594,7 +593,7 @@ namespace Welvidor.BelviLix.ViewModels
         /// <summary>
         /// Devices per line must be from 1 to 99 inclusive.
         /// </summary>
-        private bool ValidateInput(int val, out string str)
+        private bool ValidateInput(int val, ref string str)
         {
             str = string.Empty;
             bool retVal = true;

@@ -1,9 +1,7 @@
-// Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
-using System;
-
+// Stand-in for Autodesk.Revit.UI.TaskDialogCommonButtons of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
 namespace Autodesk.Revit.UI;
 
-[Flags]
+[System.Flags]
 public enum TaskDialogCommonButtons
 {
 	None = 0,

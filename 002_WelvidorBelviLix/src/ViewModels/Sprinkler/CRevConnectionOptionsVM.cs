@@ -1,9 +1,9 @@
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
+using Welvidor.WPFAPI.ViewModels.Utils;
 using System;
 using System.Collections.Generic;
 using System.Windows.Data;
-using static Welvidor.WPFAPI.ViewModels.Utils;
 
 namespace Welvidor.BelviLix.ViewModels.Sprinkler
 {

@@ -17,7 +17,7 @@ namespace Autodesk.Revit.ApplicationServices;
 /// &lt;Connector&gt; children, then &lt;Connection from="id:connector" to="id:connector"/&gt;, &lt;Selection ids=".."/&gt;,
 /// &lt;ActiveView id=".."/&gt;. Lengths are feet, as Revit keeps them inside.
 /// </summary>
-internal static class ModelFile
+internal static partial class ModelFile
 {
 	private static readonly Dictionary<string, BuiltInCategory> DefaultCategories = new Dictionary<string, BuiltInCategory>
 	{
@@ -37,6 +37,8 @@ internal static class ModelFile
 		["View3D"] = BuiltInCategory.OST_Views,
 		["ViewSheet"] = BuiltInCategory.OST_Sheets
 	};
+
+	private static readonly string[] ElementNamespaces = { "Autodesk.Revit.DB", "Autodesk.Revit.DB.Mechanical", "Autodesk.Revit.DB.Plumbing", "Autodesk.Revit.DB.Electrical", "Autodesk.Revit.DB.Architecture", "Autodesk.Revit.DB.ExtensibleStorage" };
 
 	public static Document Read(string path)
 	{
@@ -64,7 +66,7 @@ internal static class ModelFile
 	private static Element ReadElement(Document document, XElement e)
 	{
 		string className = (string)e.Attribute("class") ?? "Element";
-		Type type = typeof(Element).Assembly.GetTypes().Where(t => t.Name == className && typeof(Element).IsAssignableFrom(t) && !t.IsAbstract).OrderBy(t => t.Namespace.Length).FirstOrDefault()
+		Type type = ElementNamespaces.Select(ns => typeof(Element).Assembly.GetType(ns + "." + className)).FirstOrDefault(t => t != null && typeof(Element).IsAssignableFrom(t) && !t.IsAbstract)
 			?? throw new FormatException("Unknown element class " + className);
 		Element element = (Element)Activator.CreateInstance(type, true);
 		element.Id = Id((string)e.Attribute("id"));

@@ -2,12 +2,10 @@ using System;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB;
-using Welvidor.Networking;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Common.DocumentData;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
-using Welvidor.Graphic3d;
 using System.Windows;
 using Welvidor.BelviLix.Vectors;
 
@@ -77,12 +75,12 @@ namespace Welvidor.BelviLix.Interop.Calculation
 
             // Warning limits are set before balancing so results are checked against them.
             pipeWork.setBalancingWarningLimits();
-            ret = pipeWork.calculationNetwork().balance(GalbeFenModule.activeAddIn.WindowHandle);
+            ret = pipeWork.calculationNetwork()->balance(GalbeFenModule.activeAddIn.WindowHandle);
             if (!ret)
             {
-                if (pipeWork.calculationNetwork().calculationError())
+                if (pipeWork.calculationNetwork()->calculationError())
                 {
-                    pipeWork.calculationNetwork().showError(GalbeFenModule.activeAddIn.WindowHandle);
+                    pipeWork.calculationNetwork()->showError(GalbeFenModule.activeAddIn.WindowHandle);
                 }
                 pipeWork.showNetworkResults(m_uiApp, 0, false, true);
                 GC.KeepAlive(this);

@@ -35,7 +35,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		/// </summary>
 		protected CRevDocument m_mainDocument;
 		/// <summary>
-		/// Must be set by the derived calculation before use; the base class never assigns it.
+		/// Groups the model updates of one calculation run (set in calculate).
 		/// </summary>
 		protected MultiTransactionGroup m_multiTransactionGroup;
 		/// <summary>
@@ -57,6 +57,61 @@ namespace Welvidor.BelviLix.Interop.Calculation
 			m_mainDocument = CRevDocument.get(m_uiApp.ActiveUIDocument.Document);
 			GC.KeepAlive(this);
 		}
+		/// <summary>
+		/// Runs the calculation: takes the network from the provider, builds the part work and its
+		/// calculation network, calculates, writes the results to the documents as one undo step
+		/// and shows the report.
+		/// </summary>
+		/// <returns>True when the results were written to the project</returns>
+		public bool calculate()
+		{
+			CRevNetworkNew network = null;
+			if (!m_networkProvider.tryGetNetwork(ref network) || network == null)
+				return false;
+			m_partWork = createPartWork(network);
+			if (m_partWork == null)
+				return false;
+			string errorReason = string.Empty;
+			if (!checkStandardCompatibility(ref errorReason))
+			{
+				TaskDialog.Show(CRevString.localStr(1, "BelviLix"), errorReason);
+				return false;
+			}
+			setCalculationOptions();
+			if (m_partWork.createCalculationNetwork() != NetworkStatesNew.NetworkOk)
+			{
+				m_partWork.showFatalErrors();
+				return false;
+			}
+			setCalculationStandard();
+			setReportUnits();
+			setExistingCalculationReportSettings();
+			if (!doPrecalculationActions())
+				return false;
+			if (!runCalculation())
+			{
+				updateErrorsAndWarningsToProject(false);
+				return false;
+			}
+			m_multiTransactionGroup = new MultiTransactionGroup(m_partWork.documentRange, transactionText);
+			m_multiTransactionGroup.Start();
+			bool updated = updateParametersOfGroupedElements() && updateToProject() && updateToProjectPhase2();
+			if (m_multiTransactionGroup.GetStatus() == TransactionStatus.Started)
+			{
+				if (updated)
+					m_multiTransactionGroup.Assimilate();
+				else
+					m_multiTransactionGroup.RollBack();
+			}
+			if (!updated)
+				return false;
+			writeCalculationReportSettingsToRegistry();
+			setNetworkSelected();
+			bool bRet = showCalculationReport();
+			GC.KeepAlive(this);
+			return bRet;
+		}
+
 		/// <summary>
 		/// True when only the selected branch is sized; false sizes the whole system.
 		/// </summary>

@@ -203,7 +203,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
             errorMessage += CRevString.localStr(40122, "There were elements that required more space after production model updater. In order to update the network, those elements were disconnected from their neighbour.");
             checkErrors(result, resolveError, m_mainDocument.document);
             // Resizing can violate length restriction for straight ducts
-            if (result.overAllResult == CRevResultMessage.ResultType.Ok)
+            if (result.overAllResult == CRevOperationResult.OperationResultCode.Success)
             {
                 errorMessage = CRevString.localStr(71422, "There were errors or warnings during production model updater which might be need user interaction. Those elements has been collected to the BCF report.");
             }
@@ -213,7 +213,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
             ductWork.checkDuctsMinLength(result);
             openFittingErrors(result);
 
-            if (result.overAllResult != CRevResultMessage.ResultType.Ok)
+            if (result.overAllResult != CRevOperationResult.OperationResultCode.Success)
             {
                 CRevBcfReportStatus bcfStatus = CRevUtil.showBcfReport(new UIDocument(m_mainDocument.document), result, errorCaption, errorMessage);
                 // Cancel from the report turns the whole update into a failure; an error from the

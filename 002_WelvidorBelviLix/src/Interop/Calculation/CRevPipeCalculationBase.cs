@@ -44,6 +44,29 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		}
 
 		/// <summary>
+		/// Writes the new sizes to every document of the network; the errors and warnings found
+		/// are shown in the BCF report.
+		/// </summary>
+		/// <returns>False when a document could not be resized</returns>
+		protected bool resize()
+		{
+			CRevOperationResult result = new CRevOperationResult();
+			foreach (Document doc in pipeWork.documentRange)
+			{
+				if (!resizeOneDoc(doc, result))
+					return false;
+			}
+			if (result.overAllResult != CRevOperationResult.OperationResultCode.Success)
+			{
+				CRevBcfReportStatus status = CRevUtil.showBcfReport(m_uiApp.ActiveUIDocument, result, transactionText, CRevString.localStr(76001, "Errors and Warnings"));
+				if (status == CRevBcfReportStatus.cancel)
+					return false;
+			}
+			GC.KeepAlive(this);
+			return true;
+		}
+
+		/// <summary>
 		/// resize one document only (doc)
 		/// </summary>
 		/// <param name="doc"></param>

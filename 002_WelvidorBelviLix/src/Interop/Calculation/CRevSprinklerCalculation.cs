@@ -129,6 +129,24 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		{
 		}
 
+		/// <summary>
+		/// Calculates the sprinkler network; on failure the engine's error and the warnings are
+		/// shown.
+		/// </summary>
+		unsafe protected override bool runCalculation()
+		{
+			if (!pipeWork.calculationNetwork()->calculate(GalbeFenModule.activeAddIn.WindowHandle))
+			{
+				if (pipeWork.calculationNetwork()->calculationError())
+				{
+					pipeWork.calculationNetwork()->showError(GalbeFenModule.activeAddIn.WindowHandle);
+				}
+				pipeWork.showNetworkResults(m_uiApp, calculationReportType, false, true);
+				return false;
+			}
+			return true;
+		}
+
 		unsafe protected override bool showCalculationReport()
 		{
 			CRevPipeWorkNew pipework = m_partWork as CRevPipeWorkNew;

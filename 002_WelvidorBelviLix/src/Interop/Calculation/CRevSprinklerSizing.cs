@@ -94,6 +94,32 @@ namespace Welvidor.BelviLix.Interop.Calculation
 
 
 		
+		/// <summary>
+		/// Sizes the sprinkler pipes as the pipe work sizing does; on failure the engine's error
+		/// and the warnings are shown.
+		/// </summary>
+		unsafe protected override bool runCalculation()
+		{
+			if (!pipeWork.calculationNetwork()->calculate(GalbeFenModule.activeAddIn.WindowHandle, true, true, false))
+			{
+				if (pipeWork.calculationNetwork()->calculationError())
+				{
+					pipeWork.calculationNetwork()->showError(GalbeFenModule.activeAddIn.WindowHandle);
+				}
+				pipeWork.showNetworkResults(m_uiApp, 0, false, true);
+				return false;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Writes the new sizes to the model.
+		/// </summary>
+		protected override bool updateToProject()
+		{
+			return resize();
+		}
+
 		unsafe protected override void setCalculationOptions()
 		{
 		  CRevPipeWorkNew pipework = m_partWork as CRevPipeWorkNew;

@@ -43,6 +43,48 @@ namespace Welvidor.BelviLix.Interop.Calculation
 			: base(uiApp, np)
 		{ }
 
+		/// <summary>
+		/// Creates the duct work of the network: the branch or the whole system, without the
+		/// connections to external neighbours.
+		/// </summary>
+		protected override CRevPartWorkNew createPartWork(CRevNetworkNew network)
+		{
+			CRevDuctWorkNew work = new CRevDuctWorkNew(m_mainDocument.document, network);
+			if (branchCalculation)
+			{
+				work.setRange(mrvNetwork.calculationRange.brSelectionRange);
+			}
+			else
+			{
+				work.setRange(mrvNetwork.calculationRange.whole_System);
+			}
+			work.isFlowAnalysis = isFlowAnalysis;
+			work.removeExternalNeighbourConnectors();
+			GC.KeepAlive(this);
+			return work;
+		}
+
+		/// <summary>
+		/// Balances the duct network (balancing, pressure drop, flow analysis and sound
+		/// calculation; the duct work's flags tell which). On failure the engine's error and the
+		/// warnings are shown.
+		/// </summary>
+		protected override unsafe bool runCalculation()
+		{
+			CMrvDwpNetwork* network = ductWork.calculationNetwork();
+			if (!network->balance(GalbeFenModule.activeAddIn.WindowHandle))
+			{
+				if (network->calculationError())
+				{
+					network->showError(GalbeFenModule.activeAddIn.WindowHandle);
+				}
+				ductWork.showNetworkResults(m_uiApp, calculationReportType, false, true);
+				GC.KeepAlive(this);
+				return false;
+			}
+			return true;
+		}
+
 		protected override unsafe void setCalculationStandard()
 		{
 			// The ventilation standard from the main document is cast to the network's standard

@@ -44,5 +44,11 @@ namespace Welvidor.BelviLix.ViewModels
         {
             return Buttons.FirstOrDefault(b => b.StaticState)?.Id ?? -1;
         }
+
+        /// <summary>Id of the button that is down among the ids first..last, -1 when none is.</summary>
+        public int SelectedButtonId(int first, int last)
+        {
+            return Buttons.FirstOrDefault(b => b.StaticState && b.Id >= first && b.Id <= last)?.Id ?? -1;
+        }
     }
 }

@@ -11,6 +11,9 @@ namespace Welvidor.BelviLix.ViewModels
     {
         public Action<int> ButtonClicked { get; set; }
 
+        /// <summary>Tells whether the button of the given id may be used now.</summary>
+        public Func<int, bool> IsButtonEnabled { get; set; }
+
         public abstract string OptionTemplateName();
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Windows.Media.Imaging;
 using Welvidor.BelviLix.BCF;
 
 namespace Welvidor.BelviLix.ViewModels
@@ -29,14 +30,28 @@ namespace Welvidor.BelviLix.ViewModels
             {
                 m_dialogData.setImportBcf1Compability(topic);
             }
+            var images = new Dictionary<Guid, BitmapImage>();
+            foreach (KeyValuePair<Guid, Bitmap> snapshot in snapshots)
+            {
+                images[snapshot.Key] = convertToBitmapImage(snapshot.Value);
+            }
+            addProject(project, viewpoints, images);
+        }
+
+        /// <summary>
+        /// Merges the topics, viewpoints and snapshots of a project into the manager and lists
+        /// the topics anew.
+        /// </summary>
+        public void addProject(CBcfProject project, Dictionary<Guid, CBcfvViewpoint> viewpoints, Dictionary<Guid, BitmapImage> images)
+        {
             m_dialogData.mergeProject(project, ref m_bcfProject);
             foreach (KeyValuePair<Guid, CBcfvViewpoint> viewpoint in viewpoints)
             {
                 m_viewpoints[viewpoint.Key] = viewpoint.Value;
             }
-            foreach (KeyValuePair<Guid, Bitmap> snapshot in snapshots)
+            foreach (KeyValuePair<Guid, BitmapImage> image in images)
             {
-                m_images[snapshot.Key] = convertToBitmapImage(snapshot.Value);
+                m_images[image.Key] = image.Value;
             }
             m_topicItems.Clear();
             foreach (CBcfTopic topic in m_bcfProject.topics)

@@ -1053,12 +1053,12 @@ namespace Welvidor.BelviLix.ViewModels
                         placementMode == CRevPlacementMode.Continuous || placementMode == CRevPlacementMode.SelectedSize)
                     {
                         offsetPanel.panelEnabled = false;
-                        offsetPanel.collarAdjustmentPoint = CRevCollarAdjustmentPoint.NotDefined;
+                        offsetPanel.collarAdjustmentPoint = CRevCollarAdjustmentPoint.Undefined;
                     }
                     else if (placementMode == CRevPlacementMode.SmartCollar)
                     {
                         offsetPanel.panelEnabled = true;
-                        offsetPanel.collarAdjustmentPoint = CRevCollarAdjustmentPoint.NotDefined;
+                        offsetPanel.collarAdjustmentPoint = CRevCollarAdjustmentPoint.Undefined;
                     }
                     else
                     {
@@ -1094,7 +1094,7 @@ namespace Welvidor.BelviLix.ViewModels
                              placementMode == CRevPlacementMode.Continuous || placementMode == CRevPlacementMode.SelectedSize)
                     {
                         offsetPanel.panelEnabled = false;
-                        offsetPanel.collarAdjustmentPoint = CRevCollarAdjustmentPoint.NotDefined;
+                        offsetPanel.collarAdjustmentPoint = CRevCollarAdjustmentPoint.Undefined;
                     }
                     else
                     {
@@ -1132,13 +1132,13 @@ namespace Welvidor.BelviLix.ViewModels
                             (offsetPanel.collarAdjustmentPoint == CRevCollarAdjustmentPoint.Top && offsetPanel.isTopOffsetEnabled == false) ||
                             (offsetPanel.collarAdjustmentPoint == CRevCollarAdjustmentPoint.Installation && offsetPanel.isInstallationOffsetEnabled == false))
                         {
-                            offsetPanel.collarAdjustmentPoint = CRevCollarAdjustmentPoint.NotDefined;
+                            offsetPanel.collarAdjustmentPoint = CRevCollarAdjustmentPoint.Undefined;
                         }
                     }
                     else if (state == CRevToolbarState.CreatingByBelviLixSize)
                     {
                         offsetPanel.panelEnabled = false;
-                        offsetPanel.collarAdjustmentPoint = CRevCollarAdjustmentPoint.NotDefined;
+                        offsetPanel.collarAdjustmentPoint = CRevCollarAdjustmentPoint.Undefined;
                     }
                     else
                     {

@@ -112,12 +112,12 @@ namespace Welvidor.BelviLix.ViewModels
 
             // The stored range is not applied while the range is the current selection, so a saved
             // range never replaces a live element selection.
-            if (rangeVm.Range != RangeType.CURRENT_SELECTION)
+            if (rangeVm.Range != RangeType.PreSelected)
             {
                 rangeVm.RangeInt = sels.range;
             }
 
-            if (rangeVm.Range == RangeType.SELECT_FLOORS)
+            if (rangeVm.Range == RangeType.Levels)
             {
                 // Moving to a fresh item that is not in the list clears the current position
                 // before the level ticks are restored.
@@ -312,7 +312,7 @@ namespace Welvidor.BelviLix.ViewModels
             List<Tuple<string, string>> select_configs = new List<Tuple<string, string>>();
 
             CRevMergeParametersSelections sels = new CRevMergeParametersSelections();
-            if (rangeVm.Range != RangeType.CURRENT_SELECTION)
+            if (rangeVm.Range != RangeType.PreSelected)
             {
                 sels.range = rangeVm.RangeInt;
             }
@@ -323,7 +323,7 @@ namespace Welvidor.BelviLix.ViewModels
                 sels.range = 1;
             }
 
-            if (rangeVm.Range == RangeType.SELECT_FLOORS)
+            if (rangeVm.Range == RangeType.Levels)
             {
                 foreach (SimpleItemVM level_item in rangeVm.RangeListItems)
                 {

@@ -59,6 +59,13 @@ namespace Welvidor.BelviLix.ViewModels
 			return base.ApplyFilter(filterStr);
 		}
 
+		/// <summary>
+		/// A node holds nothing of its own to release; nodes with native data override this.
+		/// </summary>
+		protected virtual void Dispose(bool disposing)
+		{
+		}
+
 		protected CRevRITreeVM m_riTree;
 	}
 }

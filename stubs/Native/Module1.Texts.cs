@@ -6,17 +6,17 @@ using System.Runtime.InteropServices;
 #pragma warning disable CS8500
 internal unsafe partial class Module1
 {
-    internal static int med;
+    internal const int med = 0;
 
-    internal static int mam;
+    internal const int mam = 0;
 
-    internal static int mmu;
+    internal const int mmu = 0;
 
-    internal static int appr;
+    internal const int appr = 0;
 
-    internal static int aoca;
+    internal const int aoca = 0;
 
-    internal static int LINK_ERROR;
+    internal const int LINK_ERROR = 0;
 
-    internal static int gos;
+    internal const int gos = 0;
 }

@@ -1,0 +1,12 @@
+// Stand-in for the native engine's delete of CMrvWaterBalancingOptions that CRevPipeWorkWaterBalancing calls; comes in with folder 002.
+
+namespace Welvidor.BelviLix.Interop.Calculation
+{
+    public partial class CRevPipeWorkWaterBalancing
+    {
+        unsafe static void* delete_CMrvWaterBalancingOptions(CMrvWaterBalancingOptions* options, int flags)
+        {
+            return (flags & 1) != 0 ? NativeHeap.Free(options) : options;
+        }
+    }
+}

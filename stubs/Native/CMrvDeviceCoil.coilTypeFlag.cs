@@ -4,8 +4,8 @@ public unsafe partial struct CMrvDeviceCoil
 {
     public enum coilTypeFlag
     {
-        COIL_BOTH = 0,
         COIL_COOLING = 1,
         COIL_HEATING = 2,
+        COIL_BOTH = COIL_COOLING | COIL_HEATING,
     }
 }

@@ -2,10 +2,13 @@
 
 public unsafe partial struct CMrvDeviceCoil
 {
+    public coilTypeFlag m_typeFlag;
     public double m_minimumInflowTemp;
     public double m_nominalCapacity;
     public double m_nominalFlow;
     public double m_nominalPressureDrop;
+
+    public coilTypeFlag typeFlag() => m_typeFlag;
 
     public double minimumInflowTemp() => m_minimumInflowTemp;
 

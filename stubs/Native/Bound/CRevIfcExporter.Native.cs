@@ -1,0 +1,12 @@
+// Stand-in for the native engine's copy of CIfcProjectInformation that CRevIfcExporter calls; comes in with folder 002.
+
+namespace Welvidor.BelviLix
+{
+    public partial class CRevIfcExporter
+    {
+        unsafe static void copy(CIfcProjectInformation* target, CIfcProjectInformation* source)
+        {
+            *target = *source;
+        }
+    }
+}

@@ -192,7 +192,7 @@ namespace Welvidor.BelviLix
             List<int> retVal = null;
             retVal = new List<int>();
             // Each part class is kept when allowedCategoriesByPartClass lists cat, so the result
-            // follows the partClassId.Get index order, and an unmatched cat gives an empty list,
+            // follows the partClassId value order, and an unmatched cat gives an empty list,
             // not null.
             var partClasses = (partClassId[])Enum.GetValues(typeof(partClassId));
             int pcl_cnt = partClasses.Length;

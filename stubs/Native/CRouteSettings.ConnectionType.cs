@@ -9,8 +9,5 @@ public unsafe partial struct CRouteSettings
         CONNECTION_REDUNDANCY_LOOP = 4,
         cnNothing = 8,
         cnThreaded = 16,
-        ConnectionArea = 32,
-        ConnectionLine = 64,
-        ConnectionPoint = 128,
     }
 }

@@ -17,8 +17,6 @@ public enum partClassId
     DuctXbranch = 10,
     DuctYbranch = 11,
     EQUIPMENT_TAGS = 12,
-    Get = 13,
-    GetCount = 14,
     LE_ANGLE = 15,
     LE_SEGMENT = 16,
     OPEN_SINGLE_FLUIDPART_CONNECTOR = 17,

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-#pragma warning disable CS8500
 internal static unsafe partial class CMrvVersionUtil0
 {
     internal static bool versionBINARYCOMPAT_T(CMrvVersionInfo* a, CMrvVersionInfo* b)

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-#pragma warning disable CS8500
 internal unsafe partial class Module1
 {
     internal const int med = 0;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-#pragma warning disable CS8500
 internal static unsafe partial class NativeInterop
 {
     internal static float floatArrayAt(float* array, int index)

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-#pragma warning disable CS8500
 internal static unsafe partial class NativeMethods
 {
     internal static void* deleteInsuSeriesArray(CQpdInsuSeriesArray* p, int a1)
@@ -18,7 +17,7 @@ internal static unsafe partial class NativeMethods
 
     internal static void deleteSized(CQpdSize* p, ulong a1)
     {
-        NativeHeap.Set(p, "deleteSized", a1);
+        NativeHeap.Free(p);
     }
 
     internal static void* destroyProductPageData(CMrvProductPageData* p, uint a1)
@@ -48,6 +47,7 @@ internal static unsafe partial class NativeMethods
 
     internal static void deleteDuctSizingOptions(CMrvDuctSizingOptions* p)
     {
+        NativeHeap.Free(p);
     }
 
     internal static bool runSizingCalculation(CMrvDwpNetwork* p, HWND__* window, bool a2, bool a3, bool a4, bool a5)
@@ -66,9 +66,11 @@ internal static unsafe partial class NativeMethods
 
     internal static void deleteDuctBalancingOptions(CMrvDuctBalancingOptions* p)
     {
+        NativeHeap.Free(p);
     }
 
     internal static void deletePressureDropOptions(CMrvPressureDropOptions* p)
     {
+        NativeHeap.Free(p);
     }
 }

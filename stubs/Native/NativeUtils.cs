@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-#pragma warning disable CS8500
 internal static unsafe partial class NativeUtils
 {
     internal static bool systemTypesCompatible(int type1, int type2)

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Welvidor.BelviLix;
 
-#pragma warning disable CS8500
 internal unsafe partial class Module1
 {
     internal static CConnectionHostArray* bdga(CRouteWizard* p)

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Welvidor.BelviLix;
 
-#pragma warning disable CS8500
 internal static unsafe partial class MrvMacroDLL
 {
     internal static bool ISVALIDVECTOR(Autodesk.Revit.DB.XYZ v)

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Welvidor.BelviLix;
 
-#pragma warning disable CS8500
 internal static unsafe partial class NativeModule
 {
     internal static void initUnitManager(CUnitManager* p, HWND__* a1)

@@ -4,4 +4,5 @@ namespace std;
 
 public unsafe partial struct StoreyInformationMapPair
 {
+    public CStoreyInformationMap* _Myval;
 }

@@ -4,4 +4,5 @@ namespace std;
 
 public unsafe partial struct StoreyInformationMapUniquePtr
 {
+    public CStoreyInformationMap* _Myval;
 }

@@ -1,3 +1,4 @@
+<<<<<<< HEAD
 // Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
 using System;
 
@@ -11,4 +12,11 @@ public partial class TaskDialog
 		Console.WriteLine($"[TaskDialog] {title}: {mainInstruction} ({buttons}) -> {defaultButton}");
 		return defaultButton;
 	}
+=======
+// Stand-in for Autodesk.Revit.UI.TaskDialog of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
+namespace Autodesk.Revit.UI;
+
+public partial class TaskDialog
+{
+>>>>>>> h-revit
 }

@@ -1,16 +1,7 @@
-<<<<<<< HEAD
-// Stand-in for the Autodesk Revit API (the host program, which is not rebuilt): called members only.
-using System;
-
-namespace Autodesk.Revit.UI;
-
-[Flags]
-=======
 // Stand-in for Autodesk.Revit.UI.TaskDialogCommonButtons of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
 namespace Autodesk.Revit.UI;
 
 [System.Flags]
->>>>>>> h-revit
 public enum TaskDialogCommonButtons
 {
 	None = 0,

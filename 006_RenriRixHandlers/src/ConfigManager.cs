@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Net.NetworkInformation;
 using Newtonsoft.Json;
 using RenriRix.Data;
 using RenriRix.Data.Config;
 using RenriRix.Enums;
+using RenriRix.Factories;
 
 namespace RenriRix
 {
@@ -39,6 +41,56 @@ namespace RenriRix
 
         public static EndpointConfig Endpoint { get; private set; } = new EndpointConfig(new ConfigData());
 
+        public static ReportConfig Report { get; private set; } = new ReportConfig(new ConfigData());
+
+        public static CryptographyConfig Cryptography { get; private set; } = new CryptographyConfig(new ConfigData());
+
+        public static LoaderConfig Loader { get; } = new LoaderConfig();
+
+        public static PathConfig Path { get; } = new PathConfig();
+
+        public static ProxyConfig Proxy { get; } = new ProxyConfig();
+
+        public static RegistryConfig Registry { get; } = new RegistryConfig();
+
+        public static CloudApiConfig CloudApi { get; } = new CloudApiConfig();
+
+        /// <summary>
+        /// Hash of the signed-in BelviLix user's id, when one is signed in.
+        /// </summary>
+        public static string UserIdHash { get; set; }
+
+        /// <summary>
+        /// A network is up and, when asked, the configuration server's name resolves.
+        /// </summary>
+        public static bool IsNetworkAndDnsServerWorking(bool checkDnsServer, bool showErrorToUser)
+        {
+            try
+            {
+                if (!NetworkInterface.GetIsNetworkAvailable())
+                {
+                    throw new WebException("No network is available.", WebExceptionStatus.ConnectFailure);
+                }
+                if (checkDnsServer)
+                {
+                    Dns.GetHostAddresses(new Uri(Parameter.ConfigUrl).Host);
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                if (showErrorToUser)
+                {
+                    ErrorHandler.HandleError(ex);
+                }
+                else
+                {
+                    ErrorHandler.LogError(ex);
+                }
+                return false;
+            }
+        }
+
         public static void InitializeRuntime(ControllerRuntimeInfo runtimeInfo)
         {
             Runtime = runtimeInfo;
@@ -56,9 +108,9 @@ namespace RenriRix
         public static void LoadOfflineConfig()
         {
             string path = Parameter.OfflineConfigFile;
-            if (!Path.IsPathRooted(path))
+            if (!System.IO.Path.IsPathRooted(path))
             {
-                path = Path.Combine(Path.GetDirectoryName(new Uri(typeof(ConfigManager).Assembly.CodeBase).LocalPath), path);
+                path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(new Uri(typeof(ConfigManager).Assembly.CodeBase).LocalPath), path);
             }
             Load(() => File.ReadAllText(path), ConfigLoadStatus.Offline);
         }
@@ -91,13 +143,17 @@ namespace RenriRix
                 ConfigData data = JsonConvert.DeserializeObject<ConfigData>(read()) ?? throw new InvalidDataException("The configuration is empty.");
                 Feature = new FeatureConfig(data);
                 Endpoint = new EndpointConfig(data);
+                Report = new ReportConfig(data);
+                Cryptography = new CryptographyConfig(data);
+                Loader.LastConfigLoadMCCError = null;
                 ConfigLoadStatus = status;
                 ConfigLoadTimestampUtc = DateTime.UtcNow;
                 PreviousConfigLoadAttemptFailed = false;
             }
-            catch
+            catch (Exception ex)
             {
                 PreviousConfigLoadAttemptFailed = true;
+                Loader.LastConfigLoadMCCError = MCCExceptionFactory.CreateMCCException(ResourceCode.ErrorMessage, ex, $"{status} configuration load failed.");
                 throw;
             }
             finally

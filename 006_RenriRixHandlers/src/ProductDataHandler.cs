@@ -568,7 +568,7 @@ namespace RenriRix.Handlers
                                     ResourceCode.ErrorQpdDownloadFailedTimeout,
                                     statusCode,
                                     ex);
-                        case HttpStatusCode.TooManyRequests:
+                        case (HttpStatusCode)429:
                             throw MCCExceptionFactory
                                 .CreateMCCException(
                                     ResourceCode.ErrorDownloadsExhausted,

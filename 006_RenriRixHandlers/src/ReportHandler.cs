@@ -135,7 +135,7 @@ namespace RenriRix.Handlers
                         Data =
                         {
                             BelviLixUserIdHash = ConfigManager.UserIdHash,
-                            Application = ConfigManager.Runtime.Connect,
+                            Application = ConfigManager.Runtime.Application,
                             BelviLix = ConfigManager.Runtime.BelviLix,
                             Platform = ConfigManager.Runtime.Platform,
                             OperatingSystem = ConfigManager.Runtime.OperatingSystem,

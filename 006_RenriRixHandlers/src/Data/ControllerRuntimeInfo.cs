@@ -1,3 +1,6 @@
+using System;
+using RenriRix.Enums;
+
 namespace RenriRix.Data
 {
     /// <summary>
@@ -11,10 +14,16 @@ namespace RenriRix.Data
 
         public string EOWPNamePrefix { get; set; }
 
+        public MCCType ControllerType { get; set; }
+
         public SoftwareInfo Application { get; set; }
 
         public SoftwareInfo BelviLix { get; set; }
 
         public SoftwareInfo Platform { get; set; }
+
+        public SoftwareInfo OperatingSystem { get; } = new SoftwareInfo { Name = Environment.OSVersion.Platform.ToString(), Version = Environment.OSVersion.Version };
+
+        public string Hardware { get; } = $"{Environment.ProcessorCount} processors, {(Environment.Is64BitOperatingSystem ? 64 : 32)}-bit";
     }
 }

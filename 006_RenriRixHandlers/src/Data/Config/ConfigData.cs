@@ -5,7 +5,7 @@ namespace RenriRix.Data.Config
 {
     /// <summary>
     /// The configuration as the cloud serves it (and as the offline copy holds it): service
-    /// endpoints by key and the feature list.
+    /// endpoints by key, the feature list, where reports go and the key they are encrypted with.
     /// </summary>
     public class ConfigData
     {
@@ -15,5 +15,12 @@ namespace RenriRix.Data.Config
         /// Kept as JSON, so that each caller reads the features as its own FeatureData type.
         /// </summary>
         public List<JObject> Features { get; set; } = new List<JObject>();
+
+        public string SupportEmailAddress { get; set; }
+
+        /// <summary>
+        /// RSA public key (XML) that issue reports' debug data is encrypted with.
+        /// </summary>
+        public string PublicEncryptionKey { get; set; }
     }
 }

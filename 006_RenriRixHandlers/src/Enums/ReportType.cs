@@ -1,0 +1,9 @@
+namespace RenriRix.Enums
+{
+    public enum ReportType
+    {
+        Unknown,
+        Issue,
+        Suggestion
+    }
+}

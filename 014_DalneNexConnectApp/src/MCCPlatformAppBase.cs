@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using DalneNex.Connect.App.Managers.UI;
 using DalneNex.Connect.Common;
+using DalneNex.Connect.Common.Commands;
 using DalneNex.Connect.Common.Data;
 using DalneNex.Connect.Common.Enums;
 using DalneNex.Connect.Revit;
@@ -109,11 +110,27 @@ public abstract class MCCPlatformAppBase
 
 	/// <summary>
 	/// Links the reload command (011's ReloadCommandLogic) to this application's ribbon and
-	/// configuration. ReloadCommandLogic is out of the build until 006's ReportHandler compiles,
-	/// so nothing is linked yet.
+	/// configuration: the ribbon is brought in step with the configuration in use, then the online
+	/// configuration is loaded and applied. No module's settings name a reload button, so the
+	/// button links stay unset.
 	/// </summary>
 	protected void TryInitReloadButtonLinks()
 	{
+		try
+		{
+			ReloadCommandLogic.ReloadRibbonAfterChange = UpdateUI;
+			ReloadCommandLogic.ReloadConfig = () =>
+			{
+				if (TryLoadOnlineConfig())
+				{
+					UpdateUI();
+				}
+			};
+		}
+		catch (Exception ex)
+		{
+			ErrorUtils.HandleError(ex);
+		}
 	}
 
 	protected abstract void InitializeFeatureHub();

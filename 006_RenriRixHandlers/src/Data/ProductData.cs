@@ -1,4 +1,5 @@
 using System.IO;
+using RenriRix.Enums;
 using RenriRix.Interfaces;
 
 namespace RenriRix.Data
@@ -48,6 +49,8 @@ namespace RenriRix.Data
         /// Null until decided: no preference.
         /// </summary>
         public bool? UseRfa { get; set; }
+
+        public InsertState InsertState { get; set; }
 
         public Stream QpdStream { get; set; }
 

@@ -28,6 +28,20 @@ namespace RenriRix.Extensions
         }
 
         /// <summary>
+        /// The general message of a level, for errors that have no code of their own.
+        /// </summary>
+        public static ResourceCode GetDefaultResourceCode(this ErrorLevel level)
+        {
+            return level switch
+            {
+                ErrorLevel.FATAL => ResourceCode.FatalErrorMessage,
+                ErrorLevel.ERROR => ResourceCode.ErrorMessage,
+                ErrorLevel.WARNING => ResourceCode.WarningMessage,
+                _ => ResourceCode.InfoMessage
+            };
+        }
+
+        /// <summary>
         /// The resource code whose error code this is (E0104 gives ErrorQpdDownloadFailed), or null.
         /// </summary>
         public static ResourceCode? TryParseErrorCodeToResourceCode(this string errorCode)

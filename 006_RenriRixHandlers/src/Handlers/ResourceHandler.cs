@@ -31,12 +31,20 @@ namespace RenriRix.Handlers
         {
             string errorCode = code.GetErrorCode();
             string text = GetTextResource(code, localized);
-            return errorCode != null && code.GetErrorLevel() > ErrorLevel.INFO ? $"{errorCode}: {text}" : text;
+            return errorCode != null && IncludeErrorCodeInUIMessage(code.GetErrorLevel()) ? $"{errorCode}: {text}" : text;
         }
 
         public static string GetTextResourceUI(ResourceCode code, params object[] args)
         {
             return string.Format(GetTextResourceUI(code), args);
+        }
+
+        /// <summary>
+        /// Warnings and errors show their code to the user; information does not.
+        /// </summary>
+        public static bool IncludeErrorCodeInUIMessage(ErrorLevel level)
+        {
+            return level > ErrorLevel.INFO;
         }
 
         public static string GetErrorCode(ResourceCode code)

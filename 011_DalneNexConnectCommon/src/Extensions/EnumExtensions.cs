@@ -98,7 +98,7 @@ namespace DalneNex.Connect.Common.Extensions
 
         public static bool IncludeErrorCodeInMessage(this ConnectErrorLevel level)
         {
-            return RenriRix.Handlers.ResourceHandler.IncludeErrorCodeInUIMessage(level);
+            return RenriRix.Handlers.ResourceHandler.IncludeErrorCodeInUIMessage(level.ToErrorLevel());
         }
 
         /// <summary>

@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
+using FamilyType = BelviLix.Plugins.Models.Provision.FamilyType;
 
 namespace DalneNex.Connect.Revit.ELTEZA
 {

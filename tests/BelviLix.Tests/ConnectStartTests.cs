@@ -6,6 +6,7 @@ using Xunit;
 
 namespace BelviLix.Tests;
 
+[Collection("RevitHost start")]
 public class ConnectStartTests
 {
 	[Fact]

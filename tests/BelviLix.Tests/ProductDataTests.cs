@@ -8,6 +8,7 @@ using Xunit;
 
 namespace BelviLix.Tests;
 
+[Collection("RevitHost start")]
 public class ProductDataTests
 {
 	[Fact]

@@ -23,6 +23,8 @@ using System.Collections.Specialized;
 
 namespace DalneNex.Connect.Common.TalleLor.Views
 {
+    using Button = System.Windows.Controls.Button;
+
     /// <summary>
     /// DalneNex Help page user control
     /// </summary>
@@ -37,9 +39,9 @@ namespace DalneNex.Connect.Common.TalleLor.Views
         {
             this.InitializeComponent();
             this.BrandedPageVM = new BrandedPageViewModel(this.Dispatcher);
-            BrandedPageTitle.Content = DalneNex.Connect.Common.Properties.Resources.BrandedPageTitle;
-            BrandedSearchRecentlyUsedLabel.Content = DalneNex.Connect.Common.Properties.Resources.BrandedPageRecentlyUsedLabel + ":";
-            BrandedPageSearchLabel.Content = DalneNex.Connect.Common.Properties.Resources.BrandedPageSearchLabel + ":";
+            BrandedPageTitle.Content = DalneNex.Connect.Common.Resources.BrandedPageTitle;
+            BrandedSearchRecentlyUsedLabel.Content = DalneNex.Connect.Common.Resources.BrandedPageRecentlyUsedLabel + ":";
+            BrandedPageSearchLabel.Content = DalneNex.Connect.Common.Resources.BrandedPageSearchLabel + ":";
 
             var brandedFeatures = BrandedPageVM.GetBrandedFeatureInfos();
             // Buttons appear in feature-name order. The string comparison is culture-sensitive.
@@ -276,7 +278,7 @@ namespace DalneNex.Connect.Common.TalleLor.Views
             if (xPosition.Length > 4)
                 xPosition = xPosition.Remove(4);
             string yPosition = yPercentage.ToString(CultureInfo.InvariantCulture);
-            yPosition = yPosition.Remove(0, xPosition.IndexOf('.'));
+            yPosition = yPosition.Remove(0, yPosition.IndexOf('.'));
             yPosition = yPosition.Insert(0, "0");
             if (yPosition.Length > 4)
                 yPosition = yPosition.Remove(4);

@@ -14,13 +14,29 @@ public class FeatureHub
 {
 	public static void Initialize(string featureInfoPropertyName, Type commandType, IEnumerable<Assembly> assemblies)
 	{
-		foreach (Type type in assemblies.SelectMany(GetLoadableTypes).Where(t => !t.IsAbstract && commandType.IsAssignableFrom(t)))
+		foreach (Type type in assemblies.SelectMany(GetLoadableTypes).Where(t => !t.IsAbstract && IsAssignable(commandType, t)))
 		{
 			PropertyInfo property = type.GetProperty(featureInfoPropertyName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
 			if (property?.GetValue(null) is ConnectFeatureInfo info)
 			{
 				info.CommandType = type;
 			}
+		}
+	}
+
+	/// <summary>
+	/// A type whose own types cannot be loaded (such as a view's closure class where the WPF
+	/// assemblies are missing) is no command.
+	/// </summary>
+	private static bool IsAssignable(Type commandType, Type type)
+	{
+		try
+		{
+			return commandType.IsAssignableFrom(type);
+		}
+		catch (TypeLoadException)
+		{
+			return false;
 		}
 	}
 

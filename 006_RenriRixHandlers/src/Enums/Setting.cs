@@ -1,0 +1,10 @@
+namespace RenriRix.Enums
+{
+    /// <summary>
+    /// The user's settings that the controller keeps (SettingsManager).
+    /// </summary>
+    public enum Setting
+    {
+        BrandedRecentlyUsed
+    }
+}

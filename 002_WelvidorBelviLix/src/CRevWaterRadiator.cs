@@ -1,11 +1,7 @@
 using Autodesk.Revit.DB;
-using CMrvVariableData;
 using CQpd;
 using BelviLix_for_Revit_UI;
 using Welvidor.BelviLix.Common;
-using Welvidor.BelviLix.Integration;
-using Welvidor.BelviLix.Query.Revit;
-using Welvidor.BelviLix.Util;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Shared;
 using Welvidor.RevitCommonUtils;

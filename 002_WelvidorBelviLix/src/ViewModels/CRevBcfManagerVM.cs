@@ -1,3 +1,4 @@
+using BelviLix.Plugins.Features1.UI.ViewModels;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
@@ -28,7 +29,6 @@ using Welvidor.RevitAPI.IFC;
 using Welvidor.RevitAPI.Selection;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitQPDInterop;
-using Welvidor.WPFAPI.Dialog;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using System;

@@ -17,4 +17,10 @@ public partial class TaskDialog
 		Console.Out.WriteLine("TaskDialog " + title + ": " + mainInstruction);
 		return (buttons & TaskDialogCommonButtons.Ok) != 0 ? TaskDialogResult.Ok : TaskDialogResult.Close;
 	}
+
+	public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons, TaskDialogResult defaultButton)
+	{
+		Console.WriteLine($"[TaskDialog] {title}: {mainInstruction} ({buttons}) -> {defaultButton}");
+		return defaultButton;
+	}
 }

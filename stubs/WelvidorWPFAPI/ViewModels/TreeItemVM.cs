@@ -12,7 +12,6 @@ namespace Welvidor.WPFAPI.ViewModels
         {
             Nodes = new List<TreeItemVM>();
             IsVisible = true;
-            InUse = true;
         }
 
         public TreeItemVM(TreeVM ownerTree, TreeItemVM parent, string text1, object model = null) : this()
@@ -38,6 +37,15 @@ namespace Welvidor.WPFAPI.ViewModels
 
         public string Text1 { get { return PropertyValue<string>(); } set { SetPropertyValue(value); } }
 
+        public string Text2 { get { return PropertyValue<string>(); } set { SetPropertyValue(value); } }
+
+        public string Text3 { get { return PropertyValue<string>(); } set { SetPropertyValue(value); } }
+
+        public virtual bool IsHighlighted { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
+
+        /// <summary>Path of a small image the tree shows beside the node; none by default.</summary>
+        public virtual string NotificationImagePath => null;
+
         public List<TreeItemVM> Nodes { get { return PropertyValue<List<TreeItemVM>>(); } set { SetPropertyValue(value); } }
 
         /// <summary>The view the tree control shows of Nodes, when one is set.</summary>
@@ -57,8 +65,6 @@ namespace Welvidor.WPFAPI.ViewModels
         public virtual bool IsExpanded { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 
         public virtual bool IsActive { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
-
-        public virtual bool InUse { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 
         public virtual bool IsVisible { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 
@@ -103,19 +109,21 @@ namespace Welvidor.WPFAPI.ViewModels
             return item;
         }
 
-        public virtual bool ContainsFilterText(string filterStr)
+        protected virtual bool ContainsFilterText(string filterStr)
         {
             return string.IsNullOrEmpty(filterStr) || (Text1 != null && Text1.IndexOf(filterStr, StringComparison.CurrentCultureIgnoreCase) >= 0);
         }
 
-        /// <summary>Shows the node when it or a descendant contains the filter text; true when shown.</summary>
-        public virtual bool ApplyFilter(string filterStr)
+        /// <summary>Shows the node when it or a descendant contains the filter text; returns how many nodes of the branch match.</summary>
+        public virtual int ApplyFilter(string filterStr)
         {
-            bool childVisible = false;
+            int count = 0;
             foreach (TreeItemVM node in Nodes)
-                childVisible |= node.ApplyFilter(filterStr);
-            IsVisible = childVisible || ContainsFilterText(filterStr);
-            return IsVisible;
+                count += node.ApplyFilter(filterStr);
+            if (ContainsFilterText(filterStr))
+                count++;
+            IsVisible = count > 0;
+            return count;
         }
 
         public void SetExpandStateAllItems(bool expanded)
@@ -123,6 +131,19 @@ namespace Welvidor.WPFAPI.ViewModels
             IsExpanded = expanded;
             foreach (TreeItemVM node in Nodes)
                 node.SetExpandStateAllItems(expanded);
+        }
+
+        /// <summary>Expands or collapses the branch as its view shows it; returns the leaves the view shows.</summary>
+        public List<TreeItemVM> SetExpandStateAllViewItems(bool expanded)
+        {
+            IsExpanded = expanded;
+            List<TreeItemVM> leaves = new List<TreeItemVM>();
+            IEnumerable<TreeItemVM> shown = NodesView != null ? NodesView.Cast<TreeItemVM>().ToList() : Nodes.Where(n => n.IsVisible);
+            foreach (TreeItemVM node in shown)
+                leaves.AddRange(node.SetExpandStateAllViewItems(expanded));
+            if (Nodes.Count == 0)
+                leaves.Add(this);
+            return leaves;
         }
 
         /// <summary>Expands this node and all its ancestors.</summary>

@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using BelviLix.Plugins.Models.Provision;
 using BelviLix.Plugins.Revit.ProvisionForVoid;
+using DalneNex.Connect.Common;
 using DalneNex.Connect.Revit.ELTEZA;
 using Newtonsoft.Json;
 using Xunit;
@@ -40,5 +41,16 @@ public class EltezaInsertTests
 		FamilyInstance placed = new FilteredElementCollector(uiDocument.Document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Single(i => i.Id.Value != 20);
 		Assert.Equal("ELTEZA - Circular", placed.Symbol.Name);
 		Assert.True(((LocationPoint)placed.Location).Point.IsAlmostEqualTo(new XYZ(3, 4, 5)));
+	}
+
+	[Fact]
+	public void LinkedDocumentSourceCanBeChosen()
+	{
+		using DocumentSelectionForm form = new DocumentSelectionForm("ELTEZA", true);
+
+		((System.Windows.Forms.RadioButton)form.Controls.Find("linkedRevitDocRadioButton", true).Single()).Checked = true;
+
+		Assert.Equal(DocumentSelection.Linked, form.DocumentSelection);
+		Assert.True(form.Controls.Find("okButton", true).Single().Enabled);
 	}
 }

@@ -1,9 +1,12 @@
 using System;
+using System.Linq;
 using System.Net;
+using System.Windows.Forms;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using BelviLix.Plugins.Revit.ProvisionForVoid;
+using DalneNex.Connect.Common;
 using DalneNex.Connect.Common.Data;
 using Newtonsoft.Json;
 using RenriRix;
@@ -23,17 +26,35 @@ namespace DalneNex.Connect.Revit.ELTEZA.Commands
 
         public static ConnectFeatureInfo FeatureInfo { get; } = new ConnectFeatureInfo { Key = "ELTEZA.InsertForVoid", ModuleKey = "ELTEZA" };
 
+        /// <summary>
+        /// The document source chosen last in this session, and whether to ask again.
+        /// </summary>
+        private static DocumentSelection documentSelection = DocumentSelection.Current;
+
+        private static bool showDocumentSelection = true;
+
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
             UIDocument uiDocument = commandData.Application.ActiveUIDocument;
-            ProvisionForVoids provisionForVoids = ProvisionForVoids.FromSelection(uiDocument);
-            if (provisionForVoids.Count == 0)
+            // The voids may be in a linked document: with links in the model the user says where.
+            if (showDocumentSelection && new FilteredElementCollector(uiDocument.Document).OfClass(typeof(RevitLinkInstance)).Any())
             {
-                message = "Select the provisions for voids to insert products for.";
-                return Result.Cancelled;
+                using DocumentSelectionForm form = new DocumentSelectionForm(MCCApp.AllSettings.AppName, showDocumentSelection);
+                if (form.ShowDialog() != DialogResult.OK)
+                {
+                    return Result.Cancelled;
+                }
+                documentSelection = form.DocumentSelection;
+                showDocumentSelection = form.ShowDialogAgain;
             }
             try
             {
+                ProvisionForVoids provisionForVoids = documentSelection == DocumentSelection.Linked ? ProvisionForVoids.FromLinkedSelection(uiDocument) : ProvisionForVoids.FromSelection(uiDocument);
+                if (provisionForVoids.Count == 0)
+                {
+                    message = "Select the provisions for voids to insert products for.";
+                    return Result.Cancelled;
+                }
                 DalneNexConnectionInfo info = new DalneNexConnectionInfo { LandingPageKey = MCCApp.AllSettings.AppName, FeatureKey = FeatureInfo.Key, Platform = Platform };
                 ProductDataSet productDataSet = SelectProducts(info, provisionForVoids);
                 foreach (ProductData productData in productDataSet.ProductDataList)
@@ -42,6 +63,10 @@ namespace DalneNex.Connect.Revit.ELTEZA.Commands
                 }
                 new ProductInstaller(uiDocument, MCCApp.AllSettings.AppName, productDataSet, provisionForVoids).Install(GetType());
                 return Result.Succeeded;
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return Result.Cancelled;
             }
             catch (Exception ex)
             {

@@ -7,10 +7,15 @@ namespace BelviLix.Plugins.Revit.ProvisionForVoid
     /// </summary>
     public class VoidProvision
     {
-        public VoidProvision(Element element)
+        /// <param name="transform">Into the current document's coordinates (a link's placement); null: none.</param>
+        public VoidProvision(Element element, Transform transform = null)
         {
             UniqueId = element.UniqueId;
             Location = (element.Location as LocationPoint)?.Point ?? XYZ.Zero;
+            if (transform != null)
+            {
+                Location = transform.OfPoint(Location);
+            }
         }
 
         public string UniqueId { get; }

@@ -9,6 +9,7 @@ using Welvidor.RevitAPI.Selection;
 #else
 using System.Windows.Forms;
 #endif
+using View = Autodesk.Revit.DB.View;
 
 namespace Welvidor.BelviLix
 {

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB;
 
-/// <summary>The elements, their names, types and parameter values and the change log length at one moment.</summary>
+/// <summary>The elements, their names, types, parameter values, entities and locations, and the change log length, at one moment.</summary>
 internal partial class DocumentSnapshot
 {
 	private readonly Document document;
@@ -19,6 +19,8 @@ internal partial class DocumentSnapshot
 
 	private readonly Dictionary<Element, Dictionary<System.Guid, ExtensibleStorage.Entity>> entities;
 
+	private readonly Dictionary<Element, (Location Location, XYZ Point, double Rotation, Curve Curve)> locations;
+
 	public DocumentSnapshot(Document document)
 	{
 		this.document = document;
@@ -27,6 +29,7 @@ internal partial class DocumentSnapshot
 		names = elements.ToDictionary(e => e, e => (e.Name, e.TypeId));
 		changeCount = document.ChangeLog.Count;
 		entities = elements.ToDictionary(e => e, e => new Dictionary<System.Guid, ExtensibleStorage.Entity>(e.entities));
+		locations = elements.ToDictionary(e => e, e => (e.Location, (e.Location as LocationPoint)?.Point, (e.Location as LocationPoint)?.Rotation ?? 0, (e.Location as LocationCurve)?.Curve));
 	}
 
 	/// <summary>What changed since the snapshot: elements added, modified (a parameter or the name changed), deleted.</summary>
@@ -48,6 +51,17 @@ internal partial class DocumentSnapshot
 			document.elements[element.Id.Value] = element;
 			element.parameterList.RemoveAll(p => !values.ContainsKey(p));
 			element.TypeId = names[element].TypeId;
+			var place = locations[element];
+			element.Location = place.Location;
+			if (place.Location is LocationPoint point)
+			{
+				point.Point = place.Point;
+				point.Rotation = place.Rotation;
+			}
+			else if (place.Location is LocationCurve curve)
+			{
+				curve.Curve = place.Curve;
+			}
 			element.entities.Clear();
 			foreach (KeyValuePair<System.Guid, ExtensibleStorage.Entity> pair in entities[element])
 			{

@@ -12,6 +12,7 @@ public static partial class ElementTransformUtils
 		Element element = document.GetElement(elementId);
 		if (element?.Location?.Move(translation) == true)
 		{
+			MoveConnectors(element, Transform.CreateTranslation(translation));
 			document.ChangeLog.Add($"moved {element} by {translation}");
 		}
 	}
@@ -29,6 +30,7 @@ public static partial class ElementTransformUtils
 		Element element = document.GetElement(elementId);
 		if (element?.Location?.Rotate(axis, angle) == true)
 		{
+			MoveConnectors(element, Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));
 			document.ChangeLog.Add($"rotated {element} by {angle} rad");
 		}
 	}
@@ -80,6 +82,15 @@ public static partial class ElementTransformUtils
 			copies.Add(destinationDocument.AddElement(copy).Id);
 		}
 		return copies;
+	}
+
+	/// <summary>An element's connectors go along when it moves or turns.</summary>
+	private static void MoveConnectors(Element element, Transform transform)
+	{
+		foreach (Connector connector in MEPSystem.ConnectorsOf(element))
+		{
+			connector.CoordinateSystem = transform.Multiply(connector.CoordinateSystem);
+		}
 	}
 
 	public static Transform GetTransformFromViewToView(View sourceView, View destinationView) => Transform.CreateTranslation(destinationView.Origin - sourceView.Origin);

@@ -61,6 +61,14 @@ public partial class Document
 		if (GetElement(elementId) is Element element)
 		{
 			elements.Remove(elementId.Value);
+			foreach (Connector connector in MEPSystem.ConnectorsOf(element))
+			{
+				foreach (Connector other in connector.refs)
+				{
+					other.refs.Remove(connector);
+				}
+				connector.refs.Clear();
+			}
 			ChangeLog.Add($"removed {element}");
 			deleted.Add(elementId);
 		}

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB;
 
-/// <summary>The elements, their names, types, parameter values, entities and locations, and the change log length, at one moment.</summary>
+/// <summary>The elements, their names, types, parameter values, entities, locations and connections, and the change log length, at one moment.</summary>
 internal partial class DocumentSnapshot
 {
 	private readonly Document document;
@@ -21,6 +21,8 @@ internal partial class DocumentSnapshot
 
 	private readonly Dictionary<Element, (Location Location, XYZ Point, double Rotation, Curve Curve)> locations;
 
+	private readonly Dictionary<Connector, List<Connector>> connections;
+
 	public DocumentSnapshot(Document document)
 	{
 		this.document = document;
@@ -29,6 +31,7 @@ internal partial class DocumentSnapshot
 		names = elements.ToDictionary(e => e, e => (e.Name, e.TypeId));
 		changeCount = document.ChangeLog.Count;
 		entities = elements.ToDictionary(e => e, e => new Dictionary<System.Guid, ExtensibleStorage.Entity>(e.entities));
+		connections = elements.SelectMany(MEPSystem.ConnectorsOf).ToDictionary(c => c, c => c.refs.ToList());
 		locations = elements.ToDictionary(e => e, e => (e.Location, (e.Location as LocationPoint)?.Point, (e.Location as LocationPoint)?.Rotation ?? 0, (e.Location as LocationCurve)?.Curve));
 	}
 
@@ -67,6 +70,11 @@ internal partial class DocumentSnapshot
 			{
 				element.entities[pair.Key] = pair.Value;
 			}
+		}
+		foreach (KeyValuePair<Connector, List<Connector>> pair in connections)
+		{
+			pair.Key.refs.Clear();
+			pair.Key.refs.AddRange(pair.Value);
 		}
 		foreach (KeyValuePair<Parameter, object> pair in values)
 		{

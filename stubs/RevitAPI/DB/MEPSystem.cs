@@ -10,7 +10,17 @@ public partial class MEPSystem : Element
 
 	public FamilyInstance BaseEquipment => Document?.GetElement(BaseEquipmentId) as FamilyInstance;
 
-	public Connector BaseEquipmentConnector => BaseEquipment?.MEPModel?.ConnectorManager.connectors.FirstOrDefault(c => c.MEPSystem == this);
+	private Connector baseEquipmentConnector;
+
+	public Connector BaseEquipmentConnector
+	{
+		get => baseEquipmentConnector ?? BaseEquipment?.MEPModel?.ConnectorManager.connectors.FirstOrDefault(c => c.MEPSystem == this);
+		set
+		{
+			baseEquipmentConnector = value;
+			BaseEquipmentId = value?.Owner?.Id ?? ElementId.InvalidElementId;
+		}
+	}
 
 	public ElementSet Elements
 	{
@@ -26,6 +36,35 @@ public partial class MEPSystem : Element
 	}
 
 	public bool IsEmpty => Elements.IsEmpty;
+
+	/// <summary>Puts the connectors (and so their elements) into this system.</summary>
+	public void Add(ConnectorSet connectors)
+	{
+		foreach (Connector connector in connectors)
+		{
+			connector.MEPSystem = this;
+			Document?.ChangeLog.Add($"added {connector.Owner} #{connector.Id} to {this}");
+		}
+	}
+
+	public void Remove(ConnectorSet connectors)
+	{
+		foreach (Connector connector in connectors)
+		{
+			if (connector.MEPSystem == this)
+			{
+				connector.MEPSystem = null;
+				Document?.ChangeLog.Add($"removed {connector.Owner} #{connector.Id} from {this}");
+			}
+		}
+	}
+
+	internal static T Create<T>(Document document, ElementId typeId, string name, BuiltInCategory category) where T : MEPSystem, new()
+	{
+		T system = new T { TypeId = typeId, Category = document.GetCategory(category) };
+		system.Name = name ?? string.Empty;
+		return document.AddElement(system);
+	}
 
 	public ConnectorManager ConnectorManager { get; internal set; }
 

@@ -6,7 +6,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Analytical;
 using Welvidor.BelviLix.Common.Geometry;
 using Pm;
-using Joint = Welvidor.RevitAPI.Common.Joint;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI.Element;

@@ -15,6 +15,14 @@ public static partial class SelectionExtension
 		return selection.GetElementIds().Select(doc.GetElement).Where(e => e != null).ToList();
 	}
 
+	public static ElementSet SelectionElementSet(this Selection selection, Document doc)
+	{
+		ElementSet set = new ElementSet();
+		foreach (Element e in selection.SelectionElements(doc))
+			set.Insert(e);
+		return set;
+	}
+
 	public static void ClearSelection(this Selection selection)
 	{
 		selection.SetElementIds(new List<ElementId>());

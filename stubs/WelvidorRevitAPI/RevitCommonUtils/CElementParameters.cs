@@ -2,11 +2,16 @@
 // shared ones by their GUID, family and predefined ones by name, built-in ones by their id.
 using System;
 using Autodesk.Revit.DB;
+using Welvidor.RevitAPI.Parameter;
 
 namespace Welvidor.RevitCommonUtils;
 
 public partial class CElementParameters : IDisposable
 {
+	public CElementParameters()
+	{
+	}
+
 	public CElementParameters(Element element)
 	{
 		this.element = element;
@@ -31,6 +36,20 @@ public partial class CElementParameters : IDisposable
 	/// <summary>The first of the parameters (by GUID, then by name) that the element has.</summary>
 	public CParameter parameter(Guid guid, string name) => parameter(guid) ?? parameter(name);
 
+	/// <summary>Finds the parameter of an identifier text (see ParameterKey.FromIdentifier).</summary>
+	public bool getParameter(ref Parameter parameter, string identifier)
+	{
+		parameter = ParameterKey.FromIdentifier(identifier).Find(element);
+		return parameter != null;
+	}
+
+	/// <summary>The element's parameter of the identifier, or null.</summary>
+	public static CParameter parameter(IParameterIdentifier identifier, Element element)
+	{
+		Parameter p = ParameterKey.FromIdentifier(identifier.IdentifierString).Find(element);
+		return p == null ? null : new CParameter(p);
+	}
+
 	public bool paramExists(ParameterKey key) => key.Find(element) != null;
 
 	public bool hasValue(ParameterKey key) => key.Find(element)?.HasValue ?? false;
@@ -41,6 +60,12 @@ public partial class CElementParameters : IDisposable
 
 	/// <summary>As tryGetValue.</summary>
 	public bool tryGetValue2<T>(ParameterKey key, ref T value) => tryGetValue(element, key, ref value);
+
+	public bool tryGetValue2(ParameterKey key, out double value) => tryGetValue(element, key, out value);
+
+	public bool tryGetValue2(ParameterKey key, out int value) => tryGetValue(element, key, out value);
+
+	public bool tryGetValue2(ParameterKey key, out string value) => tryGetValue(element, key, out value);
 
 	public bool tryGetValue(ParameterKey key, out double value) => tryGetValue(element, key, out value);
 
@@ -53,16 +78,20 @@ public partial class CElementParameters : IDisposable
 	/// <summary>A number read in the given unit.</summary>
 	public bool tryGetValue(ParameterKey key, out double value, ForgeTypeId unit)
 	{
-		bool ok = tryGetValue(element, key, out value);
-		if (ok)
-			value = UnitUtils.ConvertFromInternalUnits(value, unit);
-		return ok;
+		value = 0.0;
+		return tryGetValue(element, key, ref value, unit);
 	}
+
+	public bool tryGetValue<T>(ParameterKey key, ref T value, ForgeTypeId unit) => tryGetValue(element, key, ref value, unit);
+
+	public bool tryGetValue2(ParameterKey key, out double value, ForgeTypeId unit) => tryGetValue(key, out value, unit);
+
+	public bool tryGetValue2<T>(ParameterKey key, ref T value, ForgeTypeId unit) => tryGetValue(element, key, ref value, unit);
 
 	public bool setValue<T>(ParameterKey key, T value) => setValue(element, key, value);
 
 	/// <summary>A number given in the unit, stored in internal units.</summary>
-	public bool setValue(ParameterKey key, double value, ForgeTypeId unit) => setValue(element, key, UnitUtils.ConvertToInternalUnits(value, unit));
+	public bool setValue<T>(ParameterKey key, T value, ForgeTypeId unit) => setValue(element, key, value, unit);
 
 	/// <summary>Gives the parameter the value the same parameter has on the source element.</summary>
 	public bool copyValueFrom(ParameterKey key, Element source)
@@ -105,6 +134,24 @@ public partial class CElementParameters : IDisposable
 			return false;
 		value = (T)v;
 		return true;
+	}
+
+	public static bool tryGetValue2<T>(Element element, ParameterKey key, ref T value) => tryGetValue(element, key, ref value);
+
+	/// <summary>A number read in the given unit.</summary>
+	public static bool tryGetValue<T>(Element element, ParameterKey key, ref T value, ForgeTypeId unit)
+	{
+		double internalValue = 0.0;
+		if (!tryGetValue(element, key, ref internalValue))
+			return false;
+		value = (T)Convert.ChangeType(UnitUtils.ConvertFromInternalUnits(internalValue, unit), typeof(T));
+		return true;
+	}
+
+	/// <summary>A number given in the unit, stored in internal units.</summary>
+	public static bool setValue<T>(Element element, ParameterKey key, T value, ForgeTypeId unit)
+	{
+		return setValue(element, key, UnitUtils.ConvertToInternalUnits(Convert.ToDouble(value), unit));
 	}
 
 	public static bool tryGetValue(Element element, ParameterKey key, out double value) => tryOut(element, key, out value);

@@ -30,6 +30,16 @@ public readonly partial struct ParameterKey
 
 	public static implicit operator ParameterKey(BuiltInParameter id) => new ParameterKey(Guid.Empty, null, id);
 
+	/// <summary>The key of a parameter identifier text: a GUID names a shared parameter, a number a built-in one, anything else a name.</summary>
+	public static ParameterKey FromIdentifier(string identifier)
+	{
+		if (Guid.TryParse(identifier, out Guid guid))
+			return guid;
+		if (int.TryParse(identifier, out int builtIn))
+			return (BuiltInParameter)builtIn;
+		return identifier;
+	}
+
 	/// <summary>The element's parameter this key names, or null.</summary>
 	public Parameter Find(Element element)
 	{

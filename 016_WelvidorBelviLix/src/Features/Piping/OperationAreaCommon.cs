@@ -237,7 +237,7 @@ namespace Welvidor.BelviLix.Features.Piping
         protected IOperationAreaArrangementProvider SelectOpAFetcher(CRevElement elem)
         {
             {
-                if (elem.element.Category.Id.GetCategoryValue() == (int)BuiltInCategory.OST_Sprinklers)
+                if (elem.element.Category.Id.GetCategoryValue() == BuiltInCategory.OST_Sprinklers)
                     return SprinklerOperAreaArrangementProvider.Default;
                 else if (elem.isElectricalDevice() || elem.isDataDevice())
                     return ElectricalOperationAreaArrangementProvider.Default;

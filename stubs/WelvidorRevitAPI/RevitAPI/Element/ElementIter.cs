@@ -121,6 +121,12 @@ public static partial class ElementIter
 		return result;
 	}
 
+	/// <summary>Instances of the categories in the view whose bounding box meets the box of one of the curves.</summary>
+	public static List<Element> ElementInstancesIntersecting(Document doc, CurveArray curves, IEnumerable<BuiltInCategory> categories, ElementId viewId)
+	{
+		return categories.SelectMany(c => ElementInstancesIntersecting(doc, curves, c, viewId)).ToList();
+	}
+
 	/// <summary>Every element of a category, types and instances.</summary>
 	public static List<RevitElement> Elements(Document doc, BuiltInCategory category)
 	{

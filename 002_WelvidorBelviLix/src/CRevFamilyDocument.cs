@@ -673,7 +673,7 @@ namespace Welvidor.BelviLix
             {
                 transaction = transaction2;
                 transaction.Start();
-                ForgeSupport.ForgeCalls.FamilyManager_AddParameter(this.m_familyDocument.FamilyManager, parameterName, group, type, isInstance);
+                Welvidor.RevitAPI.Unit.ForgeSupport.ForgeCalls.FamilyManager_AddParameter(this.m_familyDocument.FamilyManager, parameterName, group, type, isInstance);
                 transaction.Commit();
             }
             GC.KeepAlive(this);

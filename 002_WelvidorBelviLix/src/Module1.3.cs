@@ -102,7 +102,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool IsYesNoProperty(CRevCommandWrapper* commandWrapper, MrvProperty.CProperty* prop)
     {
-        return bdna(prop) == ForgeSupport.FParameterType.GetValue("YesNo");
+        return bdna(prop) == Welvidor.RevitAPI.Unit.ForgeSupport.FParameterType.GetId("YesNo");
     }
 
     [return: MarshalAs(UnmanagedType.U1)]

@@ -348,4 +348,8 @@ public enum CSharedParamId
 	m_ParamVavDeviceMinFlow = 1341,
 	m_ParamVavDeviceNormFlow = 1342,
 	systemCodeParam = 1343,
+	SpaceCoolDry = 1344,
+	SpaceHeatDry = 1345,
+	SpaceSupplyAirDry = 1346,
+	SpaceTotSensible = 1347,
 }

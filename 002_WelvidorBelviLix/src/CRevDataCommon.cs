@@ -64,7 +64,7 @@ namespace Welvidor.BelviLix
     public class ARevValidViewTypeAttribute : Attribute
     {
         Autodesk.Revit.DB.ViewType[] m_viewTypes;
-        public ARevValidViewTypeAttribute(Autodesk.Revit.DB.ViewType[] validViewTypes)
+        public ARevValidViewTypeAttribute(params Autodesk.Revit.DB.ViewType[] validViewTypes)
         {
             viewTypes = validViewTypes;
         }

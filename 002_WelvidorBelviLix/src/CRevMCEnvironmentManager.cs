@@ -128,6 +128,35 @@ namespace Welvidor.BelviLix
 		}
 
 		/// <summary>
+		/// Checks the command's environment demands in provider order, like initApplication; the
+		/// finite-scope one is kept for finishOperation, and the UI culture for restoreLanguage.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool initOperation(IRevEnvironmentDemandProvider demandProvider)
+		{
+			m_RevitCulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
+
+			foreach (IRevEnvironmentDemand demand in demandProvider.environmentDemands)
+			{
+				CRevOperationResult opResult = demand.checkDemand(m_document);
+				if (opResult == null)
+					return false;
+
+				if (!opResult.isOverallSuccess)
+				{
+					CRevResultMessage msg = opResult.lastResultMessage;
+					m_msgHandler.addMessage(msg.code, msg.message);
+					return false;
+				}
+
+				if (demand is IRevFiniteScopeDemand endScopeDemand)
+					m_endScopeDemand = endScopeDemand;
+			}
+
+			return true;
+		}
+
+		/// <summary>
 		/// Order matters: category support and the command wrapper are handled first, then the UI
 		/// culture is restored, and the end-scope demand is checked last.
 		/// </summary>

@@ -817,6 +817,9 @@ namespace Welvidor.BelviLix
         NoPropArray = 0,
         schematicPropArray = 1,
         ProductPropArray = 2,
+        ElvSystemDiagramSimulationRouting = 3,
+        RiserSwitchRoomsToCustomType = 4,
+        SchematicDiagramSimulationRouting = 5,
     }
 
     public enum PropertyUpdateMode : int

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Revit.Attributes;
-using BelviLix.Data;
 using Welvidor.BelviLix.Features.Calculation;
 using Welvidor.BelviLix.Interop.Calculation;
 using Welvidor.BelviLix.Command;

@@ -4,9 +4,6 @@ using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Features.Calculation;
 using Welvidor.BelviLix.Interop.Calculation;
 using Welvidor.BelviLix.Command;
-using BelviLix.Data;
-using Welvidor.BelviLix.Log;
-using MagiVwRes;
 using System.Runtime.InteropServices;
 
 namespace Welvidor.BelviLix

@@ -2,12 +2,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 
 using Welvidor;
-using Welvidor.Localization;
-using Welvidor.Model.Project;
-using Welvidor.ModelSystem;
 using Welvidor.BelviLix.Command;
-using Welvidor.BelviLix.PropertyArray;
-using Welvidor.BelviLix.Utility;
 using Welvidor.BelviLix;
 
 namespace Welvidor.BelviLix

@@ -2,9 +2,6 @@ using Welvidor;
 using Welvidor.BelviLix.Command;
 using Autodesk.Revit.Attributes;             // for attribute data
 using Autodesk.Revit.DB;
-using BelviLix.Data;
-using MagiVwRes;
-using BelviLix.ProjectData;
 
 namespace Welvidor.BelviLix
 {

@@ -3,7 +3,6 @@ using Autodesk.Revit.DB;
 
 using Welvidor;
 using Welvidor.BelviLix.Command;
-using Welvidor.BelviLix.PropertyArray;
 using Welvidor.BelviLix;
 
 namespace Welvidor.BelviLix

@@ -2,7 +2,6 @@ using BelviLix.Interoperations.Commands;
 using Welvidor.BelviLix;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
-using Welvidor.BelviLix.Log;
 
 namespace Welvidor.BelviLix
 {

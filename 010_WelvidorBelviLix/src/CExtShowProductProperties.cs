@@ -1,6 +1,4 @@
-using Welvidor.BelviLix.Features.ProductProperties;
 using Welvidor.BelviLix.Command;
-using Welvidor.BelviLix.Log;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 

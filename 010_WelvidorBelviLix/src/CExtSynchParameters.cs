@@ -1,10 +1,7 @@
 using System;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
-using BelviLix.Data;
 using Welvidor.BelviLix.Command;
-using Welvidor.BelviLix.Log;
-using MagiVwRes;
 using System.Runtime.InteropServices;
 
 namespace Welvidor.BelviLix

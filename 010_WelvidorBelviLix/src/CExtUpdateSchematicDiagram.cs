@@ -2,12 +2,8 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 
 using Welvidor.BelviLix.Command;
-using Welvidor.BelviLix.PropertyArray;
 using Welvidor.BelviLix;
 
-using Welvidor.Localization;
-using Welvidor.Model.Project;
-using Welvidor.ModelSystem;
 using Welvidor;
 
 namespace Welvidor.BelviLix

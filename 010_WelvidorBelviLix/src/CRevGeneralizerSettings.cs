@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using BelviLix.Data;
 using Welvidor;
 using Welvidor.BelviLix;
 using System.Runtime.InteropServices;

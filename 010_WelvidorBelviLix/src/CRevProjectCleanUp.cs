@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using MagiRvtResources;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Command;
-using MagiRvtResources;
 
 namespace Welvidor.BelviLix.Install
 {
@@ -18,5 +17,6 @@ namespace Welvidor.BelviLix.Install
     [ARevPropertyArray((PropertyArrayId)2, (PropertyArrayId)1)]
     public class CExtElectricalProductInstall : CExtProductInstall
     {
+        protected override ViewDiscipline defaultDiscipline => ViewDiscipline.Electrical;
     }// public class CExtElectricalProductInstall : BelviLix.Install.CExtProductInstall ...
 }// namespace BelviLix.Install

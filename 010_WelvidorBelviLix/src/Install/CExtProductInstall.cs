@@ -1,8 +1,5 @@
 using Autodesk.Revit.Attributes;
-using MagiRvtResources;
 using Autodesk.Revit.DB;
-using BelviLix.Data;
-using Welvidor.MagiQpd;
 
 namespace Welvidor.BelviLix.Install
 {

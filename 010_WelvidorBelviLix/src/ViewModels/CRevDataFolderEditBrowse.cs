@@ -1,6 +1,4 @@
-using BelviLix.Data;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Welvidor.BelviLix.ProductProperties;
 using System.IO;
 using System.Reflection;
 using System.Windows;

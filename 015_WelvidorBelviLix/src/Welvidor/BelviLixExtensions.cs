@@ -1,21 +1,13 @@
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Attributes;
-using System.Reflection.Metadata;
 
 
 namespace Welvidor
 {
 	namespace BelviLix
 	{
-		using BelviLix.Revit;
 		using BelviLix;
-		using BelviLix.Piping.Core;
-		using BelviLix.Duct.Core;
-		using BelviLix.ComponentSizing.Piping.Controls;
-		using BelviLix.ComponentSizing.Vent.Controls;
-		using BelviLix.Piping.FittingCalculation;
-		using BelviLix.Duct.FittingCalculation;
 
 		#region Extension loaders
 

@@ -16,7 +16,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
 	/// Base class for all calculations
 	/// Override various functions in the actual calculations
 	/// </summary>
-	public abstract class CRevCalculationBase
+	public abstract partial class CRevCalculationBase
 	{
 		/// <summary>
 		/// Internal part handling

@@ -1,12 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
-using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix.Command;
 using Welvidor.BelviLix.Features.External;
-using Welvidor.BelviLix.Features.Ventilation;
 using Welvidor.BelviLix.GUI.Utility;
 using Welvidor.BelviLix.Interfaces;
 
@@ -40,6 +37,10 @@ namespace Welvidor.BelviLix
                 if (environmentManager.initApplication(demands) && environmentManager.initProject() && environmentManager.initOperation(demands))
                 {
                     success = performCommandTasks();
+                }
+                else if (messageHandler.getResult().Count < 1)
+                {
+                    messageHandler.addMessage(22469, "Environment initialization failed");
                 }
             }
             finally
@@ -102,9 +103,6 @@ namespace Welvidor.BelviLix
                     return new ProjectWizard(m_uiApplication).Do();
                 case CommandId.GenericAHU:
                     return new GenericAHU(m_uiApplication).Do();
-                case CommandId.UpdateGenericDistributionBox:
-                    List<FamilyInstance> allBoxes = new FilteredElementCollector(m_uiDocument.Document).OfCategory(BuiltInCategory.OST_DuctFitting).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().ToList();
-                    return new GenericDistributionBoxUpdater(m_uiApplication, (int)CQpd.partClassId.CONNECTION_BOX, allBoxes).Do();
                 default:
                     Type command = GetType().Name.EndsWith("_Loader") ? GetType().BaseType : GetType();
                     return MrvApplication.RunCommand((int?)commandId ?? -1, command.Name.Substring("CExt".Length));

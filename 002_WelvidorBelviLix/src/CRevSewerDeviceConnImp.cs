@@ -9,10 +9,6 @@ using Autodesk.Revit.UI.Selection;
 using Welvidor.BelviLix.GUI.Views;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.RevitAPI.Common;
-using Welvidor.RevitAPI.Drainage;
-using Welvidor.RevitAPI.Duct;
-using Welvidor.RevitAPI.Route;
-using Welvidor.RevitAPI.Wizard;
 using Welvidor.WPFAPI.Views.Utils;
 using Binding = System.Windows.Data.Binding;
 

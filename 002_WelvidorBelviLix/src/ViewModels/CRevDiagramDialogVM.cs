@@ -6,7 +6,6 @@ using System.Runtime.ExceptionServices;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Utils;
 using Welvidor.WPFAPI.Utils;
-using Welvidor.WelvidorException;
 
 namespace Welvidor.BelviLix.ViewModels
 {

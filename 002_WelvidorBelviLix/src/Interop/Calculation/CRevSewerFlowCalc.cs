@@ -7,7 +7,6 @@ using Ace;
 using Welvidor.BelviLix.Interop.FlexNetwork;
 using Welvidor.BelviLix.Interop.ExchangeInterface;
 
-using Welvidor.PmUtils;
 
 // 25.50 #13940
 using Welvidor.RevitAPI;

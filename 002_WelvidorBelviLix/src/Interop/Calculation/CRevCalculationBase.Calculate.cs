@@ -15,7 +15,11 @@ namespace Welvidor.BelviLix.Interop.Calculation
 			if (!m_networkProvider.tryGetNetwork(ref network))
 				return false;
 
+			// A part work that cannot fetch its systems comes back null.
 			m_partWork = createPartWork(network);
+			if (m_partWork == null)
+				return false;
+
 			setExistingCalculationReportSettings();
 			setCalculationOptions();
 			setCalculationStandard();

@@ -1,5 +1,4 @@
 using Autodesk.Revit.Attributes;
-using System.Windows.Forms;
 
 namespace Welvidor.BelviLix
 {

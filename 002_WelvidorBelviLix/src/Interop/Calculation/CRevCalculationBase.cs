@@ -16,7 +16,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
 	/// Base class for all calculations
 	/// Override various functions in the actual calculations
 	/// </summary>
-	public abstract partial class CRevCalculationBase
+	public abstract class CRevCalculationBase
 	{
 		/// <summary>
 		/// Internal part handling

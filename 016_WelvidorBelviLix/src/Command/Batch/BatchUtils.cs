@@ -3,18 +3,14 @@ using Welvidor.BelviLix.Interop.Utils;
 
 namespace Welvidor.BelviLix.Command.Batch
 {
-    /// <summary>
-    /// Helpers shared by the batch commands.
-    /// </summary>
     public static class BatchUtils
     {
         /// <summary>
-        /// The log file of a batch command, named after it, in the application data folder's Batch
-        /// subfolder.
+        /// The log of a batch command, named after its title, in the add-in's data folder.
         /// </summary>
-        public static FileInfo DefaultLogFileLocation(string commandName)
+        public static FileInfo DefaultLogFileLocation(string title)
         {
-            return new FileInfo(Path.Combine(CRevAppUtils.applicationDataFolder(), "Batch", commandName + ".log"));
+            return new FileInfo(Path.Combine(CRevAppUtils.applicationDataFolder(), "Batch", title + ".log"));
         }
     }
 }

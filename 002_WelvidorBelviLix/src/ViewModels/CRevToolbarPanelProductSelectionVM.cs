@@ -108,7 +108,7 @@ namespace Welvidor.BelviLix.ViewModels
 			// With no ButtonClicked handler attached, the click is silently ignored.
 			if (base.ButtonClicked != null)
 			{
-				base.ButtonClicked(MState.Select);
+				base.ButtonClicked((int)CRevInstallationResult.SelectProduct);
 			}
 			GC.KeepAlive(this);
 		}
@@ -126,7 +126,7 @@ namespace Welvidor.BelviLix.ViewModels
 		{
 			if (base.ButtonClicked != null)
 			{
-				base.ButtonClicked(MState.ProductSimilar);
+				base.ButtonClicked((int)CRevInstallationResult.CreateSimilar);
 			}
 			GC.KeepAlive(this);
 		}

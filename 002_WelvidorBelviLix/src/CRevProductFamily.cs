@@ -346,6 +346,19 @@ namespace Welvidor.BelviLix
 			}
 		}
 		/// <summary>
+		/// Preview image of the product family, from its preview symbol.
+		/// </summary>
+		public virtual Image previewImage
+		{
+			get
+			{
+				Image result = m_rDoc.projectImageManager.loadPreviewImage((int)classification.partClassId, code, string.Empty, isMC, previewImageSymbol);
+				System.GC.KeepAlive(this);
+				return result;
+			}
+		}
+
+		/// <summary>
 		/// property for the preview symbol
 		/// </summary>
 		public Autodesk.Revit.DB.FamilySymbol previewImageSymbol

@@ -2,7 +2,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 
 using Welvidor.BelviLix.Command;
-using Welvidor.BelviLix.PropertyArray;
 using Welvidor.BelviLix;
 
 using Welvidor;

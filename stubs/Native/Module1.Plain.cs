@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-#pragma warning disable CS8500
 internal unsafe partial class Module1
 {
     internal static double AngleRadToDegree(double angle_rad)
@@ -48,14 +47,12 @@ internal unsafe partial class Module1
 
     internal static void bbfb(CObjArray* p)
     {
-        NativeHeap.Set(p, "count", 0);
+        p->count = 0;
     }
 
     internal static void bemd(CRoutingNotificationArray* target, CRoutingNotificationArray* source)
     {
-        int n = NativeHeap.Get<int>(source, "count");
-        for (int i = 0; i < n; i++) NativeHeap.Set(target, "item_" + i, NativeHeap.Get<IntPtr>(source, "item_" + i));
-        NativeHeap.Set(target, "count", n);
+        for (int i = 0; i < source->count; i++) NativeArrays.Add((CObjArray*)target, source->items[i]);
     }
 
     internal static double bbnu(CRoutePartSpacing* p)
@@ -90,7 +87,7 @@ internal unsafe partial class Module1
 
     internal static double beyc(CMrvDeviceInstallationInfo* p)
     {
-        return NativeHeap.Get<double>(p, "offset");
+        return p->m_offset.mm;
     }
 
     internal static CMrvDeviceInstallationInfo* beyb(CMrvDeviceInstallationInfo* p)
@@ -100,7 +97,7 @@ internal unsafe partial class Module1
 
     internal static CMrvSystem* betf(CMrvDeviceInstallationInfo* p)
     {
-        return NativeHeap.GetPtr<CMrvSystem>(p, "system0");
+        return p->m_system0;
     }
 
     internal static CMrvDeviceInstallationInfo* beyd(CMrvDeviceInstallationInfo* p)
@@ -110,7 +107,7 @@ internal unsafe partial class Module1
 
     internal static void beny(CRouteSettings* p, CRouteSettings.ConnectionType type)
     {
-        NativeHeap.Set(p, "connectionType", type);
+        p->m_connection = type;
     }
 
     internal static void bfdu(CRouteSettings* p, double a1)
@@ -125,7 +122,7 @@ internal unsafe partial class Module1
 
     internal static int bbeh(CObjArray* p)
     {
-        return NativeHeap.Get<int>(p, "count");
+        return p->count;
     }
 
     internal static CMrvClassification* bdci(CMrvClassificationArray* p)
@@ -219,6 +216,11 @@ internal unsafe partial class Module1
     {
     }
 
+    internal static double azlr(double degrees)
+    {
+        return degrees * Math.PI / 180.0;
+    }
+
     internal static char* bbee(CWsz* p)
     {
         return NativeMethods.wszChars(p);
@@ -274,8 +276,9 @@ internal unsafe partial class Module1
         return NativeHeap.Free(p);
     }
 
-    internal static void bemz(CRouteSettings* p, CRouteSettings* a1)
+    internal static void bemz(CRouteSettings* target, CRouteSettings* source)
     {
+        *target = *source;
     }
 
     internal static void* deleteSymbolModel(CMcSymbolModel* p, uint a1)
@@ -326,7 +329,7 @@ internal unsafe partial class Module1
 
     internal static int bblb(CMrvSystem* p)
     {
-        return NativeHeap.Get<int>(p, "bblb");
+        return p->getType();
     }
 
     internal static void* azln(MrvProperty.CMrvPropertyArray* p, int a1)
@@ -345,7 +348,7 @@ internal unsafe partial class Module1
 
     internal static int bblc(CWsz* a, CWsz* b)
     {
-        return string.CompareOrdinal(NativeHeap.Get<string>(a, "text", string.Empty), NativeHeap.Get<string>(b, "text", string.Empty));
+        return string.CompareOrdinal(a->ToString(), b->ToString());
     }
 
     internal static CWsz* bfex(void* device)
@@ -355,14 +358,12 @@ internal unsafe partial class Module1
 
     internal static void* bffc(CRoomDeviceArray* p, int index)
     {
-        return (void*)NativeHeap.Get<IntPtr>(p, "item_" + index);
+        return p->items[index];
     }
 
     internal static void bffd(CRoomDeviceArray* p, void* device)
     {
-        int n = NativeHeap.Get<int>(p, "count");
-        NativeHeap.Set(p, "item_" + n, (IntPtr)device);
-        NativeHeap.Set(p, "count", n + 1);
+        NativeArrays.Add((CObjArray*)p, device);
     }
 
     internal static int bffh(CMrvStfHandler* p, CWsz* a1, CWsz* a2, CWsz* a3, CWsz* a4)
@@ -377,9 +378,9 @@ internal unsafe partial class Module1
         return Math.Abs(value);
     }
 
-    internal static mrvDiscipline.disciplineId bdwf(CQpd.partClassId partClass)
+    internal static CQpd.disciplineId bdwf(CQpd.partClassId partClass)
     {
-        return NativeHeap.Get<mrvDiscipline.disciplineId>(null, "discipline_" + partClass, mrvDiscipline.disciplineId.NOT_SET);
+        return NativeHeap.Get<CQpd.disciplineId>(null, "discipline_" + partClass);
     }
 
     internal static double azcf(double degrees)
@@ -405,7 +406,7 @@ internal unsafe partial class Module1
 
     internal static double bewn(CMrvDeviceInstallationInfo* p)
     {
-        return NativeHeap.Get<double>(p, "offset");
+        return p->m_offset.mm;
     }
 
     internal static void* ayxw(CMcSymbolModel* p, uint a1)
@@ -525,7 +526,7 @@ internal unsafe partial class Module1
 
     internal static int bbrr(CGmPointArray* p)
     {
-        return NativeHeap.Get<int>(p, "count");
+        return ((CObjArray*)p)->count;
     }
 
     internal static void* deleteCalcOptions(CMrvSprinklerCalculationOptions* p, uint a1)
@@ -564,41 +565,36 @@ internal unsafe partial class Module1
 
     internal static bool bcfc(CMrvXwpNetwork* p)
     {
-        return NativeHeap.Get<bool>(p, "bcfc");
+        return p->m_error;
     }
 
     internal static void bcfb(CMrvXwpNetwork* p, HWND__* a1)
     {
     }
 
-    internal static bool bcnx(HWND__* p, CMrvDwpNetwork* a1)
+    internal static bool bcnx(HWND__* a0, CMrvDwpNetwork* a1)
     {
-        return NativeHeap.Get<bool>(p, "bcnx");
+        return a1->xnet.m_results;
     }
 
-    internal static bool bcnw(HWND__* p, CMrvDwpNetwork* a1, bool a2)
+    internal static bool bcnw(HWND__* a0, CMrvDwpNetwork* a1, bool a2)
     {
-        return NativeHeap.Get<bool>(p, "bcnw");
+        return a1->xnet.m_results;
     }
 
-    internal static bool bcnv(HWND__* p, CMrvDwpNetwork* a1, bool a2, short a3)
+    internal static bool bcnv(HWND__* a0, CMrvDwpNetwork* a1, bool a2, short a3)
     {
-        return NativeHeap.Get<bool>(p, "bcnv");
+        return a1->xnet.m_results;
     }
 
-    internal static bool bcnv(HWND__* p, CMrvDwpNetwork* a1, bool a2, int a3)
+    internal static bool bcnu(HWND__* a0, CMrvDwpNetwork* a1, bool a2, int a3)
     {
-        return NativeHeap.Get<bool>(p, "bcnv");
+        return a1->xnet.m_results;
     }
 
-    internal static bool bcnu(HWND__* p, CMrvDwpNetwork* a1, bool a2, int a3)
+    internal static bool bcnt(HWND__* a0, CMrvDwpNetwork* a1)
     {
-        return NativeHeap.Get<bool>(p, "bcnu");
-    }
-
-    internal static bool bcnt(HWND__* p, CMrvDwpNetwork* a1)
-    {
-        return NativeHeap.Get<bool>(p, "bcnt");
+        return a1->xnet.m_results;
     }
 
     internal static void bcns()
@@ -610,14 +606,14 @@ internal unsafe partial class Module1
         return NativeHeap.GetPtr<CQbase>(p, "qbase");
     }
 
-    internal static CMrvDwp* bcdq(CMrvDwpNetwork* p, long a1)
+    internal static CMrvDwp* bcdq(CMrvDwpNetwork* p, long calcId)
     {
-        return (CMrvDwp*)NativeHeap.Get<IntPtr>(p, $"bcdq_{a1}");
+        return (CMrvDwp*)p->xnet.find(calcId);
     }
 
     internal static CMrvDwp* bcpn(CMrvDwpNetwork* p)
     {
-        return (CMrvDwp*)NativeHeap.Get<IntPtr>(p, "bcpn");
+        return (CMrvDwp*)p->xnet.m_first;
     }
 
     internal static bool bcdn(CMrvXwp* p)
@@ -637,22 +633,22 @@ internal unsafe partial class Module1
 
     internal static int bcdl(CMrvXwp* p)
     {
-        return NativeHeap.Get<int>(p, "bcdl");
+        return (int)p->m_calcId;
     }
 
     internal static CMrvDwp* bcpl(CMrvDwp* p)
     {
-        return (CMrvDwp*)NativeHeap.Get<IntPtr>(p, "bcpl");
+        return (CMrvDwp*)p->xwp.m_next;
     }
 
-    internal static void* bcmb(CMrvXwp* p, int a1)
+    internal static void bcmb(CMrvXwp* p, int flag)
     {
-        return NativeHeap.Free(p);
+        p->m_flags |= (uint)flag;
     }
 
     internal static CMrvDwpConnectionPort* bcnj(CMrvDwpConnectionPortArray* p, int a1)
     {
-        return (CMrvDwpConnectionPort*)NativeHeap.Get<IntPtr>(p, $"bcnj_{a1}");
+        return (CMrvDwpConnectionPort*)((CObjArray*)p)->items[a1];
     }
 
     internal static char* bchw(CMrvDwpConnectionPort* p)
@@ -680,9 +676,9 @@ internal unsafe partial class Module1
         NativeHeap.Set(p, "standard", new string(standard));
     }
 
-    internal static void* bceo(CMrvXwp* p, uint a1)
+    internal static void bceo(CMrvXwp* p, uint flag)
     {
-        return NativeHeap.Free(p);
+        p->m_flags |= flag;
     }
 
     internal static void bcnm(CMrvDwpDevice* p, float a1)
@@ -703,19 +699,19 @@ internal unsafe partial class Module1
         NativeHeap.Set(p, "bcga", a1);
     }
 
-    internal static void MrvDeleteGasCalculationOptions(CMrvGasCalcOptions* p, uint a1)
+    internal static void MrvDeleteGasCalculationOptions(CMrvGasCalcOptions* p, uint flags)
     {
-        NativeHeap.Set(p, "MrvDeleteGasCalculationOptions", a1);
+        if ((flags & 1) != 0) NativeHeap.Free(p);
     }
 
-    internal static bool MrvCalculateGasNetwork(CMrvPwpNetwork* p, HWND__* a1, bool a2, bool a3, bool a4)
+    internal static bool MrvCalculateGasNetwork(CMrvPwpNetwork* p, HWND__* window, bool a2, bool a3, bool a4)
     {
-        return NativeHeap.Get<bool>(p, "MrvCalculateGasNetwork");
+        return p->calculate((IntPtr)window);
     }
 
     internal static bool MrvHasNetworkResults(CMrvXwpNetwork* p)
     {
-        return NativeHeap.Get<bool>(p, "results");
+        return p->m_results;
     }
 
     internal static void MrvUpdateNetworkResults(CMrvXwpNetwork* p, HWND__* a1)
@@ -729,7 +725,7 @@ internal unsafe partial class Module1
 
     internal static CMrvPwp* MrvNetworkFirst(CMrvPwpNetwork* p)
     {
-        return NativeHeap.GetPtr<CMrvPwp>(p, "first");
+        return (CMrvPwp*)p->xnet.m_first;
     }
 
     internal static bool MrvNdmIsModelLess(CMrvXwp* p)
@@ -739,17 +735,17 @@ internal unsafe partial class Module1
 
     internal static CMrvPwp* MrvNetworkNext(CMrvPwp* p)
     {
-        return NativeHeap.GetPtr<CMrvPwp>(p, "next");
+        return (CMrvPwp*)p->xwp.m_next;
     }
 
     internal static long MrvDwpId(CMrvXwp* p)
     {
-        return NativeHeap.Get<long>(p, "MrvDwpId");
+        return p->m_calcId;
     }
 
-    internal static bool bdao(CMrvPwpNetwork* p, HWND__* a1)
+    internal static bool bdao(CMrvPwpNetwork* p, HWND__* window)
     {
-        return NativeHeap.Get<bool>(p, "bdao");
+        return p->calculate((IntPtr)window);
     }
 
     internal static void* deleteProjectQb(CMrvProjectQb* p, uint a1)
@@ -757,14 +753,14 @@ internal unsafe partial class Module1
         return NativeHeap.Free(p);
     }
 
-    internal static void MrvDeleteWaterSizingOptions(CMrvWaterSizingOptions* p, uint a1)
+    internal static void MrvDeleteWaterSizingOptions(CMrvWaterSizingOptions* p, uint flags)
     {
-        NativeHeap.Set(p, "MrvDeleteWaterSizingOptions", a1);
+        if ((flags & 1) != 0) NativeHeap.Free(p);
     }
 
-    internal static bool MrvCalculateWaterSizingProper(CMrvPwpNetwork* p, HWND__* a1, bool a2, bool a3, bool a4)
+    internal static bool MrvCalculateWaterSizingProper(CMrvPwpNetwork* p, HWND__* window, bool a2, bool a3, bool a4)
     {
-        return NativeHeap.Get<bool>(p, "MrvCalculateWaterSizingProper");
+        return p->calculate((IntPtr)window);
     }
 
     internal static void* azld(CMrvPipeSizingOptions* p, uint a1)
@@ -772,19 +768,19 @@ internal unsafe partial class Module1
         return NativeHeap.Free(p);
     }
 
-    internal static bool MrvCalculateWpNetwork(CMrvDwpNetwork* p, HWND__* a1, bool a2, bool a3, bool a4, bool a5, bool a6, bool a7)
+    internal static bool MrvCalculateWpNetwork(CMrvDwpNetwork* p, HWND__* window, bool a2, bool a3, bool a4, bool a5, bool a6, bool a7)
     {
-        return NativeHeap.Get<bool>(p, "MrvCalculateWpNetwork");
+        return p->xnet.calculate((IntPtr)window);
     }
 
-    internal static CMrvDwp* MrvElementById(CMrvDwpNetwork* p, long a1)
+    internal static CMrvDwp* MrvElementById(CMrvDwpNetwork* p, long calcId)
     {
-        return (CMrvDwp*)NativeHeap.Get<IntPtr>(p, $"MrvElementById_{a1}");
+        return (CMrvDwp*)p->xnet.find(calcId);
     }
 
-    internal static void MrvModifyFlag(CMrvXwp* p, uint a1)
+    internal static void MrvModifyFlag(CMrvXwp* p, uint flag)
     {
-        NativeHeap.Set(p, "MrvModifyFlag", a1);
+        p->m_flags |= flag;
     }
 
     internal static void* azjq(CMrvSprinklerCalculationOptions* p, uint a1)

@@ -5,6 +5,9 @@ namespace Welvidor.RevitCommonUtils;
 
 public abstract partial class CBaseParameter : IDisposable
 {
+	/// <summary>A Revit parameter in the wrapper.</summary>
+	public static implicit operator CBaseParameter(Autodesk.Revit.DB.Parameter parameter) => parameter == null ? null : new CParameter(parameter);
+
 	public abstract string name { get; }
 
 	public abstract bool hasValue { get; }

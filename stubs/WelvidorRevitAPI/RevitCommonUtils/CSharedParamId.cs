@@ -352,4 +352,5 @@ public enum CSharedParamId
 	SpaceHeatDry = 1345,
 	SpaceSupplyAirDry = 1346,
 	SpaceTotSensible = 1347,
+	SheetSwbSchemaDirParam = 1348,
 }

@@ -26,6 +26,10 @@ public readonly partial struct ParameterKey
 
 	public static implicit operator ParameterKey(PredefParamId id) => new ParameterKey(Guid.Empty, id.ToString(), BuiltInParameter.INVALID);
 
+	public static implicit operator ParameterKey(CBuiltinParamId id) => new ParameterKey(Guid.Empty, id.ToString(), BuiltInParameter.INVALID);
+
+	public static implicit operator ParameterKey(CMagiParamIds id) => new ParameterKey(Guid.Empty, id.ToString(), BuiltInParameter.INVALID);
+
 	public static implicit operator ParameterKey(string name) => new ParameterKey(Guid.Empty, name, BuiltInParameter.INVALID);
 
 	public static implicit operator ParameterKey(BuiltInParameter id) => new ParameterKey(Guid.Empty, null, id);

@@ -25,6 +25,9 @@ public static partial class ElementIter
 		return (viewId == null ? new FilteredElementCollector(doc) : new FilteredElementCollector(doc, viewId)).ToElements();
 	}
 
+	/// <summary>A placed element: not a type and not a family (which carries its category too).</summary>
+	private static bool isInstance(RevitElement e) => !(e is ElementType) && !(e is RevitFamily);
+
 	private static bool isOf(RevitElement e, BuiltInCategory category)
 	{
 		return e.Category != null && e.Category.Id.GetValue() == (long)category;
@@ -33,13 +36,13 @@ public static partial class ElementIter
 	/// <summary>Instances (not types) of a category.</summary>
 	public static List<RevitElement> ElementInstances(Document doc, BuiltInCategory category)
 	{
-		return all(doc).Where(e => !(e is ElementType) && isOf(e, category)).ToList();
+		return all(doc).Where(e => isInstance(e) && isOf(e, category)).ToList();
 	}
 
 	/// <summary>Instances of a category that the view shows.</summary>
 	public static List<RevitElement> ElementInstances(Document doc, BuiltInCategory category, ElementId viewId)
 	{
-		return all(doc, viewId).Where(e => !(e is ElementType) && isOf(e, category)).ToList();
+		return all(doc, viewId).Where(e => isInstance(e) && isOf(e, category)).ToList();
 	}
 
 	public static List<RevitElement> ElementInstances(Document doc, IEnumerable<BuiltInCategory> categories)
@@ -50,14 +53,14 @@ public static partial class ElementIter
 	public static List<RevitElement> ElementInstances(Document doc, IEnumerable<BuiltInCategory> categories, ElementId viewId)
 	{
 		var set = new HashSet<BuiltInCategory>(categories);
-		return all(doc, viewId).Where(e => !(e is ElementType) && e.Category != null && set.Contains(e.Category.Id.GetCategoryValue())).ToList();
+		return all(doc, viewId).Where(e => isInstance(e) && e.Category != null && set.Contains(e.Category.Id.GetCategoryValue())).ToList();
 	}
 
 	/// <summary>Instances of the categories; direct shapes only when allowed.</summary>
 	public static List<RevitElement> ElementInstances(Document doc, IEnumerable<BuiltInCategory> categories, bool allowDirectShapes)
 	{
 		var set = new HashSet<BuiltInCategory>(categories);
-		return all(doc).Where(e => !(e is ElementType) && e.Category != null && set.Contains(e.Category.Id.GetCategoryValue())
+		return all(doc).Where(e => isInstance(e) && e.Category != null && set.Contains(e.Category.Id.GetCategoryValue())
 			&& (allowDirectShapes || !(e is DirectShape))).ToList();
 	}
 
@@ -74,7 +77,7 @@ public static partial class ElementIter
 		var result = new List<RevitElement>();
 		foreach (RevitElement e in all(doc))
 		{
-			if (e is ElementType)
+			if (!isInstance(e))
 				continue;
 			BoundingBoxXYZ box = e.get_BoundingBox(null);
 			if (box != null && box.Min.X <= point.X && point.X <= box.Max.X && box.Min.Y <= point.Y && point.Y <= box.Max.Y

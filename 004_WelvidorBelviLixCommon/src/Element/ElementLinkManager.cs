@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Data.Serialization;
+using Welvidor.RevitAPI.ExtStorage;
 using Welvidor.RevitCommonUtils;
 using Welvidor.BelviLix.Interop.Utils;
 using System.Reflection;

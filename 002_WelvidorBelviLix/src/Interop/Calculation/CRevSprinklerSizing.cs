@@ -13,7 +13,6 @@ using CADInteropMrv;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Interop.ExchangeInterface;
 
-using Welvidor.PmUtils;
 using Welvidor.BelviLix.Common;
 
 

@@ -8,6 +8,7 @@ using Welvidor.RevitAPI.Geometry;
 #else
 using System.Windows.Forms;
 #endif
+using View = Autodesk.Revit.DB.View;
 
 namespace Welvidor.BelviLix
 {

@@ -1,7 +1,5 @@
 using Autodesk.Revit.Attributes;
-using MagiRvtResources;
 using Autodesk.Revit.DB;
-using BelviLix.Data;
 
 namespace Welvidor.BelviLix.Install
 {

@@ -47,7 +47,7 @@ namespace Welvidor.BelviLix.Command.Batch
 
                 // Items with no command or that fail IsValid are dropped and do not count toward
                 // the all-failed comparison.
-                var itemList = items.Where(bi => bi.Command != null && bi?.IsValid() == true).ToList();
+                var itemList = items.Where(bi => bi?.Command != null && bi.IsValid()).ToList();
 
                 MTrace.WriteLine(MTrace.Note, $"Items left:  {itemList.Count}.");
                
@@ -109,7 +109,7 @@ namespace Welvidor.BelviLix.Command.Batch
                 // of the batch.
                 int queueCount = 0;
 
-                var itemList = items.Where(bi => bi.Command != null && bi?.IsValid() == true).ToList();
+                var itemList = items.Where(bi => bi?.Command != null && bi.IsValid()).ToList();
 
                 MTrace.WriteLine(MTrace.Note, $"Items left:  {itemList.Count}.");
 

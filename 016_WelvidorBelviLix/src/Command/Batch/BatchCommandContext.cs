@@ -4,11 +4,8 @@ using System.IO;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 
-using Welvidor.BelviLix.MEP;
-using Welvidor.BelviLix.MEP.SystemVariable;
 using Welvidor.BelviLix.Common.Utility.Misc;
 using Welvidor.BelviLix.Interop.Utils;
-using Welvidor.BelviLix.Model;
 
 using Welvidor.BelviLix.Interfaces;
 

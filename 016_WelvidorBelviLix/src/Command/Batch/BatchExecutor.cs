@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using Welvidor.BelviLix.Model;
 using Welvidor.BelviLix.Interop.Utils;
 using Welvidor.BelviLix.Common.Utility.Misc;
 

@@ -2,10 +2,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Welvidor.BelviLix.CrevElSr;
-using Welvidor.BelviLix.RevitAPI;
-using WelvidorResource;
-using WelvidorResource.BelviLix.enums;
 
 namespace Welvidor.BelviLix.Features.Common
 {

@@ -4,16 +4,13 @@ using System.Reflection;
 using System.Windows.Media;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Welvidor.BelviLix.FS;
 using Welvidor.BelviLix.GUI.Views;
 using Welvidor.BelviLix.Interop.Utils;
-using Welvidor.BelviLix.RevitAPI;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
 using Welvidor.WPFAPI.Views.Utils;
 using Welvidor.WPFAPI.ViewModels;
-using WelvidorResource;
 using Color = Autodesk.Revit.DB.Color;
 
 namespace Welvidor.BelviLix.Features.Common

@@ -4,13 +4,9 @@ using System.Reflection;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
-using Welvidor.BelviLix.HMIInterface.Operational;
 using Welvidor.BelviLix.Interop.Utils;
-using Welvidor.BelviLix.QPDInterface;
-using Welvidor.BelviLix.RevitAPI;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
-using WelvidorResource;
 
 namespace Welvidor.BelviLix.Features.Common
 {

@@ -7,7 +7,6 @@ using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Features.Common;
 using Welvidor.BelviLix.GUI;
 using Welvidor.BelviLix.GUI.Utility;
-using Welvidor.BelviLix.Interop.BelviLix_UI;
 using Welvidor.BelviLix.Interop.Utils;
 using Welvidor.BelviLix.Master;
 using Welvidor.RevitAPI.Common;

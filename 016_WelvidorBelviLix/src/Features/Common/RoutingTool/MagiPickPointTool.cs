@@ -12,7 +12,6 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Forms;
 using WF= System.Windows.Forms;
-using BelviLix_for_Revit_UI;
 using View = Autodesk.Revit.DB.View;
 
 namespace Welvidor.BelviLix.Features.Common.RoutingTool

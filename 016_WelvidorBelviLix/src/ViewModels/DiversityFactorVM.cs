@@ -1,4 +1,3 @@
-using Welvidor.BelviLix.Model;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Utils;

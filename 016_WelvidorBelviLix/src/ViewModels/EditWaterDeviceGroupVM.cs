@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Data;
 
 using Autodesk.Revit.DB;
-using Welvidor.BelviLix.CommonForDataItems.Interfaces;
 using Welvidor.BelviLix.GUI.Interfaces;
 using Welvidor.BelviLix.GUI.ViewModels;
 using Welvidor.WPFAPI.Message;

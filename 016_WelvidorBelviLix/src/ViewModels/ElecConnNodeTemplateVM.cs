@@ -5,8 +5,6 @@ using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.Utils;
  
 using CRevStr = Welvidor.BelviLix.CRevString;
-using Welvidor.BelviLix.CommonForDataItems;
-using Welvidor.BelviLix.CommonForDataItems.Source;
 using Welvidor.BelviLix.Features.Electrical;
 
 namespace Welvidor.BelviLix.ViewModels

@@ -1,5 +1,4 @@
 using Welvidor.BelviLix;
-using Welvidor.BelviLix.Model;
 using Welvidor.BelviLix.Utils;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;

@@ -13,6 +13,7 @@ using RevitFamilyInstance = Autodesk.Revit.DB.FamilyInstance;
 using RevitMechanicalSystem = Autodesk.Revit.DB.Mechanical.MechanicalSystem;
 
 namespace Welvidor.RevitAPI.Element;
+using View = Autodesk.Revit.DB.View;
 using Element = Autodesk.Revit.DB.Element;
 
 using Document = Autodesk.Revit.DB.Document;
@@ -118,6 +119,12 @@ public static partial class ElementIter
 			}
 		}
 		return result;
+	}
+
+	/// <summary>Instances of the categories in the view whose bounding box meets the box of one of the curves.</summary>
+	public static List<Element> ElementInstancesIntersecting(Document doc, CurveArray curves, IEnumerable<BuiltInCategory> categories, ElementId viewId)
+	{
+		return categories.SelectMany(c => ElementInstancesIntersecting(doc, curves, c, viewId)).ToList();
 	}
 
 	/// <summary>Every element of a category, types and instances.</summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.BelviLix.Log;
 using Welvidor.BelviLix.GUI;
 using Welvidor.BelviLix.GUI.Interfaces.Markers;
 using Welvidor.BelviLix.Features.Electrical;

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Welvidor.BelviLix.Log;
 using Welvidor.BelviLix.GUI;
 using Welvidor.BelviLix.Features;
-using Welvidor.BelviLix.Features.Bendsymbol;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
-using Welvidor.BelviLix.Features.Placementrule;
 using Welvidor.BelviLix.Utils;
 using System.Windows;
 

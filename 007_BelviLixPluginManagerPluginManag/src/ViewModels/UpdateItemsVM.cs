@@ -13,7 +13,6 @@ namespace BelviLix.PluginManager.PluginManagerWPF.ViewModels
     using PluginManagerLib;
     using PluginManagerLib.Properties;
     using PluginManagerWPF.Models;
-    using PluginManagerWPF.Models.Composition;
     using PluginManagerWPF.Utils;
     using PluginManagerWPF.Views;
     using static BelviLix.PluginManager.PluginManagerWPF.Models.SettingsStorage;
@@ -31,6 +30,24 @@ namespace BelviLix.PluginManager.PluginManagerWPF.ViewModels
         private UpdateProgressBarDelegate updatePbDelegate;
 
         private UpdateWindowDelegate updateWinDelegate, updateWinLabelDelegate;
+
+        /// <summary>
+        /// The progress bar of the window and the update-check window are set through the delegates
+        /// (their Dispatcher.Invoke calls); the settings command opens ChangeSettingsWPF.
+        /// </summary>
+        public UpdateItemsVM(UpdateItemsWPF updateItemsWPF, PluginLoader pluginLoader)
+        {
+            this.updateItemsWPF = updateItemsWPF;
+            this.pluginLoader = pluginLoader;
+            this.updateCheckInProgress = new UpdateCheckInProgressWPF();
+            this.updatePbDelegate = updateItemsWPF.LoadingProgressBar.SetValue;
+            this.updateWinDelegate = this.updateCheckInProgress.SetValue;
+            this.updateWinLabelDelegate = this.updateCheckInProgress.SetValue;
+            this.PluginUpdates = new PluginUpdates();
+            this.Settings = new CRelayCommand(this.ExecuteSettings);
+            this.LoadingInProgress = Visibility.Hidden;
+            this.NewsVisible = Visibility.Visible;
+        }
         public CRelayCommand Settings { get; set; }
         public string CurrentSolution { get; set; }
         public SettingsStorage SettingsStorage { get; set; }

@@ -1,0 +1,7 @@
+namespace BelviLix.PluginManager.PluginManagerLib
+{
+    public enum Issue
+    {
+        ALL_ISSUES
+    }
+}

@@ -1,0 +1,10 @@
+namespace BelviLix.PluginManager.PluginManagerWPF.Views
+{
+    public partial class ErrorDialogWPF
+    {
+        public ErrorDialogWPF()
+        {
+            InitializeComponent();
+        }
+    }
+}

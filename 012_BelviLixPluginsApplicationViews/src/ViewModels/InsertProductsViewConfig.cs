@@ -1,0 +1,7 @@
+namespace BelviLix.Plugins.Application.ViewModels
+{
+    public class InsertProductsViewConfig
+    {
+        public bool ShowSymbolSelection { get; set; }
+    }
+}

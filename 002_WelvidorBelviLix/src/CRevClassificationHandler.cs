@@ -4,12 +4,8 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Welvidor;
 using Welvidor.RevitAPI.Communication;
-using Welvidor.RevitAPI.Placing;
-using Welvidor.RevitAPI.Utilities;
 using BelviLix;
 using Ionic.Zip;
-using Welvidor.ClashInterface;
-using Welvidor.RevitAPI.Utilities.Exceptions;
 using System.Runtime.InteropServices;
 using System.Linq;
 

@@ -6,11 +6,8 @@ using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Common.Geometry;
 using Welvidor.BelviLix.Common.Geometry.OperationArea;
-using Welvidor.RevitAPI.Xml;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.Message;
-using Welvidor.RevitAPI.Log;
-using Welvidor.RevitAPI.Value;
 using Welvidor.BelviLix.ViewModels;
 using System.Linq;
 

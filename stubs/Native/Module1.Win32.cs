@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-#pragma warning disable CS8500
 internal unsafe partial class Module1
 {
     [DllImport("user32.dll")]
@@ -13,7 +12,7 @@ internal unsafe partial class Module1
     internal static extern long SendMessageW(HWND__* hWnd, uint msg, ulong wParam, long lParam);
 
     [DllImport("kernel32.dll")]
-    internal static extern int MultiByteToWideChar(uint codePage, uint flags, sbyte* str, int count, char* wide, int wideCount);
+    internal static extern int MultiByteToWideChar(uint codePage, uint flags, sbyte* str, int count, long wide, int wideCount);
 
     [DllImport("user32.dll")]
     internal static extern int SetCursorPos(int x, int y);

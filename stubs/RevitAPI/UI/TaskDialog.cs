@@ -18,6 +18,7 @@ public partial class TaskDialog
 		return (buttons & TaskDialogCommonButtons.Ok) != 0 ? TaskDialogResult.Ok : TaskDialogResult.Close;
 	}
 
+	/// <summary>The host has no screen: the dialog is answered with its default button.</summary>
 	public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons, TaskDialogResult defaultButton)
 	{
 		Console.WriteLine($"[TaskDialog] {title}: {mainInstruction} ({buttons}) -> {defaultButton}");

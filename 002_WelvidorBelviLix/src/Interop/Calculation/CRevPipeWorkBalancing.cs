@@ -2,12 +2,10 @@ using System;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB;
-using Welvidor.Networking;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Common.DocumentData;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
-using Welvidor.Graphic3d;
 using System.Windows;
 using Welvidor.BelviLix.Vectors;
 
@@ -81,14 +79,14 @@ namespace Welvidor.BelviLix.Interop.Calculation
 
             // Warning limits are set before balancing so the results are checked against them.
             pipeWork.setBalancingWarningLimits();
-            ret = pipeWork.calculationNetwork().balance(GalbeFenModule.activeAddIn.WindowHandle);
+            ret = pipeWork.calculationNetwork()->balance(GalbeFenModule.activeAddIn.WindowHandle);
             if (!ret)
             {
-                if (pipeWork.calculationNetwork().calculationError())
+                if (pipeWork.calculationNetwork()->calculationError())
                 {
                     // Error dialog shows only for a calculation error; the results view is shown
                     // on every failure.
-                    pipeWork.calculationNetwork().showError(GalbeFenModule.activeAddIn.WindowHandle);
+                    pipeWork.calculationNetwork()->showError(GalbeFenModule.activeAddIn.WindowHandle);
                 }
                 pipeWork.showNetworkResults(m_uiApp, 0, false, true);
                 GC.KeepAlive(this);

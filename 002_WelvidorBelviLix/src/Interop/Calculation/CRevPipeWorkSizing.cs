@@ -2,12 +2,10 @@ using System;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB;
-using Welvidor.Networking;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Common.DocumentData;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
-using Welvidor.Graphic3d;
 using System.Windows;
 using Welvidor.BelviLix.Vectors;
 
@@ -73,12 +71,12 @@ namespace Welvidor.BelviLix.Interop.Calculation
             bool ret;
 
             // Sizing uses calculate rather than balance; a false result means failure or cancel.
-            ret = pipeWork.calculationNetwork().calculate(GalbeFenModule.activeAddIn.WindowHandle, true, true, false);
+            ret = pipeWork.calculationNetwork()->calculate(GalbeFenModule.activeAddIn.WindowHandle, true, true, false);
             if (!ret)
             {
-                if (pipeWork.calculationNetwork().calculationError())
+                if (pipeWork.calculationNetwork()->calculationError())
                 {
-                    pipeWork.calculationNetwork().showError(GalbeFenModule.activeAddIn.WindowHandle);
+                    pipeWork.calculationNetwork()->showError(GalbeFenModule.activeAddIn.WindowHandle);
                 }
                 // Results view is shown on every failure, even without a calculation error.
                 pipeWork.showNetworkResults(m_uiApp, 0, false, true);

@@ -1,7 +1,7 @@
 // Replaces Welvidor.WPFAPI's IItemVM (maker's WPF library): a selectable list item with an id.
 namespace Welvidor.WPFAPI.ViewModels.Interfaces
 {
-    public interface IItemVM
+    public partial interface IItemVM
     {
         long Id { get; }
 

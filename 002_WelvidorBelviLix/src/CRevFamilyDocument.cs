@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using Welvidor.RevitAPI.Element;
-using Welvidor.RevitAPI.FamilyDocument;
 using Welvidor.RevitAPI.Unit;
 using Welvidor.RevitCommonUtils;
 using Welvidor.BelviLix.Common.Element;
@@ -674,7 +673,7 @@ namespace Welvidor.BelviLix
             {
                 transaction = transaction2;
                 transaction.Start();
-                ForgeSupport.ForgeCalls.FamilyManager_AddParameter(this.m_familyDocument.FamilyManager, parameterName, group, type, isInstance);
+                Welvidor.RevitAPI.Unit.ForgeSupport.ForgeCalls.FamilyManager_AddParameter(this.m_familyDocument.FamilyManager, parameterName, group, type, isInstance);
                 transaction.Commit();
             }
             GC.KeepAlive(this);

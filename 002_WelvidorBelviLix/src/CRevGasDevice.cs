@@ -4,7 +4,6 @@ using BelviLix_for_Revit_UI;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Common;
 using Welvidor.RevitAPI.Common;
-using Welvidor.RevitAPI.ElectricalElement.ElementCategoryTranslator;
 using Welvidor.RevitCommonUtils;
 using System;
 using System.Runtime.CompilerServices;

@@ -3,7 +3,6 @@ using CQpd;
 using BelviLix_for_Revit_UI;
 using Welvidor.BelviLix.Common;
 using Welvidor.RevitAPI.Common;
-using Welvidor.RevitAPI.Shared;
 using Welvidor.RevitCommonUtils;
 using System;
 using System.Runtime.CompilerServices;

@@ -22,12 +22,15 @@ namespace Welvidor.BelviLix.ViewModels
 
         public string Caption { get; }
         public string Source1 { get; }
-        public string Source2 { get; }
+        public string Source2 { get; set; }
 
         public AdWindows.GridColumn.ColumnRoleType Role { get; set; }
         public Color CellColor1 { get; set; }
         public Color CellColor2 { get; set; }
         public bool UseImageTemplate { get; set; }
+
+        /// <summary>Whether the cells of Source1 and Source2 are set side by side for comparing.</summary>
+        public bool CellComparisonHiglight { get; set; }
 
         public bool IsChecked
         {

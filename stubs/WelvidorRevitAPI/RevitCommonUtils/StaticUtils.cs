@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Microsoft.Win32;
 
@@ -75,5 +76,22 @@ public static partial class StaticUtils
 		{
 		}
 		return false;
+	}
+
+	/// <summary>The connector data of the family, read from a placed instance of one of its types; null when none is placed.</summary>
+	public static CConnectorInfoArray familyConnectorData(Family family)
+	{
+		FamilyInstance instance = new FilteredElementCollector(family.Document).ToElements().OfType<FamilyInstance>()
+			.FirstOrDefault(i => i.Symbol?.Family?.Id == family.Id && i.MEPModel?.ConnectorManager != null);
+		if (instance == null)
+			return null;
+		CConnectorInfoArray result = new CConnectorInfoArray();
+		foreach (Connector c in instance.MEPModel.ConnectorManager.Connectors)
+		{
+			bool primary = c.GetMEPConnectorInfo().IsPrimary;
+			bool electrical = c.Domain == Domain.DomainElectrical;
+			result.connectorInfoSet.Add(new CConnectorInfo(c.Id, primary, electrical && primary, electrical && !primary));
+		}
+		return result;
 	}
 }

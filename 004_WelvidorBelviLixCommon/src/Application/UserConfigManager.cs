@@ -65,7 +65,7 @@ namespace Welvidor.BelviLix.Common.Application
                 {
                     userConfig = SerializeXmlBase.FromXmlFile<UserConfig>(configFilePath);
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     MTrace.WriteLine(MTrace.Error, "UserConfig file open failed: " + e.Message);
                 }
@@ -77,7 +77,7 @@ namespace Welvidor.BelviLix.Common.Application
                 {
                     userConfig.SaveToFile(configFilePath);
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     MTrace.WriteLine(MTrace.Error, "UserConfig file initialization failed: " + e.Message);
                 }

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Geometry;
-using Welvidor.RevitAPI.Parameter;
 
 namespace Welvidor.BelviLix.Common.Geometry
 {

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Welvidor.RevitAPI.View;
 using System;
 
 namespace Welvidor.BelviLix.Common.View

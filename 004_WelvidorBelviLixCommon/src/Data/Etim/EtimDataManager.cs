@@ -118,7 +118,7 @@ namespace Welvidor.BelviLix.Common.Data.Etim
                     MTrace.WriteLine(MTrace.Error, "UpdateDataAsync: Task was cancelled (timeout)");
                     return;
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     SetResultMessage(product?.ApiElement, EtimUpdateStatus.DataFetchFailed);
                     waitFinishHandle?.Set();

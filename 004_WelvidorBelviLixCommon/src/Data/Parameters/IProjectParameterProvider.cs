@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 using Welvidor.BelviLix.Common.Project;
-using Welvidor.RevitAPI.Parameter;
 using System.Collections.Generic;
 
 namespace Welvidor.BelviLix.Common.Data.Parameters

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Utility.IO;
-using Welvidor.RevitAPI.Database;
 using Welvidor.RevitCommonUtils;
 using System.Xml.Serialization;
 

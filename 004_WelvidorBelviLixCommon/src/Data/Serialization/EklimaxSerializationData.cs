@@ -1,6 +1,4 @@
 using Welvidor.RevitAPI.Common;
-using Welvidor.RevitAPI.Parameter;
-using Welvidor.RevitAPI.Wpf.Parameter;
 
 namespace Welvidor.BelviLix.Common.Data.Serialization
 {

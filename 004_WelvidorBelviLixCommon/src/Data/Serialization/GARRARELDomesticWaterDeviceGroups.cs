@@ -163,7 +163,7 @@ public class DomesticWaterDeviceGroup : ICloneable
 /// Defines a Device in a domestic water group
 /// </summary>
 [XmlType(TypeName="Device")]
-public class DomesticWaterDevice : IEquatable<DomesticWaterDevice>, IEquatable<Element>
+public class DomesticWaterDevice : IEquatable<DomesticWaterDevice>, IEquatable<Autodesk.Revit.DB.Element>
 {
     /// <summary>
     /// Device entry; only Id and UniqueId reach the XML, everything else is filled at run time.
@@ -227,7 +227,7 @@ public class DomesticWaterDevice : IEquatable<DomesticWaterDevice>, IEquatable<E
     /// Updates the device based on information in the Revit element
     /// </summary>
     /// <param name="elem">The element to use in the device data update</param>
-    public virtual void UpdateElementData(Element elem)
+    public virtual void UpdateElementData(Autodesk.Revit.DB.Element elem)
     {
         // Only one update is allowed per instance, so the hash code cannot change once it has been
         // handed out.
@@ -264,7 +264,7 @@ public class DomesticWaterDevice : IEquatable<DomesticWaterDevice>, IEquatable<E
     #endregion
 
     #region Implementation of IEquatable<Element>
-    public bool Equals(Element other)
+    public bool Equals(Autodesk.Revit.DB.Element other)
     {
         if (other == null)
             return false;
@@ -288,7 +288,7 @@ public class DomesticWaterDevice : IEquatable<DomesticWaterDevice>, IEquatable<E
             return Equals((DomesticWaterDevice)obj);
 
         // Matches only the exact Element type, not Revit subclasses of it.
-        return obj.GetType() == typeof(Element) && Equals((Element) obj);
+        return obj.GetType() == typeof(Autodesk.Revit.DB.Element) && Equals((Autodesk.Revit.DB.Element) obj);
     }
 
     /// <summary>

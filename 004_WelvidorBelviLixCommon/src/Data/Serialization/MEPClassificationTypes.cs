@@ -1,6 +1,5 @@
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix.Common.Utility.IO;
-using Welvidor.RevitAPI.Database;
 using Welvidor.RevitCommonUtils;
 using System;
 using System.Xml;

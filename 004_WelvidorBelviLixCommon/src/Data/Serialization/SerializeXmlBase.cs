@@ -128,7 +128,7 @@ public class SerializeXmlBase
 
         }
 
-        catch(Exception e)
+        catch(System.Exception e)
         {
             if( e is DirectoryNotFoundException )
                 return FileStatus.LocationInaccessible;
@@ -198,7 +198,7 @@ public class SerializeXmlBase
             Directory.CreateDirectory(Path.GetDirectoryName(filePath));
             return true;
         }
-        catch(Exception )
+        catch(System.Exception )
         {
             return false;
         }

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
 using Welvidor.BelviLix.Common.Utility;
-using Welvidor.BelviLix.Common.ExtensibleStorage;
-using Welvidor.BelviLix.Common.ExtensibleStorage.Serialization;
 
 using Welvidor.RevitAPI.Geometry;
 using Welvidor.RevitAPI.Utility;
@@ -47,7 +45,7 @@ namespace Welvidor.BelviLix.Common.Geometry.OperationArea
 
         public FamilyInstance Instance { get; private set; }
 
-        public View TargetView => Instance?.Document?.ActiveView;
+        public Autodesk.Revit.DB.View TargetView => Instance?.Document?.ActiveView;
 
         /// <summary>
         /// Each call builds new objects; the position in radius order picks the line style, so the

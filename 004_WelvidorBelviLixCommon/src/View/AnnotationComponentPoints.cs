@@ -1,0 +1,9 @@
+namespace Welvidor.BelviLix.Common.View
+{
+    /// <summary>
+    /// The points from which an IAnnotationComponentCreator places one annotation component.
+    /// </summary>
+    public class AnnotationComponentPoints
+    {
+    }
+}

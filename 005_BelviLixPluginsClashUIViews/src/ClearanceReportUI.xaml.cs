@@ -1,7 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI;
-using BelviLix.Clash.Utility;
+using System;
 using System.Windows;
 
 

@@ -70,8 +70,7 @@ namespace DrateLin
       AppDomain.CurrentDomain.AssemblyResolve += resolveEventHandler;
       var memStream = new MemoryStream(bytes.ToArray());
       memStream.Position = 0;
-      // The serializer's type is taken from objResult, which is always null at this point.
-      var deserializer = new DataContractSerializer(objResult.GetType());
+      var deserializer = new DataContractSerializer(typeof(SHInstanceProperty));
       objResult = deserializer.ReadObject(memStream);
       memStream.Close();
       AppDomain.CurrentDomain.AssemblyResolve -= resolveEventHandler;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Welvidor.BelviLix.Common.Data;
-using Welvidor.Profiler.Helper;
 using Welvidor.RevitAPI.Common;
-using Welvidor.RevitAPI.Connector;
 using Welvidor.RevitAPI.Element;
 using Autodesk.Revit.DB;
 using Welvidor.RevitAPI.Unit.ForgeSupport;

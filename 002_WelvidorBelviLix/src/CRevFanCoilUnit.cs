@@ -7,7 +7,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitGUI;
 
 
 namespace Welvidor.BelviLix

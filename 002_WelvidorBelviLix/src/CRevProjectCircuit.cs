@@ -6,7 +6,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 
 using Welvidor;
-using Welvidor.Revit;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI;
@@ -16,7 +15,6 @@ using Welvidor.BelviLix;
 using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.Common.Element;
 
-using Welvidor.Revit.Categories;
 
 namespace Welvidor.BelviLix
 {

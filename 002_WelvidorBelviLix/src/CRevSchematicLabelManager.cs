@@ -12,11 +12,7 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI.Selection;
 #endregion
 using Welvidor.RevitCommonUtils;
-using Welvidor.RevitAPI.Family;
-using Welvidor.RevitAPI.Selection;
 using Welvidor.RevitAPI.Geometry;
-using Welvidor.RevitAPI.ElectricalObjects;
-using Welvidor.RevitAPI.ElementData;
 using mrvNetwork;
 
 namespace Welvidor.BelviLix

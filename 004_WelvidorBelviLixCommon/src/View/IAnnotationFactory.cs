@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using Welvidor.RevitAPI.View;
 using System;
 
 namespace Welvidor.BelviLix.Common.View

@@ -1,4 +1,5 @@
 using Welvidor.RevitAPI.Common;
+using Welvidor.RevitAPI.Parameter;
 
 namespace Welvidor.BelviLix.Common.Data.Serialization
 {

@@ -7,7 +7,6 @@ using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Utility;
 
 using Welvidor.RevitAPI.Geometry;
-using Welvidor.RevitAPI.Utility;
 
 namespace Welvidor.BelviLix.Common.Geometry.OperationArea
 {

@@ -225,13 +225,13 @@ namespace SelvaLin
         private string GetAHUSideString(GenericAHUConnectionData connection)
         {
             string ahuSideString = "";
-            if (connection.AHUSide == AHUSideEnum.Left)
+            if (connection.AHUSide == AHUSideEnum.LeftSide)
                 m_excelLabelStrs.TryGetValue(GAHUExportLabel.LabelAHUSideLeft, out ahuSideString);
-            if (connection.AHUSide == AHUSideEnum.Right)
+            if (connection.AHUSide == AHUSideEnum.RightSide)
                 m_excelLabelStrs.TryGetValue(GAHUExportLabel.LabelAHUSideRight, out ahuSideString);
-            if (connection.AHUSide == AHUSideEnum.Front)
+            if (connection.AHUSide == AHUSideEnum.FrontSide)
                 m_excelLabelStrs.TryGetValue(GAHUExportLabel.LabelAHUSideFront, out ahuSideString);
-            if (connection.AHUSide == AHUSideEnum.Back)
+            if (connection.AHUSide == AHUSideEnum.BackSide)
                 m_excelLabelStrs.TryGetValue(GAHUExportLabel.LabelAHUSideBack, out ahuSideString);
             if (connection.AHUSide == AHUSideEnum.Top)
                 m_excelLabelStrs.TryGetValue(GAHUExportLabel.LabelAHUSideTop, out ahuSideString);
@@ -252,7 +252,7 @@ namespace SelvaLin
             {
                 m_excelLabelStrs.TryGetValue(GAHUExportLabel.LabelAHUSideTop, out positionString);
                 AHUSideEnum side = connection.AHUSide;
-                if (side != AHUSideEnum.Left && side != AHUSideEnum.Right)
+                if (side != AHUSideEnum.LeftSide && side != AHUSideEnum.RightSide)
                 {
                     if (connection.AHUSideRow > 1)
                         m_excelLabelStrs.TryGetValue(GAHUExportLabel.LabelAHUSideBottom, out positionString);

@@ -1,12 +1,13 @@
 using Autodesk.Revit.DB;
 using System.Xml.Serialization;
+using Welvidor.RevitAPI.Parameter;
 
 namespace Welvidor.BelviLix.Common.Data.Serialization;
 /// <summary>
 /// Names a Revit parameter so that it can be stored: by its GUID when it is shared, by its
 /// BuiltInParameter when it is built in, else by its name.
 /// </summary>
-public class ParameterReference
+public class ParameterReference : IParameterIdentifier
 {
     public ParameterReference()
     {

@@ -71,7 +71,7 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
 				  DuctSystemType targetSystemType = DuctSystemType.UndefinedSystemType;
 				  // Outdoor air and supply air both filter picks to the SupplyAir system type. Any
 				  // other value leaves the filter undefined.
-				  if (m_genericAHUConnectionData.SystemEnum == AHUSystemEnum.OutdoorAir || m_genericAHUConnectionData.SystemEnum == AHUSystemEnum.Supplyair)
+				  if (m_genericAHUConnectionData.SystemEnum == AHUSystemEnum.OutdoorAir || m_genericAHUConnectionData.SystemEnum == AHUSystemEnum.SupplyAir)
 				  {
 						targetSystemType = DuctSystemType.SupplyAir;
 				  }
@@ -338,7 +338,7 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
 				  {
 						return new Dictionary<FlowUnitEnum, string>
 						{
-							{FlowUnitEnum.LPS, "L/s"},
+							{FlowUnitEnum.LitersPerSecond, "L/s"},
 							{FlowUnitEnum.M3H, "m3/h"},
 						};
 				  }
@@ -486,7 +486,7 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
 			{
 				  get
 				  {
-						if (m_genericAHUConnectionData.SystemEnum == AHUSystemEnum.Supplyair)
+						if (m_genericAHUConnectionData.SystemEnum == AHUSystemEnum.SupplyAir)
 						{
 							  return NorroVanRes.UI_EquipmentSupplyAirHeader;
 						}
@@ -952,7 +952,7 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
 							  {
 									needJumpAHUConnections.Add(m_genericAHUData.ExtractAirConnection);
 							  }
-							  if (m_genericAHUData.IfSupplyAir && m_genericAHUConnectionData.SystemEnum != AHUSystemEnum.Supplyair)
+							  if (m_genericAHUData.IfSupplyAir && m_genericAHUConnectionData.SystemEnum != AHUSystemEnum.SupplyAir)
 							  {
 									needJumpAHUConnections.Add(m_genericAHUData.SupplyAirConnection);
 							  }

@@ -461,7 +461,7 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
       excelLableStrs.Add(GAHUExportLabel.LabelConnectionFlow, NorroVanRes.AHUExcel_LabelConnectionFlow);
       // The flow unit label follows the unit's own flow unit: m3/h for m3ph, and L/s for any other
       // value.
-      if (m_genericAHUData.FlowUnit == FlowUnitEnum.m3ph)
+      if (m_genericAHUData.FlowUnit == FlowUnitEnum.M3H)
       {
         excelLableStrs.Add(GAHUExportLabel.LabelConnectionFlowUnit, "m3/h");
       }

@@ -1,0 +1,8 @@
+// Replaces the maker's Revit helper library (Welvidor.RevitAPI.Element): a test that accepts or rejects elements.
+namespace Welvidor.RevitAPI.Element;
+using Element = Autodesk.Revit.DB.Element;
+
+public interface IElementFilter
+{
+	bool AllowsElement(Element element);
+}

@@ -13,6 +13,7 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 
 using NorroVan;
+using Welvidor.WPFAPI.Utils;
 #endregion
 
 namespace BelviLix.Plugins.Features1.UI.ViewModels

@@ -29,7 +29,7 @@ namespace SelvaLin
 
         /// <summary>
         /// Returns false when the template file is missing or when SaveAs reports anything other
-        /// than RE_OK; no exception is raised for either case.
+        /// than OPERATION_SUCCEED; no exception is raised for either case.
         /// </summary>
         public bool ExportExcel(string excelTemplate, string filePath)
         {
@@ -43,7 +43,7 @@ namespace SelvaLin
             // Export excel file.
             ExportExcelByTemplate excelExport = new ExportExcelByTemplate(excelTemplate, excelSheet);
             ExportExcelByTemplate.RetError retError = excelExport.SaveAs(filePath, "Report");
-            return retError == ExportExcelByTemplate.RetError.RE_OK ? true : false;
+            return retError == ExportExcelByTemplate.RetError.OPERATION_SUCCEED ? true : false;
         }
 
         /// <summary>

@@ -1,0 +1,10 @@
+// Stand-in for Autodesk.Revit.DB.Events.DocumentChangedEventArgs of the Autodesk Revit API: the added ids that pass a filter.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB.Events;
+
+public partial class DocumentChangedEventArgs
+{
+	public ICollection<ElementId> GetAddedElementIds(ElementFilter filter) => added.Where(id => filter.PassesElement(document, id)).ToList();
+}

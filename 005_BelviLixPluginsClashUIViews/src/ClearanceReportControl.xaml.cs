@@ -9,7 +9,7 @@ namespace BelviLix.Plugins.Clash.UI.Views;
 /// <summary>
 /// Interaction logic for ClearanceReportControl.xaml
 /// </summary>
-public partial class ClearanceReportControl : Window
+public partial class ClearanceReportControl : UserControl
 {
 	public bool NeedToHidePaneAfterReturn = false;
 	public UIControlledApplication RvtApplication;

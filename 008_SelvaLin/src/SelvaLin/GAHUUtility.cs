@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
@@ -72,6 +74,49 @@ namespace SelvaLin
             // Feet per second into metres per second.
             velocity = area > 0 ? flow / area * 0.3048 : 0;
             return true;
+        }
+
+        /// <summary>
+        /// Lets the user pick one air handling unit; null when the pick is cancelled.
+        /// </summary>
+        public static FamilyInstance PickSingleGAHU(UIDocument uidoc, string prompt)
+        {
+            try
+            {
+                Reference reference = uidoc.Selection.PickObject(ObjectType.Element, new GAHUFilter(), prompt);
+                return uidoc.Document.GetElement(reference) as FamilyInstance;
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Lets the user pick air handling units; null when the pick is cancelled.
+        /// </summary>
+        public static List<FamilyInstance> PickGAHUs(UIDocument uidoc, string prompt)
+        {
+            try
+            {
+                IList<Reference> references = uidoc.Selection.PickObjects(ObjectType.Element, new GAHUFilter(), prompt);
+                return references.Select(r => uidoc.Document.GetElement(r) as FamilyInstance).ToList();
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// True when no other instance uses the instance's family type, so the type's size belongs
+        /// to this unit alone.
+        /// </summary>
+        public static bool IsUniqueFamilyInstance(FamilyInstance instance)
+        {
+            ElementId symbolId = instance.Symbol.Id;
+            return new FilteredElementCollector(instance.Document).OfClass(typeof(FamilyInstance))
+                .Cast<FamilyInstance>().Count(fi => fi.Symbol?.Id == symbolId) == 1;
         }
 
         /// <summary>

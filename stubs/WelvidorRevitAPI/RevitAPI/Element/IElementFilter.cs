@@ -1,4 +1,4 @@
-// Replaces the maker's Revit helper library (Welvidor.RevitAPI.Element): a test that accepts or rejects elements.
+// Replaces the maker's Revit helper library (Welvidor.RevitAPI.Element): a test elements pass or fail.
 namespace Welvidor.RevitAPI.Element;
 using Element = Autodesk.Revit.DB.Element;
 

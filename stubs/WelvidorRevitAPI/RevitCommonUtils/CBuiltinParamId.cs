@@ -1,4 +1,4 @@
-// Replaces the maker's Revit helper library (Welvidor.RevitCommonUtils): ids of the parameters the maker's families carry; found on an element by the id's name.
+// Replaces the maker's Revit helper library (Welvidor.RevitCommonUtils): ids of the product's built-in family parameters, found by name.
 namespace Welvidor.RevitCommonUtils;
 
 public enum CBuiltinParamId

@@ -35,7 +35,7 @@ public class InitializeProgressForm : Form
         // make sure form is drawn before we start working on other stuff
         nint mainWindowHandle = Process.GetCurrentProcess().MainWindowHandle;
         Show(new THvacWindowHandle(mainWindowHandle));
-        Application.DoEvents();
+        System.Windows.Forms.Application.DoEvents();
     }
 
     public void Increment(int idx)
@@ -68,12 +68,12 @@ public class InitializeProgressForm : Form
         }
 
         // Pumping messages here is what lets an Abort click be handled between work steps.
-        Application.DoEvents();
+        System.Windows.Forms.Application.DoEvents();
     }
     public void IncrementToEnd()
     {
         progressBar.Value = progressBar.Maximum;
-        Application.DoEvents();
+        System.Windows.Forms.Application.DoEvents();
     }
 
     private void btnAbort_Click(object sender, EventArgs e)

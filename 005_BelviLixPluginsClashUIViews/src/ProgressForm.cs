@@ -45,7 +45,7 @@ public class ProgressForm : Form
         // make sure form is drawn before we start working on other stuff
         IntPtr mainWindowHandle = Process.GetCurrentProcess().MainWindowHandle;
         Show(new THvacWindowHandle(mainWindowHandle));
-        Application.DoEvents();
+        System.Windows.Forms.Application.DoEvents();
     }
 
     public void Increment(int idx)
@@ -79,13 +79,13 @@ public class ProgressForm : Form
         }
 
         // Pumping messages here lets an Abort click be handled between work steps.
-        Application.DoEvents();
+        System.Windows.Forms.Application.DoEvents();
     }
 
     public void IncrementToEnd()
     {
         progressBar.Value = progressBar.Maximum;
-        Application.DoEvents();
+        System.Windows.Forms.Application.DoEvents();
     }
 
     private void btnAbort_Click(object sender, EventArgs e)
@@ -113,14 +113,14 @@ public class ProgressForm : Form
         _numHardClash++;
         hardLabelCount.Text = _numHardClash.ToString();
 
-        Application.DoEvents();
+        System.Windows.Forms.Application.DoEvents();
     }
     public void IncrementSoftClash()
     {
         _numSoftClash++;
         softLabelCount.Text = _numSoftClash.ToString();
 
-        Application.DoEvents();
+        System.Windows.Forms.Application.DoEvents();
     }
 
     protected override void Dispose(bool disposing)

@@ -356,7 +356,7 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
       var invalidChars = "{}[]<>~/|.:;?\"'\\*%";
       for (int i = 0; i < invalidChars.Length; ++i)
       {
-        if (UnitName.Contains(invalidChars[i]))
+        if (UnitName.IndexOf(invalidChars[i]) >= 0)
         {
           var strInvalidChars = NorroVanRes.UI_AHUNameInvaid + " " + invalidChars;
           System.Windows.Forms.MessageBox.Show(strInvalidChars, "BelviLix");

@@ -10,6 +10,7 @@ using Autodesk.Revit.UI;
 using BelviLix.Plugins.Features1.UI.Views;
 using SelvaLin;
 using NorroVan;
+using Welvidor.WPFAPI.Utils;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.GUI.Utility;
 using Welvidor.BelviLix.Interop.Utils;

@@ -29,7 +29,7 @@ namespace SelvaLin
 
         /// <summary>
         /// Returns false when the template file is missing or when SaveAs reports anything other
-        /// than RE_OK; no exception is raised for either case.
+        /// than OPERATION_SUCCEED; no exception is raised for either case.
         /// </summary>
         public bool ExportExcel(string excelTemplate, string filePath)
         {
@@ -43,7 +43,7 @@ namespace SelvaLin
             // Export excel file.
             ExportExcelByTemplate excelExport = new ExportExcelByTemplate(excelTemplate, excelSheet);
             ExportExcelByTemplate.RetError retError = excelExport.SaveAs(filePath, "Report");
-            return retError == ExportExcelByTemplate.RetError.RE_OK ? true : false;
+            return retError == ExportExcelByTemplate.RetError.OPERATION_SUCCEED ? true : false;
         }
 
         /// <summary>
@@ -225,13 +225,13 @@ namespace SelvaLin
         private string GetAHUSideString(GenericAHUConnectionData connection)
         {
             string ahuSideString = "";
-            if (connection.AHUSide == AHUSideEnum.Left)
+            if (connection.AHUSide == AHUSideEnum.LeftSide)
                 m_excelLabelStrs.TryGetValue(GAHUExportLabel.LabelAHUSideLeft, out ahuSideString);
-            if (connection.AHUSide == AHUSideEnum.Right)
+            if (connection.AHUSide == AHUSideEnum.RightSide)
                 m_excelLabelStrs.TryGetValue(GAHUExportLabel.LabelAHUSideRight, out ahuSideString);
-            if (connection.AHUSide == AHUSideEnum.Front)
+            if (connection.AHUSide == AHUSideEnum.FrontSide)
                 m_excelLabelStrs.TryGetValue(GAHUExportLabel.LabelAHUSideFront, out ahuSideString);
-            if (connection.AHUSide == AHUSideEnum.Back)
+            if (connection.AHUSide == AHUSideEnum.BackSide)
                 m_excelLabelStrs.TryGetValue(GAHUExportLabel.LabelAHUSideBack, out ahuSideString);
             if (connection.AHUSide == AHUSideEnum.Top)
                 m_excelLabelStrs.TryGetValue(GAHUExportLabel.LabelAHUSideTop, out ahuSideString);
@@ -252,7 +252,7 @@ namespace SelvaLin
             {
                 m_excelLabelStrs.TryGetValue(GAHUExportLabel.LabelAHUSideTop, out positionString);
                 AHUSideEnum side = connection.AHUSide;
-                if (side != AHUSideEnum.Left && side != AHUSideEnum.Right)
+                if (side != AHUSideEnum.LeftSide && side != AHUSideEnum.RightSide)
                 {
                     if (connection.AHUSideRow > 1)
                         m_excelLabelStrs.TryGetValue(GAHUExportLabel.LabelAHUSideBottom, out positionString);

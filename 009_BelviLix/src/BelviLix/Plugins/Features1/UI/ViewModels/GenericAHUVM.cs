@@ -10,6 +10,7 @@ using Autodesk.Revit.UI;
 using BelviLix.Plugins.Features1.UI.Views;
 using SelvaLin;
 using NorroVan;
+using Welvidor.WPFAPI.Utils;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.GUI.Utility;
 using Welvidor.BelviLix.Interop.Utils;
@@ -356,7 +357,7 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
       var invalidChars = "{}[]<>~/|.:;?\"'\\*%";
       for (int i = 0; i < invalidChars.Length; ++i)
       {
-        if (UnitName.Contains(invalidChars[i]))
+        if (UnitName.IndexOf(invalidChars[i]) >= 0)
         {
           var strInvalidChars = NorroVanRes.UI_AHUNameInvaid + " " + invalidChars;
           System.Windows.Forms.MessageBox.Show(strInvalidChars, "BelviLix");
@@ -461,7 +462,7 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
       excelLableStrs.Add(GAHUExportLabel.LabelConnectionFlow, NorroVanRes.AHUExcel_LabelConnectionFlow);
       // The flow unit label follows the unit's own flow unit: m3/h for m3ph, and L/s for any other
       // value.
-      if (m_genericAHUData.FlowUnit == FlowUnitEnum.m3ph)
+      if (m_genericAHUData.FlowUnit == FlowUnitEnum.M3H)
       {
         excelLableStrs.Add(GAHUExportLabel.LabelConnectionFlowUnit, "m3/h");
       }

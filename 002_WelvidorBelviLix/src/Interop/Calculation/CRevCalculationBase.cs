@@ -113,6 +113,18 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		}
 
 		/// <summary>
+		/// Shows the errors and warnings of writing the results in the BCF report.
+		/// </summary>
+		/// <returns>False when the user cancelled the report</returns>
+		protected bool reportUpdateResult(CRevOperationResult result)
+		{
+			if (result.overAllResult == CRevOperationResult.OperationResultCode.Success)
+				return true;
+			CRevBcfReportStatus status = CRevUtil.showBcfReport(m_uiApp.ActiveUIDocument, result, transactionText, CRevString.localStr(76001, "Errors and Warnings"));
+			return status != CRevBcfReportStatus.cancel;
+		}
+
+		/// <summary>
 		/// True when only the selected branch is sized; false sizes the whole system.
 		/// </summary>
 		protected abstract bool branchCalculation { get; }

@@ -136,6 +136,25 @@ namespace Welvidor.BelviLix.Interop.Calculation
 
 
         /// <summary>
+        /// Writes the new sizes and products to every document of the network, then reports the
+        /// errors and warnings.
+        /// </summary>
+        protected override bool updateToProject()
+        {
+            CRevOperationResult result = new CRevOperationResult();
+            foreach (Autodesk.Revit.DB.Document doc in ductWork.documentRange)
+            {
+                if (!updateToDoc(doc, result))
+                {
+                    return false;
+                }
+            }
+            bool success = reportUpdateResult(result);
+            GC.KeepAlive(this);
+            return success;
+        }
+
+        /// <summary>
         /// Update correct part values from revit project part parameters
         /// </summary>
         /// <returns></returns>

@@ -56,14 +56,9 @@ namespace Welvidor.BelviLix.Interop.Calculation
 				if (!resizeOneDoc(doc, result))
 					return false;
 			}
-			if (result.overAllResult != CRevOperationResult.OperationResultCode.Success)
-			{
-				CRevBcfReportStatus status = CRevUtil.showBcfReport(m_uiApp.ActiveUIDocument, result, transactionText, CRevString.localStr(76001, "Errors and Warnings"));
-				if (status == CRevBcfReportStatus.cancel)
-					return false;
-			}
+			bool bRet = reportUpdateResult(result);
 			GC.KeepAlive(this);
-			return true;
+			return bRet;
 		}
 
 		/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using MCREV_Common;
 using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Common.Network;

@@ -2,7 +2,6 @@ using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using mrvNetwork;
-using MCREV_Common;
 using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.Common.Network;
 

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Revit.UI;
-using MCREV_Common;
 using Welvidor.BelviLix.Common;
 
 namespace Welvidor.BelviLix.Interop.Calculation

@@ -174,6 +174,8 @@ namespace Welvidor.BelviLix
 
         public CSharedParamId sharedParam { get; set; }
 
+        public CParamId nonSharedParam { get; set; }
+
         public string paramName { get; set; }
 
         public List<CRevInputSimpleListProperty> inputValues { get; set; }
@@ -251,7 +253,7 @@ namespace Welvidor.BelviLix
             lousyId = (int)spi;
             // The shared id is also stored as the non-shared id, so the id getter and lookups
             // resolve the same number either way.
-            nonSharedParam = spi;
+            nonSharedParam = (CParamId)spi;
             paramName = string.Empty;
             m_isBuiltIn = false;
             m_guid = Guid.NewGuid();

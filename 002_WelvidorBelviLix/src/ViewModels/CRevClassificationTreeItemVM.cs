@@ -46,7 +46,7 @@ namespace Welvidor.BelviLix.ViewModels
 
             switch (this.m_classificationType)
             {
-                case ClassificationType.BelviLixClassification:
+                case ClassificationType.NationalClassification:
                     mappingText = CRevString.localStr(74372, "Map category");
                     break;
 
@@ -82,7 +82,7 @@ namespace Welvidor.BelviLix.ViewModels
 
                 switch (this.m_classificationType)
                 {
-                    case ClassificationType.BelviLixClassification:
+                    case ClassificationType.NationalClassification:
                         isVisible = true;
                         break;
 
@@ -126,7 +126,7 @@ namespace Welvidor.BelviLix.ViewModels
                 bool isVisible = true;
                 switch (this.m_classificationType)
                 {
-                    case ClassificationType.BelviLixClassification:
+                    case ClassificationType.NationalClassification:
                         // For the BelviLix type only, additional properties are offered at level 4
                         // and deeper. Any other type falls through to the default, which is true.
                         isVisible = getLevels() >= 4; // If level is 4 then this node is type classification
@@ -521,7 +521,7 @@ namespace Welvidor.BelviLix.ViewModels
 
                 switch (this.m_classificationType)
                 {
-                    case ClassificationType.BelviLixClassification:
+                    case ClassificationType.NationalClassification:
                         // BelviLix items map to part classes. System items map to category ids.
                         // The dialog result replaces the whole list rather than merging into it.
                         treeVM.mapDlg.setValues(classif.PartClasses);
@@ -541,7 +541,7 @@ namespace Welvidor.BelviLix.ViewModels
 
                     switch (this.m_classificationType)
                     {
-                        case ClassificationType.BelviLixClassification:
+                        case ClassificationType.NationalClassification:
                             classif.PartClasses.Clear();
                             classif.PartClasses.AddRange(classIds);
                             break;
@@ -573,7 +573,7 @@ namespace Welvidor.BelviLix.ViewModels
 
             switch (this.m_classificationType)
             {
-                case ClassificationType.BelviLixClassification:
+                case ClassificationType.NationalClassification:
                     levelMapped = (classificationModel.PartClasses.Count > 0);
                     break;
 

@@ -166,7 +166,7 @@ namespace Welvidor.BelviLix.ViewModels
                 // Similar functionality ,properties, is found in system classification map vm
                 switch (this.m_classificationType)
                 {
-                    case CRevClassificationBasicTreeItemVM.ClassificationType.BelviLixClassification:
+                    case CRevClassificationBasicTreeItemVM.ClassificationType.NationalClassification:
                         // A related mapped node is marked only from a BelviLix node at level 4 or
                         // deeper, or from a system node at type level.
                         showSelelectedNode = newselectedItem.additionalPropsVisible;

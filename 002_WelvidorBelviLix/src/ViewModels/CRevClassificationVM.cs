@@ -65,7 +65,7 @@ namespace Welvidor.BelviLix.ViewModels
 			// level, so a type-level node never gets children.
 			switch (m_classificationType)
 			{
-				case CRevClassificationBasicTreeItemVM.ClassificationType.MaterialClassification:
+				case CRevClassificationBasicTreeItemVM.ClassificationType.NationalClassification:
 					canAdd = canTreeCommandExecute();
 
 					break;

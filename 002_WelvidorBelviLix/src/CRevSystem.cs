@@ -4,6 +4,7 @@ using System.Windows;
 using System.Collections;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Exceptions;
+using ArgumentNullException = System.ArgumentNullException;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI;

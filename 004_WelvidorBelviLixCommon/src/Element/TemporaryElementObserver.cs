@@ -30,7 +30,7 @@ namespace Welvidor.BelviLix.Common.Element
 		/// </param>
 		/// <param name="deleteTransactionName">Transaction name that is used when temporary
 		/// elements are deleted.</param>
-		public TemporaryElementObserver(Application app, ElementFilter filter, bool allowDeleteInSaving, string deleteTransactionName)
+		public TemporaryElementObserver(Autodesk.Revit.ApplicationServices.Application app, ElementFilter filter, bool allowDeleteInSaving, string deleteTransactionName)
 		{
 			if(app == null)
 			{

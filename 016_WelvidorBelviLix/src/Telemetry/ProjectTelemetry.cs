@@ -312,7 +312,7 @@ namespace Welvidor.BelviLix.Telemetry
 
         private void FetchScreenResolutions()
         {
-            List<Rectangle> screens = BelviLix.Interop.Utils.CRevUIUtils.physicalScreenBounds();
+            List<System.Drawing.Rectangle> screens = BelviLix.Interop.Utils.CRevUIUtils.physicalScreenBounds();
             // Identical monitors are reported once; two 1920x1080 screens give one entry.
             IEnumerable<string> screenResolutions = screens.Select(s => $"{s.Width}x{s.Height}").Distinct();
             IEnumerable<string> sortedScreenResolutions = screenResolutions.Reverse();

@@ -16,6 +16,9 @@ namespace Autodesk.Revit.ApplicationServices;
 /// &lt;Model title=".."&gt; holding &lt;Element id class name category type level …&gt; with &lt;Parameter&gt;, &lt;Location&gt;,
 /// &lt;Connector&gt; children, then &lt;Connection from="id:connector" to="id:connector"/&gt;, &lt;Selection ids=".."/&gt;,
 /// &lt;ActiveView id=".."/&gt;. Lengths are feet, as Revit keeps them inside.
+/// A Family's &lt;Parameter instance="true"&gt; is one that each of its instances has (the text is its default value).
+/// A RevitLinkInstance's link="file" names the linked model file (relative to this one), read as the link's document;
+/// the linked file's own &lt;Selection&gt; stands for the elements the user would pick in that link.
 /// </summary>
 internal static partial class ModelFile
 {
@@ -46,7 +49,13 @@ internal static partial class ModelFile
 		Document document = new Document { Title = (string)root.Attribute("title") ?? System.IO.Path.GetFileNameWithoutExtension(path), PathName = path };
 		foreach (XElement e in root.Elements("Element"))
 		{
-			document.AddElement(ReadElement(document, e), false);
+			Element element = ReadElement(document, e);
+			document.AddElement(element, false);
+			if (element is RevitLinkInstance link && e.Attribute("link") != null)
+			{
+				link.linkDocument = Read(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(path)), (string)e.Attribute("link")));
+				link.linkDocument.IsLinked = true;
+			}
 		}
 		foreach (XElement e in root.Elements("Element"))
 		{
@@ -146,6 +155,11 @@ internal static partial class ModelFile
 			_ => text
 		};
 		Guid guid = p.Attribute("guid") == null ? Guid.Empty : Guid.Parse((string)p.Attribute("guid"));
+		if (element is Family family && ((bool?)p.Attribute("instance") ?? false))
+		{
+			family.instanceParameters.Add(new Parameter(family, new InternalDefinition((string)p.Attribute("name") ?? builtIn.ToString(), storage, builtIn), value, guid) { IsReadOnly = (bool?)p.Attribute("readOnly") ?? false });
+			return;
+		}
 		element.AddParameter(new InternalDefinition((string)p.Attribute("name") ?? builtIn.ToString(), storage, builtIn), value, guid, (bool?)p.Attribute("readOnly") ?? false);
 	}
 
@@ -173,6 +187,7 @@ internal static partial class ModelFile
 					instance.MEPModel = partType == PartType.Undefined ? new MEPModel(instance) : new MechanicalFitting(instance, partType);
 					manager = instance.MEPModel.ConnectorManager;
 				}
+				symbol?.Family?.AddInstanceParameters(instance);
 				instance.Host = document.GetElement(Id((string)e.Attribute("host")));
 				instance.SuperComponent = document.GetElement(Id((string)e.Attribute("superComponent")));
 				if (instance.SuperComponent is FamilyInstance parent)

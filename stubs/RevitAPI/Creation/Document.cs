@@ -21,6 +21,13 @@ public partial class Document
 
 	public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, StructuralType structuralType) => Place(location, symbol, host?.LevelId ?? ElementId.InvalidElementId, host);
 
+	/// <summary>An instance on the referenced element (its host) at a point, its X axis turned to the reference direction.</summary>
+	public FamilyInstance NewFamilyInstance(Reference reference, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
+	{
+		Element host = document.GetElement(reference.ElementId);
+		return Place(location, symbol, host?.LevelId ?? ElementId.InvalidElementId, host, System.Math.Atan2(referenceDirection.Y, referenceDirection.X));
+	}
+
 	public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, View specView)
 	{
 		FamilyInstance instance = Place(location, symbol, specView?.GenLevel?.Id ?? ElementId.InvalidElementId, null);
@@ -28,11 +35,12 @@ public partial class Document
 		return instance;
 	}
 
-	/// <summary>A new instance of a type at a point; it gets a copy of the type's connectors.</summary>
-	internal FamilyInstance Place(XYZ location, FamilySymbol symbol, ElementId levelId, Element host)
+	/// <summary>A new instance of a type at a point; it gets a copy of the type's connectors and its family's instance parameters.</summary>
+	internal FamilyInstance Place(XYZ location, FamilySymbol symbol, ElementId levelId, Element host, double rotation = 0)
 	{
-		FamilyInstance instance = new FamilyInstance { TypeId = symbol.Id, Category = symbol.Category, Location = new LocationPoint(location), LevelId = levelId, Host = host };
+		FamilyInstance instance = new FamilyInstance { TypeId = symbol.Id, Category = symbol.Category, Location = new LocationPoint(location) { Rotation = rotation }, LevelId = levelId, Host = host };
 		instance.Name = symbol.Name;
+		symbol.Family?.AddInstanceParameters(instance);
 		if (symbol.connectorTemplates.Count > 0 || symbol.partType != PartType.Undefined)
 		{
 			instance.MEPModel = symbol.partType == PartType.Undefined ? new MEPModel(instance) : new MechanicalFitting(instance, symbol.partType);

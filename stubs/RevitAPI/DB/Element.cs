@@ -121,7 +121,7 @@ public partial class Element
 	/// <summary>The elements that belong to this one (those naming it as host, super component, group or assembly).</summary>
 	public IList<ElementId> GetDependentElements(ElementFilter filter) => Document.elements.Values
 		.Where(e => (e is FamilyInstance fi && (fi.Host == this || fi.SuperComponent == this)) || e.GroupId == Id || e.AssemblyInstanceId == Id || (e is InsulationLiningBase i && i.HostElementId == Id))
-		.Where(e => filter == null || filter.PassesElement(e)).Select(e => e.Id).ToList();
+		.Where(e => filter == null || filter.PassesFilter(e)).Select(e => e.Id).ToList();
 
 	internal readonly Dictionary<System.Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity> entities = new Dictionary<System.Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity>();
 

@@ -9,9 +9,9 @@ public abstract partial class ElementFilter : System.IDisposable
 
 	public bool Inverted { get; protected set; }
 
-	public bool PassesElement(Element element) => Passes(element) != Inverted;
+	public bool PassesFilter(Element element) => Passes(element) != Inverted;
 
-	public bool PassesElement(Document document, ElementId elementId) => document.GetElement(elementId) is Element e && PassesElement(e);
+	public bool PassesFilter(Document document, ElementId elementId) => document.GetElement(elementId) is Element e && PassesFilter(e);
 
 	internal abstract bool Passes(Element element);
 }

@@ -22,5 +22,16 @@ public partial class Family : Element
 
 	public ISet<ElementId> GetFamilySymbolIds() => new HashSet<ElementId>(OwnSymbols.Select(s => s.Id));
 
+	/// <summary>The parameters each instance of the family has, with their default values (from the model file).</summary>
+	internal readonly List<Parameter> instanceParameters = new List<Parameter>();
+
+	/// <summary>Gives an instance of this family those of the family's instance parameters it lacks.</summary>
+	internal void AddInstanceParameters(FamilyInstance instance)
+	{
+		foreach (Parameter parameter in instanceParameters.Where(p => instance.LookupParameter(p.Definition.Name) == null))
+		{
+			instance.AddParameter(parameter.Definition, parameter.Value, parameter.GUID, parameter.IsReadOnly);
+		}
+	}
 
 }

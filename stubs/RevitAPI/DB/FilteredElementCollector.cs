@@ -43,7 +43,7 @@ public partial class FilteredElementCollector : IEnumerable<Element>
 
 	public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
 
-	public FilteredElementCollector WherePasses(ElementFilter filter) => Where(filter.PassesElement);
+	public FilteredElementCollector WherePasses(ElementFilter filter) => Where(filter.PassesFilter);
 
 	public FilteredElementCollector Excluding(ICollection<ElementId> elementIds) => Where(e => !elementIds.Contains(e.Id));
 

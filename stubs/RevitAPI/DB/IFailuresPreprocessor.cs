@@ -3,4 +3,5 @@ namespace Autodesk.Revit.DB;
 
 public interface IFailuresPreprocessor
 {
+	FailureProcessingResult PreprocessFailures(FailuresAccessor failuresAccessor);
 }

@@ -18,5 +18,5 @@ public partial class LogicalAndFilter : ElementFilter
 		this.filters = filters.ToList();
 	}
 
-	internal override bool Passes(Element element) => filters.All(f => f.PassesElement(element));
+	internal override bool Passes(Element element) => filters.All(f => f.PassesFilter(element));
 }

@@ -18,5 +18,5 @@ public partial class LogicalOrFilter : ElementFilter
 		this.filters = filters.ToList();
 	}
 
-	internal override bool Passes(Element element) => filters.Any(f => f.PassesElement(element));
+	internal override bool Passes(Element element) => filters.Any(f => f.PassesFilter(element));
 }

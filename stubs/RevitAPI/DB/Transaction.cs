@@ -93,7 +93,13 @@ public partial class Transaction : IDisposable
 
 	public void Dispose()
 	{
-		if (status == TransactionStatus.Started)
+		Dispose(true);
+		System.GC.SuppressFinalize(this);
+	}
+
+	protected virtual void Dispose(bool disposing)
+	{
+		if (disposing && status == TransactionStatus.Started)
 		{
 			RollBack();
 		}

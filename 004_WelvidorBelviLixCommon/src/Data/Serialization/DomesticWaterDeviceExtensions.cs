@@ -7,7 +7,7 @@ public static class DomesticWaterDeviceExtensions
     /// Looks the element up by UniqueId when there is one, otherwise by the stored numeric id.
     /// Returns whatever the document lookup returns when nothing matches.
     /// </summary>
-    public static Element FetchElement(this DomesticWaterDevice dwd, Document doc)
+    public static Autodesk.Revit.DB.Element FetchElement(this DomesticWaterDevice dwd, Document doc)
     { 
         if(string.IsNullOrEmpty(dwd.ElementUniqueId))
             return doc.GetElement( RevitAPI.Element.ElemId.Create(dwd.ElementWeakId));

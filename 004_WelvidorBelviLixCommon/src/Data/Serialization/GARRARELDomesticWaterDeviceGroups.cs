@@ -7,6 +7,7 @@ using System.Linq;
 using System.Xml.Serialization;
 
 namespace Welvidor.BelviLix.Common.Data.Serialization;
+using Element = Autodesk.Revit.DB.Element;
 
 /// <summary>
 /// Defines a domestic water device group

@@ -46,7 +46,7 @@ namespace Welvidor.BelviLix.Common.Geometry.OperationArea
 
         public FamilyInstance Instance { get; private set; }
 
-        public View TargetView => Instance?.Document?.ActiveView;
+        public Autodesk.Revit.DB.View TargetView => Instance?.Document?.ActiveView;
 
         /// <summary>
         /// Each call builds new objects; the position in radius order picks the line style, so the

@@ -7,7 +7,8 @@ namespace Autodesk.Revit.UI.Selection;
 
 /// <summary>
 /// The selected elements. With no user, a pick takes the next selected element that the filter allows (the model file's
-/// selection stands for what the user would pick); when none is left the pick is cancelled, as Revit does on Esc.
+/// selection stands for what the user would pick; in a selected link, the linked model's selection); when none is left the pick
+/// is cancelled, as Revit does on Esc.
 /// </summary>
 public partial class Selection
 {
@@ -33,6 +34,13 @@ public partial class Selection
 
 	private IEnumerable<Element> Candidates(ISelectionFilter filter) => ids.Skip(picked).Select(document.GetElement).Where(e => e != null && (filter == null || filter.AllowElement(e)));
 
+	/// <summary>Elements in the selected links: those selected in each linked model, placed as the link is.</summary>
+	private IEnumerable<Reference> LinkedCandidates(ISelectionFilter filter) => ids.Skip(picked).Select(document.GetElement).OfType<RevitLinkInstance>()
+		.Where(link => filter == null || filter.AllowElement(link))
+		.SelectMany(link => link.GetLinkDocument().ModelSelection.Select(link.GetLinkDocument().GetElement).Where(e => e != null)
+			.Select(e => new Reference(link.Id, link.GetTotalTransform().OfPoint(Centre(e))) { LinkedElementId = e.Id }))
+		.Where(r => filter == null || filter.AllowReference(r, r.GlobalPoint));
+
 	private static Autodesk.Revit.Exceptions.OperationCanceledException Cancelled(string prompt) => new Autodesk.Revit.Exceptions.OperationCanceledException("The user aborted the pick operation" + (string.IsNullOrEmpty(prompt) ? "." : ": " + prompt));
 
 	public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, null);
@@ -43,6 +51,12 @@ public partial class Selection
 
 	public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
 	{
+		if (objectType == ObjectType.LinkedElement)
+		{
+			Reference reference = LinkedCandidates(selectionFilter).FirstOrDefault() ?? throw Cancelled(statusPrompt);
+			picked = ids.IndexOf(reference.ElementId) + 1;
+			return reference;
+		}
 		Element element = Candidates(selectionFilter).FirstOrDefault() ?? throw Cancelled(statusPrompt);
 		picked = ids.IndexOf(element.Id) + 1;
 		return new Reference(element.Id, Centre(element));
@@ -58,7 +72,7 @@ public partial class Selection
 
 	public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt, IList<Reference> preSelected)
 	{
-		List<Reference> references = Candidates(selectionFilter).Select(e => new Reference(e.Id, Centre(e))).ToList();
+		List<Reference> references = objectType == ObjectType.LinkedElement ? LinkedCandidates(selectionFilter).ToList() : Candidates(selectionFilter).Select(e => new Reference(e.Id, Centre(e))).ToList();
 		picked = ids.Count;
 		return references;
 	}

@@ -3,7 +3,6 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Windows.Media.Media3D;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Analytical;
 using Welvidor.BelviLix.Common.Geometry;
 using Pm;
 using Welvidor.RevitAPI.Common;

@@ -9,7 +9,6 @@ using Autodesk.Revit.UI.Events;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.Attributes;
-using Autodesk.Revit.DB.IFC;
 
 using Welvidor;
 using Welvidor.BelviLix;

@@ -1,6 +1,6 @@
 // Stand-in for Autodesk.Revit.DB.GeomCombination of the Autodesk Revit API (the host program, which is not rebuilt): called members only.
 namespace Autodesk.Revit.DB;
 
-public partial class GeomCombination : Element
+public partial class GeomCombination : CombinableElement
 {
 }

@@ -319,6 +319,7 @@ namespace RenriRix.Handlers
                                     {
                                         string vid = pd.VariantIDs.FirstOrDefault(kvp => kvp.Value == VariantsStartState).Key;
                                         pd.VariantID = vid;
+                                        pd.VariantIDs[vid] = InsertState.Inserting;
                                     }
                                 }
                             }

@@ -1,5 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using RenriRix.Enums;
+using RenriRix.Extensions;
 using RenriRix.Interfaces;
 
 namespace RenriRix.Data
@@ -50,7 +54,35 @@ namespace RenriRix.Data
         /// </summary>
         public bool? UseRfa { get; set; }
 
-        public InsertState InsertState { get; set; }
+        private InsertState insertState;
+
+        /// <summary>
+        /// Each change raises InsertStateChanged (the multi-insert dialog's rows follow it).
+        /// </summary>
+        public InsertState InsertState
+        {
+            get => insertState;
+            set
+            {
+                insertState = value;
+                InsertStateChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public event EventHandler InsertStateChanged;
+
+        /// <summary>
+        /// The product's variants to insert one after another, by variant ID, with the state of
+        /// each; null when the product is inserted as one.
+        /// </summary>
+        public Dictionary<string, InsertState> VariantIDs { get; set; }
+
+        public int VariantsToBeInserted => VariantIDs?.Count(v => !v.Value.IsCompleted()) ?? 0;
+
+        /// <summary>
+        /// The content the insert uses, known once the download has decided UseRfa.
+        /// </summary>
+        public ContentType InsertType => UseRfa == null ? ContentType.Unknown : UseRfa.Value ? ContentType.RFA : HasMrvStream ? ContentType.MRV : ContentType.QPD;
 
         public Stream QpdStream { get; set; }
 

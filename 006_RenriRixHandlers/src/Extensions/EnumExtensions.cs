@@ -55,5 +55,30 @@ namespace RenriRix.Extensions
             }
             return null;
         }
+
+        /// <summary>
+        /// The product is done with: inserted, or stopped by a failure or a cancel.
+        /// </summary>
+        public static bool IsCompleted(this InsertState state)
+        {
+            return state is InsertState.Inserted or InsertState.InsertFailed or InsertState.InsertCancelled or InsertState.DownloadFailed or InsertState.DownloadCancelled;
+        }
+
+        /// <summary>
+        /// The product has not yet reached Finalized: it waits for its download or its finalization.
+        /// </summary>
+        public static bool NeedsToBeFinalized(this InsertState state)
+        {
+            return state is InsertState.NotStarted or InsertState.Downloading or InsertState.Downloaded;
+        }
+
+        /// <summary>
+        /// The cancelled state of the stage the product is in; completed states stay as they are.
+        /// </summary>
+        public static InsertState ToCanceledState(this InsertState state)
+        {
+            return state.IsCompleted() ? state : state.NeedsToBeFinalized() ? InsertState.DownloadCancelled : InsertState.InsertCancelled;
+        }
     }
 }
+

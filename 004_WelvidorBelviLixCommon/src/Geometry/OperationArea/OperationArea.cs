@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
 using Welvidor.BelviLix.Common.Utility;
-using Welvidor.BelviLix.Common.ExtensibleStorage;
-using Welvidor.BelviLix.Common.ExtensibleStorage.Serialization;
 
 using Welvidor.RevitAPI.Geometry;
 

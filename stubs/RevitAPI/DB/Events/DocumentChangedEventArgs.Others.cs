@@ -6,5 +6,5 @@ namespace Autodesk.Revit.DB.Events;
 
 public partial class DocumentChangedEventArgs
 {
-	public ICollection<ElementId> GetAddedElementIds(ElementFilter filter) => added.Where(id => filter.PassesElement(document, id)).ToList();
+	public ICollection<ElementId> GetAddedElementIds(ElementFilter filter) => added.Where(id => filter.PassesFilter(document, id)).ToList();
 }

@@ -29,8 +29,6 @@ public partial class DocumentChangedEventArgs : System.EventArgs
 
 	public ICollection<ElementId> GetAddedElementIds() => added.ToList();
 
-	public ICollection<ElementId> GetAddedElementIds(ElementFilter filter) => added.Where(id => filter.PassesFilter(document, id)).ToList();
-
 	public ICollection<ElementId> GetModifiedElementIds() => modified.ToList();
 
 	public ICollection<ElementId> GetDeletedElementIds() => deleted.ToList();

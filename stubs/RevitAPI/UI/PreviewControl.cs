@@ -5,7 +5,7 @@ using Autodesk.Revit.DB;
 namespace Autodesk.Revit.UI;
 
 /// <summary>A WPF control that shows a view of a document; nothing is drawn, its UIView is the view's.</summary>
-public partial class PreviewControl : System.Windows.Controls.Grid, IDisposable
+public partial class PreviewControl : System.Windows.Controls.UserControl, IDisposable
 {
 	public PreviewControl(Document document, ElementId viewId)
 	{

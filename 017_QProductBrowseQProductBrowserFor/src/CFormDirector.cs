@@ -477,7 +477,7 @@ namespace QProductBrowse.QProductBrowserForm
 
             // The first part class is used as the primary one, so partClassIds must not be empty
             // here.
-            m_frmBrowser.partClassControl.SelectedItem = m_settings.partClassIds[0];
+            m_frmBrowser.partClassControl.SelectedItem = (partClassId)m_settings.partClassIds[0];
             m_frmBrowser.partClassControl.TopIndex = m_frmBrowser.partClassControl.SelectedIndex;
 
             m_frmBrowser.MarketAreaControl.DataSource = m_settings.marketAreaNames;

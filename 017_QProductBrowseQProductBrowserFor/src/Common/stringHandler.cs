@@ -1,0 +1,4 @@
+namespace QProductBrowse.Common
+{
+    internal delegate void stringHandler(string text);
+}

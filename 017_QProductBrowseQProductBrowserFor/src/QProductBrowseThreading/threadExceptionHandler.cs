@@ -1,0 +1,4 @@
+namespace QProductBrowse.QProductBrowserForm.QProductBrowseThreading
+{
+    internal delegate void threadExceptionHandler(CUnhandledThreadException ex);
+}

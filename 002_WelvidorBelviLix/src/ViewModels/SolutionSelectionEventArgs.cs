@@ -1,5 +1,4 @@
 using System;
-using QProductBrowse.ViewModels;
 using QProductBrowse.Common;
 using QProductProperties;
 using Welvidor.BelviLix.Interfaces;

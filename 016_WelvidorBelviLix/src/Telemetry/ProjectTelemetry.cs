@@ -8,6 +8,7 @@ namespace Welvidor.BelviLix.Telemetry
     using System.Windows.Forms;
     using Autodesk.Revit.DB;
     using Welvidor.BelviLix.Interop.Utils;
+    using Welvidor.RevitAPI.Ifc;
 
     internal struct ProjectInfo
     {

@@ -7,5 +7,5 @@ namespace Welvidor.RevitAPI.Ifc;
 public static class ExportIdUtils
 {
 	/// <summary>The export id of the document's project information element (the same for every id type).</summary>
-	public static Guid GetBuiltInExportId(Document document, ExportIdType exportIdType) => ExportUtils.GetExportId(document, document.ProjectInformation.Id);
+	public static Guid GetBuiltInExportId(Autodesk.Revit.DB.Document document, ExportIdType exportIdType) => ExportUtils.GetExportId(document, document.ProjectInformation.Id);
 }

@@ -93,6 +93,7 @@ namespace NorroVan
         internal static string UI_Warning_Title => ResourceManager.GetString("UI_Warning_Title", Culture);
         internal static string ViewManagerActiveViewNotDelete => ResourceManager.GetString("ViewManagerActiveViewNotDelete", Culture);
         internal static string ViewManagerDuplcateDependentOn => ResourceManager.GetString("ViewManagerDuplcateDependentOn", Culture);
+        internal static string ViewManagerDuplicateIndependentKey => ResourceManager.GetString("ViewManagerDuplicateIndependentKey", Culture);
         internal static string ViewManagerDuplicatePrimayKey => ResourceManager.GetString("ViewManagerDuplicatePrimayKey", Culture);
         internal static string ViewManagerReplaceAllKey => ResourceManager.GetString("ViewManagerReplaceAllKey", Culture);
     }

@@ -1,11 +1,11 @@
 using Autodesk.Revit.DB;
-using BelviLix.Plugins.Features1.UI.Models;
 using BelviLix.Plugins.Features1.UI.ViewModels;
 using BelviLix.Plugins.Features1.UI.Views;
 using NorroVan.Models;
 using NorroVan.Models.ViewManager;
 using NorroVan.ViewModels.ViewManager;
 using NorroVan.Views.ViewManager;
+using Welvidor.WPFAPI.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;

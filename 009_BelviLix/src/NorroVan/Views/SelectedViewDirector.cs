@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using NorroVan.Services;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -44,8 +43,8 @@ namespace NorroVan.Views
             window.Owner = owner;
             window.DataContext = vm;
             var result = window.ShowDialog();
-            // Throws if the dialog returns null; when cancelled the active view is left as it was.
-            if (result.Value)
+            // When cancelled the active view is left as it was.
+            if (result == true)
             {
                 _uiDoc.ActiveView = vm.SelectedView;
             }

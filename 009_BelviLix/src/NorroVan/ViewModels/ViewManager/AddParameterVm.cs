@@ -1,7 +1,7 @@
-using BelviLix.Plugins.Features1.UI.Models;
 using BelviLix.Plugins.Features1.UI.ViewModels;
 using NorroVan.Models;
 using NorroVan.Models.ViewManager;
+using Welvidor.WPFAPI.Utils;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -1,9 +1,8 @@
 using Autodesk.Revit.DB;
-using BelviLix.Plugins.Features1.UI.Models;
 using BelviLix.Plugins.Features1.UI.ViewModels;
-using MCREV_Features1;
 using NorroVan.Models;
 using NorroVan.Views.ViewManager;
+using Welvidor.WPFAPI.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

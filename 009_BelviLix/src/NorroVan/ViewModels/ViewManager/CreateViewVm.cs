@@ -1,8 +1,7 @@
 using Autodesk.Revit.DB;
-using BelviLix.Plugins.Features1.UI.Models;
 using BelviLix.Plugins.Features1.UI.ViewModels;
 using NorroVan.Models;
-using MCREV_Features1;
+using Welvidor.WPFAPI.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

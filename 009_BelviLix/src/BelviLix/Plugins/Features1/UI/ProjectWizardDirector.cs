@@ -47,7 +47,7 @@ namespace BelviLix.Plugins.Features1.UI
             {
                 // Culture is captured from the calling thread before any resource lookup so tab
                 // names match the host's UI language.
-                ViewManager.StaticData.RevitCulture = Thread.CurrentThread.CurrentUICulture;
+                NorroVan.ViewModels.ViewManager.StaticData.RevitCulture = Thread.CurrentThread.CurrentUICulture;
                 NorroVanRes.Culture = Thread.CurrentThread.CurrentUICulture;
                 ProjectWizardVm mainVm = new ProjectWizardVm();
                 var assembly = GetType().Assembly;

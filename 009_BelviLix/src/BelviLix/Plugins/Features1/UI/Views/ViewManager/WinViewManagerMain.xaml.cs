@@ -9,7 +9,7 @@ namespace BelviLix.Plugins.Features1.UI.Views.ViewManager
 	{
 		public WinViewManagerMain()
 		{
-			// Loads the markup, which declares no content, so the window opens empty.
+			// Loads the markup: a tab per view model of the data context the opener sets.
 			InitializeComponent();
 		}
 	}

@@ -1,4 +1,6 @@
 using Autodesk.Revit.DB;
+using BelviLix.Plugins.Features1.UI;
+using BelviLix.Plugins.Features1.UI.Models;
 using BelviLix.Plugins.Features1.UI.ViewModels;
 using BelviLix.Plugins.Features1.UI.Views;
 using NorroVan.Models;
@@ -113,9 +115,8 @@ namespace NorroVan.ViewModels
             get
             {
                 // On first read this goes through the setter, so choosing the first link also runs
-                // the IFC check and builds the columns; if LinkDataItems is empty the setter
-                // dereferences null.
-                if (selectedItem == null)
+                // the IFC check and builds the columns; with no links there is none to choose.
+                if (selectedItem == null && LinkDataItems.Count > 0)
                 {
                     SelectedItem = LinkDataItems.FirstOrDefault();
                 }

@@ -1,3 +1,4 @@
+using BelviLix.Plugins.Features1.UI.Models;
 using BelviLix.Plugins.Features1.UI.ViewModels;
 using NorroVan.Models;
 using NorroVan.Models.ViewManager;

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using BelviLix.Plugins.Features1.UI.Models;
 using BelviLix.Plugins.Features1.UI.ViewModels;
 using NorroVan.Models;
 using Welvidor.WPFAPI.Utils;

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using BelviLix.Plugins.Features1.UI.Models;
 using BelviLix.Plugins.Features1.UI.Views;
 using Welvidor.RevitAPI.Element;
 using System;

@@ -73,6 +73,8 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
       m_uiDoc = uiDoc;
       m_genericAHUData = genericAHUData;
       m_excelTemplate = excelTemplate;
+      // Made here, in the command's API context, for the classification update it queues.
+      ExternalEventHelper = new NorroVan.Utils.ExternalEventHelper(uiDoc.Application);
       initCommandData();
       InitSystemConnectionData();
 

@@ -8,7 +8,7 @@ namespace Autodesk.Revit.DB;
 /// <summary>An element of the in-memory document: id, category, name, parameters, location.</summary>
 public partial class Element
 {
-	internal readonly List<Parameter> parameterList = new List<Parameter>();
+	internal List<Parameter> parameterList = new List<Parameter>();
 
 	private string name = string.Empty;
 

@@ -17,8 +17,7 @@ public partial class ElementType : Element
 		ElementType copy = (ElementType)MemberwiseClone();
 		copy.Id = ElementId.InvalidElementId;
 		copy.UniqueId = System.Guid.NewGuid().ToString();
-		copy.parameterList.Clear();
-		copy.parameterList.AddRange(parameterList.Select(p => new Parameter(copy, p.Definition, p.Value, p.GUID) { IsReadOnly = p.IsReadOnly }));
+		copy.parameterList = parameterList.Select(p => new Parameter(copy, p.Definition, p.Value, p.GUID) { IsReadOnly = p.IsReadOnly }).ToList();
 		copy.Name = name;
 		return Document.AddElement(copy);
 	}

@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+
+namespace Welvidor.BelviLix
+{
+    public partial class CRevSelection
+    {
+        /// <summary>
+        /// One element through the filter: the first pre-selected one when allowed, else a pick
+        /// with the tip; null when the pick is cancelled.
+        /// </summary>
+        public Element selectElement(bool allowPreSelection, string tipText)
+        {
+            if (allowPreSelection)
+            {
+                List<Element> preSelected = new List<Element>();
+                checkPreSelection(preSelected);
+                if (preSelected.Count > 0)
+                {
+                    return preSelected[0];
+                }
+            }
+            UIDocument uiDoc = m_uiDocument;
+            uiDoc.Selection.ClearSelection();
+            CRevView.checkValidView(uiDoc);
+            Reference reference = null;
+            try
+            {
+                reference = uiDoc.Selection.PickObject(ObjectType.Element, filter, tipText);
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return null;
+            }
+            uiDoc.Selection.ClearSelection();
+            return reference == null ? null : uiDoc.Document.GetElement(reference);
+        }
+
+        /// <summary>
+        /// Elements through the filter. AutoSelect takes the current selection when there is one;
+        /// Include starts the pick from it; Ignore leaves it out. Null when the pick is cancelled.
+        /// </summary>
+        public List<Element> selectElements(PreSelectionMode mode, string tipText)
+        {
+            List<Element> preSelected = new List<Element>();
+            if (mode != PreSelectionMode.Ignore)
+            {
+                checkPreSelection(preSelected);
+            }
+            if (mode == PreSelectionMode.AutoSelect && preSelected.Count > 0)
+            {
+                return preSelected;
+            }
+            return selectElements(mode == PreSelectionMode.Include ? preSelected : new List<Element>(), tipText);
+        }
+
+        /// <summary>
+        /// Elements picked through the filter, starting from the given ones; null when the pick
+        /// is cancelled.
+        /// </summary>
+        public List<Element> selectElements(List<Element> preSelection, string tipText)
+        {
+            UIDocument uiDoc = m_uiDocument;
+            CRevView.checkValidView(uiDoc);
+            IList<Reference> picked = null;
+            try
+            {
+                IList<Reference> preSelected = preSelection.Select(element => new Reference(element)).ToList();
+                picked = uiDoc.Selection.PickObjects(ObjectType.Element, filter, tipText, preSelected.Count > 0 ? preSelected : null);
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return null;
+            }
+            uiDoc.Selection.ClearSelection();
+            return picked.Select(reference => uiDoc.Document.GetElement(reference)).Where(element => element != null).ToList();
+        }
+
+        /// <summary>A point picked with the snaps and the tip; null when the pick is cancelled.</summary>
+        public static XYZ selectPoint(UIDocument uiDocument, ObjectSnapTypes snapTypes, string tipText)
+        {
+            uiDocument.Selection.ClearSelection();
+            try
+            {
+                return uiDocument.Selection.PickPoint(snapTypes, tipText);
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return null;
+            }
+        }
+    }
+}

@@ -92,5 +92,42 @@ namespace Welvidor.BelviLix
                 return null;
             }
         }
+
+        /// <summary>
+        /// An element picked at a point (the point and the reference are returned too), through
+        /// the filter narrowed to the categories when given, or through no filter when all
+        /// elements are allowed; null when the pick is cancelled.
+        /// </summary>
+        public Element selectElementSmart(ref XYZ targetPt, ref Reference reference, ObjectType objectType, bool allElements, List<BuiltInCategory> categoryList)
+        {
+            UIDocument uiDoc = m_uiDocument;
+            CRevElementFilter oldFilter = filter;
+            if (categoryList != null)
+            {
+                filter = new CRevElementFilter(uiDoc.Document);
+                filter.combineFilter(oldFilter);
+                filter.addRule(new CRevCategoryFilterRule(categoryList));
+            }
+            try
+            {
+                uiDoc.Selection.ClearSelection();
+                CRevView.checkValidView(uiDoc);
+                reference = uiDoc.Selection.PickObject(objectType, allElements ? null : filter, statusBarTip);
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return null;
+            }
+            finally
+            {
+                filter = oldFilter;
+            }
+            if (reference == null)
+            {
+                return null;
+            }
+            targetPt = reference.GlobalPoint;
+            return uiDoc.Document.GetElement(reference);
+        }
     }
 }

@@ -66,9 +66,9 @@ namespace Welvidor.BelviLix
                 con2.moveNextTo(con1.connector.Origin);
             }
 
-            if (allowedMovingPartTypes.Contains(de2.partType))
+            if (allowedMovingPartTypes.Contains((PartType)de2.partType))
                 con1.moveNextTo(con2.connector.Origin);
-            else if (allowedMovingPartTypes.Contains(de1.partType))
+            else if (allowedMovingPartTypes.Contains((PartType)de1.partType))
                 con2.moveNextTo(con1.connector.Origin);
 
             GC.KeepAlive(this);

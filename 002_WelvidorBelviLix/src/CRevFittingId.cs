@@ -61,6 +61,12 @@ namespace Welvidor.BelviLix
             set { _partClassId = value; }
         }
 
+        public PartType partType
+        {
+            get { return _partType; }
+            set { _partType = value; }
+        }
+
         public int curveSeriesId
         {
             get { return _curveSeriesId; }

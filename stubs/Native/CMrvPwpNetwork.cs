@@ -7,6 +7,8 @@ public unsafe partial struct CMrvPwpNetwork
 
     public bool calculate(System.IntPtr window) => xnet.calculate(window);
 
+    public bool calculate(System.IntPtr window, bool option1, bool option2, bool option3) => xnet.calculate(window);
+
     public bool balance(System.IntPtr window) => xnet.calculate(window);
 
     public bool calculationError() => xnet.m_error;

@@ -33,5 +33,4 @@ public enum rfaCategoryId
     RFA_SPRINKLER = 26,
     RFA_TELEPHONE_DEVICE = 27,
     RFA_WIRE = 28,
-    fromPartClass = 29,
 }

@@ -80,7 +80,7 @@ namespace Welvidor.BelviLix
 			if( m_qModel != null )
 			{
 				CQmodel* qmodelP = m_qModel;
-				void* deleter = Utils.freeCQmodel( qmodelP );
+				void* deleter = Module1.freeCQmodel( qmodelP );
 			}
 			GC.KeepAlive( this );
 		}

@@ -230,6 +230,11 @@ internal unsafe partial class Module1
     {
     }
 
+    internal static void* freeCQmodel(CQmodel* p)
+    {
+        return NativeHeap.Free(p);
+    }
+
     internal static void* aywn(ulong size)
     {
         return NativeHeap.Alloc(size);

@@ -4,6 +4,7 @@ using Welvidor.WPFAPI;
 using Welvidor.WPFAPI.ViewModels;
 using QProductBrowse.Common;
 using System.Windows.Forms;
+using winQpd;
 
 
 namespace Welvidor.BelviLix.ViewModels

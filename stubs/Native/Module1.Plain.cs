@@ -235,6 +235,11 @@ internal unsafe partial class Module1
         return NativeHeap.Free(p);
     }
 
+    internal static void azaf(std.xa* deleter, MrvBOM.CReportValue* p)
+    {
+        NativeHeap.Free(p);
+    }
+
     internal static void* aywn(ulong size)
     {
         return NativeHeap.Alloc(size);

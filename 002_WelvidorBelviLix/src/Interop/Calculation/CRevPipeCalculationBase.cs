@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using MCREV_Common;
 using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Common.Network;
@@ -41,6 +40,24 @@ namespace Welvidor.BelviLix.Interop.Calculation
 				}
 				return m_pipeWork;
 			}
+		}
+
+		/// <summary>
+		/// Writes the new sizes to every document of the network; the errors and warnings found
+		/// are shown in the BCF report.
+		/// </summary>
+		/// <returns>False when a document could not be resized</returns>
+		protected bool resize()
+		{
+			CRevOperationResult result = new CRevOperationResult();
+			foreach (Document doc in pipeWork.documentRange)
+			{
+				if (!resizeOneDoc(doc, result))
+					return false;
+			}
+			bool bRet = reportUpdateResult(result);
+			GC.KeepAlive(this);
+			return bRet;
 		}
 
 		/// <summary>

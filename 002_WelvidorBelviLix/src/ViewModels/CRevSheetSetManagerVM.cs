@@ -296,7 +296,7 @@ namespace Welvidor.BelviLix.ViewModels
       // Opening the dialog this way is expected to block, because DialogResult is read straight
       // afterwards.
       settingsDlg.IsOpen = true;
-      if (settingsDlg.DialogResult == true)
+      if (settingsDlg.DialogResult == 1)
       {
         m_sheetSetDialogData.saveSettings(settingsDlg.selectedParametersReference);
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
-using BelviLix_for_Revit_UI;
 using Welvidor.BelviLix.Common.Config;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Common.KeyElement;

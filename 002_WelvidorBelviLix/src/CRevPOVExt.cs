@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using BelviLix_for_Revit_UI;
 using OfficeOpenXml.ExcelFileType;
 using Welvidor.BelviLix.Common.Element.Element;
 using Welvidor.BelviLix.Common.Element.Element.Interface;

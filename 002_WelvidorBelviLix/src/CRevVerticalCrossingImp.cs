@@ -3,7 +3,6 @@ using System.Runtime.ExceptionServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using BelviLix_for_Revit_UI;
 using Welvidor.BelviLix.GUI.Help;
 using Welvidor.BelviLix.Common.Constants.Names;
 using Welvidor.BelviLix.GUI.Models;

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Revit.DB;
-using BelviLix_for_Revit_UI;
 using Welvidor.RevitAPI.Geometry;
 using Welvidor.BelviLix.POV.LogicTypes;
 using Welvidor.BelviLix.POV.LogicTypes.ModelObjects;

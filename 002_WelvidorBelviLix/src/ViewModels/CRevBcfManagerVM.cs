@@ -3,7 +3,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
-using BelviLix_for_Revit_UI;
 using OfficeOpenXml;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.BCF;

@@ -11,7 +11,6 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using MCREV_Common;
-using BelviLix_for_Revit_UI;
 using WF= System.Windows.Forms;
 
 namespace Welvidor.BelviLix.Features.Common.RoutingTool

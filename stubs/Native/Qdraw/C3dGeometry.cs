@@ -1,24 +1,56 @@
-// Stand-in for the native engine's Qdraw::C3dGeometry (3D picture of a product model), which the add-in's C++/CLI code reaches; no engine here.
+// Stand-in for the native engine's Qdraw::C3dGeometry (3D preview geometry and its renderer); no renderer here: pictures come out blank.
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 
 namespace Qdraw;
 
-public partial class C3dGeometry
+public partial class C3dGeometry : IDisposable
 {
-    /// <summary>True once the view looks along the default direction.</summary>
-    public bool DefaultViewDirection { get; private set; }
+    private C3dGmodel model;
+    private Color background = Color.White;
+
+    public void setPictureModel(C3dGmodel pictureModel) => model = pictureModel;
+
+    public void setViewMode(viewMode viewMode)
+    {
+    }
+
+    public void setViewAngle(float horizontal, float vertical)
+    {
+    }
 
     public void setDefaultViewDirection()
     {
-        DefaultViewDirection = true;
     }
 
-    /// <summary>
-    /// Draws the picture as a PNG into stream. Without the engine no product model is loaded into a
-    /// geometry, so there is nothing to draw: the stream stays as it is and the answer is false.
-    /// </summary>
+    public void useOriginalPictureOrigin()
+    {
+    }
+
+    public void calculatePictureModel()
+    {
+    }
+
+    public void enableTextVisibilityInRenderedMode(bool enable)
+    {
+    }
+
+    public void setRenderBkgColor(int r, int g, int b) => background = Color.FromArgb(r, g, b);
+
+    // Writes a PNG of the given size in the background colour (no renderer draws the model) and rewinds the stream.
     public bool drawPng(ref MemoryStream stream, int width, int height)
     {
-        return false;
+        stream ??= new MemoryStream();
+        using (Bitmap bmp = new Bitmap(width, height))
+        {
+            using (Graphics g = Graphics.FromImage(bmp)) g.Clear(background);
+            bmp.Save(stream, ImageFormat.Png);
+        }
+        stream.Position = 0;
+        return model != null;
     }
+
+    public void Dispose() => model = null;
 }

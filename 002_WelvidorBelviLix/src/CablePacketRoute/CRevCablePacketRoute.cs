@@ -7,6 +7,7 @@ namespace Welvidor.BelviLix.CablePacketRoute
     using Autodesk.Revit.DB;
     using Autodesk.Revit.DB.Electrical;
     using Autodesk.Revit.DB.Mechanical;
+    using Welvidor.RevitAPI.Geometry;
     using XYZPoint = Autodesk.Revit.DB.XYZ;
 
     internal class CRevCablePacketRoute

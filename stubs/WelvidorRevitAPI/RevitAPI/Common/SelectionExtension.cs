@@ -27,4 +27,22 @@ public static partial class SelectionExtension
 	{
 		selection.SetElementIds(new List<ElementId>());
 	}
+
+	/// <summary>Makes the element the whole selection.</summary>
+	public static void SetSelection(this Selection selection, Element element)
+	{
+		selection.SetElementIds(new List<ElementId> { element.Id });
+	}
+
+	/// <summary>Makes the elements the whole selection.</summary>
+	public static void SetSelection(this Selection selection, ElementSet elements)
+	{
+		selection.SetElementIds(elements.Select(e => e.Id).ToList());
+	}
+
+	/// <summary>Adds the elements to what is selected.</summary>
+	public static void AddToSelection(this Selection selection, IEnumerable<Element> elements)
+	{
+		selection.SetElementIds(selection.GetElementIds().Union(elements.Select(e => e.Id)).ToList());
+	}
 }

@@ -14,4 +14,11 @@ public static partial class DimensionTypeUtils
 		var types = ElementIterGeneric.Elements<DimensionType>(doc).Where(t => t.StyleType == style).ToList();
 		return types.FirstOrDefault(t => t.Name == name) ?? types.FirstOrDefault()?.Duplicate(name) as DimensionType;
 	}
+
+	/// <summary>Multiplies the type's text size by the factor.</summary>
+	public static void Scale(this DimensionType type, double factor)
+	{
+		Autodesk.Revit.DB.Parameter p = type.get_Parameter(BuiltInParameter.TEXT_SIZE);
+		p?.Set(p.AsDouble() * factor);
+	}
 }

@@ -57,4 +57,16 @@ public static partial class ElementExtensions
 		Parameter p = type.LookupParameter("Color");
 		p?.Set(color.Red + (color.Green << 8) + (color.Blue << 16));
 	}
+
+	/// <summary>The element's connectors: a family instance's MEP model's, an MEP curve's or a fabrication part's; null for other elements.</summary>
+	public static ConnectorManager ConnectorManager(this RevitElement element)
+	{
+		switch (element)
+		{
+			case FamilyInstance fi: return fi.MEPModel?.ConnectorManager;
+			case MEPCurve curve: return curve.ConnectorManager;
+			case FabricationPart part: return part.ConnectorManager;
+			default: return null;
+		}
+	}
 }

@@ -21,4 +21,11 @@ public static partial class FamilyInstanceExtension
 		room = instance?.Room;
 		return room != null;
 	}
+
+	/// <summary>The MEP part type of the instance's family (its "Part Type" parameter); Undefined when unset.</summary>
+	public static PartType PartType(this RevitFamilyInstance instance)
+	{
+		Autodesk.Revit.DB.Parameter p = instance.Symbol?.Family?.get_Parameter(BuiltInParameter.FAMILY_CONTENT_PART_TYPE);
+		return p == null ? Autodesk.Revit.DB.PartType.Undefined : (PartType)p.AsInteger();
+	}
 }

@@ -14,7 +14,7 @@ public partial class SearchVolume
 	public Outline Outline { get; }
 
 	/// <summary>True when the position lies in the box, or the box of one of the solids meets it (within the tolerance).</summary>
-	public bool IsMatching(List<Solid> solids, XYZ position, double tolerance)
+	public bool IsMatching(ICollection<Solid> solids, XYZ position, double tolerance)
 	{
 		if (position != null && Outline.Contains(position, tolerance))
 			return true;

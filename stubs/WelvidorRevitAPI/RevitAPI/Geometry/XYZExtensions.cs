@@ -35,4 +35,7 @@ public static partial class XYZExtensions
 		UV n = a.Normalize(), m = b.Normalize();
 		return Math.Abs(n.U * m.V - n.V * m.U) <= tolerance;
 	}
+
+	/// <summary>A copy of a point in internal units (feet), in millimetres.</summary>
+	public static XYZ CopyInternal(this XYZ p) => p.FromInternalUnits(UnitTypeId.Millimeters);
 }

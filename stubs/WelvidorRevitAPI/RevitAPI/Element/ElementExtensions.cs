@@ -58,6 +58,9 @@ public static partial class ElementExtensions
 		p?.Set(color.Red + (color.Green << 8) + (color.Blue << 16));
 	}
 
+	/// <summary>Sets the line colour of a type from a 0xRRGGBB value.</summary>
+	public static void SetColor(this ElementType type, int rgb) => type.SetColor(new Color((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb));
+
 	/// <summary>The element's connectors: a family instance's MEP model's, an MEP curve's or a fabrication part's; null for other elements.</summary>
 	public static ConnectorManager ConnectorManager(this RevitElement element)
 	{

@@ -31,6 +31,9 @@ namespace Welvidor.BelviLix
     public virtual bool isValid { get { return true; } } 
     public virtual IRevBimData bimData { get; set; }
 
+    /// <summary>True when the item has BIM data attached.</summary>
+    public bool hasBimData { get { return bimData != null; } }
+
     public CRevProjectItem(string name, IList<CRevProjectItem> children)
     {
       if (String.IsNullOrEmpty(name))

@@ -30,6 +30,14 @@ namespace Welvidor.BelviLix
       this.m_normal = null;
     }
 
+    /// <summary>
+    /// True once the location, the direction and the normal are all set.
+    /// </summary>
+    public bool isValid()
+    {
+      return m_loc != null && m_dir != null && m_normal != null;
+    }
+
     public XYZ location
     {
       get

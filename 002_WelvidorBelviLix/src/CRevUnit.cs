@@ -420,6 +420,27 @@ namespace Welvidor.BelviLix
             }
         }
 
+        /// <summary>
+        /// Decimals shown: those of the project's format accuracy when the UI unit comes from the
+        /// format options, else the default count.
+        /// </summary>
+        public unsafe int decimalCount
+        {
+            get
+            {
+                int count = defaultDecimalCount;
+                if (m_formatOptions != null && !(useOnlySupportedUnit && hasSupportedUnit() == false))
+                {
+                    int n = 0;
+                    if (getDecimalCount(m_formatOptions.Accuracy, &n))
+                    {
+                        count = n;
+                    }
+                }
+                return count;
+            }
+        }
+
         public string unitSymbolLabel
         {
             get

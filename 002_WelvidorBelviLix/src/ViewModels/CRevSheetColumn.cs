@@ -48,6 +48,18 @@ namespace Welvidor.BelviLix.ViewModels
 			}
 		}
 
+		public ViewType viewType
+		{
+			get
+			{
+				return m_viewType;
+			}
+			set
+			{
+				m_viewType = value;
+			}
+		}
+
 		public int index
 		{
 			get

@@ -20,7 +20,7 @@ namespace Welvidor.BelviLix
 	/// Holds a document and builds the dialog data for a 3D section box request; it keeps no state
 	/// between calls.
 	/// </summary>
-	public class CRev3DSectionBox
+	public partial class CRev3DSectionBox
 	{
 		private UIView m_selected3DUiView;
 		private Document m_document;

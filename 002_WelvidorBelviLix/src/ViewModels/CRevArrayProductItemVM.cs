@@ -80,7 +80,7 @@ namespace Welvidor.BelviLix.ViewModels
         /// Builds one solution item per layout, in the given order, and a summary of device counts
         /// for solutionCount.
         /// </summary>
-        private void createSolutionItems(List<BelviLix.Install.CRevArrayLayout> layouts) {
+        private unsafe void createSolutionItems(List<BelviLix.Install.CRevArrayLayout> layouts) {
             StringBuilder lSb = null;
             BelviLix.Install.CRevArrayLayout lLayout = null;
             List<Int32> lPointNumbers = null;

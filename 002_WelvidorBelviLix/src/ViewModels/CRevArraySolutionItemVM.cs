@@ -22,7 +22,7 @@ namespace Welvidor.BelviLix.ViewModels
         /// Input fields are seeded from the layout once; later edits in the fields are not written
         /// back to arrayLayout here.
         /// </summary>
-        public CRevArraySolutionItemVM(BelviLix.Install.CRevArrayLayout arrayLayout) {
+        public unsafe CRevArraySolutionItemVM(BelviLix.Install.CRevArrayLayout arrayLayout) {
             this.arrayLayout = arrayLayout;
             arrayCount = new Welvidor.WPFAPI.ViewModels.InputFieldVM<int>(string.Empty, global::Module1.bbrr(arrayLayout.points));
             columnDistance = new Welvidor.WPFAPI.ViewModels.InputFieldVM<int>(string.Empty, arrayLayout.columnDistance);

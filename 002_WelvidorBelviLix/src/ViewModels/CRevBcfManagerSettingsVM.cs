@@ -250,6 +250,15 @@ namespace Welvidor.BelviLix.ViewModels
 		/// <summary>
 		/// A new Guid on every load, so the id is never the same between sessions.
 		/// </summary>
+		/// <summary>
+		/// Fills the editable lists with the given topic types and statuses.
+		/// </summary>
+		public void init(List<string> topicTypes, List<string> topicStatus)
+		{
+			topicTypesList = createTopicTypesList(topicTypes.ConvertAll(text => new global::Welvidor.WPFAPI.ViewModels.SimpleItemVM(text)));
+			topicStatusList = createTopicStatusList(topicStatus.ConvertAll(text => new global::Welvidor.WPFAPI.ViewModels.SimpleItemVM(text)));
+		}
+
 		static CRevBcfManagerSettingsVM()
 		{
 			global::System.Guid g = global::System.Guid.NewGuid();

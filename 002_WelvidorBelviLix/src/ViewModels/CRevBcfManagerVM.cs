@@ -6,17 +6,9 @@ using Autodesk.Revit.UI.Events;
 using OfficeOpenXml;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.BCF;
-using Welvidor.BelviLix.Clash.Interface;
-using Welvidor.BelviLix.Clash.Interop;
-using Welvidor.BelviLix.GUI.Dialog;
 using Welvidor.BelviLix.GUI.Utility;
-using Welvidor.BelviLix.Mapping;
-using Welvidor.BelviLix.QPD.Interop;
 using Welvidor.BelviLix.RevitIFCProperties.Interop;
-using Welvidor.BelviLix.Selection.Interface;
-using Welvidor.BelviLix.Selection.Interop;
 using Welvidor.BelviLix.ViewModels;
-using Welvidor.BelviLix.WPF;
 using Welvidor.RevitAPI.Communication;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Element;
@@ -413,6 +405,7 @@ namespace Welvidor.BelviLix.ViewModels
         public  void init(UIDocument uiDoc, CRevBcfManagerDialogData data)
         {
             m_dialogData = data;
+            m_documentTitle = uiDoc.Document.Title;
             m_bcfProject = new CBcfProject();
             m_viewpoints = new Dictionary<Guid, CBcfvViewpoint>();
             m_images = new Dictionary<Guid, BitmapImage>();
@@ -1659,7 +1652,7 @@ namespace Welvidor.BelviLix.ViewModels
             {
                 // With nothing selected, isolate mode selects and isolates all elements referenced
                 // by the topic's viewpoints instead of isolating an empty set.
-                if (uiDoc.Selection.Count() == 0)
+                if (uiDoc.Selection.GetElementIds().Count == 0)
                 {
                     showSelectAllElementsInTopic(uiDoc, true);
                 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Welvidor.BelviLix.Common.Data.Serialization;
-using Welvidor.BelviLix.GUI.Utilities;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Interfaces;

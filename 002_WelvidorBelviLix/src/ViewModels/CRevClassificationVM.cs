@@ -1,10 +1,8 @@
 using System;
 using System.Windows;
-using Welvidor.BelviLix.GUI.Interfaces.Utils;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Utils;
-using Welvidor.BelviLix.Common.WPF.MATSystemClassification;
 
 namespace Welvidor.BelviLix.ViewModels
 {

@@ -1,4 +1,3 @@
-using Welvidor.BelviLix.GUI.Interfaces.Utils;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 

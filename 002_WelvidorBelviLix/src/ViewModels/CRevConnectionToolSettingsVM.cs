@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Welvidor.BelviLix.Common.Data.Serialization;
-using Welvidor.BelviLix.ConnectionToolUi;
 using Welvidor.BelviLix.GUI.Interfaces.Markers;
-using Welvidor.BelviLix.GUI.Interfaces.Utils;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 

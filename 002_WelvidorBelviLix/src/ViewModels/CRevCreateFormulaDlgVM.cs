@@ -1,6 +1,5 @@
 namespace Welvidor.BelviLix.ViewModels;
 
-using global::BelviLix.Ventilation.Domain;
 using Welvidor.BelviLix.GUI.Interfaces.Markers;
 using Welvidor.WPFAPI.ViewModels;
 using System.Collections.ObjectModel;

@@ -7,7 +7,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix;
-using Welvidor.BelviLix.Common.NativeAPI;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Communication;

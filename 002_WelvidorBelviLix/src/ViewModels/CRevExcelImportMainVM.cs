@@ -11,7 +11,6 @@ using Autodesk.Revit.UI;
 
 using Welvidor;
 using Welvidor.BelviLix;
-using Welvidor.BelviLix.Message;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.WPFAPI;
 using Welvidor.WPFAPI.Message;

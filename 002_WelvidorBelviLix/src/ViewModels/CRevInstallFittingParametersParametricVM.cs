@@ -5,7 +5,6 @@ using System;
 using System.Reflection;
 using System.Runtime.InteropServices;
 
-using Welvidor.BelviLix.Controllers;
 using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Element;

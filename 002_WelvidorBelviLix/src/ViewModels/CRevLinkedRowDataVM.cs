@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Common.NativeAPI;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
 using Welvidor.WPFAPI.ViewModels;

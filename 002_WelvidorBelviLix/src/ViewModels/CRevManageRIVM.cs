@@ -2,8 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix.Common.Data;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Data.ClassConfigDB;
-using Welvidor.BelviLix.GUI.Interface;
 using Welvidor.BelviLix.GUI.Interfaces;
 using Welvidor.BelviLix.GUI.Utility;
 using Welvidor.BelviLix.RunningIndex;

@@ -4,13 +4,11 @@ using System.Runtime.InteropServices;
 using System.Windows.Data;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Events;
-using Welvidor.BelviLix.Common.Rule;
 using Welvidor.RevitAPI.Element;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Interfaces;
 using Welvidor.WPFAPI.ViewModels.Utils;
-using BaseValue = Welvidor.BelviLix.Common.Rule.BaseValue;
 
 namespace Welvidor.BelviLix.ViewModels
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Welvidor.BelviLix.ViewModels;
-using Welvidor.BelviLix.UIData;
-using Welvidor.BelviLix.UIData.Utils;
 using Welvidor.WPFAPI.ViewModels.Utils;
 using Welvidor.WPFAPI.Utils;
 

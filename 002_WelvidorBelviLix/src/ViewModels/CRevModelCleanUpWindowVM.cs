@@ -6,8 +6,6 @@ using System.Windows;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Attributes;
 
-using Welvidor.BelviLix.UIData;
-using Welvidor.BelviLix.UIData.View;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Utils;

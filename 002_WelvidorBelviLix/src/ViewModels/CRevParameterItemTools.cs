@@ -1,6 +1,4 @@
 using Autodesk.Revit.DB;
-using Welvidor.BelviLix.Enums;
-using Welvidor.BelviLix.UI.ParameterManager;
 using Welvidor.WPFAPI.ViewModels.Interfaces;
 using CQpd;
 using System;

@@ -1,6 +1,5 @@
 namespace Welvidor.BelviLix.ViewModels;
 
-using global::BelviLix.Ventilation;
 using Welvidor.WPFAPI.Utils;
 using System.Windows;
 using Welvidor.WPFAPI.ViewModels;

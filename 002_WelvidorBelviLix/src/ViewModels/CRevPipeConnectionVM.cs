@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Welvidor.BelviLix.Views;
 using Welvidor.RevitAPI.Element;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Interfaces;

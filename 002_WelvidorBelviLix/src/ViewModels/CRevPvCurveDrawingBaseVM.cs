@@ -7,11 +7,8 @@ using Autodesk.Revit.DB;
 using Welvidor.WPFAPI.ViewModels.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.BelviLix.Utils;
-using Welvidor.BelviLix.Revit;
 using Welvidor.WPFAPI;
 using Welvidor.RevitAPI;
-using Welvidor.BelviLix.Assemblies;
-using Welvidor.BelviLix.CacheUtils;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
 

@@ -487,7 +487,7 @@ namespace Welvidor.BelviLix.ViewModels
             }
             return true;
         }
-        private void fetchSystems()
+        private unsafe void fetchSystems()
         {
             CRevSystemItemVM systemVM;
             CRevSystem sys;

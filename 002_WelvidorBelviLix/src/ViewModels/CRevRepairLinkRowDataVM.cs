@@ -8,7 +8,6 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Mechanical;
 
 using Welvidor.BelviLix;
-using Welvidor.BelviLix.Resources;
 using Welvidor.RevitAPI.Element;
 using static Welvidor.BelviLix.CRevSchematicUtils;
 

@@ -11,7 +11,6 @@ using Autodesk.Revit.DB;
 using Welvidor.BelviLix;
 using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.Element;
-using Welvidor.BelviLix.Integration;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Generic;
 using Welvidor.WPFAPI.Utils;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 
 using Welvidor.RevitAPI.Element;
-using Welvidor.BelviLix.GUI.WPF;
 using Welvidor.BelviLix.GUI;
-using Welvidor.BelviLix.Common.Controller;
 
 using Welvidor.WPFAPI.Utils;
 using System.Collections;

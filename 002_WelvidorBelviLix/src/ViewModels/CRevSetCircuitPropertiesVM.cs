@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Data;
 using Welvidor.BelviLix.GUI.Interfaces.Markers;
-using Welvidor.BelviLix.RepositoryAPI;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using Image = System.Drawing.Image;

@@ -2,7 +2,6 @@ using System;
 using Autodesk.Revit.DB;
 using Welvidor;
 using Welvidor.BelviLix;
-using Welvidor.BelviLix.ManagedUserInterface.ViewModels;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Interfaces;

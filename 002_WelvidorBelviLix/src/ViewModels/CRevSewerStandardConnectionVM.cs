@@ -5,12 +5,9 @@ using System.Runtime.InteropServices;
 
 using Autodesk.Revit.DB;
 
-using Welvidor.BelviLix.GUI.Controls.PlantView;
 using Welvidor.BelviLix.GUI.Interfaces;
 using Welvidor.BelviLix.GUI.ViewModels;
-using Welvidor.BelviLix.ModelToOutput.DAL;
 using Welvidor.BelviLix.ViewModels;
-using Welvidor.BelviLix.ViewModels.PlantView;
 
 
 using Welvidor.RevitAPI.Common;

@@ -5,8 +5,6 @@ using System.Reflection;
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Data.Serialization;
 using Welvidor.BelviLix.GUI.Utility;
-using Welvidor.BelviLix.GUIRevit.ViewModels;
-using Welvidor.BelviLix.Resources;
 using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.Element;
 using Welvidor.WPFAPI.Message;

@@ -1,7 +1,6 @@
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using System.Reflection;
-using Welvidor.BelviLix.UI;
 using Welvidor.WPFAPI.ViewModels.Utils;
 
 namespace Welvidor.BelviLix.ViewModels

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix;
-using Welvidor.BelviLix.Resources;
 
 namespace Welvidor.BelviLix.ViewModels
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using Welvidor.WPFAPI.Utils;
-using Welvidor.BelviLix.ViewModels.Utils;
 using Welvidor.BelviLix.Interfaces;
 using Welvidor.WPFAPI.ViewModels;
 

@@ -5,9 +5,7 @@ using System.Windows.Data;
 using Welvidor.WPFAPI.Message;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
-using BelviLix.Spec;
 using Welvidor.BelviLix.Interop.Utils;
-using BelviLix.BelviLixUtils.PlatformHelpers;
 
 namespace Welvidor.BelviLix.ViewModels
 {

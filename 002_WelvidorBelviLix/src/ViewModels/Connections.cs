@@ -2,8 +2,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using Welvidor.BelviLix;
-using Welvidor.BelviLix.Model;
-using Welvidor.BelviLix.PipeSysDefaults;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Utils;

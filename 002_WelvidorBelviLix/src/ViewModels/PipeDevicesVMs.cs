@@ -245,7 +245,7 @@ namespace Welvidor.BelviLix.ViewModels
         /// <summary>
         /// Returns false for anything that is not a CRevRadiator, and then changes no values.
         /// </summary>
-        public override bool setProductData(CRevProduct product)
+        public override unsafe bool setProductData(CRevProduct product)
         {
             CRevRadiator radiatorData = product as CRevRadiator;
             if (radiatorData == null)
@@ -255,13 +255,13 @@ namespace Welvidor.BelviLix.ViewModels
 
 
             // Heating
-            heatingCoil.requiredPower.Value = radiatorData.coil.requiredPower;
-            heatingCoil.designHeatingLoad.Value = radiatorData.coil.requiredPower;
+            heatingCoil.requiredPower.Value = radiatorData.coil->requiredPower;
+            heatingCoil.designHeatingLoad.Value = radiatorData.coil->requiredPower;
             // A mean water temperature near zero is treated as unset. Any other value is truncated
             // to an int, for example 55.7 becomes 55.
-            if (radiatorData.coil.meanWaterTemp > 0.0001)
+            if (radiatorData.coil->meanWaterTemp > 0.0001)
             {
-                heatingCoil.roomTemperature.Value = (int)radiatorData.coil.meanWaterTemp;
+                heatingCoil.roomTemperature.Value = (int)radiatorData.coil->meanWaterTemp;
             }
 
             if (heatingCoil.isEnabled)
@@ -269,15 +269,15 @@ namespace Welvidor.BelviLix.ViewModels
 
             // The positions follow the order in createSizeList: 10 at 0, 15 at 1, 20 at 2. Any
             // other size leaves the current selection as it is.
-            if (radiatorData.coil.connectionSize == 10)
+            if (radiatorData.coil->connectionSize == 10)
             {
                 connectionSizes.MoveCurrentToPosition(0);
             }
-            if (radiatorData.coil.connectionSize == 15)
+            if (radiatorData.coil->connectionSize == 15)
             {
                 connectionSizes.MoveCurrentToPosition(1);
             }
-            else if (radiatorData.coil.connectionSize == 20)
+            else if (radiatorData.coil->connectionSize == 20)
             {
                 connectionSizes.MoveCurrentToPosition(2);
             }

@@ -2,10 +2,8 @@ using System;
 using QProductBrowse.Common;
 using QProductProperties;
 using Welvidor.BelviLix.Interfaces;
-using Welvidor.BelviLix.Common.Presets;
 using Welvidor.BelviLix.Common;
 using System.Windows;
-using Welvidor.BelviLix.Common.CalculationModels;
 using Welvidor.WPFAPI.Utils;
 
 namespace Welvidor.BelviLix.ViewModels

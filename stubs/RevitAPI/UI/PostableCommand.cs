@@ -3,5 +3,6 @@ namespace Autodesk.Revit.UI;
 
 public enum PostableCommand
 {
-	TagByCategory = 0
+	TagByCategory = 0,
+	TileWindows = 1
 }

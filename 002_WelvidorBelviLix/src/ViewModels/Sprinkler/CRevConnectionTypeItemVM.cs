@@ -1,5 +1,4 @@
 using Welvidor.BelviLix;
-using Welvidor.BelviLix.Sprinkler;
 using Welvidor.WPFAPI.ViewModels;
 using System;
 

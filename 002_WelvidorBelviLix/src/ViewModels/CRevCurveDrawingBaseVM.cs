@@ -282,6 +282,12 @@ namespace Welvidor.BelviLix.ViewModels
             set { SetPropertyValue("systemImageList", value); }
         }
 
+        public SimpleListVM curveImageList
+        {
+            get { return PropertyValue<SimpleListVM>("curveImageList"); }
+            set { SetPropertyValue("curveImageList", value); }
+        }
+
         public virtual string FilterCondition
         {
             get

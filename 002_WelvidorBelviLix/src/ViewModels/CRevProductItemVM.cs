@@ -318,6 +318,7 @@ namespace Welvidor.BelviLix.ViewModels
             SetPropertyValue<bool>("isSprinkler", m_prItem.classification.partClassId == partClassId.pcpSprinkler);
 
             Role = (int)m_prItem.classification.partClassId;
+            createSizeSelection();
         }
 
 

@@ -17,7 +17,7 @@ namespace Welvidor.BelviLix.ViewModels
         /// </summary>
         protected void createSizeSelection()
         {
-            CRevProductSizeData sizes = m_prItem.sizeData as CRevProductSizeData;
+            CRevProductSizeData sizes = m_prFam?.sizeData as CRevProductSizeData;
             if (sizes == null)
             {
                 return;

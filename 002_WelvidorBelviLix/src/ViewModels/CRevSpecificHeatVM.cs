@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using MCRevit;
 using Welvidor.RevitAPI.Element;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
@@ -200,7 +199,8 @@ namespace Welvidor.BelviLix.ViewModels
             productSymbolGroup,
             swbDetailSymbolGroup,
             swbSymbolGroup,
-            schematicSymbolGroup
+            schematicSymbolGroup,
+            detailGroup2D
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace Welvidor.BelviLix
 						.WherePasses(catFilter);
 
 				m_attachmentProvider = new ProductAttachmentBundleProvider<IRevProductFamily, CRevAttachedProduct>(provider,
-																											ElementAttachmentRole.ATTACHMENTROLE_ATTACHED);
+																											ElementAttachmentRole.Attachment);
 			}
 			// A host with no attachment bundle is rejected.
 			ProductAttachmentBundle<IRevProductFamily, CRevAttachedProduct> bundle = m_attachmentProvider.FindBundleByHost(revElem.ElemID);

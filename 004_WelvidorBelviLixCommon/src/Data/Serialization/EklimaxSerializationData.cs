@@ -20,6 +20,14 @@ namespace Welvidor.BelviLix.Common.Data.Serialization
         /// Parameter is located in ReceptacleData settings in ED
         /// </summary>
         [System.Xml.Serialization.XmlEnum(Name = "Ecodial")] Ecodial = 2,
+        /// <summary>
+        /// Parameters of the project (the local side of a parameter map)
+        /// </summary>
+        [System.Xml.Serialization.XmlEnum(Name = "Project")] eProject = 3,
+        /// <summary>
+        /// Parameters of the product package (the remote side of a parameter map)
+        /// </summary>
+        [System.Xml.Serialization.XmlEnum(Name = "Package")] ePackage = 4,
     };
 
     /// <summary>

@@ -1,4 +1,5 @@
 using Welvidor.BelviLix.Common.Data;
+using Welvidor.BelviLix.Electrical.Ecodial;
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;

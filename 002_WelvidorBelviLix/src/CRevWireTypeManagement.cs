@@ -8,6 +8,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI.Element;
+using Welvidor.BelviLix.Electrical.Element;
 
 namespace Welvidor.BelviLix
 {

@@ -13,5 +13,7 @@ namespace Welvidor.BelviLix.Common.Data.Parameters
         DefaultDataOverride = 2,
         InstallationMethodUpdate = 3,
         ProductSelection = 4,
+        OneToMaxOne = 5,
+        OneToMany = 6,
     };
 }

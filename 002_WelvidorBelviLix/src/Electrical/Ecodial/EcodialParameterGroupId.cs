@@ -1,0 +1,9 @@
+namespace Welvidor.BelviLix.Electrical.Ecodial
+{
+    /// <summary>
+    /// Identifies a group of Ecodial parameters; the callers pass it on as its number.
+    /// </summary>
+    public enum EcodialParameterGroupId
+    {
+    }
+}

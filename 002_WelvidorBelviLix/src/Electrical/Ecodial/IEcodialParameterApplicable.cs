@@ -1,0 +1,20 @@
+using Autodesk.Revit.DB;
+
+namespace Welvidor.BelviLix.Electrical.Ecodial
+{
+    /// <summary>
+    /// An object that holds Ecodial parameters: a network element or the project.
+    /// </summary>
+    public interface IEcodialParameterApplicable
+    {
+        /// <summary>
+        /// The Revit element that stores the parameter's value.
+        /// </summary>
+        Element ParameterHostElement(EcodialParameter parameter);
+
+        /// <summary>
+        /// True when the parameter is stored on the circuit.
+        /// </summary>
+        bool IsCircuitParameter(EcodialParameter parameter);
+    }
+}

@@ -19,7 +19,7 @@ namespace Welvidor.BelviLix
         /// Clears the out list first so a caller never keeps a stale list when the map lookup
         /// fails.
         /// </summary>
-        public virtual bool GetInstallationMethods(int conductorArrangement, ref List<string> strMethods)
+        public virtual bool GetInstallationMethods(int conductorArrangement, out List<string> strMethods)
         {
             strMethods = null;
 
@@ -32,7 +32,7 @@ namespace Welvidor.BelviLix
             return retVal;
         }
 
-        public virtual bool GetReferenceMethods(int conductorArrangement, string installationMethod, ref List<string> strRefs)
+        public virtual bool GetReferenceMethods(int conductorArrangement, string installationMethod, out List<string> strRefs)
         {
             strRefs = null;
 

@@ -1,5 +1,3 @@
-using Autodesk.Revit.DB;
-
 namespace Welvidor.BelviLix.Electrical.Ecodial
 {
     /// <summary>
@@ -10,7 +8,7 @@ namespace Welvidor.BelviLix.Electrical.Ecodial
         /// <summary>
         /// The Revit element that stores the parameter's value.
         /// </summary>
-        Element ParameterHostElement(EcodialParameter parameter);
+        Autodesk.Revit.DB.Element ParameterHostElement(EcodialParameter parameter);
 
         /// <summary>
         /// True when the parameter is stored on the circuit.

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using Autodesk.Revit.DB.Electrical;
 using Welvidor.BelviLix.Electrical.Ecodial;
+using Welvidor.BelviLix.Electrical.Element;
+using Welvidor.RevitCommonUtils;
 
 namespace Welvidor.BelviLix
 {
@@ -45,6 +48,29 @@ namespace Welvidor.BelviLix
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Writes the installation method and reference method active for the circuit's
+        /// installation code and its wire type's live conductor arrangement onto the circuit's
+        /// InstallationMethodNumber and ReferenceMethod parameters.
+        /// </summary>
+        public virtual bool UpdateInstallationMethods(ElectricalSystem circuit)
+        {
+            string installationCode = null;
+            if (circuit?.WireType == null || !CElementParameters.tryGetValue(circuit, CSharedParamId.InstallationCode, ref installationCode))
+                return false;
+
+            int conductorArrangement = (int)new WireTypeData(circuit.WireType).ConductorProperties.LiveConductorType;
+            string methodNumber = null;
+            string referenceMethod = null;
+            bool isDefaulted = false;
+            if (!GetActiveInstallationMethods(installationCode, conductorArrangement, ref methodNumber, ref referenceMethod, ref isDefaulted, true))
+                return false;
+
+            bool methodSet = CElementParameters.setValue(circuit, "InstallationMethodNumber", methodNumber);
+            bool referenceSet = CElementParameters.setValue(circuit, "ReferenceMethod", referenceMethod);
+            return methodSet && referenceSet;
         }
     }
 }

@@ -54,7 +54,7 @@ namespace Welvidor.BelviLix.ViewModels
                     categoryIds.AddRange(allowedCategoriesByPartClass((partClassId)item.Id));
                 // Parameters are fetched only for Ids the provider does not yet hold, so repeated
                 // calls do not refetch.
-                if (!pDataProvider.hasParametersOf(item.Id))
+                if (!pDataProvider.hasParametersOf((BuiltInCategory)item.Id))
                     pDataProvider.fetchParameters(item.Id);
             }
         }

@@ -515,7 +515,7 @@ namespace Welvidor.BelviLix.ViewModels
                         list.AddRange(CRevCategory.allowedCategoriesByPartClass(
                           (partClassId)current.Id));
                     }
-                    if (!eDataProvider.hasParametersOf(current.Id)) {
+                    if (!eDataProvider.hasParametersOf((BuiltInCategory)current.Id)) {
                         eDataProvider.fetchParameters(current.Id);
                     }
                 }

@@ -28,6 +28,15 @@ namespace Welvidor.BelviLix.ViewModels
 		}
 
 		/// <summary>
+		/// True when the page has no options to show for the active product.
+		/// </summary>
+		public virtual bool IsEmpty
+		{
+			get { return PropertyValue<bool>("IsEmpty"); }
+			set { SetPropertyValue<bool>("IsEmpty", value); }
+		}
+
+		/// <summary>
 		/// Recalculates the page's values for the given product item (null: the current one).
 		/// </summary>
 		public virtual void DoCalculations(object item)

@@ -520,8 +520,8 @@ namespace Welvidor.BelviLix.ViewModels
                     firstItem1 = this.m_radiatorItems[0];
                     ifc_current = ((global::Welvidor.BelviLix.Interfaces.IRevProductFamily)(firstItem1.model));
                     radiator = ((object)ifc_current.sizeData.activeVariant) as global::Welvidor.BelviLix.CRevRadiator;
-                    previousSupplySystemType = CRevCoilUtil.supplySystemTypeId(radiator.coil);
-                    previousReturnSystemType = CRevCoilUtil.returnSystemTypeId(radiator.coil);
+                    previousSupplySystemType = CoilNative.getSupplySystemTypeId(radiator.coil);
+                    previousReturnSystemType = CoilNative.getReturnSystemTypeId(radiator.coil);
                 }
             }
             defaultSysTypeCollection = this.fetchSystemTypes(this.m_productManager.document, Autodesk.Revit.DB.MEPSystemClassification.SupplyHydronic);

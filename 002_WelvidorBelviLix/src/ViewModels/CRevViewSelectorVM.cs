@@ -11,6 +11,15 @@ namespace Welvidor.BelviLix.ViewModels
 	{
 		public event EventHandler ViewChanged;
 
+		/// <summary>
+		/// The views to choose from: name in Text1, element id in Id.
+		/// </summary>
+		public virtual System.Collections.Generic.List<SimpleItemVM> Views
+		{
+			get { return PropertyValue<System.Collections.Generic.List<SimpleItemVM>>("Views"); }
+			set { SetPropertyValue<System.Collections.Generic.List<SimpleItemVM>>("Views", value); }
+		}
+
 		public virtual long SelectedViewId
 		{
 			get { return PropertyValue<long>("SelectedViewId"); }

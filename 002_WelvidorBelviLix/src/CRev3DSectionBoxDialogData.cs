@@ -13,7 +13,7 @@ namespace Welvidor.BelviLix
 	/// Carries the dialog's choices between the window and the command. The selected views are
 	/// Revit views looked up by element id in document.
 	/// </summary>
-	public class CRev3DSectionBoxDialogData
+	public partial class CRev3DSectionBoxDialogData
 	{
 		private Document         m_document;
 		private View             m_selectedView;

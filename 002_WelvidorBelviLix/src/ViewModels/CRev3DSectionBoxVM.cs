@@ -43,6 +43,13 @@ namespace Welvidor.BelviLix.ViewModels
 			}
 		}
 
+		/// @brief Property selectedView. Name of the chosen model view; OK needs one.
+		public virtual String selectedView
+		{
+			get { return base.PropertyValue<String>("selectedView"); }
+			set { base.SetPropertyValue<String>("selectedView", value); }
+		}
+
 		/// @brief Property selectedTemplateView. Bound to template views selection combobox.
 		public virtual String selectedTemplateView
 		{

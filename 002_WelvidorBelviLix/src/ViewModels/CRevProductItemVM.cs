@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Reflection;
 using Welvidor.BelviLix.Interfaces;
 using Welvidor.WPFAPI.Utils;
+using Welvidor.WPFAPI.ViewModels.Interfaces;
 using partClassId = global::CQpd.partClassId;
 
 

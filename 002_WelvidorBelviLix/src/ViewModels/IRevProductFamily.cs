@@ -3,7 +3,7 @@ namespace Welvidor.BelviLix.Interfaces
 	/// <summary>
 	/// A product family: its code, class, preview and the size variants to choose from.
 	/// </summary>
-	public interface IRevProductFamily
+	public interface IRevProductFamily : IRevProduct
 	{
 		string code { get; }
 		CRevProductClassification classification { get; }

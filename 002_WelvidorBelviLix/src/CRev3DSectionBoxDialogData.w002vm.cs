@@ -1,7 +1,32 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
 namespace Welvidor.BelviLix
 {
 	public partial class CRev3DSectionBoxDialogData
 	{
+		/// <summary>
+		/// The document's orthogonal 3D views to box in, and its 3D view templates.
+		/// </summary>
+		public CRev3DSectionBoxDialogData( Document doc )
+		{
+			m_document = doc;
+			m_views = new List<View>();
+			m_templateViews = new List<View>();
+			foreach( View3D view in new FilteredElementCollector( doc ).OfClass( typeof( View3D ) ).Cast<View3D>() )
+			{
+				if( view.IsTemplate )
+				{
+					m_templateViews.Add( view );
+				}
+				else if( !view.IsPerspective )
+				{
+					m_views.Add( view );
+				}
+			}
+		}
+
 		/// <summary>
 		/// The error of a new view name: empty, or already a view's name; null when it is good.
 		/// </summary>

@@ -32,6 +32,34 @@ namespace Welvidor.BelviLix.ViewModels
             raise_ErrorsChanged(this, new DataErrorsChangedEventArgs(null));
         }
 
+        /// <summary>
+        /// Column index of the cell that holds the given field or list, -1 when none does.
+        /// </summary>
+        public int columnOf(object field, out bool isPE)
+        {
+            isPE = false;
+            for (int i = 0; i < m_fieldList.Count; i++)
+            {
+                CRevWireTypeCell cell = m_fieldList[i];
+                if (cell.listPE != null && cell.listPE == field)
+                {
+                    isPE = true;
+                    return i;
+                }
+                if (cell.doubleField == field || cell.intField == field || cell.boolField == field
+                    || cell.stringField == field || (cell.list != null && cell.list == field))
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        public WireTypeColumn columnIdAt(int column)
+        {
+            return m_fieldList[column].columnId;
+        }
+
         private static bool currentId(ListCollectionView list, out long id)
         {
             SimpleItemVM item = list?.CurrentItem as SimpleItemVM;

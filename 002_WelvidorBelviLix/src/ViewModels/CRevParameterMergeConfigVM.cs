@@ -17,7 +17,6 @@ using Welvidor.WPFAPI.ViewModels.Utils;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Common.Element;
-using RevitCommonUtils.OSUtils;
 
 namespace Welvidor.BelviLix.ViewModels
 {

@@ -109,19 +109,19 @@ namespace Welvidor.BelviLix.ViewModels
                 {
                     if (curve.isDuct())
                     {
-                        data2.SelDiscipline = SplitSegmentsWindowData.Discipline.Vent;
+                        data2.SelDiscipline = SplitSegmentsWindowData.Discipline.Ventilation;
                         data2.VentSelSeries = series;
                         selSeries = true;
                     }
                     else if (curve.isPipe())
                     {
-                        data2.SelDiscipline = SplitSegmentsWindowData.Discipline.Pipe;
+                        data2.SelDiscipline = SplitSegmentsWindowData.Discipline.Piping;
                         data2.PipeSelSeries = series;
                         selSeries = true;
                     }
                     else if (curve.isCableTray())
                     {
-                        data2.SelDiscipline = SplitSegmentsWindowData.Discipline.Elec;
+                        data2.SelDiscipline = SplitSegmentsWindowData.Discipline.Electrical;
                         data2.EleSelSeries = series;
                         selSeries = true;
                     }
@@ -129,11 +129,11 @@ namespace Welvidor.BelviLix.ViewModels
             }
             if (selSeries == true)
             {
-                data2.Range = SplitSegmentsWindowData.RangeType.Select;
+                data2.Range = SplitSegmentsWindowData.RangeType.SelectedObjects;
             }
-            else if (data2.Range == SplitSegmentsWindowData.RangeType.Select)
+            else if (data2.Range == SplitSegmentsWindowData.RangeType.SelectedObjects)
             {
-                data2.Range = SplitSegmentsWindowData.RangeType.All;
+                data2.Range = SplitSegmentsWindowData.RangeType.Project;
             }
         }
 

@@ -23,6 +23,7 @@ using Welvidor.BelviLix.Command.Batch;
 using Welvidor.BelviLix.Features.Common;
 using Welvidor.BelviLix.Features.Export;
 using Welvidor.BelviLix.Interfaces;
+using Welvidor.RevitAPI.Communication;
 
 
 namespace Welvidor.BelviLix

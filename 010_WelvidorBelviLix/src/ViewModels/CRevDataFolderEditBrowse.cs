@@ -1,4 +1,4 @@
-using Microsoft.WindowsAPICodePack.Dialogs;
+using BelviLix.Plugins.Features1.UI.ViewModels;
 using System.IO;
 using System.Reflection;
 using System.Windows;

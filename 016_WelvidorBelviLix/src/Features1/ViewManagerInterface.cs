@@ -1,5 +1,9 @@
+using System.Linq;
+using System.Reflection;
 using Autodesk.Revit.UI;
+using BelviLix.Plugins.Features1.UI.ViewModels;
 using BelviLix.Plugins.Features1.UI.Views.ViewManager;
+using NorroVan.ViewModels.ViewManager;
 
 namespace Welvidor.BelviLix.Features1
 {
@@ -18,7 +22,22 @@ namespace Welvidor.BelviLix.Features1
 
 		public bool runCommand()
 		{
+			// The window's tabs are the view manager's view models, made as the project wizard makes its own.
+			ProjectWizardVm mainVm = new ProjectWizardVm();
+			foreach (var vm in typeof(ViewManagerBaseVm).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(ViewManagerBaseVm)) && !t.IsAbstract))
+			{
+				var exInfo = vm.GetCustomAttribute<ViewManagerAtrribute>();
+				if (exInfo != null)
+				{
+					var w = (ViewManagerBaseVm)System.Activator.CreateInstance(vm);
+					w.UIDoc = _uiDoc;
+					w.InitData();
+					mainVm.Datas.Add(new MainInfo() { ExtraInfo = exInfo, BaseVm = w, CanChangePredicate = mainVm.IsCanChange });
+				}
+			}
+			mainVm.Datas = mainVm.Datas.OrderBy(t => t.ExtraInfo.Order).ToList();
 			WinViewManagerMain window = new WinViewManagerMain();
+			window.DataContext = mainVm;
 			return window.ShowDialog() == true;
 		}
 

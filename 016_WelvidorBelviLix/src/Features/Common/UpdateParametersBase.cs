@@ -171,19 +171,19 @@ namespace Welvidor.BelviLix.Features.Common
             if (result == UpdateParameterResultEnum.Updated)
             {
                 defaultText = "Parameters updated";
-                resultType = CRevResultMessage.ResultType.INFO;
+                resultType = CRevResultMessage.ResultType.Info;
             }
             else if (result == UpdateParameterResultEnum.NoAccess)
             {
                 defaultText = "No permission to update the element";
                 resultId = 62734;
-                resultType = CRevResultMessage.ResultType.ERROR;
+                resultType = CRevResultMessage.ResultType.Error;
             }
             else
             {
                 defaultText = "Internal error";
                 resultId = 62736;
-                resultType = CRevResultMessage.ResultType.ERROR;
+                resultType = CRevResultMessage.ResultType.Error;
             }
         }
 

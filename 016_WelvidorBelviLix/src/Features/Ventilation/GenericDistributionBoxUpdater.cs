@@ -83,7 +83,7 @@ namespace Welvidor.BelviLix.Features.Ventilation
                   {
                      MTrace.WriteLine("Do: Update failed, transaction group state " + transactionG.GetStatus().ToString());
                      results.Clear();
-                     results.addResultMessage(CRevString.localStr(71712, "Distribution box update failed"), 71712, CRevResultMessage.ResultType.RESULTTYPE_ERROR);
+                     results.addResultMessage(CRevString.localStr(71712, "Distribution box update failed"), 71712, CRevResultMessage.ResultType.Error);
                   }
 
                   if (results.Count > 0)
@@ -234,7 +234,7 @@ namespace Welvidor.BelviLix.Features.Ventilation
                               {
                                  transactionG.RollBack();
                                  MTrace.WriteLine($"UpdateDistributionBox/ {elem?.Name} ({elem.Id.GetValue()})): Error / Update failed. Connection to a duct failed. Changes rolled back");
-                                 elemResult.addResultMessage(CRevString.localStr(71718, "Generic distribution box update failed. Connection to a duct failed."), 71718, CRevResultMessage.ResultType.RESULTTYPE_ERROR, boxInstance);
+                                 elemResult.addResultMessage(CRevString.localStr(71718, "Generic distribution box update failed. Connection to a duct failed."), 71718, CRevResultMessage.ResultType.Error, boxInstance);
                                  updateOk = false;
                               }
                               else
@@ -250,7 +250,7 @@ namespace Welvidor.BelviLix.Features.Ventilation
                                     // Earlier per-duct messages are dropped so that this box
                                     // reports only the single system error.
                                     elemResult.Clear();
-                                    elemResult.addResultMessage(CRevString.localStr(71720, "System inconsistency, only one system can be connected"), 71720, CRevResultMessage.ResultType.RESULTTYPE_ERROR, boxInstance);
+                                    elemResult.addResultMessage(CRevString.localStr(71720, "System inconsistency, only one system can be connected"), 71720, CRevResultMessage.ResultType.Error, boxInstance);
                                     updateOk = false;
                                  }
                                  else
@@ -267,7 +267,7 @@ namespace Welvidor.BelviLix.Features.Ventilation
                                     {
                                        MTrace.WriteLine($"UpdateDistributionBox/ {elem?.Name} ({elem.Id.GetValue()})): Error / Distribution box update failed. Commit failed");
                                        elemResult.Clear();
-                                       elemResult.addResultMessage(CRevString.localStr(71712, "Distribution box update failed"), 71712, CRevResultMessage.ResultType.RESULTTYPE_ERROR, boxInstance);
+                                       elemResult.addResultMessage(CRevString.localStr(71712, "Distribution box update failed"), 71712, CRevResultMessage.ResultType.Error, boxInstance);
                                        updateOk = false;
                                     }
                                  }
@@ -277,7 +277,7 @@ namespace Welvidor.BelviLix.Features.Ventilation
                         else
                         {
                            MTrace.WriteLine($"UpdateDistributionBox/ {elem?.Name} ({elem.Id.GetValue()})): Error / Distribution box update failed. Connectors could not be added");
-                           elemResult.addResultMessage(CRevString.localStr(71712, "Distribution box update failed"), 71712, CRevResultMessage.ResultType.RESULTTYPE_ERROR, boxInstance);
+                           elemResult.addResultMessage(CRevString.localStr(71712, "Distribution box update failed"), 71712, CRevResultMessage.ResultType.Error, boxInstance);
                            updateOk = false;
                         }
                      }
@@ -285,14 +285,14 @@ namespace Welvidor.BelviLix.Features.Ventilation
                   else
                   {
                      MTrace.WriteLine($"UpdateDistributionBox/ {elem?.Name} ({elem.Id.GetValue()}): Error / No permission to update the element.");
-                     elemResult.addResultMessage(CRevString.localStr(62734, "No permission to update the element"), 62734, CRevResultMessage.ResultType.RESULTTYPE_ERROR, boxInstance);
+                     elemResult.addResultMessage(CRevString.localStr(62734, "No permission to update the element"), 62734, CRevResultMessage.ResultType.Error, boxInstance);
                      updateOk = false;
                   }
                }
                else
                {
                   MTrace.WriteLine($"UpdateDistributionBox/ {elem?.Name} ({elem.Id.GetValue()}): Error / There can be only one instance of the generic distribution box family if the connectors are updated.");
-                  elemResult.addResultMessage(CRevString.localStr(71724, "There can be only one instance of the generic distribution box family if the connectors are updated"), 71724, CRevResultMessage.ResultType.RESULTTYPE_ERROR, boxInstance);
+                  elemResult.addResultMessage(CRevString.localStr(71724, "There can be only one instance of the generic distribution box family if the connectors are updated"), 71724, CRevResultMessage.ResultType.Error, boxInstance);
                   updateOk = false;
                }
                results.append(elemResult);
@@ -331,7 +331,7 @@ namespace Welvidor.BelviLix.Features.Ventilation
                      if (subTransaction.GetStatus() != TransactionStatus.Committed)
                      {
                         MTrace.WriteLine($"Connect/ {boxElem.Name} ({boxElem.Id.GetValue()}), duct {ductElem.Name} ({ductElem.Id.GetValue()}): Connection update commit failed");
-                        result?.addResultMessage(CRevString.localStr(71716, "Connection failed"), 71716, CRevResultMessage.ResultType.RESULTTYPE_ERROR, ductElem);
+                        result?.addResultMessage(CRevString.localStr(71716, "Connection failed"), 71716, CRevResultMessage.ResultType.Error, ductElem);
                         return false;
                      }
                      else
@@ -345,7 +345,7 @@ namespace Welvidor.BelviLix.Features.Ventilation
                }
                else
                {
-                  result?.addResultMessage(CRevString.localStr(62734, "No permission to update the element"), 62734, CRevResultMessage.ResultType.RESULTTYPE_ERROR, ductElem);
+                  result?.addResultMessage(CRevString.localStr(62734, "No permission to update the element"), 62734, CRevResultMessage.ResultType.Error, ductElem);
                   MTrace.WriteLine($"Connect/ {boxElem.Name} ({boxElem.Id.GetValue()}), duct {ductElem.Name} ({ductElem.Id.GetValue()}): No permission to update the duct.");
                   return false;
                }
@@ -496,20 +496,20 @@ namespace Welvidor.BelviLix.Features.Ventilation
                if (partiallyAttachedDucts != null && partiallyAttachedDucts.Count > 0)
                {
                   MTrace.WriteLine(warningOrNote, $"Some duct connections are partly outside the distribution box ({partiallyAttachedDucts.Count}).");
-                  elemResult.addResultMessage(CRevString.localStr(71734, "Some duct connections are partly outside the distribution box."), 71734, CRevResultMessage.ResultType.RESULTTYPE_WARNING, boxInstance);
+                  elemResult.addResultMessage(CRevString.localStr(71734, "Some duct connections are partly outside the distribution box."), 71734, CRevResultMessage.ResultType.Warning, boxInstance);
                   foreach (ElementId entryId in partiallyAttachedDucts)
                   {
                      Element ductElem = Document.GetElement(entryId);
                      if (ductElem?.IsValidObject == true)
                      {
-                        elemResult.addResultMessage(CRevString.localStr(71736, "The duct is partly outside the distribution box."), 71736, CRevResultMessage.ResultType.RESULTTYPE_WARNING, ductElem);
+                        elemResult.addResultMessage(CRevString.localStr(71736, "The duct is partly outside the distribution box."), 71736, CRevResultMessage.ResultType.Warning, ductElem);
                      }
                   }
                }
                else
                {
                   MTrace.WriteLine(warningOrNote, $"CheckDuctConnections: Update done. Ducts are all connected ok: Element {boxInstance?.Name} {boxInstance.Id.GetValue()}");
-                  elemResult.addResultMessage(CRevString.localStr(71722, "The distribution box has been updated"), 71722, CRevResultMessage.ResultType.RESULTTYPE_INFO, boxInstance);
+                  elemResult.addResultMessage(CRevString.localStr(71722, "The distribution box has been updated"), 71722, CRevResultMessage.ResultType.Info, boxInstance);
                   connectionOk = true;
                }
             }

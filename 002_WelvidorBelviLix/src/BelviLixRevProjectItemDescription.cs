@@ -1,5 +1,4 @@
 using System;
-using BelviLix_for_Revit_UI;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Windows;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Pm;
 using Welvidor.RevitAPI.Element;
 using Welvidor.BelviLix.Common;
 

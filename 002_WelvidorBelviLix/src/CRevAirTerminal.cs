@@ -429,5 +429,31 @@ namespace Welvidor.BelviLix
 			GC.KeepAlive(this);
 			return true;
 		}
+
+		// Installation attribute readers for the subclasses (iData is the mechanical subtype).
+		protected static unsafe double getAndConvertFromMrvUnits(CMrvDeviceInstallationInfo* iData, InfoAttribute attribute)
+		{
+			CMrvMechanicalDeviceInstallationInfo* info = (CMrvMechanicalDeviceInstallationInfo*)iData;
+			return attribute == InfoAttribute.Offset ? info->fOffset : getAngle(iData, attribute);
+		}
+
+		protected static unsafe bool getBool(CMrvDeviceInstallationInfo* iData, InfoAttribute attribute)
+		{
+			CMrvMechanicalDeviceInstallationInfo* info = (CMrvMechanicalDeviceInstallationInfo*)iData;
+			switch (attribute)
+			{
+				case InfoAttribute.IsEndOfDuct: return info->fInstallEndOfDuct;
+				case InfoAttribute.UpArrow: return info->fUpArrow;
+				case InfoAttribute.DownArrow: return info->fDownArrow;
+				case InfoAttribute.LeftArrow: return info->fLeftArrow;
+				case InfoAttribute.RightArrow: return info->fRightArrow;
+				default: return false;
+			}
+		}
+
+		protected static unsafe double getAngle(CMrvDeviceInstallationInfo* iData, InfoAttribute attribute)
+		{
+			return attribute == InfoAttribute.ArrowAngle ? ((CMrvMechanicalDeviceInstallationInfo*)iData)->fAngle : 0.0;
+		}
 	}
 }

@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Media.Media3D;
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Geometry;
-using Pm;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitCommonUtils;
 using Welvidor.RevitAPI.Element;

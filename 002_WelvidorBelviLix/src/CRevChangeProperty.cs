@@ -6,13 +6,8 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
-using MagiRvtResources;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.RevitCommonUtils;
-using MagiQpd;
-using MCREV_Electrical;
-using Welvidor.BelviLix.Common.Element.Conversion;
-using Welvidor.BelviLix.Common.Element.Electrical.Conversion;
 
 namespace Welvidor.BelviLix
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
-using RevitUtils;
 using Welvidor.WPFAPI.Utils;
 namespace Welvidor.BelviLix
 {

@@ -2,8 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using CQpd;
 using Welvidor.RevitCommonUtils;
-using RevitCommonUtils;
-using RevitSwigUtils;
 using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;

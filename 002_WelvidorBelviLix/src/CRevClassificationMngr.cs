@@ -1,4 +1,3 @@
-using Welvidor.BelviLix.Common.Element.Electrical;
 
 namespace Welvidor.BelviLix
 {

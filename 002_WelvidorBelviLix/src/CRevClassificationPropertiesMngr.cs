@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Windows;
-using Welvidor.BelviLix.GUIBase;
 using Welvidor.RevitAPI;
 using MrvProperty;
 using Autodesk.Revit.UI;

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Common.KeyElement;
 using Welvidor.BelviLix.Common.Parameter;
 using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.Element;

@@ -4,7 +4,6 @@ using System.Windows;
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.GUI;
 using Welvidor.BelviLix.Interfaces;
-using Welvidor.BelviLix.ViewModels.Model;
 using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.Element;
 

@@ -1,4 +1,3 @@
-using Welvidor.BelviLix.GUI.Global;
 
 
 namespace Welvidor.BelviLix

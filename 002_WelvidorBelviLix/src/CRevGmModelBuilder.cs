@@ -1,9 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using IGeometryConversion;
-using Mep.Interop;
-using MEPInteropServer;
-using RevitCommonUtils.Extensions;
 using System;
 using System.Collections.Generic;
 

@@ -4,7 +4,6 @@ using Welvidor.RevitAPI.Element;
 using System.Collections.Generic;
 using System;
 using System.Runtime.CompilerServices;
-using CRevProductInfoId = Welvidor.BelviLix.Interfaces.CRevProductInfoId;
 using Autodesk.Revit.DB;
 
 namespace Welvidor.BelviLix

@@ -6,7 +6,7 @@ namespace Welvidor.BelviLix.Common.Data.Serialization;
 /// The saved state of one dialog in the user config: its id, the version of its state, its string
 /// items and the configs of its nested view models.
 /// </summary>
-public class DialogConfig
+public partial class DialogConfig
 {
     public DialogConfig()
     {

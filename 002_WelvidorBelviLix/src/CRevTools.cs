@@ -10,7 +10,7 @@ namespace Welvidor.BelviLix
   /// <summary>
   /// Placement frame built from a location, a direction and a face normal.
   /// </summary>
-  internal class CPosition
+  internal partial class CPosition
   {
     protected XYZ m_loc;
     protected XYZ m_dir;
@@ -295,7 +295,7 @@ namespace Welvidor.BelviLix
   /// Host face with its reference and an offset; the parameterless form has no face and a zero
   /// offset.
   /// </summary>
-  internal class CHostFaceInfo
+  internal partial class CHostFaceInfo
   {
     protected Reference m_faceRef;
     protected PlanarFace m_face;

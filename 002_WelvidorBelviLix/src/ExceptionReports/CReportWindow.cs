@@ -3,7 +3,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Welvidor.BelviLix.Common.RevitAPI.Document;
 using Welvidor.RevitAPI.Common;
 
 namespace Welvidor.BelviLix.ExceptionReports

@@ -6,7 +6,7 @@ namespace Welvidor.BelviLix.ExceptionReports
     /// Section headers and key prefixes of the INI-style crash report; each key carries its
     /// trailing '=' so a value is appended directly.
     /// </summary>
-    internal class CRevIniReportReaderWriter : IRevReportReaderWriter
+    internal partial class CRevIniReportReaderWriter : IRevReportReaderWriter
     {
         protected static readonly string Section_Information = "[Information]";
         protected static readonly string Section_Exceptions = "[Exceptions]";

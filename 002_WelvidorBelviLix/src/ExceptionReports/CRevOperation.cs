@@ -39,7 +39,7 @@ namespace Welvidor.BelviLix.ExceptionReports
             CRevReporter.instance.initForUpdater(updater, updaterData);
         }
 
-        public CRevOperation(object cmd, CommandData cmdData)
+        public CRevOperation(object cmd, ExternalCommandData cmdData)
         {
             m_opType = OpType.Command;
             m_isDestructed = false;

@@ -4,7 +4,6 @@ using Welvidor.BelviLix.Import;
 using OfficeOpenXml;
 using OfficeOpenXml.Style;
 using Autodesk.Revit.DB.Plumbing;
-using Welvidor.BelviLix.SystemManager;
 
 namespace Welvidor.BelviLix.Export
 {

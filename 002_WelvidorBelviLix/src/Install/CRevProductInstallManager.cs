@@ -5,15 +5,11 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using BelviLix.Data.Utility;
-using BelviLix.Data.XML.Interface;
 using Welvidor;
 using Welvidor.BelviLix;
-using Welvidor.BelviLix.AutomationInterface;
 using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Common.Product;
-using Welvidor.BelviLix.FabData;
 using Welvidor.BelviLix.GUI;
 using Welvidor.BelviLix.GUI.Views;
 using Welvidor.BelviLix.Interfaces;
@@ -315,7 +311,7 @@ namespace Welvidor.BelviLix.Install
          GC.KeepAlive(this);
       }
       //------------------------------------------------------------------
-      private List<Element> installToEndOfCurve(CRevProductInstaller productInstaller)
+      private unsafe List<Element> installToEndOfCurve(CRevProductInstaller productInstaller)
       {
          // Install duct end sprinkler
          const bool success = true;

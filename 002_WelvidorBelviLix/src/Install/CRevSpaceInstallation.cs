@@ -12,8 +12,6 @@ using Welvidor.BelviLix.GUI.Views;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.RevitAPI.Geometry;
 using Welvidor.RevitAPI.Element;
-using Welvidor.BelviLix.Pipes.Connectors;
-using Welvidor.BelviLix.Common.Pipes;
 using QProductBrowse.Common;
 
 namespace Welvidor.BelviLix.Install

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Welvidor.BelviLix.POV.Mappers;
 
 namespace Welvidor.BelviLix.POV
 {

@@ -1,10 +1,6 @@
 using System;
 using Autodesk.Revit.DB;
-using BelviLix_for_Revit_UI;
 using Welvidor.RevitAPI.Geometry;
-using Welvidor.BelviLix.POV.LogicTypes;
-using Welvidor.BelviLix.POV.LogicTypes.ModelObjects;
-using Welvidor.BelviLix.POV.Mappers;
 
 namespace Welvidor.BelviLix.POV
 {

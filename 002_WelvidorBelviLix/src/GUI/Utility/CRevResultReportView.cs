@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Windows.Interop;
 using Autodesk.Revit.UI;
-using Welvidor.BelviLix.GUI.WPF;
 
 namespace Welvidor.BelviLix.GUI.Utility
 {

@@ -4,7 +4,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Common.Network;
 using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Document;

@@ -8,7 +8,6 @@ using Autodesk.Revit.DB;
 using Welvidor;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Debug;
-using Welvidor.BelviLix.BelviLixToRevitAPIService;
 using Welvidor.BelviLix.Interop.Calculation;
 
 namespace Welvidor.BelviLix.Interop.Calculation

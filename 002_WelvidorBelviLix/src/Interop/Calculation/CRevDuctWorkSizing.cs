@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Log;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {

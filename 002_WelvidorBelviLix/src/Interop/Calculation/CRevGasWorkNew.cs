@@ -4,7 +4,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Welvidor.BelviLix;
-using Welvidor.BelviLix.BelviLixToRevitAPIService;
 using Welvidor.BelviLix.Debug;
 
 namespace Welvidor.BelviLix.Interop.Calculation

@@ -10,34 +10,11 @@ using Autodesk.Revit.UI;
 using Ionic.Zip;
 using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.GUI.Views;
-using Welvidor.BelviLix.BelviLixRevitAPI;
-using Welvidor.BelviLix.Progress;
-using Welvidor.BelviLix.QBase;
-using Welvidor.BelviLix.QBase.Model.ModelAIR;
-using MagiRvtResources = Welvidor.BelviLix.CommonResources.MagiResources.MagiRevitResourceStrings.MCRevitResourceStrings;
-using MagiResources = Welvidor.BelviLix.CommonResources.MagiResources.MagiResourceStrings;
-using Welvidor.BelviLix.BelviLix.GuiUtilities;
-using Welvidor.BelviLix.Common.CalculationResultModel;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Common.Network;
-using Welvidor.BelviLix.CommonUtilities;
-using Welvidor.BelviLix.CommonUtilities.Converter;
-using Welvidor.BelviLix.CommonUtilities.Math;
-using Welvidor.BelviLix.GuiUtilities.Project;
-using Welvidor.BelviLix.GuiUtilities.ReportViewer;
-using Welvidor.BelviLix.BelviLixRevitAPI.Element;
-using Welvidor.BelviLix.BelviLixRevitAPI.FittingCatalog;
-using Welvidor.BelviLix.BelviLixRevitAPI.Parameters;
 using Welvidor.RevitAPI.Document;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
-using Welvidor.BelviLix.Common.BuildingComponentConfigurations;
 using Welvidor.BelviLix.Common.Geometry;
-using Welvidor.BelviLix.ElectricalTypesDatabase;
-using Welvidor.BelviLix.BelviLixRevitAPI.BuildingComponent;
-using Welvidor.BelviLix.BelviLixRevitAPI.Calculation;
-using Welvidor.BelviLix.BelviLixRevitAPI.Element.Common;
-using Welvidor.BelviLix.BelviLixRevitAPI.ErrorMapping;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {

@@ -3,8 +3,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Common.Network;
-using Welvidor.BelviLix.Interop.Resources;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {

@@ -20,15 +20,10 @@ using Welvidor.RevitAPI.Document;
 using Welvidor.RevitCommonUtils;
 
 using Welvidor.BelviLix.Common;
-using Welvidor.BelviLix.Qpd;
 using Welvidor.BelviLix.Common.Data;
 using Welvidor.BelviLix.Common.Data.Serialization;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Common.Data.ExchangeTransfer;
-using Welvidor.BelviLix.Common.BelviLixUIResources;
 using Welvidor.BelviLix.Interfaces;
-using Welvidor.BelviLix.Common.FileSystem;
-using Welvidor.BelviLix.Common.Settings;
 using Welvidor.RevitAPI.Communication;
 
 using partClassId = global::CQpd.partClassId;

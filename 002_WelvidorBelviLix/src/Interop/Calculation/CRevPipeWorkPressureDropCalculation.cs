@@ -3,13 +3,10 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Common.DocumentData;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Windows;
-using Welvidor.BelviLix.Vectors;
 using Welvidor.RevitCommonUtils;
-using Welvidor.BelviLix.Common.Resource;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {

@@ -3,11 +3,9 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Common.DocumentData;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Windows;
-using Welvidor.BelviLix.Vectors;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {
@@ -66,7 +64,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
 
         /** Run the calculation */
         [return: MarshalAs(UnmanagedType.U1)]
-        protected override bool runCalculation()
+        protected override unsafe bool runCalculation()
         {
             bool ret;
 

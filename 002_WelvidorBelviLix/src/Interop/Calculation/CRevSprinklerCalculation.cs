@@ -9,8 +9,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Interop.ExchangeInterface;
-using Ace;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {

@@ -3,7 +3,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using mrvNetwork;
 using Welvidor.BelviLix.Common;
-using Welvidor.BelviLix.Common.Network;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {

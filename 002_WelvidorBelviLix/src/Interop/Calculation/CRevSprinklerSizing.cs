@@ -4,14 +4,12 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 using Welvidor;
-using Ace;
 
 using Welvidor.RevitAPI;
 
 using CADInteropMrv;
 
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Interop.ExchangeInterface;
 
 using Welvidor.BelviLix.Common;
 

@@ -1,6 +1,5 @@
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix.Common;
-using Welvidor.BelviLix.Common.Network;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {

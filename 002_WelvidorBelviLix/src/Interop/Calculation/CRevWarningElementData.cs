@@ -7,7 +7,6 @@ using Autodesk.Revit.DB;
 using Welvidor;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.RevitCommonUtils;
-using Welvidor.BelviLix.Common.Resource;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {

@@ -1,7 +1,6 @@
 using System;
 using Welvidor;
 using Welvidor.WPFAPI.Utils;
-using Welvidor.BelviLix.Common.Utils;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {

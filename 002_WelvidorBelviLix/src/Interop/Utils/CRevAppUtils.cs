@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using BelviLix.NKM.Interop.Utils;
-using BelviLix.BelviLixUtils.PlatformHelpers;
 
 namespace Welvidor.BelviLix.Interop.Utils
 {

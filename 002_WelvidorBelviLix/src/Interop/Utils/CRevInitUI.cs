@@ -1,8 +1,5 @@
 using System;
 
-using BelviLix.NKM.Interop.Utils;
-using BelviLix.BelviLixUtils.PlatformHelpers;
-using BelviLix.BelviLixUtils.DataHelpers;
 
 namespace Welvidor.BelviLix.Interop.Utils
 {

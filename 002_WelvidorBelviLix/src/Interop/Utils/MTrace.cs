@@ -1,9 +1,6 @@
 using System;
 using System.Diagnostics;
-using BelviLix.MEP.Interop.Utils;
 using System.Runtime.InteropServices;
-using BelviLix.BelviLixUtils.PlatformHelpers;
-using BelviLix.BelviLixUtils.DataHelpers;
 
 namespace Welvidor.BelviLix.Interop.Utils
 {

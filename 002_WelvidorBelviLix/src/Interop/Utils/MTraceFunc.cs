@@ -1,4 +1,3 @@
-using BelviLix.BelviLixUtils.PlatformHelpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

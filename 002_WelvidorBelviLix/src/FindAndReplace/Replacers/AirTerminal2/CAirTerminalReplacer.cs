@@ -84,7 +84,7 @@ namespace Welvidor.BelviLix.FindAndReplace.Replacers.AirTerminal2
             { 
                 double len = 0.0; 
                 if (m_oldReducer != null) 
-                    len = CRevUtils.reducerLength_mm(m_oldReducer);
+                    len = m_oldReducer.length_mm;
                 GC.KeepAlive(this);
                 return len;
             }

@@ -55,7 +55,7 @@ namespace Welvidor.BelviLix.FindAndReplace.Replacers.DuctPipeComponent
         {
             get 
             {
-                double len = m_conns[0].location.DistanceTo(CRevUtils.projectPointOnLine(Autodesk.Revit.DB.Line.CreateUnbound(m_conns[0].location, m_conns[0].direction), m_conns[1].location));
+                double len = m_conns[0].location.DistanceTo(Autodesk.Revit.DB.Line.CreateUnbound(m_conns[0].location, m_conns[0].direction).Project(m_conns[1].location).XYZPoint);
 
                 GC.KeepAlive(this); 
                 return len;
@@ -221,7 +221,7 @@ namespace Welvidor.BelviLix.FindAndReplace.Replacers.DuctPipeComponent
             { 
                 double len = 0.0; 
                 if (m_oldReducer != null) 
-                    len = CRevUtils.detailedElementLength_mm(m_oldReducer);
+                    len = m_oldReducer.length_mm;
                 GC.KeepAlive(this);
                 return len; 
             }
@@ -236,7 +236,7 @@ namespace Welvidor.BelviLix.FindAndReplace.Replacers.DuctPipeComponent
             {
                 double len = 0.0;
                 if (m_oldFlange != null)
-                    len = CRevUtils.detailedElementLength_mm(m_oldFlange);
+                    len = m_oldFlange.length_mm;
                 GC.KeepAlive(this);
                 return len;
             }

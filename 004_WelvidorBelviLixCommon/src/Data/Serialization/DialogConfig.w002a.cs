@@ -18,7 +18,7 @@ public partial class DialogConfig
             value = (T)Convert.ChangeType(item.Value, typeof(T), CultureInfo.InvariantCulture);
             return true;
         }
-        catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
+        catch (System.Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
         {
             return false;
         }

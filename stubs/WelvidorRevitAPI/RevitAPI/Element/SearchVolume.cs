@@ -14,11 +14,11 @@ public partial class SearchVolume
 	public Outline Outline { get; }
 
 	/// <summary>True when the position lies in the box, or the box of one of the solids meets it (within the tolerance).</summary>
-	public bool IsMatching(List<Solid> solids, XYZ position, double tolerance)
+	public bool IsMatching(ICollection<Solid> solids, XYZ position, double tolerance)
 	{
 		if (position != null && Outline.Contains(position, tolerance))
 			return true;
-		foreach (Solid s in solids ?? new List<Solid>())
+		foreach (Solid s in solids ?? (ICollection<Solid>)new List<Solid>())
 		{
 			BoundingBoxXYZ b = s.GetBoundingBox();
 			if (b != null && Outline.Intersects(new Outline(b.Transform.OfPoint(b.Min), b.Transform.OfPoint(b.Max)), tolerance))

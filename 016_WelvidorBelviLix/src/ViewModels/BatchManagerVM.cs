@@ -1,3 +1,4 @@
+using BelviLix.Plugins.Features1.UI.ViewModels;
 using Welvidor.BelviLix.Command.Batch;
 using Welvidor.WPFAPI.Message;
 using Welvidor.WPFAPI.Utils;

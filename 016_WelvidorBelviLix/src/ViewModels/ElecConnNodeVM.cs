@@ -139,11 +139,11 @@ namespace Welvidor.BelviLix.ViewModels
                 // neither warning nor error leaves all three flags false.
                 if (Result.isEmpty)
                 {
-                    if (Attachment.StatusResultType == CRevResultMessage.ResultType.warning)
+                    if (Attachment.StatusResultType == CRevResultMessage.ResultType.Warning)
                     {
                         MessageWarning = true;
                     }
-                    else if (Attachment.StatusResultType == CRevResultMessage.ResultType.error)
+                    else if (Attachment.StatusResultType == CRevResultMessage.ResultType.Error)
                     {
                         MessageError = true;
                     }

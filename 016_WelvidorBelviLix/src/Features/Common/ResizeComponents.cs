@@ -178,7 +178,7 @@ namespace Welvidor.BelviLix.Features.Common {
         /// </summary>
         private bool AddForResizing(CRevProductElement elem) {
             if(elem != null) {
-                int partClass = elem.product.classification.partClassId;
+                int partClass = (int)elem.product.classification.partClassId;
                 bool acceptedAccessPanel = false;
                 if(this.IsDimensionDriven(partClass, elem, out acceptedAccessPanel)) {
                     CRevComponent comp = elem.product as CRevComponent;

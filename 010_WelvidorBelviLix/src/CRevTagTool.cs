@@ -3123,7 +3123,7 @@ namespace Welvidor.BelviLix
 				// this trigger, and enableUpdater adds it back.
 				using (ElementClassFilter filter = new ElementClassFilter(typeof(IndependentTag)))
 				{
-					addTrigger(filter, CRevUpdater.CRevChangeTypeFlag.ElementAddition);
+					addTrigger(filter, CRevUpdater.CRevChangeTypeFlag.addChange);
 				}
 			}
 		}

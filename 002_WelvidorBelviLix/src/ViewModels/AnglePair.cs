@@ -6,7 +6,7 @@ namespace Welvidor.BelviLix.ViewModels
 	/// A pair of fitting angles that connects a device, with the index of the route it belongs to;
 	/// pairs sort by first angle, then second angle.
 	/// </summary>
-	public class AnglePair : IComparable<AnglePair>
+	public partial class AnglePair : IComparable<AnglePair>
 	{
 		public AnglePair(double angle1, double angle2, int routeIndex, bool isSolutionForAll)
 		{

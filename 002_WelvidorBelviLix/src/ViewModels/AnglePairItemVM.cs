@@ -5,7 +5,7 @@ namespace Welvidor.BelviLix.ViewModels
 	/// <summary>
 	/// List item of an angle pair; two items are equal when they hold the same pair.
 	/// </summary>
-	public class AnglePairItemVM : SimpleItemVM
+	public partial class AnglePairItemVM : SimpleItemVM
 	{
 		public AnglePairItemVM(double angle1, double angle2, int routeIndex, bool isSolutionForAll)
 		{

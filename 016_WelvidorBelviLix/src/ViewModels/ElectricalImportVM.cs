@@ -202,7 +202,7 @@ namespace Welvidor.BelviLix.ViewModels
                         if (count <= 4)
                         {
                             columnVm.Source2 = string.Empty;
-                            columnVm.Role = 1;
+                            columnVm.Role = (AdWindows.GridColumn.ColumnRoleType)1;
                             count++;
                         }
                         else

@@ -202,12 +202,12 @@ namespace Welvidor.BelviLix.ViewModels
             {
                 if (errorCode == LinkErrorCodes.ERROR_MESSAGE)
                 {
-                    CRevUIUtils.errMsg(CommonTxtId.EMPTY, errorText);
+                    CRevUIUtils.errMsg(CommonTxtId.NO_LOCALIZATION, errorText);
                     return false;
                 }
                 else if (errorCode == LinkErrorCodes.QUESTION_MESSAGE)
                 {
-                    return CRevUIUtils.yesNoMsg(CommonTxtId.EMPTY, errorText);
+                    return CRevUIUtils.yesNoMsg(CommonTxtId.NO_LOCALIZATION, errorText);
                 }
             }
 

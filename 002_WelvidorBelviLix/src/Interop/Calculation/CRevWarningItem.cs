@@ -4,7 +4,7 @@ using Welvidor.WPFAPI.Utils;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {
-    public class CRevWarningItem : ICloneable
+    public partial class CRevWarningItem : ICloneable
     {
         private int         m_id; // warning nmbr
         private string      m_code;		

@@ -141,7 +141,7 @@ namespace Welvidor.BelviLix.Features.Common
             // successful run is only traced.
             if (this.IsUsedAsSeparateCommand && this.NotAccessCount > 0)
             {
-                CRevUIUtils.errMsg(CommonTxtId.None, message);
+                CRevUIUtils.errMsg(CommonTxtId.NO_LOCALIZATION, message);
             }
 
             MTrace.WriteLine(MTrace.Note, message);

@@ -1,4 +1,5 @@
 using Autodesk.Revit.UI;
+using Welvidor.WPFAPI.Views.Utils;
 
 namespace Welvidor.BelviLix.Features.Common
 {
@@ -12,5 +13,14 @@ namespace Welvidor.BelviLix.Features.Common
         }
 
         public abstract string MainVMIdentifier { get; }
+
+        /// <summary>
+        /// The main window's configuration: its view model, and the feature's identifier under
+        /// which the window's state is kept.
+        /// </summary>
+        protected WindowConfiguration CreateDefaultWindowConfiguration(object viewModel)
+        {
+            return WindowConfiguration.Create(viewModel, MainVMIdentifier, WindowConfigurationFLags.Standard);
+        }
     }
 }

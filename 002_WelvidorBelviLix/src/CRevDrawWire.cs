@@ -2404,7 +2404,7 @@ namespace Welvidor.BelviLix
 				return true;
 			}
 
-			openPopups = StaticDialogUtils.FindVisualChildren<Popup>(m_toolWnd);
+			openPopups = new List<Popup>(StaticDialogUtils.FindVisualChildren<Popup>(m_toolWnd));
 			if ((openPopups != null) && (openPopups.Count > 0))
 			{
 				foreach (Popup popup in openPopups)

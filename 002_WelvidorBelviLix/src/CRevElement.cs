@@ -5102,7 +5102,7 @@ namespace Welvidor.BelviLix
             }
         }
 
-        public sealed override void Dispose()
+        public void Dispose()
         {
             Dispose(true);
             GC.SuppressFinalize(this);

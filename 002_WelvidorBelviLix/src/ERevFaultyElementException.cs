@@ -9,7 +9,7 @@ namespace Welvidor.BelviLix
     /// Carries the document and element id of the faulty element so a handler can locate it; the
     /// message-only constructors leave both null.
     /// </summary>
-    internal class ERevFaultyElementException : Exception
+    internal partial class ERevFaultyElementException : Exception
     {
         private Document m_document;
         private ElementId m_elementId;

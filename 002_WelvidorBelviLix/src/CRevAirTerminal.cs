@@ -141,6 +141,7 @@ namespace Welvidor.BelviLix
 		public unsafe CMrvSystem* mechanicalSystem
 		{
 			get { return (m_mechanicalSystem); }
+			set { m_mechanicalSystem = value; }
 		}
 
 		public bool installEndOfDuct

@@ -127,7 +127,7 @@ namespace Welvidor.BelviLix
 				{
 					continue;
 				}
-				long elemID = branchData.branchCurve.ElemID;
+				Autodesk.Revit.DB.ElementId elemID = branchData.branchCurve.ElemID;
 				CRevCurveElement branchCurve = item.branchCurve;
 				if (elemID == branchCurve.ElemID)
 				{

@@ -216,7 +216,7 @@ namespace Welvidor.BelviLix
             return true;
         }
 
-        private bool loadExistingFamily()
+        private unsafe bool loadExistingFamily()
         {
             bool success = true;
             bool result = false;

@@ -8,7 +8,7 @@ namespace Welvidor.BelviLix
 	/// <summary>
 	/// Wraps a family type with its native 2D symbol models; disposing releases those models.
 	/// </summary>
-	public class CRevFamilySymbol : IDisposable
+	public partial class CRevFamilySymbol : IDisposable
 	{
 		private COperatingArea m_operatingAreaMMDeg;
 		private bool m_isNonBelvilixProduct;

@@ -16,6 +16,8 @@ public static partial class FamilyExtension
 
 	public static int SymbolCount(this RevitFamily family) => family.GetFamilySymbolIds().Count;
 
+	public static bool HasSymbols(this RevitFamily family) => family.GetFamilySymbolIds().Count > 0;
+
 	/// <summary>The family's first type, or null when it has none.</summary>
 	public static RevitFamilySymbol LookupSymbol(this RevitFamily family) => family.Symbols().FirstOrDefault();
 }

@@ -25,11 +25,53 @@ namespace Welvidor.BelviLix
 		private List<View>        m_views;
 		private List<View>        m_templateViews;
 
+		/// <summary>
+		/// Reads the document's 3D views: the ones that aren't templates into views, the 3D view
+		/// templates into templateViews.
+		/// </summary>
+		public CRev3DSectionBoxDialogData( Document document )
+		{
+			m_document = document;
+			m_views = new List<View>();
+			m_templateViews = new List<View>();
+			foreach( View3D view in new FilteredElementCollector( document ).OfClass( typeof( View3D ) ) )
+			{
+				if( view.IsTemplate )
+					m_templateViews.Add( view );
+				else
+					m_views.Add( view );
+			}
+		}
+
 
 		/// <summary>
 		/// The comparison is exact and case-sensitive. Throws if views was never assigned, because
 		/// m_views starts as null.
 		/// </summary>
+		/// <summary>
+		/// Null for a name a new view can take; otherwise why it can't (empty, or taken by a view).
+		/// </summary>
+		public string validateViewName( string viewName )
+		{
+			if( string.IsNullOrWhiteSpace( viewName ) )
+				return "The view name can't be empty.";
+			if( isViewNameExist( viewName ) )
+				return "A view with this name already exists.";
+			return null;
+		}
+
+		/// <summary>
+		/// A free name for the new section box view made from the view: "name Section Box",
+		/// numbered when taken.
+		/// </summary>
+		public string defaultViewName( string baseViewName )
+		{
+			string name = baseViewName + " Section Box";
+			for( int i = 2; isViewNameExist( name ); ++i )
+				name = string.Format( "{0} Section Box ({1})", baseViewName, i );
+			return name;
+		}
+
 		public bool isViewNameExist( string viewName ) //!< [UnmanagedType.U1]
 		{
 			View pView = null;

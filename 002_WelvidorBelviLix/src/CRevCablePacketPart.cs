@@ -32,6 +32,14 @@ namespace Welvidor.BelviLix
 
         double m_totalWidth = 0;
 
+        public CRevCablePacketPart(Element element) : base(element)
+        {
+            m_cables = new Dictionary<string, int>();
+            m_cableIds = new Dictionary<string, int>();
+            m_circuitIds = new Dictionary<string, int>();
+            m_circuits = new HashSet<ElementId>();
+        }
+
         public bool isUnion { get { return m_isUnion; } }
         public HashSet<ElementId> circuits { get { return m_circuits; } }
 

@@ -81,6 +81,36 @@ namespace Welvidor.BelviLix
             m_undoTextId = undoTxtId;
 		}
 
+		/// <summary>
+		/// When saving is needed, opens the transaction group that gathers the command's changes
+		/// and the saves under the undo text. The result is never null.
+		/// </summary>
+		public CRevOperationResult checkDemand(Document doc)
+		{
+			if (m_saveNeeded && m_trGroup == null)
+			{
+				m_trGroup = new TransactionGroup(doc, m_undoTextId);
+				m_trGroup.Start();
+			}
+			return new CRevOperationResult();
+		}
+
+		/// <summary>
+		/// At the end of the command the group is merged into one undo step (once).
+		/// </summary>
+		public CRevOperationResult checkEndDemand(Document doc)
+		{
+			if (!m_endChecked && m_trGroup != null)
+			{
+				if (m_trGroup.GetStatus() == TransactionStatus.Started)
+					m_trGroup.Assimilate();
+				m_trGroup.Dispose();
+				m_trGroup = null;
+			}
+			m_endChecked = true;
+			return new CRevOperationResult();
+		}
+
 	}
 
 

@@ -4,21 +4,28 @@ namespace Welvidor.BelviLix
 {
     public partial class CRevElement
     {
-        /// <summary>The Revit connectors of the element (curve, family instance or fabrication part), null when it has none.</summary>
-        protected ConnectorSet apiConnectorSet()
-        {
-            Element e = element;
-            ConnectorManager manager = e is MEPCurve curve ? curve.ConnectorManager
-                : e is FamilyInstance instance ? instance.MEPModel?.ConnectorManager
-                : (e as FabricationPart)?.ConnectorManager;
-            return manager?.Connectors;
-        }
-
         /// <summary>How instances of the family are hosted, from the family's hosting parameter.</summary>
         public static FamilyHostingBehavior familyHostingBehaviour(Family family)
         {
             Parameter parameter = family.get_Parameter(BuiltInParameter.FAMILY_HOSTING_BEHAVIOR);
             return parameter != null && parameter.HasValue ? (FamilyHostingBehavior)parameter.AsInteger() : FamilyHostingBehavior.NotHosted;
+        }
+        /// <summary>Turns the element about the axis by the angle (radians); false when it has no location that turns.</summary>
+        public bool rotate(Line axis, double angle_rad)
+        {
+            Location location = element?.Location;
+            return location != null && location.Rotate(axis, angle_rad);
+        }
+
+        /// <summary>The element's bounding box in millimetres (model box, no view); false when it has none.</summary>
+        public bool getGmBoundingBox(ref XYZ min_mm, ref XYZ max_mm)
+        {
+            BoundingBoxXYZ box = element?.get_BoundingBox(null);
+            if (box == null)
+                return false;
+            min_mm = box.Min * 304.8;
+            max_mm = box.Max * 304.8;
+            return true;
         }
     }
 }

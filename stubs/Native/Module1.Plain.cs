@@ -230,6 +230,16 @@ internal unsafe partial class Module1
     {
     }
 
+    internal static void* freeCQmodel(CQmodel* p)
+    {
+        return NativeHeap.Free(p);
+    }
+
+    internal static void azaf(std.xa* deleter, MrvBOM.CReportValue* p)
+    {
+        NativeHeap.Free(p);
+    }
+
     internal static void* aywn(ulong size)
     {
         return NativeHeap.Alloc(size);

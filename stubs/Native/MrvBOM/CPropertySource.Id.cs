@@ -1,4 +1,4 @@
-// Stand-in for the native engine's MrvBOM::CPropertySource::Id (a property source's number; the add-in only casts it).
+// Stand-in for the native engine's MrvBOM::CPropertySource::Id (enum); callers cast it from and to plain numbers only.
 
 namespace MrvBOM;
 

@@ -8,6 +8,7 @@ namespace Welvidor.BelviLix.CablePacketRoute
     using Autodesk.Revit.DB.Electrical;
     using Autodesk.Revit.DB.Mechanical;
     using XYZPoint = Autodesk.Revit.DB.XYZ;
+    using Welvidor.RevitCommonUtils;
 
     internal class CRevCablePacketRoute
     {
@@ -673,7 +674,7 @@ namespace Welvidor.BelviLix.CablePacketRoute
 
                     // The nearest remaining connector to the picked point wins. On equal distances
                     // the first one found is kept, because the comparison is strict.
-                    double diff = selPoint_mm.DistanceTo(conn2.connector.Origin.CopyInternal());
+                    double diff = selPoint_mm.DistanceTo(conn2.connector.Origin.asMM());
                     if (res == null || diff < res_diff)
                     {
                         res = conn2;
@@ -746,7 +747,7 @@ namespace Welvidor.BelviLix.CablePacketRoute
             if (selPoint_mm == null) throw new ArgumentException("selPoint_mm is null");
 
             if (connCurve.connector.ConnectorType != ConnectorType.Curve) throw new ArgumentException("conn is not curve connector");
-            XYZPoint curvePoint = connCurve.connector.Origin.CopyInternal();
+            XYZPoint curvePoint = connCurve.connector.Origin.asMM();
             if (curvePoint == null) throw new ArgumentException("connCurve.Origin is null");
 
             XYZPoint selDir = selPoint_mm - curvePoint;
@@ -758,7 +759,7 @@ namespace Welvidor.BelviLix.CablePacketRoute
                 if (conn == null) continue;
                 if (CRevConnectorId.areSame(conn, connCurve)) continue;
 
-                XYZPoint p = conn.connector.Origin.CopyInternal();
+                XYZPoint p = conn.connector.Origin.asMM();
                 if (p == null) continue;
 
                 // If the picked point coincides with the curve connector, selDir is not a valid

@@ -156,6 +156,22 @@ namespace Welvidor.BelviLix.CablePacketRoute
                 return "BelviLix for Revit cable packet route updater";
             }
 
+            /// <summary>
+            /// The elements added since the updater started, those still in the document.
+            /// </summary>
+            protected IList<CRevElement> getAddedElements()
+            {
+                var res = new List<CRevElement>();
+                Document doc = m_document ?? m_doc;
+                if (doc == null) return res;
+                foreach (ElementId id in m_addedElementIds)
+                {
+                    Element elem = doc.GetElement(id);
+                    if (elem != null) res.Add(new CRevElement(elem));
+                }
+                return res;
+            }
+
             protected Document m_doc;
             protected HashSet<BuiltInCategory> m_cats;
         }

@@ -509,7 +509,7 @@ namespace BelviLix
             Element vElbow = null;
             // Vertical cable tray elbows are stored in type parameters rather than routing rules.
             // Other cases ignore size and fall through to the elbow lookup.
-            if (category == BuiltInCategory.OST_CableTray && cabletrayElbowType != CableTrayElbowType.None)
+            if (category == BuiltInCategory.OST_CableTray && cabletrayElbowType != CableTrayElbowType.Horizontal)
             {
                 BuiltInParameter parameter = 0;
                 if (cabletrayElbowType == CableTrayElbowType.VerticalInside)

@@ -17,7 +17,6 @@ using Welvidor.BelviLix.ViewModels;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using Autodesk.Revit.ApplicationServices;
-using MCREV_Electrical;
 
 #pragma warning disable 1591
 
@@ -298,6 +297,8 @@ namespace Welvidor
 
                 bottomOffset.ValueChanged += offsetUpdated;
                 topOffset.ValueChanged += offsetUpdated;
+                bottomLevels.CurrentChanged += levelChanged;
+                topLevels.CurrentChanged += levelChanged;
 
                 // Forces the initial error state to show before any edit. Both fields are
                 // validated because each check reads both offsets.
@@ -633,6 +634,14 @@ namespace Welvidor
             /// One field's validity depends on the other field, so any edit revalidates both.
             /// Without this, a stale error could remain on the field that was not edited.
             /// </summary>
+            /// <summary>
+            /// The offsets are checked against the chosen levels, so a level change revalidates both.
+            /// </summary>
+            protected void levelChanged(object sender, EventArgs e)
+            {
+                offsetUpdated(sender, e);
+            }
+
             protected void offsetUpdated(object sender, EventArgs e)
             {
                 if (InUse == false)

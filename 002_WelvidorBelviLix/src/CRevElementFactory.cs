@@ -16,7 +16,7 @@ namespace Welvidor.BelviLix
 	/// <summary>
 	/// Singleton factory object for CRevElement interop objects
 	/// </summary>
-	public class CRevElementFactory : IDisposable
+	public partial class CRevElementFactory : IDisposable
 	{
 		/// <summary>
 		/// The constructor is protected so outside code goes through instance; subclasses can still

@@ -209,21 +209,25 @@ namespace Welvidor.BelviLix.Interop.Calculation
         public unsafe CMrvWaterSizingOptions* waterSizingOptions
         {
             get { return m_waterSizingOptions; }
+            set { m_waterSizingOptions = value; }
         }
 
         public unsafe CMrvWaterBalancingOptions* waterBalancingOptions
         {
             get { return m_waterBalancingOpts; }
+            set { m_waterBalancingOpts = value; }
         }
 
         public unsafe CMrvPipeBalancingOptions* balancingOptions
         {
             get { return m_balancingOpts; }
+            set { m_balancingOpts = value; }
         }
 
         public unsafe CMrvPipeSizingOptions* pipeSizingOptions
         {
             get { return m_pipeSizingOptions; }
+            set { m_pipeSizingOptions = value; }
         }
 
         /// <summary>
@@ -233,16 +237,19 @@ namespace Welvidor.BelviLix.Interop.Calculation
         public unsafe CMrvPipeSizingOptions* sprinklerPipeSizingOptions
         {
             get { return m_pipeSizingOptions; }
+            set { m_pipeSizingOptions = value; }
         }
 
         public unsafe CMrvSprinklerCalculationOptions* sprinklerCalculationOptions
         {
             get { return m_sprinklerCalculationOptions; }
+            set { m_sprinklerCalculationOptions = value; }
         }
 
         public unsafe CMrvPressureDropOptions* pressureDropOptions
         {
             get { return m_pressureDropOptions; }
+            set { m_pressureDropOptions = value; }
         }
 
         public CRevOperationResult sizingResult { get; set; }

@@ -1,0 +1,10 @@
+namespace Welvidor.BelviLix.POV.Elements
+{
+    partial class CSegmentElement
+    {
+        public CSegmentElement(CRevElement elem, CDocument doc)
+            : base(elem, doc)
+        {
+        }
+    }
+}

@@ -221,7 +221,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		{
 			// Sewer standards
 			errorReason = string.Empty;
-			byte sewerStandard = m_mainDocument.sewerStandard;
+			byte sewerStandard = (byte)m_mainDocument.sewerStandard;
 
 			CRevDocument revDoc = null;
 			// All connected documents must share the main document's sewer standard, otherwise

@@ -1,0 +1,7 @@
+// Stand-in for the native engine's Welmefen::BelviLix::Lib::WindowsInterop::CMessageWindowHook (struct), which the add-in's C++/CLI code reaches; no engine here.
+
+namespace Welmefen.BelviLix.Lib.WindowsInterop;
+
+public unsafe partial struct CMessageWindowHook
+{
+}

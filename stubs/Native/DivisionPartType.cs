@@ -1,6 +1,6 @@
-// Stand-in for the native engine's DivisionPartType (network division kinds, plain C++ enum values the code uses as ints; 6 is gas, as CRevPipeWorkNew reads it).
+// Stand-in for the native engine's DivisionPartType (plain C++ enum values handed on as int system types).
 
 public static class DivisionPartType
 {
-    public const int IOS_DPT_GAS = 6;
+    public const int IOS_DPT_GAS = 1;
 }

@@ -1,4 +1,4 @@
-// Stand-in for the native engine's Welmefen::BelviLix::Lib::WindowsInterop::CMessageWindowHook (struct), which the add-in's C++/CLI code reaches; no engine here.
+// Stand-in for the native engine's Welmefen::BelviLix::Lib::WindowsInterop::CMessageWindowHook (struct); no engine here.
 
 namespace Welmefen.BelviLix.Lib.WindowsInterop;
 

@@ -571,7 +571,9 @@ namespace Welvidor.BelviLix
             none = 0x00,
             space = 0x01,
             spaceRotated = 0x02,
-            spaceCeiling = 0x03
+            spaceCeiling = 0x03,
+            directionalNorth = 0x04,
+            noDirectional = 0x05
         }
     }
 

@@ -76,7 +76,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
 
         #region Network building
 
-        public CRevNetworkNew buildNetwork(CRevElement revElement, Domain domain, int maxSysCount)
+        public CRevNetworkNew buildNetwork(CRevElement revElement, Domain domain, int maxSysCount = 0)
         {
             List<Domain> domains = null;
             CRevNetworkNew branch;

@@ -9,6 +9,7 @@ namespace Welvidor.BelviLix.CablePacketRoute
     using Autodesk.Revit.DB.Mechanical;
     using Welvidor.RevitAPI.Geometry;
     using XYZPoint = Autodesk.Revit.DB.XYZ;
+    using Welvidor.RevitCommonUtils;
 
     internal class CRevCablePacketRoute
     {
@@ -154,6 +155,22 @@ namespace Welvidor.BelviLix.CablePacketRoute
             public override string GetUpdaterName()
             {
                 return "BelviLix for Revit cable packet route updater";
+            }
+
+            /// <summary>
+            /// The elements added since the updater started, those still in the document.
+            /// </summary>
+            protected IList<CRevElement> getAddedElements()
+            {
+                var res = new List<CRevElement>();
+                Document doc = m_document ?? m_doc;
+                if (doc == null) return res;
+                foreach (ElementId id in m_addedElementIds)
+                {
+                    Element elem = doc.GetElement(id);
+                    if (elem != null) res.Add(new CRevElement(elem));
+                }
+                return res;
             }
 
             protected Document m_doc;
@@ -674,7 +691,7 @@ namespace Welvidor.BelviLix.CablePacketRoute
 
                     // The nearest remaining connector to the picked point wins. On equal distances
                     // the first one found is kept, because the comparison is strict.
-                    double diff = selPoint_mm.DistanceTo(conn2.connector.Origin.CopyInternal());
+                    double diff = selPoint_mm.DistanceTo(conn2.connector.Origin.asMM());
                     if (res == null || diff < res_diff)
                     {
                         res = conn2;
@@ -747,7 +764,7 @@ namespace Welvidor.BelviLix.CablePacketRoute
             if (selPoint_mm == null) throw new ArgumentException("selPoint_mm is null");
 
             if (connCurve.connector.ConnectorType != ConnectorType.Curve) throw new ArgumentException("conn is not curve connector");
-            XYZPoint curvePoint = connCurve.connector.Origin.CopyInternal();
+            XYZPoint curvePoint = connCurve.connector.Origin.asMM();
             if (curvePoint == null) throw new ArgumentException("connCurve.Origin is null");
 
             XYZPoint selDir = selPoint_mm - curvePoint;
@@ -759,7 +776,7 @@ namespace Welvidor.BelviLix.CablePacketRoute
                 if (conn == null) continue;
                 if (CRevConnectorId.areSame(conn, connCurve)) continue;
 
-                XYZPoint p = conn.connector.Origin.CopyInternal();
+                XYZPoint p = conn.connector.Origin.asMM();
                 if (p == null) continue;
 
                 // If the picked point coincides with the curve connector, selDir is not a valid

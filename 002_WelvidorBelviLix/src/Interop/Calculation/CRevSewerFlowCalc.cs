@@ -3,6 +3,9 @@ using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
+using Ace;
+using Welvidor.BelviLix.Interop.FlexNetwork;
+using Welvidor.BelviLix.Interop.ExchangeInterface;
 
 
 // 25.50 #13940
@@ -221,7 +224,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		{
 			// Sewer standards
 			errorReason = string.Empty;
-			byte sewerStandard = m_mainDocument.sewerStandard;
+			int sewerStandard = m_mainDocument.sewerStandard;
 
 			CRevDocument revDoc = null;
 			// All connected documents must share the main document's sewer standard, otherwise

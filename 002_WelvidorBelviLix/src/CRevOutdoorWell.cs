@@ -3,8 +3,6 @@ using Autodesk.Revit.UI;
 using CQpd;
 using Ionic.Zlib;
 using Welvidor.RevitCommonUtils;
-using RevitCommonUtils;
-using RevitSwigUtils;
 using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;

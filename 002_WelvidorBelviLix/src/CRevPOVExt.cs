@@ -1,15 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using BelviLix_for_Revit_UI;
-using OfficeOpenXml.ExcelFileType;
-using Welvidor.BelviLix.Common.Element.Element;
-using Welvidor.BelviLix.Common.Element.Element.Interface;
-using Welvidor.BelviLix.Common.Enums.Element;
 using Welvidor.BelviLix.POV;
-using Welvidor.BelviLix.Common.Extensions;
-using Welvidor.BelviLix.Common.Element.Parameter;
-using Welvidor.BelviLix.Common.Element.Parameter.Interface;
-using Welvidor.BelviLix.Common.Enums.Parameter;
 
 namespace Welvidor.BelviLix
 {

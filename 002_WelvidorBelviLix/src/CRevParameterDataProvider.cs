@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CQpd;
-using Welvidor.BelviLix.Common.Util;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Common.Data;
 using Welvidor;
@@ -12,7 +11,6 @@ using Autodesk.Revit;
 using Welvidor.BelviLix.Common.Data.Parameters;
 using Welvidor.BelviLix.Interfaces;
 
-using Log = MCREV.CRevLog;
 
 namespace Welvidor.BelviLix
 {

@@ -1,11 +1,8 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using CQpd;
-using HvacProject;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitCommonUtils;
-using RevitCommonUtils;
-using RevitSwigUtils;
 using System;
 using System.Collections.Generic;
 using System.Runtime.ExceptionServices;

@@ -12,7 +12,6 @@ using Welvidor;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.ViewModels;
-using Welvidor.BelviLix.GUI.Resources;
 using Welvidor.BelviLix.GUI.ViewModels;
 using Welvidor.BelviLix.GUI.Views;
 using Welvidor.RevitAPI.Common;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
-using MagiRvtResources.Properties;
 using Welvidor.RevitCommonUtils;
 
 namespace Welvidor.BelviLix

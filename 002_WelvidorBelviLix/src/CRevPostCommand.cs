@@ -13,7 +13,6 @@ using Welvidor.BelviLix.ViewModels;
 using Welvidor.BelviLix.GUI.Views;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Communication;
-using Welvidor.BelviLix.ViewModels.ViewSelectors;
 
 namespace Welvidor.BelviLix
 {

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using CQpd;
-using CqpdSrvLib;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.RevitAPI.Element;

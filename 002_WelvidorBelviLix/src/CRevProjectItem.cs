@@ -6,10 +6,7 @@ using System.IO;
 using System.Windows;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Interfaces;
-using Qdraw;
 using System.Runtime.CompilerServices;
-using Welvidor.BelviLix.ViewModels.Utils;
-using WelvidorGenericExport;
 using CQpd;
 
 namespace Welvidor.BelviLix

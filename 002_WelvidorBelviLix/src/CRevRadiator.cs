@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using static CMrvVariableData;
 using CQpd;
-using BelviLix_for_Revit_UI;
 using Welvidor;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Common;

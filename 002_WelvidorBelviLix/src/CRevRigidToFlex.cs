@@ -7,10 +7,8 @@ using Welvidor.BelviLix;
 using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Geometry;
-using Welvidor.BelviLix.Common.Settings;
 using Welvidor.BelviLix.Interop.Calculation;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Common.Calculation;
 
 namespace Welvidor.BelviLix
 {

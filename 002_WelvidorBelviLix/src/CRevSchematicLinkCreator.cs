@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Common.NativeAPI;
 using System;
 using System.Collections.Generic;
 

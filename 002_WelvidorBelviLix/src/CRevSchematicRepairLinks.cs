@@ -10,7 +10,6 @@ using Welvidor.RevitCommonUtils;
 using System;
 using System.Windows;
 using System.Xml.Serialization;
-using WelvidorResources;
 
 namespace Welvidor.BelviLix
 {

@@ -4,8 +4,6 @@ using CQpd;
 using Ionic.Zlib;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitCommonUtils;
-using RevitCommonUtils;
-using RevitSwigUtils;
 using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;

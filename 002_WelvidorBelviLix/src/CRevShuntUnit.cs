@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using CQpd;
-using BelviLix_for_Revit_UI;
 using Welvidor.BelviLix.Common;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitCommonUtils;

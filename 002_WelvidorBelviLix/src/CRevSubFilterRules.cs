@@ -98,7 +98,7 @@ namespace Welvidor.BelviLix
 				GC.KeepAlive(this);
 				return false;
 			}
-			bool ret = m_partClassFilter.checkElementMatch( revElem );
+			bool ret = m_partClassFilter.allowElement( revElem );
 			GC.KeepAlive(this);
 			return ret;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using MagiRvtResources.Properties;
 using Welvidor.RevitCommonUtils;
 
 using Autodesk.Revit.DB;

@@ -278,7 +278,7 @@ namespace Welvidor.BelviLix
             {
                 elem = filterElem;
                 var checkElem = new CRevElement( elem );
-                if ( linkedRule.checkElementMatch( checkElem ) == synchNotCheckedObjects )
+                if ( linkedRule.allowElement( checkElem ) == synchNotCheckedObjects )
                 {
                     var linkId = CRevSchematicUtils.linkIdFromElement( elem );
 

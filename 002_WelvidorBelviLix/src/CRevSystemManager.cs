@@ -117,7 +117,7 @@ namespace Welvidor.BelviLix
                         system = s;
                         if (!system.IsValidObject)
                             continue;
-                        if (system.SystemType == systemClassification)
+                        if (system.SystemType.ToString() == systemClassification.ToString())
                             mechanicalSystems.Add(system);
                     }
                 }
@@ -144,7 +144,7 @@ namespace Welvidor.BelviLix
                         system = s;
                         if (!system.IsValidObject)
                             continue;
-                        if (system.SystemType == systemClassification)
+                        if (system.SystemType.ToString() == systemClassification.ToString())
                             pipingSystems.Add(system);
                     }
                 }

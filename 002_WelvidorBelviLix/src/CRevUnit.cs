@@ -711,7 +711,7 @@ namespace Welvidor.BelviLix
                 {
                     // Rounds to decimalCount places, using the midpoint rounding of
                     // Math.Round(double, int).
-                    double v0 = System.Math.Round(this.uiValue, this.decimalCount);
+                    double v0 = System.Math.Round(this.uiValue, this.defaultDecimalCount);
                     System.GC.KeepAlive(this);
                     rval = v0;
                 }
@@ -726,7 +726,7 @@ namespace Welvidor.BelviLix
                 System.String value = null;
                 {
                     value = "";
-                    CRevUnitUtils.valueToString(m_internalUnit, m_internalValue, uiUnit, decimalCount, false, ref value);
+                    CRevUnitUtils.valueToString(m_internalUnit, m_internalValue, uiUnit, defaultDecimalCount, false, ref value);
                     System.GC.KeepAlive(this);
                 }
                 return value;
@@ -740,7 +740,7 @@ namespace Welvidor.BelviLix
                 System.String value = null;
                 {
                     value = "";
-                    CRevUnitUtils.valueToString(m_internalUnit, m_internalValue, uiUnit, decimalCount, true, ref value);
+                    CRevUnitUtils.valueToString(m_internalUnit, m_internalValue, uiUnit, defaultDecimalCount, true, ref value);
                     System.GC.KeepAlive(this);
                 }
                 return value;

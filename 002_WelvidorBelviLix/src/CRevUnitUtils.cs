@@ -6,7 +6,7 @@ namespace Welvidor.BelviLix {
     /// Maps between the add-in's unit and quantity ids and Revit ForgeTypeId values; every lookup
     /// falls back to a sentinel instead of throwing.
     /// </summary>
-    public class CRevUnitUtils {
+    public partial class CRevUnitUtils {
         /// <summary>
         /// Returns null for any quantity id without a case here, so callers must check before
         /// handing the result to the Revit API.

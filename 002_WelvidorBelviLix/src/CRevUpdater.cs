@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.Exceptions;
-using MCRevit;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitCommonUtils;
 using System;
@@ -262,7 +261,7 @@ namespace Welvidor.BelviLix
           IntPtr hWindow = GalbeFenModule.activeAddIn.MsgWindowHandle;
           // 0x0100 is WM_KEYDOWN and 27 is the Escape virtual key code; PostMessageW queues the
           // message and does not wait for it to be handled.
-          MCRevitModule.PostMessageW((HWND__*)hWindow.ToPointer(), 0x0100, 27, 0); // WM_KEYDOWN
+          global::Module1.PostMessageW((HWND__*)hWindow.ToPointer(), 0x0100, 27, 0); // WM_KEYDOWN
         }
         finally
         {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using MrvBOM;
-using Welvidor.BelviLix.Common.Clash;
 using Welvidor.BelviLix.Common.Parameter;
 
 namespace Welvidor.BelviLix

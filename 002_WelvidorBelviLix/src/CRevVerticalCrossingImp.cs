@@ -3,17 +3,8 @@ using System.Runtime.ExceptionServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using BelviLix_for_Revit_UI;
-using Welvidor.BelviLix.GUI.Help;
-using Welvidor.BelviLix.Common.Constants.Names;
-using Welvidor.BelviLix.GUI.Models;
 using Welvidor.BelviLix.GUI.Views;
 using Welvidor.BelviLix.ViewModels;
-using Welvidor.BelviLix.Common.Enums.SearchAndFilter;
-using Welvidor.BelviLix.Common.Data.Serialization.Crossing;
-using Welvidor.BelviLix.Common.Element.Connection;
-using Welvidor.BelviLix.Common.Enums.Crossing;
-using Welvidor.BelviLix.Common.Utilities.Material;
 using Welvidor.WPFAPI.Utils;
 
 namespace Welvidor.BelviLix

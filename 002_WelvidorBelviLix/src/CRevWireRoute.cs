@@ -5,7 +5,6 @@ using Welvidor;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Common;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Common.Utils;
 using Welvidor.RevitCommonUtils;
 using System;
 using System.Collections;

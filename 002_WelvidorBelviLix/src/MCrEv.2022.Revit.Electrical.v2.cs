@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using MagiQpdBrowser.Interop;
 using MrvBOM;
 using Welvidor;
 using Welvidor.BelviLix;

@@ -499,6 +499,12 @@ namespace Welvidor.BelviLix
         /// <value>	<para>The product installation offset.</para> </value>
         public virtual double productInstallationOffset
         {
+            // The offset last entered for this family in the session; 0 before any.
+            get
+            {
+                double offset;
+                return sm_previousOffsets != null && sm_previousOffsets.TryGetValue(m_product.familyName, out offset) ? offset : 0.0;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -817,7 +823,7 @@ namespace Welvidor.BelviLix
             {
                 // The elevation comes back in internal units and is stored on the product in
                 // millimetres.
-                if (referenceInstance.getElevation(out offset))
+                if (referenceInstance.getElevation(ref offset))
                 {
                     m_product.offset = UnitUtils.ConvertFromInternalUnits(offset, UnitTypeId.Millimeters);
                 }
@@ -1058,7 +1064,7 @@ namespace Welvidor.BelviLix
                         cRevProductDirectionProperty = cRevProductPropertyBase as CRevProductDirectionProperty;
                         if (cRevProductDirectionProperty is not null)
                         {
-                            if (cRevProductDirectionProperty.readValueFrom(referenceInstance, out value4))
+                            if (cRevProductDirectionProperty.readValueFrom(referenceInstance, ref value4))
                             {
                                 cRevProductDirectionProperty.setDefaultValue(value4);
                             }
@@ -1067,7 +1073,7 @@ namespace Welvidor.BelviLix
                         paramProp = cRevProductPropertyBase as CRevProductParameterProperty<double>;
                         if (paramProp is not null)
                         {
-                            if (paramProp.readValueFrom(referenceInstance, out value3))
+                            if (paramProp.readValueFrom(referenceInstance, ref value3))
                             {
                                 paramProp.setDefaultValue(value3);
                             }
@@ -1076,7 +1082,7 @@ namespace Welvidor.BelviLix
                         intProperty = cRevProductPropertyBase as CRevProductParameterProperty<int>;
                         if (intProperty is not null)
                         {
-                            if (intProperty.readValueFrom(referenceInstance, out value2))
+                            if (intProperty.readValueFrom(referenceInstance, ref value2))
                             {
                                 intProperty.setDefaultValue(value2);
                             }
@@ -1085,7 +1091,7 @@ namespace Welvidor.BelviLix
                         longProperty = cRevProductPropertyBase as CRevProductParameterProperty<long>;
                         if (longProperty is not null)
                         {
-                            if (longProperty.readValueFrom(referenceInstance, out value))
+                            if (longProperty.readValueFrom(referenceInstance, ref value))
                             {
                                 longProperty.setDefaultValue(value);
                             }
@@ -1095,7 +1101,7 @@ namespace Welvidor.BelviLix
                         if (cRevProductParameterProperty is not null)
                         {
                             stringValue = null;
-                            if (cRevProductParameterProperty.readValueFrom(referenceInstance, out stringValue))
+                            if (cRevProductParameterProperty.readValueFrom(referenceInstance, ref stringValue))
                             {
                                 cRevProductParameterProperty.setDefaultValue(stringValue);
                             }

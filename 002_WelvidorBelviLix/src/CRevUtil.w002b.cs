@@ -1,5 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
+using Welvidor.BelviLix.GUI.Views;
+using Welvidor.BelviLix.ViewModels;
+using Welvidor.WPFAPI.ViewModels;
+using Welvidor.WPFAPI.Views.Utils;
 
 namespace Welvidor.BelviLix
 {
@@ -28,6 +34,21 @@ namespace Welvidor.BelviLix
             return Enum.IsDefined(typeof(global::CQpd.partClassId), partClass)
                 ? ((global::CQpd.partClassId)partClass).ToString()
                 : partClass.ToString();
+        }
+
+        /// <summary>
+        /// Lets the user choose one of the elements in the element list window, the initial ones
+        /// marked; null when cancelled or nothing is chosen.
+        /// </summary>
+        public static T askElement<T>(List<T> initial, List<T> elements, string title) where T : Element
+        {
+            List<SimpleItemVM> items = elements.Select(e => new SimpleItemVM(e.Name, e.Id.Value) { IsSelected = initial.Contains(e) }).ToList();
+            CRevElementListVM<SimpleItemVM> vm = new CRevElementListVM<SimpleItemVM>(items);
+            ElementListWindow win = new ElementListWindow();
+            win.Title = title;
+            if (!WindowManager.Instance.ShowWindow(win, vm, "CRevUtil::askElement", false) || vm.SelectedElem == null)
+                return null;
+            return elements[items.IndexOf(vm.SelectedElem)];
         }
     }
 }

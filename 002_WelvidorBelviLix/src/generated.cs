@@ -134,7 +134,8 @@ namespace Welvidor.BelviLix
         Dimension = 8,
         AirFlowArrow = 9,
         OperationArea = 10,
-        General = 11
+        General = 11,
+        Water = 12
     }
 
     public enum CRevShuntType : int

@@ -1285,7 +1285,7 @@ namespace Welvidor.BelviLix
                         while (enumerator2.MoveNext())
                         {
                             cRevProductPropertyGroup2 = enumerator2.Current;
-                            if (cRevProductPropertyGroup2.groupType == CRevProductPropertyGroupType.Water)
+                            if (cRevProductPropertyGroup2.groupType == (int)CRevProductPropertyGroupType.Water)
                             {
                                 cRevProductPropertyGroup = cRevProductPropertyGroup2;
                                 break;

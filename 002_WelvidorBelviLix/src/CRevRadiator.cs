@@ -266,7 +266,7 @@ namespace Welvidor.BelviLix
             try
             {
                 classification.partClassId = partClassId.PID_RADIATOR;
-                this.attachedProductClass = 303L;
+                this.attachedProductClass = 303;
                 flag = true;
             }
             finally

@@ -1053,7 +1053,7 @@ namespace Welvidor.BelviLix
         /// Standard dispose pattern: releases resources and then suppresses finalization, so a
         /// finalizer never runs a second time after an explicit Dispose.
         /// </summary>
-        public sealed override void Dispose()
+        public void Dispose()
         {
             this.Dispose(true);
             GC.SuppressFinalize(this);

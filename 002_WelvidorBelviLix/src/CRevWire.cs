@@ -82,7 +82,7 @@ namespace Welvidor.BelviLix
       {
         if (startElement.isWire())
         {
-          result |= connect(startElement.element);
+          result |= connect((Wire)startElement.element);
         }
         else if (null != startElement.electricalConnector.connector)
         {
@@ -100,7 +100,7 @@ namespace Welvidor.BelviLix
       {
         if (endElement.isWire())
         {
-          result |= connect(endElement.element);
+          result |= connect((Wire)endElement.element);
         }
         else if (null != endElement.electricalConnector.connector)
         {

@@ -14,7 +14,7 @@ namespace Welvidor.BelviLix
     /// Describes one panel's circuits on a schematic. The static identifiers are name fragments for
     /// the row families.
     /// </summary>
-    public class CRevSwitchBoardSchematic
+    public partial class CRevSwitchBoardSchematic
     {
         public List<ElectricalSystem> circuitSet
         {

@@ -29,18 +29,5 @@ namespace Welvidor.BelviLix
                 return m_conList;
             }
         }
-
-        /// <summary>
-        /// The product's installation property groups in this document; built on first use.
-        /// </summary>
-        public List<CRevProductPropertyGroup> installationPropertyGroups
-        {
-            get
-            {
-                if (m_installationPropertyGroups == null)
-                    m_installationPropertyGroups = m_product.installationProperties(CRevDocument.get(m_document));
-                return m_installationPropertyGroups;
-            }
-        }
     }
 }

@@ -180,7 +180,7 @@ namespace Welvidor.BelviLix
             if (symbol.Family.IsEditable == false)
                 return TwoDSymbolRfaCategory.None;
 
-            using (CRevFamilyDocument familyDoc = new CRevFamilyDocument(symbol.Family))
+            CRevFamilyDocument familyDoc = new CRevFamilyDocument(symbol.Family);
             {
                 familyDoc.get2DSymbolFamilies(rfas);
                 TwoDSymbolRfaCategory category = TwoDSymbolRfaCategory.None;
@@ -203,8 +203,7 @@ namespace Welvidor.BelviLix
                     }
                 }
 
-                // The family document is closed before returning, in addition to being disposed by
-                // the using block.
+                // The family document is closed before returning.
                 familyDoc.close();
                 return category;
             }

@@ -11,7 +11,7 @@ namespace Welvidor.BelviLix
 	/// Owns the per-command setup: checks environment demands, validates the project document, runs
 	/// data conversions, and restores state in finishOperation.
 	/// </summary>
-	public class CRevMCEnvironmentManager : IDisposable
+	public partial class CRevMCEnvironmentManager : IDisposable
 	{
 		private Document m_document;
 		private unsafe CRevDocument m_rDocument;

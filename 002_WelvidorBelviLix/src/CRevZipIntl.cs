@@ -6,7 +6,7 @@ using Ionic.Zip;
 
 namespace Welvidor.BelviLix
 {
-    static class CRevZipIntl
+    static partial class CRevZipIntl
     {
         /// <summary>
         /// With normalize set, forward slashes become the platform separator, e.g. "a/b.txt" gives

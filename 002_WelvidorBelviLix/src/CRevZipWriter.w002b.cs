@@ -1,0 +1,20 @@
+namespace Welvidor.BelviLix
+{
+    public partial class CRevZipWriter
+    {
+        /// <summary>
+        /// Closes the archive once.
+        /// </summary>
+        private void destruct()
+        {
+            if (m_disposed)
+                return;
+            if (m_handle != null && m_handle.file != null)
+            {
+                m_handle.file.Dispose();
+                m_handle.file = null;
+            }
+            m_disposed = true;
+        }
+    }
+}

@@ -1,8 +1,8 @@
 namespace Welvidor.BelviLix.Common.Project
 {
     /// <summary>
-    /// Where a project's dataset is: a dataset file (IsFileBased, Identifier is the file's path) or
-    /// the other store (Identifier empty).
+    /// A reference to a project's dataset: a dataset file, named by its path, or a dataset in the
+    /// other store, which needs no identifier.
     /// </summary>
     public class DatasetReference
     {
@@ -12,8 +12,9 @@ namespace Welvidor.BelviLix.Common.Project
             Identifier = identifier;
         }
 
-        public bool IsFileBased { get; protected set; }
+        public bool IsFileBased { get; }
 
-        public string Identifier { get; protected set; }
+        /// <summary>The dataset file's path; empty for a dataset that is not file based.</summary>
+        public string Identifier { get; }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
+using Welvidor.BelviLix.Common.Element;
 
 namespace Welvidor.BelviLix
 {
@@ -19,6 +20,52 @@ namespace Welvidor.BelviLix
 				throw new InvalidOperationException("CRevDocument object is not available");
 
 			revDoc.tagOnPlacement = cdoc.tagOnPlacement;
+		}
+
+		/// <summary>
+		/// The part class of the element's type (its PartTypeQpd); NullPartClassId for an element of
+		/// an unknown family.
+		/// </summary>
+		protected static int getElementPartClass(Element element)
+		{
+			int partClass = new ElementBase(element).PartTypeQpd;
+			return (partClass != 0) ? partClass : NullPartClassId;
+		}
+
+		/// <summary>
+		/// Asks for tag family files and loads them into the document.
+		/// </summary>
+		/// <param name="rdoc">Document object.</param>
+		/// <returns>true if a family was loaded; false otherwise.</returns>
+		protected static bool loadFamily(Document rdoc)
+		{
+			string[] files;
+			using (OpenFileDialog dlg = new OpenFileDialog())
+			{
+				dlg.Filter = CRevString.localStr_TODO_LOCALIZE("Family files") + " (*.rfa)|*.rfa";
+				dlg.Multiselect = true;
+				if (dlg.ShowDialog() != DialogResult.OK)
+					return false;
+				files = dlg.FileNames;
+			}
+
+			bool loaded = false;
+			using (Transaction trans = new Transaction(rdoc, CRevString.localStr_TODO_LOCALIZE("Load tag")))
+			{
+				trans.Start();
+				foreach (string file in files)
+				{
+					if (rdoc.LoadFamily(file))
+						loaded = true;
+				}
+
+				if (loaded)
+					trans.Commit();
+				else
+					trans.RollBack();
+			}
+
+			return loaded;
 		}
 
 		protected partial class CUpdater

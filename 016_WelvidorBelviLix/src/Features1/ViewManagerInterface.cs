@@ -24,6 +24,7 @@ namespace Welvidor.BelviLix.Features1
 		{
 			// The window's tabs are the view manager's view models, made as the project wizard makes its own.
 			ProjectWizardVm mainVm = new ProjectWizardVm();
+			NorroVan.Utils.ExternalEventHelper exEventHelper = new NorroVan.Utils.ExternalEventHelper(_uiApp);
 			foreach (var vm in typeof(ViewManagerBaseVm).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(ViewManagerBaseVm)) && !t.IsAbstract))
 			{
 				var exInfo = vm.GetCustomAttribute<ViewManagerAtrribute>();
@@ -31,6 +32,8 @@ namespace Welvidor.BelviLix.Features1
 				{
 					var w = (ViewManagerBaseVm)System.Activator.CreateInstance(vm);
 					w.UIDoc = _uiDoc;
+					w.IsApplyButtonVisibile = exInfo.IsApplyButtonVisibile ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+					w.ExternalEventHelper = exEventHelper;
 					w.InitData();
 					mainVm.Datas.Add(new MainInfo() { ExtraInfo = exInfo, BaseVm = w, CanChangePredicate = mainVm.IsCanChange });
 				}

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Element;
+using Welvidor.RevitAPI.Element;
 
 namespace Welvidor.BelviLix
 {
@@ -121,6 +123,91 @@ namespace Welvidor.BelviLix
 					return;
 
 				CRevTagTool.openFamilyInEditor(document, tag.familyName);
+			}
+
+			/// <summary>
+			/// Fills a Category tree view with the categories of the discipline and their part
+			/// classes. The node matching the preselected element is selected (and its tree becomes
+			/// the preselection, unless it is the All tree); otherwise the item last selected in the
+			/// discipline is.
+			/// </summary>
+			/// <param name="trvCats">TreeView object.</param>
+			/// <param name="discipline">The discipline of the tree.</param>
+			/// <param name="element">The preselected element, or null.</param>
+			protected void initCategoryTree(TreeView trvCats, Discipline discipline, Element element)
+			{
+				if (trvCats == null)
+					throw new ArgumentException("trvCats is null");
+
+				trvCats.Tag = discipline;
+				trvCats.Nodes.Clear();
+
+				CTaggableItem current = getCurrentItem(discipline);
+				TreeNode selected = null;
+				bool preselected = false;
+
+				foreach (CTaggableItem item in m_items)
+				{
+					CCategory cat = item as CCategory;
+					if (cat == null || !isOfDiscipline((BuiltInCategory)cat.id.GetValue(), discipline))
+						continue;
+
+					TreeNode node = new TreeNode(item.name) { Tag = item };
+					trvCats.Nodes.Add(node);
+
+					List<TreeNode> nodes = new List<TreeNode> { node };
+					foreach (CTaggableItem child in item.children ?? new List<CTaggableItem>())
+					{
+						TreeNode subNode = new TreeNode(child.name) { Tag = child };
+						node.Nodes.Add(subNode);
+						nodes.Add(subNode);
+					}
+
+					updateCatTreeNode(node);
+
+					foreach (TreeNode n in nodes)
+					{
+						CTaggableItem nodeItem = (CTaggableItem)n.Tag;
+						// A matching part class wins over its category, which is listed first.
+						if (element != null && nodeItem.matchesToElement(element))
+						{
+							selected = n;
+							preselected = true;
+						}
+						else if (!preselected && current != null && areEqualItems(nodeItem, current))
+						{
+							selected = n;
+						}
+					}
+				}
+
+				if (preselected && discipline != Discipline.All && m_trvCatsPreselection == null)
+					m_trvCatsPreselection = trvCats;
+
+				if (selected != null)
+					trvCats.SelectedNode = selected;
+			}
+
+			/// <summary>
+			/// Whether the category is in the discipline's tree; categories of none of the three
+			/// MEP disciplines are in the Other tree.
+			/// </summary>
+			private static bool isOfDiscipline(BuiltInCategory category, Discipline discipline)
+			{
+				int mask = CRevCategory.disciplineMaskByCategory(category);
+				switch (discipline)
+				{
+					case Discipline.All:
+						return true;
+					case Discipline.Ventilation:
+						return (mask & (int)ViewDiscipline.Mechanical) != 0;
+					case Discipline.Piping:
+						return (mask & (int)ViewDiscipline.Plumbing) != 0;
+					case Discipline.Electrical:
+						return (mask & (int)ViewDiscipline.Electrical) != 0;
+					default:
+						return (mask & ((int)ViewDiscipline.Mechanical | (int)ViewDiscipline.Plumbing | (int)ViewDiscipline.Electrical)) == 0;
+				}
 			}
 
 			/// <summary>

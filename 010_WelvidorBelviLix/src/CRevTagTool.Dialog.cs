@@ -25,6 +25,31 @@ namespace Welvidor.BelviLix
 		}
 
 		/// <summary>
+		/// The tag category of the element category; NullCategoryId when the category has none.
+		/// </summary>
+		protected static long getTagCategory(long category)
+		{
+			BuiltInCategory tagCategory = CRevCategory.tagCategory((BuiltInCategory)category);
+			return (tagCategory != BuiltInCategory.INVALID) ? (long)tagCategory : NullCategoryId;
+		}
+
+		/// <summary>
+		/// The part classes that products of the category can have.
+		/// </summary>
+		protected static List<int> getPartClasses(long category)
+		{
+			return CRevCategory.allowedPartClassesByCategory((BuiltInCategory)category);
+		}
+
+		/// <summary>
+		/// The name of the part class, as the engine names it.
+		/// </summary>
+		protected static unsafe string getPartClassName(CMrvProject* project, ElementId category, int partClass)
+		{
+			return CRevUtil.getPartClassName(partClass);
+		}
+
+		/// <summary>
 		/// The part class of the element's type (its PartTypeQpd); NullPartClassId for an element of
 		/// an unknown family.
 		/// </summary>

@@ -2555,7 +2555,7 @@ namespace Welvidor.BelviLix
 				// Preselection happens only when the selected elements all share one category and
 				// one part class. A mixed selection leaves element null, and no node is
 				// preselected.
-				UIDocument uiDoc = BelviLixforRevit.instance.UIApp.ActiveUIDocument;
+				UIDocument uiDoc = GalbeFenModule.activeAddIn.UIApp.ActiveUIDocument;
 
 				List<Autodesk.Revit.DB.Element> selectedElems = uiDoc.Selection.SelectionElements(m_doc);
 

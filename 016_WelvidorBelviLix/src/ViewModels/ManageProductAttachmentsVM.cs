@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using Welvidor.BelviLix.GUI.Interfaces;
-using Welvidor.BelviLix.I18N;
 using Welvidor.WPFAPI.Message;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Interfaces;

@@ -230,7 +230,7 @@ namespace Welvidor.BelviLix
             familySymbol.Activate();
 
             FamilyInstance newInstance = null;
-            newInstance = m_familyDoc.FamilyCreate.NewFamilyInstance(faceTemplate.Reference, position, dirAtConnectorFacePoint, familySymbol);
+            newInstance = m_familyDoc.NewFamilyInstance(faceTemplate.Reference, position, dirAtConnectorFacePoint, familySymbol);
 
             // Regenerating makes the new holder's geometry exist before getConnectorFace reads it.
             m_familyDoc.Regenerate();

@@ -1382,7 +1382,7 @@ namespace Welvidor.BelviLix
             // The temporary instance is placed far from the model origin at the computed elevation
             // so it does not coincide with real geometry; Regenerate follows so its parameters and
             // connectors can be read before it is wrapped.
-            familyInstance = m_document.Create.NewFamilyInstance(new XYZ(-1000.0, -1000.0, num), m_product.familySymbol, m_document.ActiveView, StructuralType.NonStructural);
+            familyInstance = m_document.NewFamilyInstance(new XYZ(-1000.0, -1000.0, num), m_product.familySymbol, m_document.ActiveView, StructuralType.NonStructural);
             m_document.Regenerate();
             m_dummyElement = new CRevElement(familyInstance);
         }

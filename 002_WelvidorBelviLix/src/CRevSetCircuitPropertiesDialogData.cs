@@ -176,7 +176,7 @@ namespace Welvidor.BelviLix
                         }
                         if (foundPanel)
                         {
-                            sheetCircuit = new CRevSchematicCircuit(el, panel);
+                            sheetCircuit = new CRevSchematicCircuit((FamilyInstance)el, panel);
                             m_preSelectedCircuits.Add(sheetCircuit);
                             foundSheetCircuit = true;
                         }

@@ -732,7 +732,7 @@ namespace Welvidor.BelviLix
                 {
                     // Rounds to decimalCount places, using the midpoint rounding of
                     // Math.Round(double, int).
-                    double v0 = System.Math.Round(this.uiValue, this.defaultDecimalCount);
+                    double v0 = System.Math.Round(this.uiValue, this.decimalCount);
                     System.GC.KeepAlive(this);
                     rval = v0;
                 }
@@ -747,7 +747,7 @@ namespace Welvidor.BelviLix
                 System.String value = null;
                 {
                     value = "";
-                    CRevUnitUtils.valueToString(m_internalUnit, m_internalValue, uiUnit, defaultDecimalCount, false, ref value);
+                    CRevUnitUtils.valueToString(m_internalUnit, m_internalValue, uiUnit, decimalCount, false, ref value);
                     System.GC.KeepAlive(this);
                 }
                 return value;
@@ -761,7 +761,7 @@ namespace Welvidor.BelviLix
                 System.String value = null;
                 {
                     value = "";
-                    CRevUnitUtils.valueToString(m_internalUnit, m_internalValue, uiUnit, defaultDecimalCount, true, ref value);
+                    CRevUnitUtils.valueToString(m_internalUnit, m_internalValue, uiUnit, decimalCount, true, ref value);
                     System.GC.KeepAlive(this);
                 }
                 return value;

@@ -50,5 +50,15 @@ namespace Welvidor.BelviLix
                 return null;
             return elements[items.IndexOf(vm.SelectedElem)];
         }
+
+        /// <summary>
+        /// Makes the document the active one in Revit; a document never saved has no path to
+        /// activate and stays as it is.
+        /// </summary>
+        private static void changeActiveUiDoc(Autodesk.Revit.UI.UIApplication uiApp, Document doc)
+        {
+            if (!string.IsNullOrEmpty(doc.PathName))
+                uiApp.OpenAndActivateDocument(doc.PathName);
+        }
     }
 }

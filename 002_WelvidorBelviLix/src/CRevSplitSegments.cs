@@ -229,7 +229,7 @@ namespace Welvidor.BelviLix {
                 }
                 // Skipped when Split mode has no lengths to re-split with, so the joined run would
                 // stay unsplit.
-                if ((((splitMode == CRevSplitMode.Split) 
+                if ((((splitMode == CRevSplitMode.Insert) 
                             && (this.m_options.constant_length_mm == 0))
                             && (neighbourCurves[0].curveType.segmentLengths.Count == 0))) {
                     continue;

@@ -6,7 +6,7 @@ namespace Welvidor.BelviLix
     /// <summary>
     /// Filter rule whose conditions are a list of int values (types, classifications, counts).
     /// </summary>
-    public abstract class CRevElementFilterRuleBaseInts : CRevElementFilterRuleBase
+    public abstract partial class CRevElementFilterRuleBaseInts : CRevElementFilterRuleBase
     {
         protected List<int> m_ruleConditions;
 

@@ -306,7 +306,7 @@ namespace Welvidor.BelviLix
             }
             if (nonSharedParam != 0) {
                 CParamDefs paramDefs = CParamDefs.instance(doc.Application);
-                string s = paramDefs.definition(nonSharedParam).name;
+                string s = paramDefs.definition(nonSharedParam).Name;
                 GC.KeepAlive(this);
                 return s;
             }

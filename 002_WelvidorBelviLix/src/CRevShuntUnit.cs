@@ -237,7 +237,7 @@ namespace Welvidor.BelviLix
             cRevProductPropertyGroup = new CRevProductPropertyGroup(CRevProductPropertyGroupType.Identity);
             // The installation-code property is built for the PID_VALVE_CONTROL class rather than
             // the shunt unit's own class.
-            base.initInstallationCodeProperty(rdoc, ref cRevProductPropertyGroup, partClassId.PID_VALVE_CONTROL, groupFlag.GROUP_PRODUCT_INFORMATION);
+            base.initInstallationCodeProperty(rdoc, ref cRevProductPropertyGroup, partClassId.PID_VALVE_CONTROL, CMrvVariableData.groupFlag.GROUP_PRODUCT_INFORMATION);
             base.initStatusCodeProperty(rdoc, ref cRevProductPropertyGroup);
             list.Add(cRevProductPropertyGroup);
             list2 = base.installationProperties(rdoc);

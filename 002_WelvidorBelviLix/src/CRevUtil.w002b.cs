@@ -60,5 +60,17 @@ namespace Welvidor.BelviLix
             if (!string.IsNullOrEmpty(doc.PathName))
                 uiApp.OpenAndActivateDocument(doc.PathName);
         }
+
+        /// <summary>
+        /// Adds the shared parameters to the family of the element (a family instance), for its
+        /// category and part class; false when the element is no family instance or adding fails.
+        /// </summary>
+        public static bool addSharedParametersToFamily(CRevElement element, CRevDocument rdoc, List<Welvidor.RevitCommonUtils.CSharedParamId> paramIds)
+        {
+            FamilyInstance instance = element.element as FamilyInstance;
+            if (instance == null)
+                return false;
+            return CRevFamilyDocument.addSharedParameters(instance.Symbol.Family, (BuiltInCategory)element.category64, element.PartTypeQpd, paramIds);
+        }
     }
 }

@@ -111,7 +111,7 @@ namespace Welvidor.BelviLix.Install
                     activeProductView = element as View;
             }
 
-            radiatorItemEnumerator = m_mainVm.productItems.GetEnumerator();
+            radiatorItemEnumerator = ((System.Collections.IEnumerable)m_mainVm.productItems).GetEnumerator();
             while (radiatorItemEnumerator.MoveNext()) {
                 itemVm = (CRevRadiatorItemVM)radiatorItemEnumerator.Current;
 

@@ -3,9 +3,6 @@ using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using Ace;
-using Welvidor.BelviLix.Interop.FlexNetwork;
-using Welvidor.BelviLix.Interop.ExchangeInterface;
 
 
 // 25.50 #13940

@@ -297,7 +297,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                     if (m_uiApp.ActiveUIDocument.Document.Equals(doc))
                     {
                         //Set network selected after update
-                        setNetworkSelected(doc);
+                        setNetworkSelected();
                     }
                 }
                 //Disconnect bad objects from doc.

@@ -8,7 +8,7 @@ using Welvidor.RevitCommonUtils;
 
 namespace Welvidor.BelviLix
 {
-    public abstract class CRevConvertableBase : IRevConvertable, IDisposable
+    public abstract partial class CRevConvertableBase : IRevConvertable, IDisposable
     {
         protected Document m_rDocument;
         protected CRevConversionError m_status;

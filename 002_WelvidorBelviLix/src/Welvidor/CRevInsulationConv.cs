@@ -14,7 +14,7 @@ namespace BelviLix
   |C|R|e|v|I|n|s|u|l|a|t|i|o|n|C|o|n|v|
   +-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+
   */
-  internal class CRevInsulationConv : CRevConvertableBase
+  internal partial class CRevInsulationConv : CRevConvertableBase
   {
       /// <summary>
       /// Raw built-in parameter ids are cast to the enum and used by copyParameters and

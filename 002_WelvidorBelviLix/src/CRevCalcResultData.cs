@@ -212,7 +212,7 @@ namespace Welvidor.BelviLix
 		{
 			// Widths go to every end connector by index; a zero or negative width leaves that
 			// connector unchanged.
-			if (dimension == CRevElemDimensions.all || dimension == CRevElemDimensions.width)
+			if (dimension == CRevElemDimensions.widthAndHeight || dimension == CRevElemDimensions.width)
 			{
 				for (int index = 0; index < m_revElem.endConnectors.size; index++)
 				{
@@ -225,7 +225,7 @@ namespace Welvidor.BelviLix
 			}
 			// Height is one value written to all main connectors, with no check for a positive
 			// value.
-			if (dimension == CRevElemDimensions.all || dimension == CRevElemDimensions.height)
+			if (dimension == CRevElemDimensions.widthAndHeight || dimension == CRevElemDimensions.height)
 			{
 				List<Autodesk.Revit.DB.Connector> list = m_revElem.mainConnectorList();
 				foreach (Autodesk.Revit.DB.Connector item in list)
@@ -276,7 +276,7 @@ namespace Welvidor.BelviLix
 				GC.KeepAlive(this);
 				return false;
 			}
-			if (!this.applySizes(CRevElemDimensions.all))
+			if (!this.applySizes(CRevElemDimensions.widthAndHeight))
 			{
 				return false;
 			}

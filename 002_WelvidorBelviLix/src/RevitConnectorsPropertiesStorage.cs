@@ -22,7 +22,7 @@ namespace Welvidor.BelviLix
     /// Keeps recorded size and angle per connector identifier, for lookup of the closest stored
     /// match.
     /// </summary>
-    public class CRevConnectorsPropertiesStorage
+    public partial class CRevConnectorsPropertiesStorage
     {
         public IConnectorComparer primaryConnectorComparer { get; set; }
         private readonly Dictionary<ConnectorIdentifier, CRevConnectorProperties> m_connectorPropertiesMap;

@@ -1797,7 +1797,7 @@ namespace Welvidor.BelviLix
 
                 if (capType != null)
                 {
-                    cap = doc.Create.NewFamilyInstance(firstConnector.connector.Origin, (FamilySymbol)capType, level, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
+                    cap = doc.NewFamilyInstance(firstConnector.connector.Origin, (FamilySymbol)capType, level, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
                     if (cap != null)
                     {
                         retCre = new CRevProductElement(cap);

@@ -10,13 +10,6 @@ namespace Welvidor.BelviLix
             Parameter parameter = family.get_Parameter(BuiltInParameter.FAMILY_HOSTING_BEHAVIOR);
             return parameter != null && parameter.HasValue ? (FamilyHostingBehavior)parameter.AsInteger() : FamilyHostingBehavior.NotHosted;
         }
-        /// <summary>Turns the element about the axis by the angle (radians); false when it has no location that turns.</summary>
-        public bool rotate(Line axis, double angle_rad)
-        {
-            Location location = element?.Location;
-            return location != null && location.Rotate(axis, angle_rad);
-        }
-
         /// <summary>The element's bounding box in millimetres (model box, no view); false when it has none.</summary>
         public bool getGmBoundingBox(ref XYZ min_mm, ref XYZ max_mm)
         {

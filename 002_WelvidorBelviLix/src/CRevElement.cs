@@ -3879,7 +3879,7 @@ namespace Welvidor.BelviLix
             if (fi == null)
             {
                 isDummy = true;
-                tempFamInst = fs.Document.Create.NewFamilyInstance(new XYZ(0, 0, 0), fs, fs.Document.ActiveView, StructuralType.NonStructural);
+                tempFamInst = fs.Document.NewFamilyInstance(new XYZ(0, 0, 0), fs, fs.Document.ActiveView, StructuralType.NonStructural);
                 fi = (FamilyInstance)tempFamInst;
 
                 fs.Document.Regenerate();

@@ -543,7 +543,7 @@ namespace Welvidor.BelviLix
                 }
                 else
                 {
-                    familyInstance = document.Create.NewFamilyInstance(iNSERTPOINT, familySymbol, StructuralType.NonStructural);
+                    familyInstance = document.NewFamilyInstance(iNSERTPOINT, familySymbol, StructuralType.NonStructural);
                     if (familyInstance == null)
                     {
                         GC.KeepAlive(this);
@@ -579,7 +579,7 @@ namespace Welvidor.BelviLix
                         line = Line.CreateBound(XYZ.Zero, XYZ.BasisZ);
                         if (familySymbol != null)
                         {
-                            familyInstance = document.Create.NewFamilyInstance(iNSERTPOINT, familySymbol, StructuralType.NonStructural);
+                            familyInstance = document.NewFamilyInstance(iNSERTPOINT, familySymbol, StructuralType.NonStructural);
                             ElementTransformUtils.RotateElement(document, familyInstance.Id, line, 1.5707963267948966);
                         }
                         parameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_ANNOTATION_DETAIL_START);
@@ -604,7 +604,7 @@ namespace Welvidor.BelviLix
                         }
                         if (familySymbol != null)
                         {
-                            familyInstance = document.Create.NewFamilyInstance(iNSERTPOINT, familySymbol, StructuralType.NonStructural);
+                            familyInstance = document.NewFamilyInstance(iNSERTPOINT, familySymbol, StructuralType.NonStructural);
                             ElementTransformUtils.RotateElement(document, familyInstance.Id, line, 3.141592653589793);
                         }
                         parameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_ANNOTATION_DETAIL_START);
@@ -629,7 +629,7 @@ namespace Welvidor.BelviLix
                         }
                         if (familySymbol != null)
                         {
-                            familyInstance = document.Create.NewFamilyInstance(iNSERTPOINT, familySymbol, StructuralType.NonStructural);
+                            familyInstance = document.NewFamilyInstance(iNSERTPOINT, familySymbol, StructuralType.NonStructural);
                             ElementTransformUtils.RotateElement(document, familyInstance.Id, line, 4.71238898038469);
                         }
                         parameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_ANNOTATION_DETAIL_START);

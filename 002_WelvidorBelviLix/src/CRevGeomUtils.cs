@@ -99,11 +99,6 @@ namespace Welvidor.BelviLix
             return result;
         }
 
-        public static bool areParallel(XYZ direction1, XYZ direction2, double tolerance)
-        {
-            return areParallelWithRevitTolerance(direction1, direction2, tolerance);
-        }
-
         public static bool areParallelWithRevitTolerance(XYZ direction1, XYZ direction2, double tolerance)
         {
             bool result = false;

@@ -170,7 +170,7 @@ namespace Welvidor.BelviLix
          t.Start();
          // Creation is committed on its own before insulation and alignment, so a later rollback
          // undoes only the second stage and the created instance stays.
-         inst = m_doc.Create.NewFamilyInstance(startingPoint, symbol, referenceCurve.level, StructuralType.NonStructural);
+         inst = m_doc.NewFamilyInstance(startingPoint, symbol, referenceCurve.level, StructuralType.NonStructural);
          t.Commit();
 
          // Insulation if needed

@@ -17,18 +17,4 @@ public static partial class DimensionTypeUtils
 			tick.Set(arrow.Id);
 		return type;
 	}
-
-	/// <summary>Multiplies the type's text size by the factor.</summary>
-	public static void Scale(this DimensionType type, double factor)
-	{
-		Autodesk.Revit.DB.Parameter size = type.get_Parameter(BuiltInParameter.TEXT_SIZE);
-		if (size != null && !size.IsReadOnly)
-			size.Set(size.AsDouble() * factor);
-	}
-
-	/// <summary>Sets the line colour from a 0xRRGGBB value.</summary>
-	public static void SetColor(this ElementType type, int rgb)
-	{
-		type.SetColor(new Color((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb));
-	}
 }

@@ -21,5 +21,4 @@ public static partial class FamilyExtension
 	/// <summary>The family's first type, or null when it has none.</summary>
 	public static RevitFamilySymbol LookupSymbol(this RevitFamily family) => family.Symbols().FirstOrDefault();
 
-	public static bool HasSymbols(this RevitFamily family) => family.GetFamilySymbolIds().Count > 0;
 }

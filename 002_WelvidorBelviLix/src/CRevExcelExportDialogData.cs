@@ -78,6 +78,11 @@ namespace Welvidor.BelviLix
         /// </summary>
         public bool useTemplateCategories { get; set; } = true;
 
+        /// <summary>
+        /// Element types can be chosen for export as well as instances.
+        /// </summary>
+        public bool selectableTypes { get; set; }
+
         #endregion // properties
 
     }

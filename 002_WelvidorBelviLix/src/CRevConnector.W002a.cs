@@ -43,5 +43,36 @@ namespace Welvidor.BelviLix
             }
             return ConnectorType.Invalid;
         }
+        /// <summary>Assigns the flow (internal units) to a duct or pipe connector; false for other domains or when Revit refuses it.</summary>
+        public bool setFlow(double flow)
+        {
+            if (connector.Domain != Domain.DomainHvac && connector.Domain != Domain.DomainPiping)
+                return false;
+            try
+            {
+                connector.AssignedFlow = flow;
+            }
+            catch (Autodesk.Revit.Exceptions.InvalidOperationException)
+            {
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>Assigns the pressure drop (internal units) to a duct or pipe connector; false for other domains or when Revit refuses it.</summary>
+        public bool setPressureDrop(double pressureDrop)
+        {
+            if (connector.Domain != Domain.DomainHvac && connector.Domain != Domain.DomainPiping)
+                return false;
+            try
+            {
+                connector.AssignedPressureDrop = pressureDrop;
+            }
+            catch (Autodesk.Revit.Exceptions.InvalidOperationException)
+            {
+                return false;
+            }
+            return true;
+        }
     }
 }

@@ -17,10 +17,4 @@ public static partial class DimensionTypeUtils
 			tick.Set(arrow.Id);
 		return type;
 	}
-
-	/// <summary>Sets the line colour from a 0xRRGGBB value.</summary>
-	public static void SetColor(this ElementType type, int rgb)
-	{
-		type.SetColor(new Color((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb));
-	}
 }

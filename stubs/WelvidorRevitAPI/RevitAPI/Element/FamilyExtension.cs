@@ -20,4 +20,5 @@ public static partial class FamilyExtension
 
 	/// <summary>The family's first type, or null when it has none.</summary>
 	public static RevitFamilySymbol LookupSymbol(this RevitFamily family) => family.Symbols().FirstOrDefault();
+
 }

@@ -23,5 +23,34 @@ namespace Welvidor.BelviLix.Modify
             AddServiceTypeForCableTrayFitting(resElem, mainSegment1);
             return (resElem != null);
         }
+
+        /// <summary>
+        /// Carries the new fitting's insulation on to the fittings and accessories joined to it
+        /// that have none; the segments keep their own.
+        /// </summary>
+        private void AddInsulationForNeighbourByFitting(CRevProductElement fitting)
+        {
+            if (fitting == null)
+                return;
+
+            // The fitting is read again, so the insulation it has just been given is seen.
+            CRevDetailedElement insulated = CRevElementFactory.instance.createDetailedElement(fitting.element);
+            double thickness = insulated.iThickness;
+            if (thickness <= 0.0001)
+                return;
+
+            foreach (CRevConnector conn in insulated.endConnectors)
+            {
+                CRevConnector neighbourConn = conn.neighbour();
+                if (neighbourConn == null)
+                    continue;
+
+                CRevDetailedElement neighbour = CRevElementFactory.instance.createDetailedElement(neighbourConn.owner);
+                if (neighbour == null || neighbour.isCurve() || neighbour.iThickness > 0.0001)
+                    continue;
+
+                CRevUtil.insulate(neighbourConn.owner, thickness, insulated.iSerie);
+            }
+        }
     }
 }

@@ -1,8 +1,8 @@
 namespace Welvidor.BelviLix.Common.Project
 {
     /// <summary>
-    /// A reference to a project's dataset: a dataset file, named by its path, or a dataset in the
-    /// other store, which needs no identifier.
+    /// Where a project's dataset is: a dataset file (IsFileBased, Identifier is the file's path) or
+    /// the other store (Identifier empty).
     /// </summary>
     public class DatasetReference
     {
@@ -12,9 +12,8 @@ namespace Welvidor.BelviLix.Common.Project
             Identifier = identifier;
         }
 
-        public bool IsFileBased { get; }
+        public bool IsFileBased { get; protected set; }
 
-        /// <summary>The dataset file's path; empty for a dataset that is not file based.</summary>
-        public string Identifier { get; }
+        public string Identifier { get; protected set; }
     }
 }

@@ -390,7 +390,7 @@ namespace Welvidor.BelviLix
 					{
 						List<CRevConnector> tapNeighbours = elem.disconnect();
 						m_document.Delete(elem.element.Id);
-						mainCurve.connectWithTap(tapConnector);
+						mainCurve.connectWithTap(new CRevCurveElement(tapConnector.owner));
 					}
 				}
 			}

@@ -196,7 +196,7 @@ namespace Welvidor.BelviLix
 					{
 						prCon.useHigherHeatingValue = new CRevProductBooleanParameterProperty(CRevString.localStr(70036, "Use higher heating value"),
 							CSharedParamId.SP_DHW_USE_HIGHER_HEATING_VALUE);
-						prCon.useHigherHeatingValue.setDefaultValue(false);
+						prCon.useHigherHeatingValue.setDefaultValue(0);
 						prCon.parameterProperties.Add(prCon.useHigherHeatingValue);
 					}
 				}

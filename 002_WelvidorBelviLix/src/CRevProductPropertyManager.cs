@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using CQpd;
-using CqpdSrvLib;
 using Welvidor.BelviLix;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.RevitAPI.Element;
@@ -500,6 +499,12 @@ namespace Welvidor.BelviLix
         /// <value>	<para>The product installation offset.</para> </value>
         public virtual double productInstallationOffset
         {
+            // The offset last entered for this family in the session; 0 before any.
+            get
+            {
+                double offset;
+                return sm_previousOffsets != null && sm_previousOffsets.TryGetValue(m_product.familyName, out offset) ? offset : 0.0;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -1280,7 +1285,7 @@ namespace Welvidor.BelviLix
                         while (enumerator2.MoveNext())
                         {
                             cRevProductPropertyGroup2 = enumerator2.Current;
-                            if (cRevProductPropertyGroup2.groupType == CRevProductPropertyGroupType.Water)
+                            if (cRevProductPropertyGroup2.groupType == (int)CRevProductPropertyGroupType.Water)
                             {
                                 cRevProductPropertyGroup = cRevProductPropertyGroup2;
                                 break;

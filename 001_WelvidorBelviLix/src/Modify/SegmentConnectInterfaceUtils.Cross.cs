@@ -1,9 +1,75 @@
+using System;
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
 using BelviLix.Modify.UI;
+using BelviLixPluginsInteraction;
 
 namespace Welvidor.BelviLix.Modify
 {
     public partial class SegmentConnectInterfaceUtils
     {
+        /// <summary>
+        /// Joins two coplanar segments that meet at a corner with an elbow of their routing
+        /// preferences; only the first two elements are used. The insulation and service type are
+        /// copied from the segments onto the elbow, and the neighbours' insulation is then updated.
+        /// </summary>
+        public Welvidor.BelviLix.Common.ConnectState connectStyleTwoCoplaneIntersection(List<Autodesk.Revit.DB.Element> mainSegments, BelviLixFittings mcFittings)
+        {
+            Welvidor.BelviLix.Common.ConnectState res = Welvidor.BelviLix.Common.ConnectState.UnkownError;
+            var connectTrans = new Transaction(getCurDoc());
+            if (connectTrans.Start("Connect") == TransactionStatus.Started)
+            {
+                if (m_ignoreErrorWaring)
+                {
+                    RevitTransactionInteraction.SetErrorFailureHandling(connectTrans);
+                }
+                try
+                {
+                    var firstSegmentElement = new CRevCurveElement(mainSegments[0]);
+                    var secondSegmentElement = new CRevCurveElement(mainSegments[1]);
+                    CRevProductElement resElem = firstSegmentElement.connectWithElbow(secondSegmentElement);
+                    AddInsulationForFitting(resElem, firstSegmentElement, secondSegmentElement, null, null);
+                    AddInsulationForNeighbourByFitting(resElem);
+                    AddServiceTypeForCableTrayFitting(resElem, firstSegmentElement);
+                    if (resElem != null)
+                    {
+                        if (connectTrans.Commit() == TransactionStatus.Committed)
+                        {
+                            return Welvidor.BelviLix.Common.ConnectState.Successful;
+                        }
+                        res = Welvidor.BelviLix.Common.ConnectState.RevitCommitError;
+                    }
+
+                    // As for the other styles, a segment type without an active elbow for its size
+                    // is reported as NoFittinginProject.
+                    if ((firstSegmentElement.isValid &&
+                        firstSegmentElement.curveType.activeFittingType(RoutingPreferenceRuleGroupType.Elbows, firstSegmentElement.dimensions) == null)
+                        ||
+                        (secondSegmentElement.isValid &&
+                        secondSegmentElement.curveType.activeFittingType(RoutingPreferenceRuleGroupType.Elbows, secondSegmentElement.dimensions) == null))
+                    {
+                        res = Welvidor.BelviLix.Common.ConnectState.NoFittinginProject;
+                    }
+
+                    if (connectTrans.GetStatus() == TransactionStatus.Started)
+                    {
+                        connectTrans.RollBack();
+                    }
+                }
+                catch (System.Exception)
+                {
+                    if (connectTrans.GetStatus() == TransactionStatus.Started)
+                    {
+                        connectTrans.RollBack();
+                    }
+                    return Welvidor.BelviLix.Common.ConnectState.UnkownError;
+                }
+            }
+
+            GC.KeepAlive(this);
+            return res;
+        }
+
         /// <summary>
         /// Joins two segments on one line and two branch segments across it with a cross of the
         /// segments' routing preferences. The main pair comes first, as the callers order them.

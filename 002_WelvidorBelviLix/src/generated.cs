@@ -134,7 +134,8 @@ namespace Welvidor.BelviLix
         Dimension = 8,
         AirFlowArrow = 9,
         OperationArea = 10,
-        General = 11
+        General = 11,
+        Water = 12
     }
 
     public enum CRevShuntType : int
@@ -571,7 +572,9 @@ namespace Welvidor.BelviLix
             none = 0x00,
             space = 0x01,
             spaceRotated = 0x02,
-            spaceCeiling = 0x03
+            spaceCeiling = 0x03,
+            directionalNorth = 0x04,
+            noDirectional = 0x05
         }
     }
 

@@ -2555,7 +2555,7 @@ namespace Welvidor.BelviLix
 				// Preselection happens only when the selected elements all share one category and
 				// one part class. A mixed selection leaves element null, and no node is
 				// preselected.
-				UIDocument uiDoc = BelviLixforRevit.instance.UIApp.ActiveUIDocument;
+				UIDocument uiDoc = GalbeFenModule.activeAddIn.UIApp.ActiveUIDocument;
 
 				List<Autodesk.Revit.DB.Element> selectedElems = uiDoc.Selection.SelectionElements(m_doc);
 
@@ -3123,7 +3123,7 @@ namespace Welvidor.BelviLix
 				// this trigger, and enableUpdater adds it back.
 				using (ElementClassFilter filter = new ElementClassFilter(typeof(IndependentTag)))
 				{
-					addTrigger(filter, CRevUpdater.CRevChangeTypeFlag.ElementAddition);
+					addTrigger(filter, CRevUpdater.CRevChangeTypeFlag.addChange);
 				}
 			}
 		}

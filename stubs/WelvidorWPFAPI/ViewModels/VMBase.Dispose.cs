@@ -1,9 +1,9 @@
-// Replaces Welvidor.WPFAPI's VMBase (maker's WPF library): the overridable Dispose of view models.
+// Replaces Welvidor.WPFAPI's VMBase (maker's WPF library): the overridable Dispose that view models release their handlers in.
 namespace Welvidor.WPFAPI.ViewModels
 {
     public partial class VMBase
     {
-        /// <summary>Releases what the view model holds; the base holds nothing to release.</summary>
+        /// <summary>The base holds nothing to release; view models override it.</summary>
         public virtual void Dispose()
         {
         }

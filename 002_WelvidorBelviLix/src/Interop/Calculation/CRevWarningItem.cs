@@ -1,11 +1,10 @@
 using System;
 using Welvidor;
 using Welvidor.WPFAPI.Utils;
-using Welvidor.BelviLix.Common.Utils;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {
-    public class CRevWarningItem : ICloneable
+    public partial class CRevWarningItem : ICloneable
     {
         private int         m_id; // warning nmbr
         private string      m_code;		

@@ -18,7 +18,7 @@ public partial class SearchVolume
 	{
 		if (position != null && Outline.Contains(position, tolerance))
 			return true;
-		foreach (Solid s in solids ?? new List<Solid>())
+		foreach (Solid s in solids ?? (ICollection<Solid>)new List<Solid>())
 		{
 			BoundingBoxXYZ b = s.GetBoundingBox();
 			if (b != null && Outline.Intersects(new Outline(b.Transform.OfPoint(b.Min), b.Transform.OfPoint(b.Max)), tolerance))

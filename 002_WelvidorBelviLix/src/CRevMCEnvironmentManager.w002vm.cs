@@ -13,13 +13,5 @@ namespace Welvidor.BelviLix
 			return new String(MrvApplication.GetAppid());
 		}
 
-		/// <summary>
-		/// Keeps the Revit UI culture for restoreLanguage while the add-in's dialogs are open; the
-		/// dialogs take their texts from the add-in's own string table.
-		/// </summary>
-		public void setLanguage()
-		{
-			m_RevitCulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
-		}
 	}
 }

@@ -20,11 +20,6 @@ namespace Welvidor.BelviLix.ViewModels
 		public int RouteIndex { get; private set; }
 		public bool IsSolutionForAll { get; private set; }
 
-		/// <summary>
-		/// Pairs for the second connection that go with this pair.
-		/// </summary>
-		public System.Collections.Generic.List<AnglePairItemVM> SecondaryAngleList { get; } = new System.Collections.Generic.List<AnglePairItemVM>();
-
 		public override bool Equals(object obj)
 		{
 			AnglePairItemVM other = obj as AnglePairItemVM;

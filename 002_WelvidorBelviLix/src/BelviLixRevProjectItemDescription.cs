@@ -408,7 +408,7 @@ namespace Welvidor.BelviLix
             try
             { 
                 // elem.Category must not be null; elements without a category throw here.
-                if (!CRevDescProjectProductInstanceItem.isInstanceCategory(Element.ElemId.GetCategoryValue(elem.Category.Id)))
+                if (!CRevDescProjectProductInstanceItem.isInstanceCategory(Welvidor.RevitAPI.Element.ElemId.GetCategoryValue(elem.Category.Id)))
                 {
                     result = elemParams.setValue<String>(CSharedParamId.SharedParamDescriptionCode, code);
                     result &= elemParams.setValue<String>(CSharedParamId.SharedParamDescriptionShortText, shortText);

@@ -598,7 +598,7 @@ namespace Welvidor.BelviLix
             
             if(curSelLogic == null)
             {
-                curSelLogic = new PickMainSelectionFilter();
+                curSelLogic = new CrossingElementSelectionFilter();
             }            
             #endregion
 
@@ -1029,7 +1029,7 @@ namespace Welvidor.BelviLix
             CRevConnectorSet connectorSet = currentElement.connectorSet();
             if (connectorSet != null && connectorSet.size > 0)
             {
-                Debug.Assert((connectorSet.size >= 1));
+                System.Diagnostics.Debug.Assert((connectorSet.size >= 1));
 
                 foreach (CRevConnector connector in connectorSet)
                 {

@@ -205,7 +205,6 @@ namespace Welvidor.BelviLix
         /// <summary>
         /// Returns system classifications of connectors in domain
         /// </summary>
-        [IndexerName("domainSystemClassification")]
         public List<MEPSystemClassification> this[Domain domain]
         {
             get

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Log;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {
@@ -298,7 +297,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                     if (m_uiApp.ActiveUIDocument.Document.Equals(doc))
                     {
                         //Set network selected after update
-                        setNetworkSelected(doc);
+                        setNetworkSelected();
                     }
                 }
                 //Disconnect bad objects from doc.

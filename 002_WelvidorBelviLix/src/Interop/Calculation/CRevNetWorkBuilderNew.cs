@@ -3,10 +3,8 @@ using Autodesk.Revit.DB.Plumbing;
 using CQpd;
 using Welvidor;
 using System;
-using Welvidor.BelviLix.CalculationLogic.Rules;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Interfaces;
-using Welvidor.BelviLix.Interop.CommonLogic;
 using Welvidor.RevitAPI.Element;
 using System.Collections.Generic;
 using ObjectId = Welvidor.RevitAPI.Element.ObjectId;
@@ -78,7 +76,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
 
         #region Network building
 
-        public CRevNetworkNew buildNetwork(CRevElement revElement, Domain domain, int maxSysCount)
+        public CRevNetworkNew buildNetwork(CRevElement revElement, Domain domain, int maxSysCount = 0)
         {
             List<Domain> domains = null;
             CRevNetworkNew branch;

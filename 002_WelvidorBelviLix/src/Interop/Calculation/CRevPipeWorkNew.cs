@@ -20,15 +20,10 @@ using Welvidor.RevitAPI.Document;
 using Welvidor.RevitCommonUtils;
 
 using Welvidor.BelviLix.Common;
-using Welvidor.BelviLix.Qpd;
 using Welvidor.BelviLix.Common.Data;
 using Welvidor.BelviLix.Common.Data.Serialization;
 using Welvidor.BelviLix.Common.Element;
-using Welvidor.BelviLix.Common.Data.ExchangeTransfer;
-using Welvidor.BelviLix.Common.BelviLixUIResources;
 using Welvidor.BelviLix.Interfaces;
-using Welvidor.BelviLix.Common.FileSystem;
-using Welvidor.BelviLix.Common.Settings;
 using Welvidor.RevitAPI.Communication;
 
 using partClassId = global::CQpd.partClassId;
@@ -214,21 +209,25 @@ namespace Welvidor.BelviLix.Interop.Calculation
         public unsafe CMrvWaterSizingOptions* waterSizingOptions
         {
             get { return m_waterSizingOptions; }
+            set { m_waterSizingOptions = value; }
         }
 
         public unsafe CMrvWaterBalancingOptions* waterBalancingOptions
         {
             get { return m_waterBalancingOpts; }
+            set { m_waterBalancingOpts = value; }
         }
 
         public unsafe CMrvPipeBalancingOptions* balancingOptions
         {
             get { return m_balancingOpts; }
+            set { m_balancingOpts = value; }
         }
 
         public unsafe CMrvPipeSizingOptions* pipeSizingOptions
         {
             get { return m_pipeSizingOptions; }
+            set { m_pipeSizingOptions = value; }
         }
 
         /// <summary>
@@ -238,16 +237,19 @@ namespace Welvidor.BelviLix.Interop.Calculation
         public unsafe CMrvPipeSizingOptions* sprinklerPipeSizingOptions
         {
             get { return m_pipeSizingOptions; }
+            set { m_pipeSizingOptions = value; }
         }
 
         public unsafe CMrvSprinklerCalculationOptions* sprinklerCalculationOptions
         {
             get { return m_sprinklerCalculationOptions; }
+            set { m_sprinklerCalculationOptions = value; }
         }
 
         public unsafe CMrvPressureDropOptions* pressureDropOptions
         {
             get { return m_pressureDropOptions; }
+            set { m_pressureDropOptions = value; }
         }
 
         public CRevOperationResult sizingResult { get; set; }
@@ -2040,7 +2042,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
             // Apply sizes to eccentric reducers
             foreach (CRevDetailedElement reducer1 in eccReducers)
             {
-                reducer1.calculationData.applySizes();
+                reducer1.calculationData.applySizes(CRevElemDimensions.all);
             }
 
             // Offsets are applied only after all sizes are set, because an offset depends on the

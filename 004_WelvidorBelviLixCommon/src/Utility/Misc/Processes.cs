@@ -7,12 +7,10 @@ namespace Welvidor.BelviLix.Common.Utility.Misc
     /// </summary>
     public static class Processes
     {
-        /// <summary>
-        /// Opens the file with the program the system associates with it (a report just written).
-        /// </summary>
-        public static void StartAndOpenFile(string fileName)
+        /// <summary>Opens the file in the program the system associates with it.</summary>
+        public static void StartAndOpenFile(string filePath)
         {
-            Process.Start(new ProcessStartInfo(fileName) { UseShellExecute = true });
+            Process.Start(new ProcessStartInfo(filePath) { UseShellExecute = true });
         }
     }
 }

@@ -219,5 +219,20 @@ namespace Welvidor.BelviLix
             get { return methodListValue; }
             set { methodListValue = value; }
         }
+
+        public string getXmlString()
+        {
+            string str = string.Empty;
+            this.saveToString(ref str);
+            return str;
+        }
+
+        /// <summary>
+        /// Get from input XML string. If no valid XML, return new CRevBalancingMethods.
+        /// </summary>
+        public static CRevBalancingMethods getBalancingMethods(string settingsXmlData)
+        {
+            return CRevSerializeXmlBase.fromXmlString<CRevBalancingMethods>(settingsXmlData) ?? new CRevBalancingMethods();
+        }
     }
 }

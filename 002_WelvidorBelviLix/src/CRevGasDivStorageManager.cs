@@ -94,6 +94,21 @@ namespace Welvidor.BelviLix
         }
         [System.Xml.Serialization.XmlElement(ElementName = "GasDiv")]
         public List<CRevGasDiversity> itemlist { get => itemlist1; set => itemlist1 = value; }
+
+        public string getXmlString()
+        {
+            string str = string.Empty;
+            this.saveToString(ref str);
+            return str;
+        }
+
+        /// <summary>
+        /// Get from input XML string. If no valid XML, return new CRevGasDiversities.
+        /// </summary>
+        public static CRevGasDiversities getGasDiversities(string settingsXmlData)
+        {
+            return CRevSerializeXmlBase.fromXmlString<CRevGasDiversities>(settingsXmlData) ?? new CRevGasDiversities();
+        }
     }
 
     public class CRevGasDivStorageManager

@@ -123,6 +123,21 @@ namespace Welvidor.BelviLix
         }
         [System.Xml.Serialization.XmlElement(ElementName = "Type")]
         public List<CRevGasType> itemlist { get => itemlist1; set => itemlist1 = value; }
+
+        public string getXmlString()
+        {
+            string str = string.Empty;
+            this.saveToString(ref str);
+            return str;
+        }
+
+        /// <summary>
+        /// Get from input XML string. If no valid XML, return new CRevGasTypes.
+        /// </summary>
+        public static CRevGasTypes getGasTypes(string settingsXmlData)
+        {
+            return CRevSerializeXmlBase.fromXmlString<CRevGasTypes>(settingsXmlData) ?? new CRevGasTypes();
+        }
     }
 
     public class CRevGasTypeStorageManager

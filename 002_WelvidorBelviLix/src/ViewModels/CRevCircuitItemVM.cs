@@ -212,6 +212,34 @@ namespace Welvidor.BelviLix.ViewModels
 
         #endregion
 
+        /// <summary>
+        /// Shows the circuit's current values; Text1 is the circuit's row on its panel.
+        /// </summary>
+        public void refresh()
+        {
+            Text1 = circuitData.circuitOrderNo;
+            CircuitNo = circuitData.number;
+            Description1 = circuitData.description1;
+            Description2 = circuitData.description2;
+            Description3 = circuitData.description3;
+            Overload = circuitData.overload;
+            FaultCurrent = circuitData.faultCurrent;
+            WireTypeName = circuitData.wireType;
+            InstallationCode = circuitData.installationCode;
+            SystemCode = circuitData.SystemCode;
+            SystemName = circuitData.SystemName;
+            Rating = circuitData.rating;
+            sheetNumber = circuitData.sheetNumber;
+            LoadName = circuitData.loadName;
+            Comments = circuitData.comments;
+            Notes = circuitData.notes;
+            OV1 = circuitData.OV1;
+            OV2 = circuitData.OV2;
+            OV3 = circuitData.OV3;
+            OV4 = circuitData.OV4;
+            isLinked = isLinked;
+        }
+
         private CRevCircuit circuitDataField;
         public CRevCircuit circuitData
 		{

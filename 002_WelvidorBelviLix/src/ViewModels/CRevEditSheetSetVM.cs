@@ -117,6 +117,37 @@ namespace Welvidor.BelviLix.ViewModels
       m_initOngoing = false;
     }
 
+    /// <summary>
+    /// One row per project sheet, with its placed views in the columns shared by all sheets.
+    /// </summary>
+    private void createEditSheetList()
+    {
+      createViewList();
+      editViewColumns = new List<CRevSheetColumn>();
+      fetchEditSheetColumns(editViewColumns);
+
+      sheetItems.Clear();
+      foreach (ViewSheet sheet in m_sheetSetDialogData.sheets)
+      {
+        CRevSheetInfoVM sheetInfo = new CRevSheetInfoVM(sheet);
+        sheetInfo.sheetName = sheet.Name;
+        sheetInfo.sheetNumber = sheet.SheetNumber;
+        string panelCode = "";
+        new CElementParameters(sheet).tryGetValue(CSharedParamId.BelviLixPanelCode, ref panelCode);
+        sheetInfo.mcPanelCode = panelCode;
+
+        System.Collections.ObjectModel.ObservableCollection<CRevViewItemVM> sheetViewItems = new System.Collections.ObjectModel.ObservableCollection<CRevViewItemVM>();
+        fetchSheetViews(sheet, sheetViewItems);
+        sheetInfo.views = createViews(false, false, editViewColumns, sheetViewItems);
+
+        createNewParameters(sheetInfo);
+        updateParameters(sheetInfo);
+        sheetItems.Add(sheetInfo);
+        sheetInfo.saveInitValues();
+      }
+      sheetItemsLcv.Refresh();
+    }
+
     public override void checkAllEditedSheets()
     {
       CRevSheetInfoVM local = null;

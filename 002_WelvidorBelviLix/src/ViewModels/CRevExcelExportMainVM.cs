@@ -70,7 +70,7 @@ namespace Welvidor.BelviLix.ViewModels
 
          m_allParameters = new ObservableCollection<CRevParameterItemVM>();
          foreach ( var param in m_eDataProvider.parameters )
-            m_allParameters.Add( new CRevParameterItemVM( param, m_exportData.doc ) );
+            m_allParameters.Add( new CRevParameterItemVM( param, m_exportData.document ) );
 
          // Type-only parameters are added only when types are selectable. All three share the same
          // priority, count, which is the number of parameters from the data provider.

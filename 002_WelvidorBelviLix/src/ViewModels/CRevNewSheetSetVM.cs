@@ -151,6 +151,36 @@ namespace Welvidor.BelviLix.ViewModels
       hasFatalError = false;
     }
 
+    /// <summary>
+    /// The project's sheets as template candidates; choosing one fills the template row.
+    /// </summary>
+    private ListCollectionView createTemplateSheetList()
+    {
+      List<SimpleItemVM> sheetList = new List<SimpleItemVM>();
+      foreach (ViewSheet sheet in m_sheetSetDialogData.sheets)
+      {
+        SimpleItemVM item = new SimpleItemVM(sheet.SheetNumber + " - " + sheet.Name, Welvidor.RevitAPI.Element.ElemId.GetValue(sheet.Id));
+        sheetList.Add(item);
+      }
+
+      ListCollectionView lcv = new ListCollectionView(sheetList);
+      lcv.MoveCurrentTo(null);
+      lcv.CurrentChanged += new EventHandler(onSheetSelected);
+      return lcv;
+    }
+
+    private void onSheetSelected(object sender, EventArgs e)
+    {
+      SimpleItemVM item = templateSheetList.CurrentItem as SimpleItemVM;
+      if (item == null)
+        return;
+
+      ViewSheet sheet = m_sheetSetDialogData.sheets.Find(s => Welvidor.RevitAPI.Element.ElemId.GetValue(s.Id) == item.Id);
+      m_sheetSetDialogData.sheetSetData.templateSheet = sheet;
+      fetchSheetViews(sheet, templateSheetViewItems);
+      setTemplateSheetData();
+    }
+
     protected override List<CRevSheetColumn> viewColumns() => sheetColumns(templateSheetViewItems);
 
     protected void setTemplateSheetData()

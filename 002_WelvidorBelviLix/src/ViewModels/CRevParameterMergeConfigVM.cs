@@ -366,6 +366,69 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
         //--------------------------------------------------------------------
+        /// <summary>
+        /// Keeps the unsaved edits of the configuration being left: its target and, in the shown
+        /// order, the selected parameters.
+        /// </summary>
+        private void onConfSelectionChanging(object sender, CurrentChangingEventArgs e)
+        {
+            CRevParameterConfig conf = configurationList.CurrentItem as CRevParameterConfig;
+            if (conf == null || m_readOnly || m_changesDone == false)
+            {
+                return;
+            }
+
+            conf.targetId = targetParam;
+            List<CRevParameterConfigItem> items = new List<CRevParameterConfigItem>();
+            foreach (SimpleItemVM item in selectedParameterList.Items)
+            {
+                CRevParameterItemVM pItem = item as CRevParameterItemVM;
+                if (pItem == null)
+                {
+                    continue;
+                }
+
+                CRevParameterConfigItem pci = new CRevParameterConfigItem(pItem.internalId, pItem.Name, pItem.paramRef);
+                pci.sortPriority = items.Count;
+                if (pItem.isSystemParam)
+                {
+                    applySystemItemSettings(pItem, pci);
+                }
+                items.Add(pci);
+            }
+            conf.items = items;
+        }
+
+        //--------------------------------------------------------------------
+        /// <summary>
+        /// Shows the newly selected configuration: its target parameter and its items in the
+        /// selected list.
+        /// </summary>
+        private void onConfSelectionChanged(object sender, EventArgs e)
+        {
+            CRevParameterConfig conf = configurationList.CurrentItem as CRevParameterConfig;
+            List<SimpleItemVM> selected = new List<SimpleItemVM>();
+            if (conf != null)
+            {
+                targetParam = conf.targetId;
+                if (conf.items != null)
+                {
+                    foreach (CRevParameterConfigItem item in conf.items)
+                    {
+                        selected.Add(CRevParameterItemVM.create(item, rawParameterById(item.parameterRef)));
+                    }
+                }
+            }
+            else
+            {
+                targetParam = string.Empty;
+            }
+
+            selectedParameterList.SetDataSource(selected);
+            m_changesDone = false;
+        }
+
+        //--------------------------------------------------------------------
         private void onCategoryActivateChanged(object sender, EventArgs args)
         {
             SimpleItemVM category = null;

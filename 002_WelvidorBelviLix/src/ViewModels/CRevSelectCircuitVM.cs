@@ -852,6 +852,63 @@ namespace Welvidor.BelviLix.ViewModels {
     }
 
     /// <summary>
+    /// Lists the panels of the active source and selects the one last used there, else the first.
+    /// </summary>
+    protected void updatePanelList() {
+      List<string> panelNames = fromProject ? m_dialogData.projectPanels : m_dialogData.sheetPanels;
+      string activePanel = fromProject ? activeProjectPanel : activeSheetPanel;
+      panels = new ListCollectionView(panelNames);
+      if (!string.IsNullOrEmpty(activePanel) && panelNames.Contains(activePanel))
+        panels.MoveCurrentTo(activePanel);
+      else
+        panels.MoveCurrentToFirst();
+      selectedPanel = panels.CurrentItem as string;
+    }
+
+    /// <summary>
+    /// Rebuilds the circuit rows of the panel; after an edit of the panel (reload) the rows
+    /// show the circuits' new values.
+    /// </summary>
+    protected void updateCircuitList(string panelName, bool reload) {
+      initCircuitItemVMs(panelName);
+      if (reload) {
+        foreach (CRevCircuitItemVM item in circuitItemVMs)
+          item.refresh();
+      }
+      circuits = new CRevMultiSelListCollectionView<CRevCircuitItemVM>(circuitItemVMs);
+      circuits.Filter = new Predicate<object>(circuitItemVisibility);
+      projectCircuits = new CRevMultiSelListCollectionView<CRevCircuitItemVM>(circuitItemVMs);
+      projectCircuits.Filter = new Predicate<object>(projectCircuitItemVisibility);
+      schematicCircuits = new CRevMultiSelListCollectionView<CRevCircuitItemVM>(circuitItemVMs);
+      schematicCircuits.Filter = new Predicate<object>(schematicCircuitItemVisibility);
+    }
+
+    protected static ListCollectionView createNumberingSequenceList(List<string> sequence) {
+      List<SimpleItemVM> items = new List<SimpleItemVM>();
+      foreach (string text in sequence)
+        items.Add(new SimpleItemVM(text));
+      return new ListCollectionView(items);
+    }
+
+    /// <summary>
+    /// Shows the new values of the selected rows and of the rows linked to them.
+    /// </summary>
+    protected void refreshSelectedItems() {
+      foreach (CRevCircuitItemVM item in circuitItemVMs) {
+        if (!item.IsSelected)
+          continue;
+        item.refresh();
+        if (item.linkedCircuitItem != null)
+          item.linkedCircuitItem.refresh();
+      }
+    }
+
+    protected static void clearSelections(CRevMultiSelListCollectionView<CRevCircuitItemVM> circuitList) {
+      foreach (CRevCircuitItemVM item in circuitList)
+        item.IsSelected = false;
+    }
+
+    /// <summary>
     /// Stops at the first item that cannot be edited and reports it once.
     /// </summary>
     protected bool checkPermissionToEdit(IList<CRevCircuitItemVM> circuitVMs) {

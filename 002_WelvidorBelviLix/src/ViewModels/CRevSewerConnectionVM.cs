@@ -28,6 +28,44 @@ namespace Welvidor.BelviLix.ViewModels
         protected unsafe global::CRouteSettings* m_routeSettings;
         protected Document revitDoc;
 
+        public CRevSewerConnectionVM(Document document)
+        {
+            revitDoc = document;
+            m_anglePrimaryItems = new List<AnglePairItemVM>();
+            m_angleSecondaryItems = new List<AnglePairItemVM>();
+            m_branchAngles = new List<SimpleItemVM>();
+            m_slopeItems = new List<SimpleItemVM>();
+            primaryAngles = new ListCollectionView(m_anglePrimaryItems);
+            secondaryAngles = new ListCollectionView(m_angleSecondaryItems);
+            SetPropertyValue<ListCollectionView>("branchAngles", new ListCollectionView(m_branchAngles));
+            SetPropertyValue<ListCollectionView>("slopes", new ListCollectionView(m_slopeItems));
+        }
+
+        protected Document TheActiveDoc
+        {
+            get { return revitDoc; }
+        }
+
+        protected unsafe global::CRouteSettings* TheRouteSettings
+        {
+            get { return m_routeSettings; }
+            set { m_routeSettings = value; }
+        }
+
+        /// <summary>
+        /// Writes the chosen route pair, connection type and branch angle into the given settings.
+        /// </summary>
+        public virtual unsafe bool getRoutingSettings(global::CRouteSettings* settings)
+        {
+            if (settings == null)
+                return false;
+            RouteSettingsAccess.setRouteIndex(settings, angleIndex);
+            RouteSettingsAccess.setConnectionType(settings, connectionType);
+            RouteSettingsAccess.setConnectionToMainPipe(settings, connectionToMainPipe);
+            RouteSettingsAccess.setBranchAngle(settings, selectedBranchAngle);
+            return true;
+        }
+
         public RelayCommand refreshButton
         {
             get { return m_refreshButton; }

@@ -13,7 +13,7 @@ namespace Welvidor.BelviLix.ViewModels
     /// View model for the dialog that connects a sewer pipe to a device; adds floor offset,
     /// vertical routing and sewer rotation to the base sewer connection settings.
     /// </summary>
-    public class CRevSewerDeviceConnectionVM : CRevSewerConnectionVM, IConfirmOnExitVM
+    public unsafe class CRevSewerDeviceConnectionVM : CRevSewerConnectionVM, IConfirmOnExitVM
     {
         public CRevSewerDeviceConnectionVM(Document document) : base(document)
         {

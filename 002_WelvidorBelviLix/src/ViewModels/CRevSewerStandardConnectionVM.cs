@@ -26,6 +26,11 @@ namespace Welvidor.BelviLix.ViewModels
 
 		private bool m_isVerticalConnection;
 
+		public CRevSewerStandardConnectionVM(Document document) : base(document)
+		{
+			m_document = document;
+		}
+
 		private void cleanMemory()
 		{
 		}

@@ -429,6 +429,27 @@ namespace Welvidor.BelviLix.ViewModels
 		/// views come first, then schedules, then panel schedules. Items missing from
 		/// m_viewItemsDict are skipped. sheetColumns builds columns in this same order.
 		/// </summary>
+		/// <summary>
+		/// One item per project view, found by id and grouped by view type for the view columns.
+		/// </summary>
+		protected void createViewList()
+		{
+			m_viewItemsDict = new Dictionary<long, CRevViewItemVM>();
+			m_viewItemsByViewType = new Dictionary<ViewType, List<CRevViewItemVM>>();
+
+			foreach ( View view in m_sheetSetDialogData.views )
+			{
+				CRevViewItemVM viewItem = new CRevViewItemVM(view);
+				m_viewItemsDict[ElemId.GetValue(view.Id)] = viewItem;
+
+				if ( !m_viewItemsByViewType.ContainsKey(view.ViewType) )
+				{
+					m_viewItemsByViewType[view.ViewType] = new List<CRevViewItemVM>();
+				}
+				m_viewItemsByViewType[view.ViewType].Add(viewItem);
+			}
+		}
+
 		protected void fetchSheetViews( ViewSheet sheet, ObservableCollection<CRevViewItemVM> sheetViewItems )
 		{
 			IEnumerator<ElementId> enumerator = null;
@@ -841,7 +862,7 @@ namespace Welvidor.BelviLix.ViewModels
 										continue;
 									}
 									
-									viewIter = viewItemsLcv.GetEnumerator();
+									viewIter = ((System.Collections.IEnumerable)viewItemsLcv).GetEnumerator();
 									
 									while ( viewIter.MoveNext() )
 									{	

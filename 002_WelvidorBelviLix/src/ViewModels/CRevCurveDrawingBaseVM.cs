@@ -682,6 +682,65 @@ namespace Welvidor.BelviLix.ViewModels
             return ValidateProperties();   
         }        
         
+        /// <summary>
+        /// Selects the reference segment's type in the curve list and takes over its size.
+        /// </summary>
+        protected virtual void initDialogFieldsByReferenceCurve(CRevCurveElement referenceCurve)
+        {
+            long typeId = Welvidor.RevitAPI.Element.ElemId.GetValue(referenceCurve.TypeElement.Id);
+            foreach (SimpleItemVM item in curveImageList.Items)
+            {
+                if (item.Id == typeId)
+                {
+                    curveImageList.SelectedItem = item;
+                    break;
+                }
+            }
+
+            setSize(referenceCurve);
+        }
+
+        protected virtual void createSystemList()
+        {
+        }
+
+        /// <summary>
+        /// The chosen system type goes to the dialog data; a cleared selection keeps the previous
+        /// one.
+        /// </summary>
+        protected virtual void onSystemSelected(object sender, EventArgs args)
+        {
+            SimpleItemVM selectedItem = ((SimpleListVM)sender).SelectedItem;
+            if (selectedItem != null)
+            {
+                m_dialogData.selectedSystemType = m_dialogData.systemTypes.Find(t => Welvidor.RevitAPI.Element.ElemId.GetValue(t.Id) == selectedItem.Id);
+            }
+        }
+
+        /// <summary>
+        /// Stores the dialog's choices in the dialog data for drawing and for the next opening.
+        /// </summary>
+        protected virtual void okClicked(object buttonObj)
+        {
+            m_dialogData.selectedSize = activeSize();
+            if (selectedStatusCode != null)
+            {
+                m_dialogData.selectedStatusCode = selectedStatusCode.Text1;
+                m_dialogData.selectedStatusCodeDescription = selectedStatusCode.Text2;
+            }
+            if (wsList != null)
+            {
+                m_dialogData.selectedWorksetId = new WorksetId((int)wsList.SelectedWsId);
+            }
+            m_dialogData.selectedAngle = a2hAngle;
+            m_dialogData.continueDrawing = a2hContinueDrawing;
+            m_dialogData.createSide = a2hCreateSide;
+            if (isBendRadiusVisible)
+            {
+                m_dialogData.selectedBendRadius = selectedBendRadius.Value;
+            }
+        }
+
         protected virtual void createCurveList()
         {
         }

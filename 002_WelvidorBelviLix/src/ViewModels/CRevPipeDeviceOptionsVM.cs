@@ -149,6 +149,46 @@ namespace Welvidor.BelviLix.ViewModels
     }
 
     /// <summary>
+    /// Piping system types of the hydronic return side for the return ids and of the supply side
+    /// otherwise, each with its fluid temperature and heat data. Types that already have systems
+    /// in the project (systemDict) come first.
+    /// </summary>
+    protected List<CRevSystemItemVM> fetchSystemTypes(Document doc, systemTypeId systemId, Dictionary<ElementId, List<MEPSystem>> systemDict)
+    {
+      MEPSystemClassification classification = MEPSystemClassification.SupplyHydronic;
+      switch (systemId)
+      {
+        case systemTypeId.ST_FURNITURE_OWNER_HEATING_BASICAIR_RETURN_SECONDARY:
+        case systemTypeId.ST_FURNITURE_OWNER_COOLING_BASICAIR_RETURN_SECONDARY:
+        case systemTypeId.ST_HEATING_RETURN:
+        case systemTypeId.ST_COOLING_RETURN:
+        case systemTypeId.ST_HYDRONICRETURN:
+          classification = MEPSystemClassification.ReturnHydronic;
+          break;
+      }
+
+      List<CRevSystemItemVM> used = new List<CRevSystemItemVM>();
+      List<CRevSystemItemVM> unused = new List<CRevSystemItemVM>();
+      foreach (Autodesk.Revit.DB.Plumbing.PipingSystemType systemType in Welvidor.RevitAPI.Element.ElementIter.PipingSystemTypes(doc, classification))
+      {
+        Autodesk.Revit.DB.Plumbing.FluidType fluidType = (Autodesk.Revit.DB.Plumbing.FluidType)doc.GetElement(systemType.FluidType);
+        Autodesk.Revit.DB.Plumbing.FluidTemperature temperature = fluidType.GetTemperature(systemType.FluidTemperature);
+        double temperature_C = UnitUtils.ConvertFromInternalUnits(temperature.Temperature, UnitTypeId.Celsius);
+        CRevSystemItemVM item = new CRevSystemItemVM(systemType.Name, (float)temperature_C, Welvidor.RevitAPI.Element.ElemId.GetValue(systemType.Id));
+        item.SpecificHeat_kJ_kgK = (float)Math.Round(CRevUtil.readFluidHeatCapacity_kJ_kgK(fluidType, temperature_C), 3);
+        item.FluidDensity_kg_m3 = (float)UnitUtils.ConvertFromInternalUnits(temperature.Density, UnitTypeId.KilogramsPerCubicMeter);
+        item.Classification = classification.ToString();
+        item.SystemTypeQpd = CRevSystem.systemTypeQpdOfClassification(classification);
+        if (systemDict.ContainsKey(systemType.Id))
+          used.Add(item);
+        else
+          unused.Add(item);
+      }
+      used.AddRange(unused);
+      return used;
+    }
+
+    /// <summary>
     /// Returns list of supply system types
     /// </summary>
     /// <returns>List of system types</returns>

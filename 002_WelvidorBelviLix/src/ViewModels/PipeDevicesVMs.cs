@@ -160,6 +160,70 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
         /// <summary>
+        /// Fills the supply and return lists of both coils, keeping each current choice when the
+        /// new list holds an equal item.
+        /// </summary>
+        public override void fetchSystems(Document doc)
+        {
+            Dictionary<ElementId, List<MEPSystem>> systemTypeMap = ElementIter.MEPSystemsOfSystemTypeMapping(doc, ViewDiscipline.Plumbing);
+            fillCoilSystems(heatingCoil, fetchSupplySystemTypes(doc, false, systemTypeMap), fetchReturnSystemTypes(doc, false, systemTypeMap));
+            fillCoilSystems(coolingCoil, fetchSupplySystemTypes(doc, true, systemTypeMap), fetchReturnSystemTypes(doc, true, systemTypeMap));
+        }
+
+        private static void fillCoilSystems(CRevDeviceCoilVM coil, List<CRevSystemItemVM> supply, List<CRevSystemItemVM> @return)
+        {
+            object supplyCurrent = coil.supplySystem.SystemTypeList != null ? coil.supplySystem.SystemTypeList.CurrentItem : null;
+            object returnCurrent = coil.returnSystem.SystemTypeList != null ? coil.returnSystem.SystemTypeList.CurrentItem : null;
+            coil.supplySystem.SystemTypeList = new ListCollectionView(supply);
+            coil.returnSystem.SystemTypeList = new ListCollectionView(@return);
+            if (supplyCurrent != null)
+                coil.supplySystem.SystemTypeList.MoveCurrentTo(supplyCurrent);
+            else
+                coil.supplySystem.SystemTypeList.MoveCurrentToFirst();
+            if (returnCurrent != null)
+                coil.returnSystem.SystemTypeList.MoveCurrentTo(returnCurrent);
+            else
+                coil.returnSystem.SystemTypeList.MoveCurrentToFirst();
+        }
+
+        /// <summary>
+        /// Writes the enabled coils into the device; returns false for anything that is not a
+        /// pipe device.
+        /// </summary>
+        public override unsafe bool getProductData(CRevProduct product)
+        {
+            CRevPipeDevice device = product as CRevPipeDevice;
+            if (device == null)
+            {
+                return false;
+            }
+
+            if (heatingCoil.isEnabled)
+                heatingCoil.getCoilData(device.coil, CoilNative.getPressureDrop(device.coil));
+            if (coolingCoil.isEnabled)
+                coolingCoil.getCoilData(device.coolingCoil, CoilNative.getPressureDrop(device.coolingCoil));
+            return true;
+        }
+
+        /// <summary>
+        /// Shows the device's coils; returns false for anything that is not a pipe device.
+        /// </summary>
+        public override unsafe bool setProductData(CRevProduct product)
+        {
+            CRevPipeDevice device = product as CRevPipeDevice;
+            if (device == null)
+            {
+                return false;
+            }
+
+            if (heatingCoil.isEnabled)
+                heatingCoil.setCoilData(device.coil);
+            if (coolingCoil.isEnabled)
+                coolingCoil.setCoilData(device.coolingCoil);
+            return true;
+        }
+
+        /// <summary>
         /// Runs when the cooling coil options change. It recalculates flow and then pressure drop,
         /// then runs the product-level base calculation with no item.
         /// </summary>
@@ -240,6 +304,29 @@ namespace Welvidor.BelviLix.ViewModels
             {
                 heatingCoil.returnSystem.SystemTypeList.MoveCurrentToFirst();
             }
+        }
+
+        /// <summary>
+        /// Writes the heating coil and the chosen connection size into the radiator; returns false
+        /// for anything that is not a CRevRadiator. A calculated pressure drop keeps the
+        /// radiator's own value.
+        /// </summary>
+        public override unsafe bool getProductData(CRevProduct product)
+        {
+            CRevRadiator radiatorData = product as CRevRadiator;
+            if (radiatorData == null)
+            {
+                return false;
+            }
+
+            if (heatingCoil.isEnabled)
+                heatingCoil.getCoilData(radiatorData.coil, CoilNative.getPressureDrop(radiatorData.coil));
+
+            if (connectionSizes.CurrentItem != null)
+            {
+                CoilNative.setConnectionSize(radiatorData.coil, (int)connectionSizes.CurrentItem);
+            }
+            return true;
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace Welvidor.BelviLix
     /// Radiator product. Holds size, capacity, temperatures and connection ids. Also provides
     /// attached-product info through IRevAttachedProductInfoProvider.
     /// </summary>
-    public class CRevRadiator : CRevPipeDevice, IRevAttachedProductInfoProvider
+    public partial class CRevRadiator : CRevPipeDevice, IRevAttachedProductInfoProvider
     {
         public override bool onlyTopAndBottomAllowed
         {

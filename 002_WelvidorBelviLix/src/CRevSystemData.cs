@@ -1,6 +1,6 @@
 namespace Welvidor.BelviLix
 {
-	public class CRevSystemData
+	public partial class CRevSystemData
 	{
 		/// <summary>
 		/// The copy is shallow: the string fields share references with the source, which is

@@ -986,13 +986,13 @@ namespace Welvidor.BelviLix
 		{
 			// A condition of 0 also accepts elements whose type has no part class parameter at
 			// all.
-			if (partClass == 0 && revElem.TypeParameters.paramExists(PartParamID.PART_CLASS_ID) == false)
+			if (partClass == 0 && revElem.TypeParameters.paramExists(CParamId.PartTypeQpd) == false)
 				return true;
 
 			int revPartClass = 0;
 			// Any other condition requires a readable integer part class; a missing or unreadable
 			// value rejects.
-			if (revElem.TypeParameters.tryGetValue<int>(PartParamID.PART_CLASS_ID, ref revPartClass) == false)
+			if (revElem.TypeParameters.tryGetValue<int>(CParamId.PartTypeQpd, ref revPartClass) == false)
 				return false;
 
 			// Only the element's value is converted, so with this flag the conditions should hold

@@ -1,6 +1,4 @@
 using Autodesk.Revit.DB;
-using Welvidor.BelviLix.Enums;
-using Welvidor.BelviLix.UI.ParameterManager;
 using Welvidor.WPFAPI.ViewModels.Interfaces;
 using CQpd;
 using System;
@@ -56,7 +54,7 @@ namespace Welvidor.BelviLix.ViewModels
                     categoryIds.AddRange(allowedCategoriesByPartClass((partClassId)item.Id));
                 // Parameters are fetched only for Ids the provider does not yet hold, so repeated
                 // calls do not refetch.
-                if (!pDataProvider.hasParametersOf(item.Id))
+                if (!pDataProvider.hasParametersOf((BuiltInCategory)item.Id))
                     pDataProvider.fetchParameters(item.Id);
             }
         }

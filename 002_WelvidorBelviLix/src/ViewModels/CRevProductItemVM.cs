@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Reflection;
 using Welvidor.BelviLix.Interfaces;
 using Welvidor.WPFAPI.Utils;
+using Welvidor.WPFAPI.ViewModels.Interfaces;
 using partClassId = global::CQpd.partClassId;
 
 
@@ -318,6 +319,7 @@ namespace Welvidor.BelviLix.ViewModels
             SetPropertyValue<bool>("isSprinkler", m_prItem.classification.partClassId == partClassId.pcpSprinkler);
 
             Role = (int)m_prItem.classification.partClassId;
+            createSizeSelection();
         }
 
 

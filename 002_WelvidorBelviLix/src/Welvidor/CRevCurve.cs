@@ -140,6 +140,29 @@ namespace Welvidor
       {
       }
 
+      /// @brief Inner diameters in mm of the sizes of the segments the pipe type's routing
+      /// preferences name; null when it names none.
+
+      private static new List<double> seriesInternalSizes(MEPCurveType curveType)
+      {
+        var diameters = new List<double>();
+        RoutingPreferenceManager manager = curveType.RoutingPreferenceManager;
+        int count = manager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Segments);
+        for (int i = 0; i < count; i++)
+        {
+          if (curveType.Document.GetElement(manager.GetRule(RoutingPreferenceRuleGroupType.Segments, i).MEPPartId) is Segment segment)
+          {
+            foreach (MEPSize size in segment.GetSizes())
+            {
+              double diam = UnitUtils.ConvertFromInternalUnits(size.InnerDiameter, UnitTypeId.Millimeters);
+              if (!diameters.Contains(diam))
+                diameters.Add(diam);
+            }
+          }
+        }
+        return diameters.Count == 0 ? null : diameters;
+      }
+
       /// @brief Always returns Round because a pipe type is always round
 
       /// @retval Always Round

@@ -1157,6 +1157,42 @@ namespace BelviLix
         }
 
         /// <summary>
+        /// The elbow space for each of the given angles (degrees), as (angle, space in meters).
+        /// </summary>
+        public List<Tuple<double, double>> elbowSpaces(DimensionData size, List<double> angles)
+        {
+            var spaces = new List<Tuple<double, double>>();
+            foreach (double angle in angles)
+                spaces.Add(Tuple.Create(angle, elbowSpace(angle, size)));
+            return spaces;
+        }
+
+        /// <summary>
+        /// The profile shape the Revit curve type declares.
+        /// </summary>
+        protected static ConnectorProfileType shape(MEPCurveType curveType)
+        {
+            return curveType.Shape;
+        }
+
+        /// <summary>
+        /// The sizes Revit predefines for the curve type's kind (cable trays: the document's cable
+        /// tray sizes used in size lists, in mm); null when the document holds none for it.
+        /// </summary>
+        protected static List<DimensionData> seriesInternalSizes(MEPCurveType curveType)
+        {
+            if (curveType.Category == null || ElemId.GetCategoryValue(curveType.Category.Id) != BuiltInCategory.OST_CableTray)
+                return null;
+            var sizes = new List<DimensionData>();
+            foreach (MEPSize size in Autodesk.Revit.DB.Electrical.CableTraySizes.GetCableTraySizes(curveType.Document))
+            {
+                if (size.UsedInSizeLists)
+                    sizes.Add(new DimensionData(UnitUtils.ConvertFromInternalUnits(size.NominalDiameter, UnitTypeId.Millimeters)));
+            }
+            return sizes.Count == 0 ? null : sizes;
+        }
+
+        /// <summary>
         /// Calculates the space needed for the union with respect to the given size
         /// </summary>
         /// <param name="size">The size.</param>

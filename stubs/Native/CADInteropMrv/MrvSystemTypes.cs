@@ -4,5 +4,5 @@ namespace CADInteropMrv;
 
 public static class MrvSystemTypes
 {
-    public const int SYSTEM_TYPE_SEWER = 3;
+    public const int SYSTEM_TYPE_SEWER = 5;
 }

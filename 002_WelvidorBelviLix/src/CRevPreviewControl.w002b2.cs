@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Welvidor.RevitAPI.Element;
@@ -13,18 +12,6 @@ namespace Welvidor.BelviLix
         /// selector, or the view set by setCurrentView).
         /// </summary>
         private ElementId m_sourceViewId;
-
-        /// <summary>
-        /// The views offered for the preview; a view's preview copy is made when it is first shown.
-        /// </summary>
-        public void createViewList(IEnumerable<View> views)
-        {
-            foreach (View view in views)
-            {
-                if (view != null && !m_tempViews.ContainsKey(view.Id))
-                    m_tempViews.Add(view.Id, ElementId.InvalidElementId);
-            }
-        }
 
         /// <summary>
         /// Shows the view in the preview. Needs an open transaction (the preview view is created).

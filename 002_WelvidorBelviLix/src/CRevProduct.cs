@@ -18,7 +18,7 @@ namespace Welvidor.BelviLix
     {
         private const BuiltInParameter InsulationCodeParameter = (BuiltInParameter)(-1150430);
 
-        private CRevProductClassification m_classification = new CRevProductClassification();
+        private CRevProductClassification m_classification = CRevProductClassification.empty;
         private bool m_isMcProduct = false;
         private bool m_isOneSizeOnly = false;
         private int m_attachedProductClass = 0;

@@ -13,7 +13,7 @@ namespace Welvidor.BelviLix
   /// Wraps a Revit fitting or equipment instance and adds product lookups, type changes that keep
   /// connector state, and flange bookkeeping.
   /// </summary>
-  public class CRevProductElement : CRevDetailedElement
+  public partial class CRevProductElement : CRevDetailedElement
   {
     protected bool m_unknownFamily;
     protected bool m_isFirehydrant;

@@ -31,4 +31,9 @@ internal static unsafe partial class NativeMethods
         *next = &part->xwp;
         return part;
     }
+
+    internal static CMrvDwp* addDwp(CMrvXwpNetwork* network, int partClass, long calcId, long revitId)
+    {
+        return (CMrvDwp*)addPwp(network, partClass, calcId, revitId, 0);
+    }
 }

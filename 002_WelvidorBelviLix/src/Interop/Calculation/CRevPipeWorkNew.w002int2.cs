@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using Welvidor.RevitAPI.Document;
 using CQpd;
 
 namespace Welvidor.BelviLix.Interop.Calculation

@@ -31,6 +31,44 @@ namespace Welvidor.BelviLix.Interop.Calculation
             return state;
         }
 
+        /// <summary>
+        /// Joins the second curve into the first (the second is deleted); tap data that named
+        /// the second as its main curve names the first from now on.
+        /// </summary>
+        protected override void joinCurves(CRevCurveElement c1, CRevCurveElement c2, System.Collections.Generic.List<CRevTapCurveDataNew> tapCurves)
+        {
+            Autodesk.Revit.DB.ElementId removedId = c2.element.Id;
+            if (!c1.join(c2) || tapCurves == null)
+                return;
+            foreach (CRevTapCurveDataNew tap in tapCurves)
+            {
+                if (tap.mainCurveId == removedId)
+                    tap.mainCurveId = c1.element.Id;
+            }
+        }
+
+        /// <summary>
+        /// Writes the balanced values of the network's parts to their elements, in every
+        /// document of the network.
+        /// </summary>
+        public override bool balance()
+        {
+            return documentRange.Execute(writePartResults, CRevString.localStr(22208, "Balancing"));
+        }
+
+        private unsafe bool writePartResults(Document doc)
+        {
+            if (m_mrvNetwork == null)
+                return false;
+            for (CMrvPwp* pwp = mrvModule.pwp_first(m_mrvNetwork); pwp != null; pwp = mrvModule.pwp_next(pwp))
+            {
+                CRevDetailedElement elem = m_elemIdManager.Element(mrvModule.xwp_element_id((CMrvXwp*)pwp), doc);
+                if ((bool)elem && elem.element.IsValidObject)
+                    setPipingOrSprinklerCalcParameters(elem, pwp);
+            }
+            return true;
+        }
+
         private NetworkStatesNew addProductToCalc(CRevProductElement element)
         {
             if (element.category64 == (long)BuiltInCategory.OST_PlumbingFixtures)

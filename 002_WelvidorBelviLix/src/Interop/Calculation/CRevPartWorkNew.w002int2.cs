@@ -25,5 +25,11 @@ namespace Welvidor.BelviLix.Interop.Calculation
                 878, CRevResultMessage.ResultType.Error, new System.Collections.Generic.List<object> { elem1, elem2 });
             return false;
         }
+
+        /// <summary>The virtual (native) project the calculation network is built on.</summary>
+        protected unsafe void setVirtualProject(CMrvProject* project)
+        {
+            m_virtualProject = project;
+        }
     }
 }

@@ -151,6 +151,47 @@ namespace Welvidor.BelviLix.ViewModels
 		}
 		
 
+		/// <summary>
+		/// Appends a row holding the last angle, to be edited; it takes over the selection and the
+		/// add button from the former last row.
+		/// </summary>
+		private void addAngles(object obj)
+		{
+			double value = angles.Count > 0 ? angles[angles.Count - 1].angle.Value : 90.0;
+			CRevAngleInfoVM info = createStandardAngleList(new List<double> { value })[0];
+			if (angles.Count > 0)
+			{
+				angles[angles.Count - 1].IsSelected = false;
+				angles[angles.Count - 1].showAddButton = false;
+			}
+			angles.Add(info);
+		}
+
+		/// <summary>
+		/// Removes the given row (or the selected rows); the last remaining row carries the add
+		/// button.
+		/// </summary>
+		private void deleteAngles(object obj)
+		{
+			List<CRevAngleInfoVM> removed = new List<CRevAngleInfoVM>();
+			if (obj is CRevAngleInfoVM row)
+				removed.Add(row);
+			else
+			{
+				foreach (CRevAngleInfoVM info in angles)
+				{
+					if (info.IsSelected)
+						removed.Add(info);
+				}
+			}
+
+			foreach (CRevAngleInfoVM info in removed)
+				angles.Remove(info);
+
+			if (angles.Count > 0)
+				angles[angles.Count - 1].showAddButton = true;
+		}
+
 		private static string m_settingsVmId;
 
 		static CRevConnectionToolAngleListVM()

@@ -13,5 +13,8 @@ namespace Welvidor.BelviLix.ViewModels
 			: base(text1, text2)
 		{
 		}
+
+		/// <summary>The native system classification (CMrvSystem.EMrvSystemClassification).</summary>
+		public int systemClassification { get; set; }
 	}
 }

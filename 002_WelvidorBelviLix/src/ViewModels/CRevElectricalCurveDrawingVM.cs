@@ -289,6 +289,19 @@ namespace Welvidor.BelviLix.ViewModels
         ****************************************************************************************/
         protected override void createSizeList( CRevCurveType curveType ) {}
 
+        /// <summary>
+        /// The electrical filter shows electrical systems, the data filter all others; with
+        /// neither filter on every system shows.
+        /// </summary>
+        private bool checkSystemFilterMatch( CRevElecSystemListItemVM type ) {
+            bool isElectrical = type.systemClassification == (int)CMrvSystem.EMrvSystemClassification.essElectrical;
+            if( isElecSystem )
+                return isElectrical;
+            if( isDataSystem )
+                return !isElectrical;
+            return true;
+        }
+
         /****************************************************************************************
         *																						*
         *		onSystemSelected( object sender, EventArgs args )								*

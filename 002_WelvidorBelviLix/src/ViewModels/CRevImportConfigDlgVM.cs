@@ -207,6 +207,38 @@ namespace Welvidor.BelviLix.ViewModels
 
 
         /// <summary>
+        /// Shows the configuration's target parameter and its parameters; with no configuration
+        /// the preview is emptied.
+        /// </summary>
+        private void setConfigurationPreview(SimpleItemVM<CRevParameterConfig> conf)
+        {
+            List<SimpleItemVM> items = new List<SimpleItemVM>();
+            targetParam = string.Empty;
+            isTargetParamInstance = false;
+            if (conf != null)
+            {
+                Parameter target = m_parameterById(conf.Attachment.targetId);
+                if (target != null)
+                {
+                    targetParam = target.Definition.Name;
+                    isTargetParamInstance = !(target.Element is ElementType);
+                }
+                else
+                {
+                    targetParam = conf.Attachment.targetId;
+                }
+
+                foreach (CRevParameterConfigItem item in conf.Attachment.items)
+                {
+                    items.Add(CRevParameterItemVM.create(item, m_parameterById(item.parameterRef)));
+                }
+            }
+
+            parameterList.SetDataSource(items);
+        }
+
+
+        /// <summary>
         /// Check all function
         /// </summary>
         /// <param name="obj"></param>

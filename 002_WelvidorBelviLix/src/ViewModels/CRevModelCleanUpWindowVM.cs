@@ -497,6 +497,21 @@ namespace Welvidor.BelviLix.ViewModels
         }
         #endregion
 
+        /// <summary>
+        /// Null when the path is a full path in an existing folder with the given extension;
+        /// otherwise the error text.
+        /// </summary>
+        private static string checkValidPath(string path, string extension)
+        {
+            if (path.IndexOfAny(Path.GetInvalidPathChars()) >= 0 || !Path.IsPathRooted(path) ||
+                !Directory.Exists(Path.GetDirectoryName(path)) ||
+                !string.Equals(Path.GetExtension(path), extension, StringComparison.OrdinalIgnoreCase))
+            {
+                return CRevString.localStr(32560, "Erroneous file path.");
+            }
+            return null;
+        }
+
         #region ValidatableModelBase
         /// <summary>
         /// Does property validation.

@@ -177,6 +177,13 @@ namespace Welvidor.BelviLix.ViewModels
     /// <summary>
     /// Creates a list of space types for the space type combo.
     /// </summary>
+    private void onSpaceTypeChanged(object sender, EventArgs e)
+    {
+      SimpleItemVM spaceType = ((ListCollectionView)sender).CurrentItem as SimpleItemVM;
+      if (spaceType != null)
+        selectedSpaceType = (int)spaceType.Id;
+    }
+
     private ListCollectionView createSpaceTypeList()
     {
       ListCollectionView temp = null;

@@ -702,6 +702,22 @@ namespace Welvidor.BelviLix.ViewModels
     #region Data Members
     private List<CRevFluid> m_fluids;
     private List<SimpleItemVM> m_temperatureItems;
+
+    /// <summary>
+    /// One entry per temperature of the chosen fluid; the first is selected.
+    /// </summary>
+    private void updateTemperatureList(List<double> temperatures)
+    {
+      m_temperatureItems = new List<SimpleItemVM>();
+      foreach (double temperature in temperatures)
+      {
+        SimpleItemVM item = new SimpleItemVM(temperature.ToString());
+        item.ValueDouble = temperature;
+        m_temperatureItems.Add(item);
+      }
+      temperaturesLcv = new ListCollectionView(m_temperatureItems);
+      temperaturesLcv.MoveCurrentToFirst();
+    }
     private RelayCommand _okButtonClickedCmd;
     #endregion
 

@@ -7,7 +7,7 @@ namespace Welvidor.BelviLix.ViewModels
     /// A panel of a tool bar window (ToolPanels of an IRevToolPanelsSource): its view is found by
     /// OptionTemplateName (CRevTemplateKeySelector), its buttons report their ids to ButtonClicked.
     /// </summary>
-    public abstract class CRevToolbarPanelVM : VMBase
+    public abstract partial class CRevToolbarPanelVM : VMBase
     {
         protected CRevToolbarPanelVM()
         {

@@ -114,7 +114,7 @@ namespace Welvidor.BelviLix
         }
     }
 
-    public class CRevConnectionTypeSelector
+    public partial class CRevConnectionTypeSelector
     {
         /// <summary>
         /// flags is a bit mask of ConnectionType values that enables the matching buttons.

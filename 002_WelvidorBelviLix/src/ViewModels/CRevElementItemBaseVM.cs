@@ -13,7 +13,7 @@ namespace Welvidor.BelviLix.ViewModels
 	/// Shared detail and system-flag state for both duct/pipe and electrical element rows.
 	/// </summary>
 	[System.Reflection.DefaultMember("Item")]
-	public abstract class CRevElementItemBaseVM : SimpleItemVM, IRevSystemTypeItemVM
+	public abstract partial class CRevElementItemBaseVM : SimpleItemVM, IRevSystemTypeItemVM
 	{
 		/// <summary>
 		/// Win32 GetOpenClipboardWindow returns the handle of the window holding the clipboard

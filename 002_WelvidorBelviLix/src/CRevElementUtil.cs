@@ -7,7 +7,7 @@ namespace Welvidor.BelviLix
     /// <summary>
     /// Empty holder type; it declares no members, so it carries no state or behaviour of its own.
     /// </summary>
-    public class CRevElementUtil
+    public partial class CRevElementUtil
     {
 
     }

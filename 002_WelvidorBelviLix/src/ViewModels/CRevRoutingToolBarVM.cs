@@ -424,6 +424,30 @@ namespace Welvidor.BelviLix.ViewModels
 			setLevelElevationOffset();
 		}
 
+		/// <summary>
+		/// The project's levels from the lowest up; the reference level is shown as selected.
+		/// </summary>
+		private void createLevelList()
+		{
+			Document document = m_dialogData.selectedCurveType.curveType.Document;
+			ObservableCollection<SimpleItemVM> collection = PropertyValue<ObservableCollection<SimpleItemVM>>("levelList");
+			collection.Clear();
+			List<Autodesk.Revit.DB.Level> levels = new List<Autodesk.Revit.DB.Level>();
+			foreach (Element element in new FilteredElementCollector(document).OfClass(typeof(Autodesk.Revit.DB.Level)))
+			{
+				levels.Add((Autodesk.Revit.DB.Level)element);
+			}
+			levels.Sort((a, b) => a.Elevation.CompareTo(b.Elevation));
+			foreach (Autodesk.Revit.DB.Level level in levels)
+			{
+				collection.Add(new SimpleItemVM(level.Name, ElemId.GetValue(level.Id)));
+				if (ElemId.GetValue(level.Id) == CRevReferenceLevelData.m_referenceLevelId)
+				{
+					SetPropertyValue<string>("selectedLevel", level.Name);
+				}
+			}
+		}
+
 		private void createSizeList()
 		{
 			BuiltInCategory category = BuiltInCategory.INVALID;

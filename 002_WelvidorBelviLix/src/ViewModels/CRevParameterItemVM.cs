@@ -548,7 +548,7 @@ namespace Welvidor.BelviLix.ViewModels
         /// Used only by Clone; both filter flags start true so the copy is visible until Clone
         /// copies the real state.
         /// </summary>
-        private CRevParameterItemVM() {
+        protected CRevParameterItemVM() {
             this.filterStatus = true;
             this.textFilterStatus = true;
         }

@@ -3,6 +3,7 @@ using Welvidor.BelviLix.Common.Data.Parameters;
 using Welvidor.BelviLix.Common.Element;
 using Welvidor.BelviLix.Electrical.Ecodial;
 using Welvidor.BelviLix.Features.Electrical.Utils;
+using Welvidor.RevitAPI.Element;
 using Welvidor.WPFAPI.Message;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;

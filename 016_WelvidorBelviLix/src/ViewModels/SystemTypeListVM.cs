@@ -659,7 +659,7 @@ namespace Welvidor.BelviLix.ViewModels
                 ref abbrSel,
                 out errors))
             {
-                if (errors == CRevClassificationHandler.AdditionalErrorCodes.NoClassificationSettings)
+                if (errors == CRevClassificationHandler.AdditionalErrorCodes.NoActiveClassification)
                 {
                     ErrorMessage = CRevString.localStr(71220, "There is no active classification available. Define active classification for the dataset.");
                     ShowErrorMessage = true;

@@ -5,6 +5,7 @@ public enum SystemCalculationLevel
 {
 	None = 0,
 	Flow = 1,
-	All = 2,
-	Performance = 3
+	// SystemTypeItemVM lists the levels by number: All -1, None 0, Flow 1, Performance 4
+	All = -1,
+	Performance = 4
 }

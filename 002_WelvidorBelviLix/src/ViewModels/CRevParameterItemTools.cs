@@ -7,7 +7,7 @@ using static Welvidor.BelviLix.CRevCategory;
 
 namespace Welvidor.BelviLix.ViewModels
 {
-    public class CRevParameterItemTools
+    public partial class CRevParameterItemTools
     {
         public static void refreshParaItemVisibilities(IList<CRevParameterItemVM> pItems, ParameterFilters filterFlags, ParameterFilters changedFilter)
         {

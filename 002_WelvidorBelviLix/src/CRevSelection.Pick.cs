@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
+using Welvidor.RevitAPI.Common;
 
 namespace Welvidor.BelviLix
 {

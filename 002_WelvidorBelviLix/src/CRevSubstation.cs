@@ -183,7 +183,7 @@ namespace Welvidor.BelviLix
 						CSharedParamId.SP_DHW_GIVEN_PRESSURE_DROP,
 						SpecTypeId.PipingPressure);
 					// Inlet pressure is limited to the range from 0 to CQpd.maxPressure.
-					prop.setMinMax(0, CQpd.maxPressure);
+					prop.setMinMax(0, CQpd.maxPressure.value);
 					prCon.requiredPressure = prop;
 
 					prCon.parameterProperties.Add(prCon.givenFlow);

@@ -2,6 +2,6 @@
 
 public enum CrtDeviceType
 {
-    Shunt = 0,
-    Substation = 1,
+    Shunt = (int)CQpd.partClassId.PC_SHUNT, // cast to partClassId where CRevPipeWorkNew names PC_SHUNT
+    Substation = (int)CQpd.partClassId.PCI_HSWSTAT, // compared with PartTypeQpd; CRevSubstation is PCI_HSWSTAT
 }

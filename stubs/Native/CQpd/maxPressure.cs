@@ -1,7 +1,9 @@
-// Stand-in for the native engine's CQpd::maxPressure (enum), which the add-in's C++/CLI code reaches; no engine here.
+// Stand-in for the native engine's CQpd::maxPressure (the engine's upper limit for a design pressure), read as a value; no engine here.
 
 namespace CQpd;
 
-public enum maxPressure
+public static partial class maxPressure
 {
+    // The engine's number isn't known here: no upper limit, as CRevProductProperty.setMin leaves it.
+    public const double value = double.MaxValue;
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using Welvidor.BelviLix.Common.Data.Device;
 using Welvidor.BelviLix.Common.Data.Parameters;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;

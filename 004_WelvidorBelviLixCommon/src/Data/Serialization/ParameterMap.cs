@@ -5,7 +5,7 @@ namespace Welvidor.BelviLix.Common.Data.Serialization;
 /// Root document of a parameter mapping file.
 /// </summary>
 [XmlRoot(ElementName="ParameterMap")]
-public class ParameterMap : SerializeXmlBase
+public partial class ParameterMap : SerializeXmlBase
 {
     private const string CurrentFormat = "1.0";
 

@@ -6,7 +6,7 @@ namespace Welvidor.BelviLix.Common.Data.Parameters
     /// Every constructor stores the enum's integer value as decimal text. A built-in and a shared
     /// parameter id with the same numeric value therefore yield the same IdentifierString.
     /// </summary>
-    public class IntegerParameterIdentifier : IParameterIdentifier
+    public partial class IntegerParameterIdentifier : IParameterIdentifier
     {
         private string id;
 

@@ -20,6 +20,14 @@ namespace Welvidor.BelviLix
         protected PlanarFace m_face;
         protected Welvidor.RevitAPI.Geometry.UVGrid m_grid;
 
+        public CRevGridInstallUpdater(UpdaterId uId, CRevProduct productData, CRevElement elem, PlanarFace face, Welvidor.RevitAPI.Geometry.UVGrid grid)
+            : base(uId, productData)
+        {
+            m_elem = elem;
+            m_face = face;
+            m_grid = grid;
+        }
+
         public override string GetUpdaterName()
         {
             // The name is shown by Revit when it reports the updater, so changing it changes what

@@ -526,7 +526,7 @@ namespace Welvidor.BelviLix
         /// Creates a temporary curve inside its own committed transaction, so it must not be called
         /// while another transaction is open on the document.
         /// </summary>
-        private protected override CRevCurveElement createTempCurve( CRevCurveElement referenceCurve, CRevCurveDialogData data )
+        private protected CRevCurveElement createTempCurve( CRevCurveElement referenceCurve, CRevCurveDialogData data )
         {
             CRevCurveElement retval = null;
             Transaction transaction = null;
@@ -540,7 +540,7 @@ namespace Welvidor.BelviLix
                 // Without one, it gets an invalid level id.
                 if( ( bool )referenceCurve )
                 {
-                    CRevCurveTypes.FamilyTypeSetting curveType = data.selectedCurveType.curveType;
+                    MEPCurveType curveType = data.selectedCurveType.curveType;
                     ElementId levelId = referenceCurve.level.Id;
                     retval = CRevCurveElement.createTemporaryCurve( curveType, levelId, ElementId.InvalidElementId );
                 }
@@ -573,7 +573,7 @@ namespace Welvidor.BelviLix
         /// The updater id uses a fixed GUID with the add-in id, so every electrical drawing shares
         /// one updater identity.
         /// </summary>
-        private protected override CRevCurveUpdater createUpdater( CRevCurveDialogData data )
+        private protected CRevCurveUpdater createUpdater( CRevCurveDialogData data )
         {
             CRevCurveUpdater retval = null;
             CRevElectricalCurveDialogData elData;

@@ -701,6 +701,28 @@ namespace Welvidor.BelviLix
 			return true;
 		}
 
+		/// <summary>
+		/// True when the fitting's type, by name, is one of the fittings the curve type's routing
+		/// preferences name.
+		/// </summary>
+		private bool compareFittingNames(MEPCurveType curveType, FamilyInstance fitting)
+		{
+			RoutingPreferenceManager manager = curveType.RoutingPreferenceManager;
+			foreach (RoutingPreferenceRuleGroupType group in Enum.GetValues(typeof(RoutingPreferenceRuleGroupType)))
+			{
+				int count = manager.GetNumberOfRules(group);
+				for (int i = 0; i < count; i++)
+				{
+					Element part = m_document.GetElement(manager.GetRule(group, i).MEPPartId);
+					if (part != null && part.Name == fitting.Symbol.Name)
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
 		private void initParams(CRevElement curveElem)
 		{
 			// Product data and stored connector properties are reset so values from the old type

@@ -122,6 +122,58 @@ namespace Welvidor.BelviLix
       CRevUtil.sendEscToRevit();
       GC.KeepAlive(this);
     }
+    /// <summary>
+    /// The window's buttons and settings end the pending Revit pick with Esc; the flags and event id
+    /// tell the routing loop why it ended.
+    /// </summary>
+    protected void OnWindowClosed(object param)
+    {
+      m_closeRequested = true;
+      cancelOperation = true;
+      CRevUtil.setFocusToRevit();
+      CRevUtil.sendEscToRevit();
+    }
+
+    protected void OnOkClicked(object param)
+    {
+      m_okRequested = true;
+      CRevUtil.setFocusToRevit();
+      CRevUtil.sendEscToRevit();
+    }
+
+    protected void OnConfChanged(object sender, EventArgs e)
+    {
+      m_eventId = SewerCommandEvents.confChanged;
+      CRevUtil.setFocusToRevit();
+      CRevUtil.sendEscToRevit();
+    }
+
+    protected void OnAngleChanged(object sender, EventArgs e)
+    {
+      m_eventId = SewerCommandEvents.anglePairChanged;
+      CRevUtil.setFocusToRevit();
+      CRevUtil.sendEscToRevit();
+    }
+
+    protected void onPreviewLoaded(object sender, EventArgs e)
+    {
+      m_eventId = SewerCommandEvents.zoom;
+      CRevUtil.setFocusToRevit();
+      CRevUtil.sendEscToRevit();
+    }
+
+    /// <summary>
+    /// The engine draws the routes; this side tells it whether the configuration changed since the
+    /// last round and whether to go on (not after the window was closed or the operation cancelled).
+    /// </summary>
+    protected unsafe bool routeRoundResult(bool* confChanged)
+    {
+      if (confChanged != null)
+        *confChanged = m_eventId == SewerCommandEvents.confChanged;
+      m_eventId = SewerCommandEvents.None;
+      return !m_closeRequested && !cancelOperation;
+    }
+
     public List<double> standardAngles { get => _standardAngles; set => _standardAngles = value; }
     public List<double> branchAngles { get => _branchAngles; set => _branchAngles = value; }
     public bool isFatalFittingAvailableError { get => _isFatalFittingAvailableError; set => _isFatalFittingAvailableError = value; }

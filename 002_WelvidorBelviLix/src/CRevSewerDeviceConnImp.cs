@@ -73,6 +73,31 @@ namespace Welvidor.BelviLix
       _id = Guid.NewGuid();
       m_VmId = _id.ToString();
     }
+    public override unsafe CConnectionHostArray* askHosts(CConnectionHostArray* p0)
+    {
+      return p0;
+    }
+
+    public override unsafe CRouteWizard* createRouteWizard()
+    {
+      return (CRouteWizard*)m_terminalWizard;
+    }
+
+    /// <summary>
+    /// The window's choices (once it exists) go into the engine's settings.
+    /// </summary>
+    public override unsafe bool askSettings(CRouteSettings* settings)
+    {
+      if (m_sewerVm == null)
+        return !cancelOperation;
+      return m_sewerVm.getRoutingSettings(settings);
+    }
+
+    public override unsafe bool drawRoute(CRouteArray* routes, bool* confChanged)
+    {
+      return routeRoundResult(confChanged);
+    }
+
     public override void setErrorText(string errorText)
     {
       if (m_sewerVm != null)

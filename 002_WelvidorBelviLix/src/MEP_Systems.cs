@@ -69,6 +69,30 @@ namespace Welvidor.BelviLix
             }
         }
 
+        public override unsafe global::CConnectionHostArray* askHosts(global::CConnectionHostArray* p0)
+        {
+            return p0;
+        }
+
+        public override unsafe global::CRouteWizard* createRouteWizard()
+        {
+            return (global::CRouteWizard*)m_standardWizard;
+        }
+
+        /// <summary>
+        /// Opens the window on first call; its choices go into the engine's settings.
+        /// </summary>
+        public override unsafe bool askSettings(global::CRouteSettings* settings)
+        {
+            createWindow();
+            return m_sewerVm.getRoutingSettings(settings);
+        }
+
+        public override unsafe bool drawRoute(global::CRouteArray* routes, bool* confChanged)
+        {
+            return routeRoundResult(confChanged);
+        }
+
         public override void setErrorText(string errorText)
         {
             if (m_sewerVm != null)

@@ -45,7 +45,7 @@ namespace Welvidor.BelviLix.ViewModels
             return flag;
         }
     }
-    class CRevProductOptionVMFactory
+    partial class CRevProductOptionVMFactory
     {
         public CRevProductOptionVMFactory()
         {

@@ -14,7 +14,7 @@ namespace Welvidor.BelviLix.ViewModels
     /// Revit: GUI - Revit Sheet Manager Settings View Model.
     /// </summary>
     [DefaultMember("Item")]
-    public class CRevSheetManagerSettingsVM : ModalDlgVM, IRevModalSheetManagerSettingsDlgVM
+    public partial class CRevSheetManagerSettingsVM : ModalDlgVM, IRevModalSheetManagerSettingsDlgVM
     {
         //-------------------------------------------------------------------------------------------------------
         /// <summary>

@@ -178,6 +178,22 @@ namespace Welvidor.BelviLix
             return xBranch;
         }
 
+        /// <summary>
+        /// The other branch of a cross: a created pipe, not the branch itself, parallel to it.
+        /// </summary>
+        protected CRevCurveElement findAnotherBranchPipe(CRevCurveElement branchPipe, List<Element> createdElements)
+        {
+            foreach (Element elem in createdElements)
+            {
+                if (!(elem is MEPCurve) || elem.Id.Equals(branchPipe.ElemID))
+                    continue;
+                CRevCurveElement curve = new CRevCurveElement(elem);
+                if (curve.isParallel(branchPipe))
+                    return curve;
+            }
+            return null;
+        }
+
         public abstract List<MEPSystemClassification> allowedDeviceSystemClassifications();
 
         /// <summary>

@@ -566,6 +566,24 @@ namespace Welvidor.BelviLix
     }
 
     /// <summary>
+    /// Each native pointer and the preview are released once and cleared, so a second call does
+    /// nothing.
+    /// </summary>
+    private unsafe void cleanMemory()
+    {
+      if (m_settings != null)
+      {
+        Module1.badj(m_settings, 1u);
+        m_settings = null;
+      }
+      if (m_previewController != null)
+      {
+        ((IDisposable)m_previewController).Dispose();
+        m_previewController = null;
+      }
+    }
+
+    /// <summary>
     /// cleanMemory runs first. The finally block still disposes the base if cleanup throws.
     /// </summary>
     protected override void Dispose(bool disposing)

@@ -104,6 +104,13 @@ namespace Welvidor.BelviLix
         }
 
         /// <summary>
+        /// The water point connection holds nothing of its own beyond what the base releases.
+        /// </summary>
+        private void CleanUp()
+        {
+        }
+
+        /// <summary>
         /// Cleanup runs before the base dispose, and the finally block makes sure the base is
         /// disposed even if cleanup throws.
         /// </summary>

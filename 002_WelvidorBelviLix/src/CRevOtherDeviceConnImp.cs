@@ -24,7 +24,7 @@ namespace Welvidor.BelviLix
         {
             bool ret = true;
             // A height request returns true at once, with no device type set and no base dialog.
-            if (commandEvent == PipeConnectionCommandEvents.heightRequested)
+            if (m_pipeConnCommandEvent == PipeConnectionCommandEvents.heightRequested)
             {
                 return ret;
             }

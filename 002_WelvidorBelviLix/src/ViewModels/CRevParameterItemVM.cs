@@ -345,6 +345,16 @@ namespace Welvidor.BelviLix.ViewModels
             this.textFilterStatus = flag;
         }
 
+        /// <summary>
+        /// Passes when the filter flags let through both its shared/non-shared and its
+        /// instance/type kind.
+        /// </summary>
+        public bool passesFilter(ParameterFilters filterFlags) {
+            bool sharedOk = (filterFlags & (this.IsShared ? ParameterFilters.Shared : ParameterFilters.NonShared)) != 0;
+            bool kindOk = (filterFlags & (this.IsInstance ? ParameterFilters.Instance : ParameterFilters.Type)) != 0;
+            return sharedOk && kindOk;
+        }
+
         public static CRevParameterItemVM create(CRevParameterConfigItem model, Parameter someParam) {
             CRevParameterItemVM revParameterItemVM = null;
 

@@ -800,6 +800,22 @@ namespace Welvidor.BelviLix.ViewModels
             }
         }
 
+        /// <summary>
+        /// The calculated offset is the tolerance when only the tolerance drives the crossing,
+        /// otherwise the center offset; it is shown on the up or down side and then range-checked.
+        /// </summary>
+        private void updateCalculatedOffset()
+        {
+            double calc = alignmentVm.UseOnlyTolerance ? toleranceValue : alignmentVm.CenterOffset.ValueRelativeToOffset;
+            calcOffsetRelative = calc;
+            calcOffsetString = calcOffset.ToString();
+            upCalcOffset = Math.Round(calc, 0);
+            downCalcOffset = Math.Round(calc, 0);
+            showUpOffset = calc >= upMinOffsetRelative;
+            showDownOffset = !showUpOffset;
+            checkOffsetError();
+        }
+
         private bool callActiveCurveHeightSpace(ref int hSpace_mm, ref int wSpace_mm)
         {
             // Half the curve height is the vertical clearance. Example: height 150 gives 75. No

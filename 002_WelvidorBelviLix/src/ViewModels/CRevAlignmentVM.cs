@@ -1,6 +1,7 @@
 using System;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Controls;
+using Welvidor.WPFAPI.ViewModels.Utils;
 
 namespace Welvidor.BelviLix.ViewModels
 {

@@ -51,5 +51,14 @@ namespace Welvidor.BelviLix.ViewModels
         {
         }
         private static Dictionary<ProductOptions, CRevProductOptionsVM> sm_optionVmCache = new Dictionary<ProductOptions, CRevProductOptionsVM>();
+
+        /// <summary>
+        /// Drops the cached option view models when the product dialog closes, so the next dialog
+        /// starts with fresh ones.
+        /// </summary>
+        public static void uninitializeOptionVms()
+        {
+            sm_optionVmCache.Clear();
+        }
     }
 }

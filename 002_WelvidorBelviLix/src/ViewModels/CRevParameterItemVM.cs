@@ -388,7 +388,7 @@ namespace Welvidor.BelviLix.ViewModels
             // Preview text shows only the kind of value, such as "123" for numbers, not the real
             // value.
             switch (model.storageType) {
-                case CRevParameterStorageType.Double:
+                case CRevParameterStorageType.Nbr:
                     revParameterItemVM.previewValue = Welvidor.BelviLix.CRevString.localStr(34026, "123");
                     break;
                 case CRevParameterStorageType.YesNo:

@@ -62,7 +62,7 @@ namespace Welvidor.WPFAPI.ViewModels
             }
         }
 
-        public virtual bool IsExpanded { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
+        public virtual bool IsExpanded { get { return PropertyValue<bool>(); } set { if (IsExpanded == value) return; SetPropertyValue(value); OnExpandChanged(); } }
 
         public virtual bool IsActive { get { return PropertyValue<bool>(); } set { SetPropertyValue(value); } }
 

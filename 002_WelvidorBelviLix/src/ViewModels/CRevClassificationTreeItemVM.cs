@@ -567,7 +567,7 @@ namespace Welvidor.BelviLix.ViewModels
         {
             // Reset to none first. A node counts as mapped only when its part-class or category
             // list has at least one entry.
-            this.mappingRole = (int)MAPPING_NODE_ROLE.MAPPING_ROLE_NONE;
+            this.mappingRole = (int)MappingRole.None;
 
             bool levelMapped = false;
 
@@ -586,11 +586,11 @@ namespace Welvidor.BelviLix.ViewModels
             {
                 if (isSelected)
                 {
-                    this.mappingRole = (int)MAPPING_NODE_ROLE.MAPPING_ROLE_MAPPED_FOR_SELECTED;
+                    this.mappingRole = (int)MappingRole.SelectedMapped;
                 }
                 else
                 {
-                    this.mappingRole = (int)MAPPING_NODE_ROLE.MAPPING_ROLE_MAPPED_TO;
+                    this.mappingRole = (int)MappingRole.Mapped;
                 }
             }
         }

@@ -10,7 +10,7 @@ namespace Welvidor.BelviLix
     /// element name given in its attribute.
     /// </summary>
     [XmlRoot("MergeParametersSelections")]
-    public class CRevMergeParametersSelections : SelectionBase
+    public partial class CRevMergeParametersSelections : SelectionBase
     {
         public CRevMergeParametersSelections()
         {

@@ -13,7 +13,7 @@ namespace Welvidor.BelviLix
     /// default.
     /// </summary>
     [XmlRoot(ElementName = "SpreadSheetSelections")]
-    public class CRevExcelSelections : CRevSerializeXmlBase
+    public partial class CRevExcelSelections : CRevSerializeXmlBase
     {
         /// <summary>
         /// Stamps the format tag inherited from the base class on every new instance. A
@@ -116,7 +116,7 @@ namespace Welvidor.BelviLix
     /// stay as they are, because saved files are matched by these exact names.
     /// </summary>
     [XmlRoot(ElementName = "GenaralExportSelections")]
-    public class CRevGenExportSelections : CRevSerializeXmlBase
+    public partial class CRevGenExportSelections : CRevSerializeXmlBase
     {
         /// <summary>
         /// Stamps this class's own format tag, different from the spreadsheet selections, on each

@@ -24,7 +24,7 @@ namespace Welvidor.BelviLix.ViewModels
     /// model parameter.
     /// </summary>
     [System.Reflection.DefaultMember("Item")]
-	public class CRevParameterItemVM : SimpleItemVM, IParameter
+	public partial class CRevParameterItemVM : SimpleItemVM, IParameter
 	{
 
 		public virtual bool IsInstance

@@ -10,7 +10,7 @@ using static Welvidor.BelviLix.ViewModels.CRevErrorType;
 namespace Welvidor.BelviLix.ViewModels
 {
     [DefaultMember("Item")]
-    public class CRevRadiatorConnectionVM : CRevPipeConnectionVM
+    public partial class CRevRadiatorConnectionVM : CRevPipeConnectionVM
     {
         public bool isMultiConnection { set; get; }
 
@@ -175,7 +175,7 @@ namespace Welvidor.BelviLix.ViewModels
     }
 
     [DefaultMember("Item")]
-    public class CRevWaterPointConnectionVM : CRevPipeConnectionVM
+    public partial class CRevWaterPointConnectionVM : CRevPipeConnectionVM
     {
         public override unsafe void setAutoSolverSettings(CRouteSettings* settings)
         {
@@ -210,7 +210,7 @@ namespace Welvidor.BelviLix.ViewModels
     }
 
     [DefaultMember("Item")]
-    public class CRevOtherPipeConnectionVM : CRevPipeConnectionVM
+    public partial class CRevOtherPipeConnectionVM : CRevPipeConnectionVM
     {
         public override unsafe void setAutoSolverSettings(CRouteSettings* settings)
         {

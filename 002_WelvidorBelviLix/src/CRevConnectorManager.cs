@@ -6,7 +6,7 @@ using Welvidor.BelviLix;
 
 namespace Welvidor.BelviLix
 {
-	public class CRevConnectorManager
+	public partial class CRevConnectorManager
 	{
 		/// <summary>
 		/// Document the connectors are managed for; set once by the constructor.

@@ -92,6 +92,10 @@ namespace Welvidor.BelviLix
       return true;
     }
 
+    private void releaseNativeData()
+    {
+    }
+
     [HandleProcessCorruptedStateExceptions]
     protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
     {
@@ -99,7 +103,7 @@ namespace Welvidor.BelviLix
       {
         try
         {
-          this.bfzj();
+          this.releaseNativeData();
         }
         finally
         {

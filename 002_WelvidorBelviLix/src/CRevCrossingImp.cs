@@ -33,6 +33,43 @@ namespace Welvidor.BelviLix
             GC.KeepAlive(this);
         }
 
+        /// <summary>
+        /// Starts a command round from a clean state: no pending event, close or ok request.
+        /// </summary>
+        public virtual void init()
+        {
+            m_eventId = CrossingCommandEvents.None;
+            m_closeRequested = false;
+            m_okRequested = false;
+            m_crossingMode = sm_crossingMode;
+            m_settingsErrorMsg = null;
+        }
+
+        /// <summary>
+        /// The curve element a connection host stands for, or null when it is not in the document.
+        /// </summary>
+        protected unsafe CRevCurveElement this[CConnectionHost* host]
+        {
+            get
+            {
+                Element element = m_document.GetElement(new ElementId(global::Module1.connectionHostElementId(host)));
+                return element != null ? new CRevCurveElement(element) : null;
+            }
+        }
+
+        /// <summary>
+        /// The engine draws the route; this side tells it whether the configuration changed since
+        /// the last round and whether to go on (not after the window was closed or the operation
+        /// cancelled).
+        /// </summary>
+        protected unsafe bool routeRoundResult(bool* confChanged)
+        {
+            if (confChanged != null)
+                *confChanged = m_eventId == CrossingCommandEvents.confChanged;
+            m_eventId = CrossingCommandEvents.None;
+            return !m_closeRequested && !cancelOperation;
+        }
+
         unsafe void releaseUnmanagedResources()
         {
             if (m_partSpace != null)

@@ -47,6 +47,24 @@ namespace Welvidor.BelviLix
         }
 
         /// <summary>
+        /// Opens the stf file once; a handler that is already open is reused.
+        /// </summary>
+        virtual public unsafe bool connect()
+        {
+            if (m_stfHandler == null)
+            {
+                m_stfHandler = (CMrvStfHandler*)Module1.@new((ulong)sizeof(CMrvStfHandler));
+                if (!Module1.openStf(m_stfHandler, m_stfFile))
+                {
+                    disconnect();
+                    return false;
+                }
+            }
+            GC.KeepAlive(this);
+            return true;
+        }
+
+        /// <summary>
         /// The pointer is set to null after the handler is freed, so calling this again, or
         /// disposing after a disconnect, never frees it twice.
         /// </summary>

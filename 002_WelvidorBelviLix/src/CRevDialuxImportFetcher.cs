@@ -29,27 +29,62 @@ namespace Welvidor.BelviLix
         /// </summary>
         public unsafe CWszArray* selectedRooms          { get { return m_selectedRooms; } }
 
+        public unsafe CRevDialuxImportFetcher(CRevDialuxImportCom com, Document doc) : base(com)
+        {
+            m_dialCom = com;
+            m_doc = doc;
+            m_productArray = null;
+            m_prodInPrjArray = null;
+            m_prodInDSetArray = null;
+            m_roomLums = null;
+            m_selectedRooms = null;
+        }
+
+        /// <summary>
+        /// Reads the luminaires, room luminaires and rooms of the connected stf file into the
+        /// arrays this fetcher owns; earlier contents are freed first.
+        /// </summary>
+        public override unsafe bool fetchData()
+        {
+            if (!initialized && !init())
+                return false;
+            CleanUp();
+            m_productArray = (CPrjProductArray*)Module1.@new((ulong)sizeof(CPrjProductArray));
+            m_prodInPrjArray = (CPrjProductArray*)Module1.@new((ulong)sizeof(CPrjProductArray));
+            m_prodInDSetArray = (CPrjProductArray*)Module1.@new((ulong)sizeof(CPrjProductArray));
+            m_roomLums = (CRoomDeviceArray*)Module1.@new((ulong)sizeof(CRoomDeviceArray));
+            m_selectedRooms = (CWszArray*)Module1.@new((ulong)sizeof(CWszArray));
+            bool bretValue = Module1.readStf(m_dialCom.stfHandler(), m_productArray, m_roomLums, m_selectedRooms);
+            GC.KeepAlive(this);
+            return bretValue;
+        }
+
         private unsafe void CleanUp()
         {
             if (m_productArray != null)
             {
                 Module1.bbbo(m_productArray, 1U);
+                m_productArray = null;
             }
             if (m_prodInPrjArray != null)
             {
                 Module1.bbbo(m_prodInPrjArray, 1U);
+                m_prodInPrjArray = null;
             }
             if (m_prodInDSetArray != null)
             {
                 Module1.bbbo(m_prodInDSetArray, 1U);
+                m_prodInDSetArray = null;
             }
             if (m_roomLums != null)
             {
                 Module1.bbbp(m_roomLums, 1U);
+                m_roomLums = null;
             }
             if (m_selectedRooms != null)
             {
                 Module1.bbbq(m_selectedRooms, 1U);
+                m_selectedRooms = null;
             }
             GC.KeepAlive(this);
         }

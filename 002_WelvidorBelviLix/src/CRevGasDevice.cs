@@ -148,9 +148,13 @@ namespace Welvidor.BelviLix
         }
 
 
+        private void releaseNativeData()
+        {
+        }
+
         /// <summary>
-        /// Runs bgaf before base disposal. The finally block ensures base disposal happens even if
-        /// bgaf throws.
+        /// Runs releaseNativeData before base disposal. The finally block ensures base disposal happens even if
+        /// releaseNativeData throws.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
         protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -159,7 +163,7 @@ namespace Welvidor.BelviLix
             {
                 try
                 {
-                    this.bgaf();
+                    this.releaseNativeData();
                 }
                 finally
                 {

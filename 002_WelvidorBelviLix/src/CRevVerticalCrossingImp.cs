@@ -13,7 +13,7 @@ namespace Welvidor.BelviLix
     /// Places vertical crossings. It drives the alignment toolbar during smart selection and works
     /// out level elevations in millimetres for the active view.
     /// </summary>
-    public class CRevVerticalCrossingImp : CRevCrossingImp
+    public partial class CRevVerticalCrossingImp : CRevCrossingImp
     {
         #region Share constants
 

@@ -69,6 +69,53 @@ namespace Welvidor.BelviLix
             set { m_legends = value; }
         }
 
+        /// <summary>
+        /// Opens the source model (the active one when the paths match) and lists its views,
+        /// sheets, links, schedules and legends; false when it cannot be opened.
+        /// </summary>
+        public bool init(string sourceDocPath)
+        {
+            cleanDocument();
+            m_souceDocPath = sourceDocPath;
+            m_views = new List<View>();
+            m_sheets = new List<View>();
+            m_links = new List<ElementType>();
+            m_schedules = new List<View>();
+            m_legends = new List<View>();
+            try
+            {
+                Document activeDoc = m_revitUIApp.ActiveUIDocument.Document;
+                m_document = activeDoc.PathName.Equals(sourceDocPath) ? activeDoc : m_revitUIApp.Application.OpenDocumentFile(sourceDocPath);
+            }
+            catch (Exception)
+            {
+                m_document = null;
+                return false;
+            }
+            if (m_document == null)
+            {
+                return false;
+            }
+            foreach (Element elem in new FilteredElementCollector(m_document).OfClass(typeof(View)))
+            {
+                View view = (View)elem;
+                if (view is ViewSheet)
+                    m_sheets.Add(view);
+                else if (view is ViewSchedule)
+                    m_schedules.Add(view);
+                else if (view.ViewType == ViewType.Legend)
+                    m_legends.Add(view);
+                else
+                    m_views.Add(view);
+            }
+            foreach (Element elem in new FilteredElementCollector(m_document).WhereElementIsElementType())
+            {
+                if (elem is CADLinkType || elem is PointCloudType || elem is RevitLinkType)
+                    m_links.Add((ElementType)elem);
+            }
+            return true;
+        }
+
         public List<string> categories
         {
             get { return m_cats; }

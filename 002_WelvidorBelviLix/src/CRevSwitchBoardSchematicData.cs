@@ -524,6 +524,29 @@ namespace Welvidor.BelviLix
             sm_symbolElementCache = new Dictionary<long, List<ElementId>>();
         }
 
+        /// <summary>Deletes the row's base symbols; the other symbols stay.</summary>
+        public void clearBaseSymbol()
+        {
+            List<ElementId> ids = new List<ElementId>();
+            foreach (Element symbol in this.symbolElements)
+            {
+                if (isBaseSymbol(symbol))
+                    ids.Add(symbol.Id);
+            }
+            if (ids.Count > 0)
+                m_instance.Document.Delete(ids);
+            sm_symbolElementCache.Remove(m_instance.Id.GetValue());
+        }
+
+        /// <summary>Deletes every symbol of the row and the row itself.</summary>
+        public void clearAll()
+        {
+            List<ElementId> ids = this.symbolElementIds;
+            sm_symbolElementCache.Remove(m_instance.Id.GetValue());
+            ids.Add(m_instance.Id);
+            m_instance.Document.Delete(ids);
+        }
+
         static private bool IsLineParallelToDataRowDirection(XYZ startP, XYZ endP, Element schemaSheetElement)
         {
             if (startP == null || endP == null || schemaSheetElement == null) return false;

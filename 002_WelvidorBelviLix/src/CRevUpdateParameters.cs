@@ -40,6 +40,29 @@ namespace Welvidor.BelviLix
             bool success = doTasks(true);
             return success;
         }
+        /// <summary>Fetches the elements and updates them, inside a transaction of its own when asked.</summary>
+        public virtual bool doTasks(bool useTransaction)
+        {
+            if (m_operationResult == null)
+            {
+                m_operationResult = new CRevOperationResult();
+            }
+            m_updatedCount = 0;
+            m_notAccessCount = 0;
+            List<Element> elementList = fetchElements();
+            if (!useTransaction)
+            {
+                updateElements(elementList);
+                return m_notAccessCount == 0;
+            }
+            using (Transaction transaction = new Transaction(m_document, GetType().Name))
+            {
+                transaction.Start();
+                updateElements(elementList);
+                transaction.Commit();
+            }
+            return m_notAccessCount == 0;
+        }
         /// <summary>Gives operation result, which is specific to each implementation.</summary>
         public CRevOperationResult operationResult
         {

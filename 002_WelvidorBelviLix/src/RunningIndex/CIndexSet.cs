@@ -5,7 +5,7 @@ using Autodesk.Revit.DB;
 
 namespace Welvidor.BelviLix.RunningIndex
 {
-    public class CIndexSet
+    public partial class CIndexSet
     {
         private List<string> m_indexList;
         private readonly List<int> m_indexListInt = new List<int>();

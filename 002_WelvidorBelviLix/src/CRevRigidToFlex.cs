@@ -69,6 +69,30 @@ namespace Welvidor.BelviLix
 			return curve;
 		}
 
+		/// <summary>
+		/// The flex curve through the points of the network walk (see
+		/// calculatePointsForFlexPipeByNetwork); null when the walk gives no start or split connector.
+		/// </summary>
+		public Curve calculateFlexCurveForNetwork(List<CRevDetailedElement> skippingElements, ref CRevConnector startConnector, ref CRevConnector splitConnector, CRevCurveType flexCurveType, int minPointEvaluationRatio, double lengthDivider, double length)
+		{
+			List<XYZ> points = calculatePointsForFlexPipeByNetwork(skippingElements, ref startConnector, ref splitConnector, flexCurveType, minPointEvaluationRatio, lengthDivider, length);
+			if (points == null || points.Count < 2)
+			{
+				return null;
+			}
+			return HermiteSpline.Create(points, false);
+		}
+
+		/// <summary>Deletes the network's elements from their document.</summary>
+		public void deleteFromDocument()
+		{
+			List<Element> list = elements;
+			if (list.Count > 0)
+			{
+				list[0].Document.Delete(elementIds);
+			}
+		}
+
 		#region "Private methods"
 
 
@@ -319,6 +343,26 @@ namespace Welvidor.BelviLix
 			List<XYZ> result = calculatePointsForFlexPipeByNetwork(curve, lengthDivider, length);
 			return result;
 		}
+		/// <summary>
+		/// Points along the curve, one per lengthDivider millimetres, up to length millimetres of it.
+		/// </summary>
+		private List<XYZ> calculatePointsForFlexPipeByNetwork(Curve curve, double lengthDivider, double length)
+		{
+			if (curve == null)
+			{
+				return null;
+			}
+			double curveLength = curve.Length * 304.799999536704;
+			double usedLength = System.Math.Min(curveLength, length);
+			int count = System.Math.Max(1, (int)(usedLength / lengthDivider));
+			List<XYZ> list = new List<XYZ>();
+			for (int i = 0; i <= count; i++)
+			{
+				list.Add(curve.Evaluate(usedLength / curveLength * i / count, true));
+			}
+			return list;
+		}
+
 		[return: MarshalAs(UnmanagedType.U1)]
 		private bool connectToNeighbour(CRevConnector connector, CRevCurveElement curve)
 		{

@@ -17,7 +17,7 @@ namespace Welvidor.BelviLix
     /// keeps the original and created curves, the computed end points and the connectors used to
     /// join them.
     /// </summary>
-    public class CRevAngleToHorizontal : IDisposable
+    public partial class CRevAngleToHorizontal : IDisposable
     {
         private CRevCurveElement m_createdCurve;
         private CRevCurveElement m_originalCurve;

@@ -226,6 +226,7 @@ namespace Welvidor.BelviLix
 
         public override string transactionName
         {
+            get { return m_transactionName; }
             set { m_transactionName = value; }
         }
 
@@ -325,6 +326,7 @@ namespace Welvidor.BelviLix
 
         public override string transactionName
         {
+            get { return m_transactionName; }
             set { m_transactionName = value; }
         }
 

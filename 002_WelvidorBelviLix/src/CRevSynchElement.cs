@@ -117,8 +117,9 @@ namespace Welvidor.BelviLix
         /// <param name="param">Parameter internal interface</param>
         /// <param name="data">Receives the found parameter</param>
         /// <returns>Returns boolean value</returns>
-        public virtual bool TryGetData(IParameterIdentifier param, ref object data)
+        public virtual bool TryGetData(IParameterIdentifier param, out object data)
         {
+            data = null;
             // A deleted or invalid element cannot be read, so lookup fails without throwing.
             if (element == null || !element.IsValidObject)
             {
@@ -182,7 +183,7 @@ namespace Welvidor.BelviLix
             foreach (ParameterSynchData data in synchDataList)
             {
                 object outobj = null;
-                if (TryGetData(data.Target, ref outobj))
+                if (TryGetData(data.Target, out outobj))
                 {
                     Parameter target = (Parameter)outobj;
                     if (target == null)

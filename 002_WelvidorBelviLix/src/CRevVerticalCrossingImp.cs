@@ -243,7 +243,7 @@ namespace Welvidor.BelviLix
         /// Returns the first connection host as a curve element, or null when the host list is
         /// missing or empty.
         /// </summary>
-        protected CRevCurveElement firstCurve()
+        protected unsafe CRevCurveElement firstCurve()
         {
             if (m_hostArray == null)
                 return null;

@@ -463,7 +463,7 @@ namespace Welvidor.BelviLix
 
         namespace DuctPipeComponent
         {
-            internal class CDuctPipeComponentReplacer : CReplacer
+            internal abstract class CDuctPipeComponentReplacer : CReplacer
             {
                 protected System.String m_param_insulationSerie;
                 protected System.Double m_param_insulationThickness;
@@ -495,7 +495,7 @@ namespace Welvidor.BelviLix
 
         namespace Valve3Port
         {
-            internal class C3PortValveReplacer : CReplacer
+            internal abstract class C3PortValveReplacer : CReplacer
             {
                 protected System.String m_param_insulationSerie;
                 protected System.Double m_param_insulationThickness;

@@ -13,7 +13,7 @@ namespace Welvidor.BelviLix
         /// useTransaction the load runs in a transaction of its own; otherwise the caller's
         /// transaction must be open. On failure errorMessage tells why.
         /// </summary>
-        public bool loadSymbolToProject(UIDocument uiDoc, string symbolRfaName, ref FamilySymbol symbol, bool useTransaction, ref string errorMessage)
+        public unsafe bool loadSymbolToProject(UIDocument uiDoc, string symbolRfaName, ref FamilySymbol symbol, bool useTransaction, ref string errorMessage)
         {
             Document doc = uiDoc.Document;
             string familyName = System.IO.Path.GetFileNameWithoutExtension(symbolRfaName);

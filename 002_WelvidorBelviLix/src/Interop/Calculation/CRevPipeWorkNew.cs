@@ -2042,7 +2042,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
             // Apply sizes to eccentric reducers
             foreach (CRevDetailedElement reducer1 in eccReducers)
             {
-                reducer1.calculationData.applySizes(CRevElemDimensions.all);
+                reducer1.calculationData.applySizes(CRevElemDimensions.widthAndHeight);
             }
 
             // Offsets are applied only after all sizes are set, because an offset depends on the

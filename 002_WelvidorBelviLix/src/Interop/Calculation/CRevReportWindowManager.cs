@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {
-  internal class CRevReportWindowManager
+  internal partial class CRevReportWindowManager
   {
     private Autodesk.Revit.UI.UIApplication m_uiApp;
 

@@ -3,7 +3,7 @@ namespace Welvidor.BelviLix.Interfaces
     /// <summary>
     /// A source of products (dataset or project) with its active product (CRevProductSource).
     /// </summary>
-    public interface IRevProductSource
+    public partial interface IRevProductSource
     {
         string name { get; }
         IRevProductFamily activeProduct { get; set; }

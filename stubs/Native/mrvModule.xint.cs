@@ -95,4 +95,16 @@ internal static unsafe partial class mrvModule
     {
         return -1;
     }
+
+    /// <summary>The project's products of the part class, each as {family id, product id, family name}; none without a database.</summary>
+    internal static List<string[]> prj_products(CMrvProject* project, int partClassId)
+    {
+        return new List<string[]>(NativeHeap.Get(project, "products" + partClassId, Array.Empty<string[]>()));
+    }
+
+    /// <summary>A product's property value (group, property), NaN when the product has none.</summary>
+    internal static double prj_product_value(CMrvProject* project, string productId, int groupId, int propertyId)
+    {
+        return NativeHeap.Get(project, productId + "/" + groupId + "/" + propertyId, double.NaN);
+    }
 }

@@ -178,9 +178,9 @@ namespace Welvidor.BelviLix.Install
             }
 
             // Electrical, HVAC and plumbing part classes all add electrical fixtures as well.
-            if (GalbeFenModule.belvilix2revitCategory(pcId) == CQpd.disciplineId.ELECTRICAL
-             || GalbeFenModule.belvilix2revitCategory(pcId) == CQpd.disciplineId.HVAC
-             || GalbeFenModule.belvilix2revitCategory(pcId) == CQpd.disciplineId.PLUMBING)
+            if (Module1.bdwf(pcId) == CQpd.disciplineId.ELECTRICAL
+             || Module1.bdwf(pcId) == CQpd.disciplineId.HVAC
+             || Module1.bdwf(pcId) == CQpd.disciplineId.PLUMBING)
             {
                 m_rdocument.virtualData.addCategory(BuiltInCategory.OST_ElectricalFixtures);
             }

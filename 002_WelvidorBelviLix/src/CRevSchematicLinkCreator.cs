@@ -7,7 +7,7 @@ using System.Collections.Generic;
 namespace Welvidor.BelviLix
 {
     //==============================================================================
-    internal class CRevSchematicLinkCreator
+    internal partial class CRevSchematicLinkCreator
     {
         //--------------------------------------------------------------------------
         public void addElement( Element elem )

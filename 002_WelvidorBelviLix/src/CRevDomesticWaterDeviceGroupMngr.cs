@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace Welvidor.BelviLix
 {
-	public class CRevDomesticWaterDeviceGroupMngr
+	public partial class CRevDomesticWaterDeviceGroupMngr
 	{
 		/// <summary>
 		/// Format tag for the stored group XML.

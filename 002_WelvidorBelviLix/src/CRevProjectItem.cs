@@ -347,7 +347,7 @@ namespace Welvidor.BelviLix
   /// Represents product. 
   /// Implements IRevBimData interface to transfer data from this item to element.
   /// </summary>
-  public class CRevDatasetProductItem : CRevProjectItem
+  public partial class CRevDatasetProductItem : CRevProjectItem
   {
     protected int m_partType;
     protected bool m_isSize;

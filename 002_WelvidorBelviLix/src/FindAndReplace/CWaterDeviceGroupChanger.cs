@@ -22,6 +22,17 @@ namespace Welvidor.BelviLix.FindAndReplace
 		}
 
 		/// <summary>
+		/// Writes the changed groups back into the document; nothing when there are no changes.
+		/// </summary>
+		public void save()
+		{
+			if (m_haveChanges == false || m_groups == null || m_groupMgr == null)
+				return;
+			if (m_groupMgr.saveGroups(m_groups))
+				m_haveChanges = false;
+		}
+
+		/// <summary>
 		/// Created once and cached; later calls return the first manager even when doc or standard
 		/// differ.
 		/// </summary>

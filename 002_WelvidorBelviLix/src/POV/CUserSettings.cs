@@ -57,6 +57,25 @@ namespace Welvidor.BelviLix.POV
             readSettings();
         }
 
+        /// <summary>
+        /// Takes the provision tolerances and options (no settings store exists: the values are the
+        /// program's standard ones).
+        /// </summary>
+        protected void readSettings()
+        {
+            m_axialToleranceCombine_mm = 1.0;
+            m_meshThickness_mm = 1.0;
+            m_checkSolidInflate_mm = 1.0;
+            m_boundSolidInflate_mm = 1.0;
+            m_voidCheckPointOffset_mm = 1.0;
+            m_interProjectTolerance_mm = 1.0;
+            m_interExtendSolid_mm = 1.0;
+            m_lengthWidthCheckExtend_mm = 1.0;
+            m_canUseDirectShapeMEP = true;
+            m_canShowProgressBars = true;
+            m_collinearTolerance_mm = 0.1;
+        }
+
         public int logicVersion { get { return m_logicVersion; } }
 
         public double axialToleranceCombine_mm { get { return m_axialToleranceCombine_mm; } }

@@ -7,7 +7,6 @@ namespace Welvidor.BelviLix.ViewModels
 	using System.Windows;
 	using System.IO;
 	using System.Xaml;
-	using RevitUtils;
 	using WPFAPI.ViewModels;
 	using WPFAPI.ViewModels.Utils;
 	using WPFAPI.Utils;
@@ -115,6 +114,17 @@ namespace Welvidor.BelviLix.ViewModels
 			// The target path triggers no scan; it is only checked for existence when OK is
 			// evaluated.
 			m_targetFolder = browseTargetPath.TextField;
+		}
+
+		/// <summary>One row for each family file (*.rfa) in the folder; none when the folder does not exist.</summary>
+		private List<CRev3rdPartyRfaDataVM> createRfaList(string folder)
+		{
+			List<CRev3rdPartyRfaDataVM> rows = new List<CRev3rdPartyRfaDataVM>();
+			if (Directory.Exists(folder) == false)
+				return rows;
+			foreach (string file in Directory.GetFiles(folder, "*.rfa"))
+				rows.Add(new CRev3rdPartyRfaDataVM { rfaName = Path.GetFileNameWithoutExtension(file) });
+			return rows;
 		}
 	}
 

@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.Media;
 using System;
 using Autodesk.Revit.DB;
-using MagiQpdBrowser;
 
 namespace Welvidor.BelviLix.ViewModels
 {

@@ -23,6 +23,15 @@ public partial class CRevConstantItemVM : CRevParameterItemVM, IRevEditableItemV
 
         return sm_editVm;
     }
+    /// <summary>
+    /// Opens the shared input dialog titled with the item's name; its window shows it while IsOpen.
+    /// </summary>
+    static void showEdit(ref CRevConstantItemVM item, bool firstTime)
+    {
+        CRevStringInputDlgVM vm = editVm(firstTime);
+        vm.Tittle = item.Name;
+        vm.IsOpen = true;
+    }
     void executeEditCmd(object dmy)
     {
         // showEdit takes the item by ref, so a local copy of this is passed.

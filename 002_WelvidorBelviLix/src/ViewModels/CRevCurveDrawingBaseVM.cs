@@ -590,6 +590,35 @@ namespace Welvidor.BelviLix.ViewModels
 
         #region protected methods
 
+        /// <summary>
+        /// Rebuilds the status code list from the dialog data's object statuses, an empty entry
+        /// (no status) first, and reselects the dialog data's status code.
+        /// </summary>
+        protected unsafe void createStatusCodeList()
+        {
+            ObservableCollection<SimpleItemVM> codes = new ObservableCollection<SimpleItemVM>();
+            codes.Add(new SimpleItemVM("", ""));
+            MrvObjectStatus.CObjectStatusArray* statuses = m_dialogData.objectStatusArray;
+            if (statuses != null)
+            {
+                for (int i = 0; i < statuses->count; i++)
+                {
+                    MrvObjectStatus.CObjectStatus* status = statuses->GetAt(i);
+                    codes.Add(new SimpleItemVM(status->code.ToString(), status->description.ToString()));
+                }
+            }
+            SetPropertyValue("statusCodeList", codes);
+
+            foreach (SimpleItemVM code in codes)
+            {
+                if (code.Text1 == (m_dialogData.selectedStatusCode ?? ""))
+                {
+                    selectedStatusCode = code;
+                    break;
+                }
+            }
+        }
+
         protected DimensionData activeSize()
         {
             if (isRectOvalSerieSelected == true)

@@ -435,6 +435,49 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
         /// <summary>
+        /// An edited radius is marked changed, so the refresh button applies it.
+        /// </summary>
+        protected void trayBendRadiusUpdated(object sender, EventArgs e)
+        {
+            trayBendRadiusChanged = true;
+        }
+
+        protected void conduitBendRadiusUpdated(object sender, EventArgs e)
+        {
+            conduitBendRadiusChanged = true;
+        }
+
+        protected bool checkTrayBendRadius(double val, ref string err)
+        {
+            if (val >= 0.0)
+                return true;
+            err = CRevString.localStr(63484, "Value should be zero or greater than zero");
+            return false;
+        }
+
+        /// <summary>
+        /// A conduit bend radius may not go below the minimum of the conduits crossed.
+        /// </summary>
+        protected bool checkConduitBendRadius(double val, ref string err)
+        {
+            if (val >= minBendRadius)
+                return true;
+            err = "Minimum: " + minBendRadius;
+            return false;
+        }
+
+        /// <summary>
+        /// Detaches the bend radius handlers that OnWindowLoaded attached.
+        /// </summary>
+        protected void cleanUp()
+        {
+            if (trayBendRadius != null)
+                trayBendRadius.ValueChanged -= trayBendRadiusUpdated;
+            if (conduitBendRadius != null)
+                conduitBendRadius.ValueChanged -= conduitBendRadiusUpdated;
+        }
+
+        /// <summary>
         /// Configuration updates are allowed only while the window is in use; the parameter is
         /// unused and exists to match the command signature.
         /// </summary>
@@ -685,6 +728,13 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
         private void close(object dmy)
+        {
+        }
+
+        /// <summary>
+        /// The crossing dialog holds nothing of its own to release; the base cleanup follows.
+        /// </summary>
+        private void cleanUpCrossing()
         {
         }
 

@@ -154,5 +154,20 @@ namespace Welvidor.BelviLix.ViewModels {
                 curveImageList = imageVm;
             }
         }
+
+        /// <summary>
+        /// Fills the round and the rectangular size lists with the type's sizes (a rectangular
+        /// series uses one list for width and height); unless initial, the size shown before is
+        /// then reselected as closely as the new lists allow.
+        /// </summary>
+        protected void createSizeList(CRevCurveType curveType, bool initial) {
+            Welvidor.RevitAPI.Common.DimensionData oldSize = initial ? null : activeSize();
+            List<double> sizes = curveType.nominalSizes;
+            SetPropertyValue("circSizes", new System.Collections.ObjectModel.ObservableCollection<double>(sizes));
+            SetPropertyValue("widthSizes", new System.Collections.ObjectModel.ObservableCollection<double>(sizes));
+            SetPropertyValue("heightSizes", new System.Collections.ObjectModel.ObservableCollection<double>(sizes));
+            if (oldSize != null)
+                setDefaultActiveSize(oldSize.Diameter, oldSize.Width, oldSize.Height);
+        }
     }
 }

@@ -290,6 +290,21 @@ namespace Welvidor.BelviLix.ViewModels
         protected override void createSizeList( CRevCurveType curveType ) {}
 
         /// <summary>
+        /// Rebuilds the installation code list from the dialog data, an empty entry (no code)
+        /// first, then each code with its description.
+        /// </summary>
+        protected unsafe void createInstallationCodeList() {
+            ObservableCollection<SimpleItemVM> iCodeList = new ObservableCollection<SimpleItemVM>();
+            iCodeList.Add( new SimpleItemVM( "", "" ) );
+            CMrvVariableData* iCodeArray = ((CRevElectricalCurveDialogData) m_dialogData).installationCodes();
+            if( iCodeArray != null ) {
+                for( int i = 0; i < iCodeArray->GetSize<string>(); i++ )
+                    iCodeList.Add( new SimpleItemVM( iCodeArray->GetAt<string>( i ), iCodeArray->GetAt<string, string>( i ) ) );
+            }
+            SetPropertyValue( "installationCodeList", iCodeList );
+        }
+
+        /// <summary>
         /// The electrical filter shows electrical systems, the data filter all others; with
         /// neither filter on every system shows.
         /// </summary>

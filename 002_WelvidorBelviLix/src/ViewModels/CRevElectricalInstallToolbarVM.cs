@@ -46,12 +46,8 @@ namespace Welvidor.BelviLix.ViewModels
             {
                 if (offsetPanel != null)
                 {
-                    // Assumes the offset panel is an electrical offset panel. Any other type would
-                    // make elPanel null.
-                    CRevToolbarElectricalOffsetPanel elPanel = offsetPanel as CRevToolbarElectricalOffsetPanel;
-
                     // Still check that offset panel contains valid values.
-                    if (elPanel.isOffsetPanelValid() == false)
+                    if (offsetPanel.validationResult == false)
                     {
                         finishPanel.finishEnabled = false;
                         return;

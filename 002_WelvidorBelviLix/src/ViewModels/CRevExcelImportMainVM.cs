@@ -141,7 +141,7 @@ namespace Welvidor.BelviLix.ViewModels
                 if (i == 2)
                 {
                     colVM.Source2 = string.Empty;
-                    colVM.Role = GridColumnRole.manip;
+                    colVM.Role = AdWindows.GridColumn.ColumnRoleType.RowSelector;
                     i = i + 1;
                     continue;
                 }

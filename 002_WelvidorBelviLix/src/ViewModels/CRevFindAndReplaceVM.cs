@@ -519,6 +519,30 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
         /// <summary>
+        /// Runs the replace through replaceFunc and shows its result in a new report tab (numbered
+        /// by the run), which takes the place of the empty placeholder tab.
+        /// </summary>
+        void applyButtonCmdExecute(object dmy)
+        {
+            CRevOperationResult result = new CRevOperationResult();
+            if (m_replaceFunc == null || m_replaceFunc(result) == false)
+                return;
+
+            m_resultCount++;
+            ObservableCollection<CRevFrReportTabVM> tabs = (ObservableCollection<CRevFrReportTabVM>)reportTabs.SourceCollection;
+            if (tabs.Count == 1 && tabs[0].Id == -1)
+                tabs.Clear();
+
+            CRevReportVM report = new CRevReportVM(result);
+            report.showElementRequested += onElementShow;
+            CRevFrReportTabVM tab = new CRevFrReportTabVM(m_resultCount.ToString());
+            tab.Id = m_resultCount;
+            tab.reportVM = report;
+            tabs.Add(tab);
+            reportTabs.MoveCurrentTo(tab);
+        }
+
+        /// <summary>
         /// The apply button stays disabled until the view is in use and the selection passes every
         /// check in getSelectedProducts.
         /// </summary>

@@ -122,7 +122,7 @@ namespace Welvidor.BelviLix.FindAndReplace.Replacers
 			if (delem == null)
 				delem = CRevElementFactory.instance.createDetailedElement(elem.element);
 
-			MEPPartType type = delem.fittingPartType;
+			MEPPartType type = (MEPPartType)delem.fittingPartType;
 			switch (type)
 			{
 				case MEPPartType.Transition:

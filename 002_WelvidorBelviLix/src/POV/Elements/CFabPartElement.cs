@@ -233,6 +233,34 @@ namespace Welvidor.BelviLix.POV.Elements
             return b;
         }
 
+        /// <summary>
+        /// Meshes of the part's geometry; null when it has no geometry.
+        /// </summary>
+        protected virtual List<Mesh> getMeshes()
+        {
+            return geometry != null ? geometry.meshes : null;
+        }
+
+        /// <summary>
+        /// Size of the part's first duct or pipe connector in millimetres (diameter when round,
+        /// else width and height); null when it has none.
+        /// </summary>
+        protected DimensionData getStraightDimensions_mm()
+        {
+            ConnectorSet cset = getConnectorSet();
+            if (cset == null)
+                return null;
+            foreach (Connector con in cset)
+            {
+                if (con == null || con.Domain == Domain.DomainUndefined || con.Domain == Domain.DomainElectrical)
+                    continue;
+                if (con.Shape == ConnectorProfileType.Round)
+                    return new DimensionData(CUtils.length_ft2mm(2.0 * con.Radius));
+                return new DimensionData(CUtils.length_ft2mm(con.Width), CUtils.length_ft2mm(con.Height));
+            }
+            return null;
+        }
+
         protected ConnectorSet getConnectorSet()
         {
             // ConnectorManager

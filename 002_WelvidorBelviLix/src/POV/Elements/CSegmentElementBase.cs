@@ -44,6 +44,29 @@ namespace Welvidor.BelviLix.POV.Elements
         }
 
         /// <summary>
+        /// Geometry of the insulation on the element, moved into GUI space; null when insulation is
+        /// off or the element has none.
+        /// </summary>
+        protected virtual CRevElementGeometry getInsulationGeometry()
+        {
+            if (useInsulation == false || element == null || element.element == null)
+                return null;
+            Document doc = element.element.Document;
+            foreach (ElementId id in InsulationLiningBase.GetInsulationIds(doc, element.element.Id))
+            {
+                Element insu = doc.GetElement(id);
+                if (insu == null)
+                    continue;
+                CRevElementGeometry geom = new CRevElementGeometry(insu, false);
+                if (m_doc.transform != null)
+                    geom.transform = m_doc.transform;
+                geom.checkAllObjects = true;
+                return geom;
+            }
+            return null;
+        }
+
+        /// <summary>
         /// Returns only the solids Module1 accepts as valid; null, never an empty list, when there
         /// are none.
         /// </summary>

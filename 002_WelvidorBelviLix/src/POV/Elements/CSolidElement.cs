@@ -81,6 +81,12 @@ namespace Welvidor.BelviLix.POV.Elements
             }
         }
 
+        /// <summary>
+        /// Whether insulation adds to the element's geometry and size (on unless a caller turns it
+        /// off).
+        /// </summary>
+        public static bool useInsulation { get; set; } = true;
+
         public CSolidElement(CRevElement elem, CDocument doc)
             : base(elem, doc)
         {

@@ -6,7 +6,7 @@ namespace Welvidor.BelviLix.FindAndReplace.Replacers.AirTerminal2
     /// <summary>
     /// Перегрузка классов-конвертеров для воздухораспределителей
     /// </summary>
-    class CAirTerminalReplacer : CReplacer
+    abstract class CAirTerminalReplacer : CReplacer
     {        
         protected CRevAirTerminal getProduct()
         {

@@ -1,6 +1,6 @@
 namespace Welvidor.BelviLix.FindAndReplace.Replacers.Assemblies
 {
-	internal class CAssemblyToAssemblyReplacer : CAssemblyReplacer
+	internal abstract class CAssemblyToAssemblyReplacer : CAssemblyReplacer
 	{
 		/// <summary>
 		/// Null when the stored product is not an assembly product.

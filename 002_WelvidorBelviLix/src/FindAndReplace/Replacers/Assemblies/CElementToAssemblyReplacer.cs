@@ -1,6 +1,6 @@
 namespace Welvidor.BelviLix.FindAndReplace.Replacers.Assemblies
 {
-	internal class CElementToAssemblyReplacer : CAssemblyReplacer
+	internal abstract class CElementToAssemblyReplacer : CAssemblyReplacer
 	{
 		/// <summary>
 		/// Null when the stored product is not an assembly product.

@@ -8,7 +8,7 @@ using Welvidor.RevitAPI.Geometry;
 
 namespace Welvidor.BelviLix.FindAndReplace.Replacers.Electrical
 {
-    class CElectricalReplacer : CReplacer
+    abstract class CElectricalReplacer : CReplacer
     {
         /// <summary>
         /// Unknown is zero, so it is the default for an unset field.

@@ -6,7 +6,7 @@ namespace Welvidor.BelviLix.FindAndReplace.Replacers.Radiators
     /// <summary>
     /// заменяет радиатор
     /// </summary>
-    class CRadiatorReplacer : CReplacer
+    abstract class CRadiatorReplacer : CReplacer
     {
         /// <summary>
         /// возвращает SIA BelviLix радиатора, либо NULL, если произошла ошибка

@@ -4,7 +4,7 @@ namespace Welvidor.BelviLix.FindAndReplace.Replacers.Sprinkler2
     /// <summary>
     /// Represents a configuration that knows how to replace a sprinkler.
     /// </summary>
-    internal class CSprinklerReplacer : CReplacer
+    internal abstract class CSprinklerReplacer : CReplacer
     {
         //----------------------------------------------------------------- <<<<
         protected CRevSprinkler getProduct()

@@ -1,7 +1,9 @@
 using Welvidor.BelviLix.Common.Data.Serialization;
 using Welvidor.WPFAPI.ViewModels;
 using System;
+using System.Collections.Generic;
 using System.Windows;
+using System.Windows.Data;
 
 namespace Welvidor.BelviLix.ViewModels
 {
@@ -55,6 +57,22 @@ namespace Welvidor.BelviLix.ViewModels
         {
             get { return PropertyValue<MessageBoxResult>("warningResult"); }
             set { SetPropertyValue<MessageBoxResult>("warningResult", value); }
+        }
+
+        /// <summary>
+        /// Takes the model and builds the tree from it: one top node, the root classification,
+        /// whose node builds its whole subtree in this tree's classification type.
+        /// </summary>
+        public void createClassificationTree(ClassificationRoot classif)
+        {
+            model = classif;
+            List<TreeItemVM> items = new List<TreeItemVM>();
+            Classification root = (classif != null) ? classif.RootClassification : null;
+            if (root != null)
+                items.Add(newNode(null, root.Code, root.Abbreviation, root, (int)m_classificationType));
+            Items = items;
+            ItemsView = new ListCollectionView(items);
+            isEmptyTree = (items.Count == 0);
         }
 
         public void setClassificationType(int classifType)

@@ -75,6 +75,65 @@ namespace Welvidor.BelviLix.ViewModels
     {
     }
 
+    /// <summary>
+    /// The part both constructors share: the classification type, an empty part class list, the
+    /// info panel and the OK and remove commands; the tree is built by the caller.
+    /// </summary>
+    protected CRevClassificationBasicVM(ClassificationRoot classificationRoot, CRevClassificationBasicTreeItemVM.ClassificationType classifType)
+    {
+      m_classificationType = classifType;
+      m_partClasses = new List<int>();
+      m_defaultSrchTxt = string.Empty;
+      classificationInfoPanel = new CRevInformationPanelVM();
+      okButtonClickedCmd = new RelayCommand(okButtonCmdExecute, canOkClickedExecute);
+      removeCmd = new RelayCommand(removeCommand, canRemoveCommandExecute);
+    }
+
+    protected void createClassificationTree(ClassificationRoot classificationRoot)
+    {
+      createClassificationTree(classificationRoot, (int) m_classificationType);
+    }
+
+    /// <summary>
+    /// A new tree of the given classification type built from the root.
+    /// </summary>
+    protected void createClassificationTree(ClassificationRoot classificationRoot, int classifType)
+    {
+      CRevClassificationBasicTreeVM tree = new CRevClassificationBasicTreeVM();
+      tree.setClassificationType(classifType);
+      tree.createClassificationTree(classificationRoot);
+      classificationTree = tree;
+    }
+
+    /// <summary>
+    /// Prunes the branches that hold no code mapped to the product group(s) and rebuilds the
+    /// tree from what is left.
+    /// </summary>
+    protected void removeIrrelevantMapping()
+    {
+      if (classificationTree == null)
+        return;
+      classificationTree.createClassificationTree(ignoreInvalidBranches(classificationTree.model));
+    }
+
+    /// <summary>
+    /// Selects the node of the classification with the guid; nothing when the tree has none.
+    /// </summary>
+    protected void selectItemByGuid(string guid)
+    {
+      if (classificationTree == null)
+        return;
+      foreach (TreeItemVM top in classificationTree.Items)
+      {
+        CRevClassificationBasicTreeItemVM item = (top as CRevClassificationBasicTreeItemVM)?.getItemByGuid(guid);
+        if (item != null)
+        {
+          item.IsSelected = true;
+          return;
+        }
+      }
+    }
+
     public static string vmGuid => m_VmId;
 
     public virtual string title

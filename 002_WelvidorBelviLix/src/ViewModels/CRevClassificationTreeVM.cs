@@ -146,6 +146,27 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
 
+        /// <summary>
+        /// Moves the selected node by step places among its siblings: it swaps SortPriority with
+        /// the sibling at the target place, and the parent's sorted view follows.
+        /// </summary>
+        public void moveCurrentItem(int step)
+        {
+            TreeItemVM node = SelectedItem;
+            Classification item = (node != null) ? node.Model as Classification : null;
+            if (item == null || item.Parent == null || node.Parent == null)
+                return;
+
+            Classification other = item.Parent.Classifications.Find(c => c.SortPriority == item.SortPriority + step);
+            if (other == null)
+                return;
+
+            other.SortPriority = item.SortPriority;
+            item.SortPriority += step;
+            node.Parent.RefreshViews();
+            changesDone = true;
+        }
+
         public void updateSelectedMappedNode(CRevClassificationTreeItemVM newselectedItem)
         {
             bool showSelelectedNode;

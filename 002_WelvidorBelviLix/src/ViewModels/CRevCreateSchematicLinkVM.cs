@@ -252,6 +252,134 @@ namespace Welvidor.BelviLix.ViewModels
 
 
 
+        //--------------------------------------------------------------------------
+        // One unlinked row for each selected element, its element in the schema cell when it is
+        // a schematic object, else in the model cell.
+        protected ListCollectionView createSelectedItemsLcv( List<Element> selectedElems )
+        //--------------------------------------------------------------------------
+        {
+            m_selectedItems = new List<CRevLinkedRowDataVM>();
+            foreach ( Element elem in selectedElems )
+            {
+                CRevLinkedRowDataVM aRowItem = new CRevLinkedRowDataVM( partTypeChanged );
+                aRowItem.modelItem = new SimpleItemVM();
+                aRowItem.schemaItem = new SimpleItemVM();
+                setCellElement( aRowItem, elem );
+                aRowItem.setCellStatus( LinkedCellStatus.NOLINK );
+                m_selectedItems.Add( aRowItem );
+            }
+            return new ListCollectionView( m_selectedItems );
+        }       // Method
+
+        //--------------------------------------------------------------------------
+        // Puts the element into its cell of the row; a model element also gives the row its part
+        // class choices.
+        protected void setCellElement( CRevLinkedRowDataVM rowItem, Element elem )
+        //--------------------------------------------------------------------------
+        {
+            SimpleItemVM aCell = CRevSchematicUtils.isSchemaObject( elem ) ? rowItem.schemaItem : rowItem.modelItem;
+            aCell.Text1 = elem.Name;
+            aCell.Model = elem;
+            if ( aCell == rowItem.modelItem )
+            {
+                rowItem.updatePartTypes( elem );
+            }
+        }       // Method
+
+        //--------------------------------------------------------------------------
+        // Lets the user pick an element that is in no row and not linked yet, and puts it into
+        // the row; null when nothing is picked.
+        protected Element pickElementFromProject( UIDocument uiDoc, CRevLinkedRowDataVM rowItem )
+        //--------------------------------------------------------------------------
+        {
+            Element aElem = null;
+            using ( CRevSelection aSelection = new CRevSelection( uiDoc ) )
+            {
+                filterOutSelectedAndLinkedElements( aSelection );
+                aElem = aSelection.selectElement( false );
+            }
+            if ( aElem != null )
+            {
+                setCellElement( rowItem, aElem );
+                refreshListViews();
+            }
+            return aElem;
+        }       // Method
+
+        //--------------------------------------------------------------------------
+        // Links the row's model and schema elements once both are there and its part class is
+        // known; false when the link is not (yet) made.
+        protected bool createLink( CRevLinkedRowDataVM rowItem )
+        //--------------------------------------------------------------------------
+        {
+            if ( rowItem.isLinked )
+            {
+                return true;
+            }
+            if ( rowItem.modelElement == null || rowItem.schematicElement == null )
+            {
+                return false;
+            }
+            if ( rowItem.isPartTypeNeeded() && rowItem.partType() == 0 )
+            {
+                return false;
+            }
+            if ( CRevSchematicUtils.createLink( rowItem.schematicElement, rowItem.modelElement ) )
+            {
+                rowItem.isLinked = true;
+                rowItem.showChangeViewButton = false;
+                rowItem.setCellStatus( LinkedCellStatus.linkElement );
+            }
+            else
+            {
+                rowItem.setCellStatus( LinkedCellStatus.ERROR );
+            }
+            refreshListViews();
+            return rowItem.isLinked;
+        }       // Method
+
+        //--------------------------------------------------------------------------
+        // When views are followed automatically, the view of the row's empty cell is opened and
+        // its element picked there, as a task of its own.
+        protected void autoViewAndElemSelectionOnDemand( CRevLinkedRowDataVM rowItem )
+        //--------------------------------------------------------------------------
+        {
+            if ( !useLastUsedViews || rowItem.isLinked )
+            {
+                return;
+            }
+            Autodesk.Revit.DB.View aView = ( rowItem.schematicElement == null ) ? m_savedSchemaView : m_savedModelView;
+            ActionTask aActionTask = new ActionTask( uiDoc =>
+            {
+                changeViewTask( uiDoc, aView );
+                pickElementTask( uiDoc, rowItem );
+            } );
+            GalbeFenModule.activeAddIn.taskManager.ExecuteTask( aActionTask );
+        }       // Method
+
+        //--------------------------------------------------------------------------
+        // Makes the view active unless it already is or no longer exists.
+        protected void changeViewTask( UIDocument uiDoc, Autodesk.Revit.DB.View view )
+        //--------------------------------------------------------------------------
+        {
+            if ( view == null || !view.IsValidObject )
+            {
+                return;
+            }
+            if ( uiDoc.ActiveView == null || uiDoc.ActiveView.Id != view.Id )
+            {
+                uiDoc.ActiveView = view;
+            }
+        }       // Method
+
+        //--------------------------------------------------------------------------
+        // A part class picked for the row may complete it, so the link is tried again.
+        protected void partTypeChanged( CRevLinkedRowDataVM rowItem )
+        //--------------------------------------------------------------------------
+        {
+            createLink( rowItem );
+        }       // Method
+
         #region ELEM SELECTION CHANGE EVENT HANDLERS
 
         //--------------------------------------------------------------------------

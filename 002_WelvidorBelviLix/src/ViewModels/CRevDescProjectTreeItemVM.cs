@@ -186,6 +186,24 @@ namespace Welvidor.BelviLix.ViewModels
             return null;
         }
 
+        protected void executeRemoveMapping(object dmy)
+        {
+            ((CRevDescProjectTreeVM)base.OwnerTree).removeItemMapping(this, false);
+        }
+
+        protected void executeUpdateMapping(object dmy)
+        {
+            ((CRevDescProjectTreeVM)base.OwnerTree).updateItemMapping(this, false);
+        }
+
+        /// <summary>
+        /// Expands the branches down to every item whose description is missing or conflicting.
+        /// </summary>
+        public void expandAllErroredItems()
+        {
+            expandAllByCriteria(hasError);
+        }
+
         /// <summary>
         /// Removal needs existing BIM data; a null model item throws.
         /// </summary>

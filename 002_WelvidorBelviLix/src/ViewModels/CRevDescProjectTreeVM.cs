@@ -48,6 +48,21 @@ namespace Welvidor.BelviLix.ViewModels
             }
         }
 
+        /// <summary>
+        /// The description database the products are checked against (set by the window that
+        /// loads it); conflicting descriptions are updated from it.
+        /// </summary>
+        public CRevDescription database { get; set; }
+
+        public CRevDescProjectTreeVM()
+        {
+            m_selection = new List<CRevDescProjectTreeItemVM>();
+            yesNoConfirmDlg = new CRevYesNoAllDlgVM();
+            expandErrorsCmd = new RelayCommand(executeExpandErrors);
+            resolveErrors = new RelayCommand(executeResolveErrors);
+            removeMappings = new RelayCommand(executeRemoveMappings);
+        }
+
         public virtual CRevYesNoAllDlgVM yesNoConfirmDlg
         {
             get => PropertyValue<CRevYesNoAllDlgVM>("yesNoConfirmDlg");
@@ -69,6 +84,68 @@ namespace Welvidor.BelviLix.ViewModels
                 prodlist.Add(new CRevDescProjectTreeItemVM(this, null, product.name, product));
             }
             SetPropertyValue<List<TreeItemVM>>("Items", prodlist);
+        }
+
+        /// <summary>
+        /// Resolves the description errors of every product in the tree: a missing description is
+        /// removed, a conflicting one updated from the database. The user is asked once for each
+        /// kind in a check, and that answer holds for the rest of it.
+        /// </summary>
+        public void checkConflicts()
+        {
+            m_removeConfirmResult = 0;
+            m_updateConfirmResult = 0;
+            foreach (CRevProjectProductBaseTreeItemVM product in products)
+            {
+                CRevDescProjectTreeItemVM item = product as CRevDescProjectTreeItemVM;
+                if (item != null)
+                    item.checkConflict();
+            }
+            RefreshAll();
+        }
+
+        /// <summary>
+        /// Clears the item's description (an empty one); with ask, only when the user agrees.
+        /// </summary>
+        public void removeItemMapping(CRevDescProjectTreeItemVM item, bool ask)
+        {
+            if (ask && !confirmed(ref m_removeConfirmResult))
+                return;
+            item.setAssignment((CRevDescriptionTreeItemVM)null);
+            IRevDescProjectItem descItem = item.modelItem as IRevDescProjectItem;
+            if (descItem != null)
+                descItem.desriptionMissing = false;
+        }
+
+        /// <summary>
+        /// Gives the item the database's description of the same code; with ask, only when the
+        /// user agrees. Nothing when the database has no such code.
+        /// </summary>
+        public void updateItemMapping(CRevDescProjectTreeItemVM item, bool ask)
+        {
+            CRevDescription current = item.modelItem.bimData as CRevDescription;
+            CRevDescription db = (database != null && current != null) ? database.findByCode(current.code) : null;
+            if (db == null)
+                return;
+            if (ask && !confirmed(ref m_updateConfirmResult))
+                return;
+            item.setAssignment(new CRevDescription(db.code, db.shortText, db.longText));
+            IRevDescProjectItem descItem = item.modelItem as IRevDescProjectItem;
+            if (descItem != null)
+                descItem.desriptionConflict = false;
+        }
+
+        /// <summary>
+        /// The first call asks (1 yes, -1 no) and later calls take that answer.
+        /// </summary>
+        private bool confirmed(ref int answer)
+        {
+            if (answer == 0)
+            {
+                yesNoConfirmDlg.IsOpen = true;
+                answer = (yesNoConfirmDlg.DialogResult == 1) ? 1 : -1;
+            }
+            return answer == 1;
         }
 
         /// <summary>

@@ -94,6 +94,61 @@ namespace Welvidor.BelviLix.ViewModels
 		}
 
 
+		/// <summary>The project tree of the products, checked against the loaded database.</summary>
+		public override void createProjectTree(System.Collections.Generic.List<CRevProjectItem> products)
+		{
+			CRevDescProjectTreeVM tree = new CRevDescProjectTreeVM();
+			tree.createProjectTree(products);
+			tree.database = (descriptionTree != null) ? descriptionTree.model : null;
+			projectTree = tree;
+		}
+
+		/// <summary>
+		/// Loads the description database (the DescriptionTool XML) from databasePath and shows it
+		/// as the description tree; an unreadable or missing file gives an empty tree.
+		/// </summary>
+		private void createDescriptionTree()
+		{
+			CRevDescription root = null;
+			if (System.IO.File.Exists(databasePath))
+			{
+				try
+				{
+					using (System.IO.Stream stream = System.IO.File.OpenRead(databasePath))
+						root = (CRevDescription)new System.Xml.Serialization.XmlSerializer(typeof(CRevDescription)).Deserialize(stream);
+				}
+				catch (InvalidOperationException)
+				{
+					root = null;
+				}
+			}
+			if (root == null)
+				root = new CRevDescription();
+
+			CRevDescriptionTreeVM tree = new CRevDescriptionTreeVM();
+			tree.model = root;
+			foreach (CRevDescription desc in root.descriptions)
+				tree.Items.Add(new CRevDescriptionTreeItemVM(tree, null, desc.code, desc.shortText, desc));
+			descriptionTree = tree;
+		}
+
+		/// <summary>
+		/// Flags each product whose description is missing from the database or conflicts with it.
+		/// </summary>
+		private void validateProjectTree()
+		{
+			CRevDescProjectTreeVM tree = projectTree as CRevDescProjectTreeVM;
+			if (tree == null || descriptionTree == null)
+				return;
+			tree.database = descriptionTree.model;
+			foreach (CRevProjectProductBaseTreeItemVM product in tree.products)
+			{
+				if (product.modelItem != null)
+					product.modelItem.validate(descriptionTree.model);
+			}
+			tree.RefreshAll();
+		}
+
 		/// <summary>Instructs the info panel to show product description</summary>
 		/// <param name="product">The product whos details will be displayed</param>
 		public override void setProductInfo(CRevProjectItem product)

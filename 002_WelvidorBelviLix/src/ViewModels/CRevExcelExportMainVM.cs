@@ -61,12 +61,12 @@ namespace Welvidor.BelviLix.ViewModels
       public CRevExcelExportMainVM( CRevExcelExportDialogData exportData )
       {
          m_exportData = exportData;
-         m_allCatModels = CRevCategory.allCategories( exportData.selectableTypes );
+         m_allCatModels = CRevCategory.allCategories( exportData.document );
          m_allCategories = new List<SimpleItemVM>();
          foreach ( var cat in m_allCatModels.Values )
-            m_allCategories.Add( new SimpleItemVM( ElemId.GetValue( cat.category.Id ), cat.name ) );
+            m_allCategories.Add( new SimpleItemVM( cat.name, ElemId.GetValue( cat.category.Id ) ) );
 
-         m_eDataProvider = new CRevParameterDataProvider( exportData.selectableTypes );
+         m_eDataProvider = new CRevParameterDataProvider( exportData.document );
 
          m_allParameters = new ObservableCollection<CRevParameterItemVM>();
          foreach ( var param in m_eDataProvider.parameters )
@@ -460,6 +460,36 @@ namespace Welvidor.BelviLix.ViewModels
          if (!string.IsNullOrEmpty(OnValidate(( "exportFileBrowse" ))))
             return false;
          return selectedParameters.Count > 0;
+      }
+
+      /// <summary>The parameters chosen for the export (active ones), in their column order.</summary>
+      private List<CRevParameterItemVM> selectedParameters
+      {
+         get { return m_allParameters.Where( p => p.IsActive ).OrderBy( p => p.Priority ).ToList(); }
+      }
+
+      /// <summary>
+      /// A parameter moved between the lists: both lists show it anew, and unless loading causes
+      /// it, the selections count as changed.
+      /// </summary>
+      private void onParameterActivateChanged( object sender, EventArgs e )
+      {
+         if ( availParameterList != null && availParameterList.Items != null )
+            availParameterList.Items.Refresh();
+         if ( selectedParameterList != null && selectedParameterList.Items != null )
+            selectedParameterList.Items.Refresh();
+         if ( !m_selfChange )
+            m_changesDone = true;
+      }
+
+      /// <summary>
+      /// A level was picked or cleared; unless loading causes it, the selections count as changed.
+      /// </summary>
+      private void onLevelSelectionChanged( object sender, EventArgs e )
+      {
+         if ( m_selfChange )
+            return;
+         m_changesDone = true;
       }
 
       private void saveSelButtonCmdExecute( object dmy )

@@ -519,6 +519,40 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
         /// <summary>
+        /// The project's products fill the three target trees (each shows its own discipline) and
+        /// the project source tree.
+        /// </summary>
+        public override void createProjectTree(List<CRevProjectItem> products)
+        {
+            List<TreeItemVM> vent = new List<TreeItemVM>();
+            List<TreeItemVM> pipe = new List<TreeItemVM>();
+            List<TreeItemVM> elec = new List<TreeItemVM>();
+            List<TreeItemVM> source = new List<TreeItemVM>();
+            foreach (CRevProjectItem product in products)
+            {
+                vent.Add(new CRevFrProjectTreeItemVM(projectTreeVent, null, product.name, product));
+                pipe.Add(new CRevFrProjectTreeItemVM(projectTreePipe, null, product.name, product));
+                elec.Add(new CRevFrProjectTreeItemVM(projectTreeElec, null, product.name, product));
+                source.Add(new CRevFrProjectSourceTreeItemVM(projectSourceTree, null, product.name, product));
+            }
+            projectTreeVent.Items = vent;
+            projectTreePipe.Items = pipe;
+            projectTreeElec.Items = elec;
+            projectSourceTree.Items = source;
+            applySelectionProductFilter();
+        }
+
+        /// <summary>
+        /// Shows the product's name in the info panel (cleared for anything else).
+        /// </summary>
+        public override void setProductInfo(CRevProjectItem product)
+        {
+            if (productInfoPanel == null)
+                return;
+            productInfoPanel.MainTopic = (product != null && product.isProduct) ? product.name : "";
+        }
+
+        /// <summary>
         /// Runs the replace through replaceFunc and shows its result in a new report tab (numbered
         /// by the run), which takes the place of the empty placeholder tab.
         /// </summary>

@@ -17,7 +17,7 @@ namespace Welvidor.BelviLix.ViewModels
   /// constructor calls.
   /// </summary>
   [System.Reflection.DefaultMember("Item")]
-  public abstract class CRevProjectProductBaseTreeItemVM : TreeItemVM
+  public abstract partial class CRevProjectProductBaseTreeItemVM : TreeItemVM
   {
     // ------------------------------------------------
     public event EventHandler<TreeItemVMEventArgs> assignmentChanged;

@@ -508,6 +508,26 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
 
+        /// <summary>
+        /// Lets the user tick the project's properties the classification carries; on OK the
+        /// property manager keeps the new set and the node shows whether it has any.
+        /// </summary>
+        public void additionalPropsCommand(object dmy)
+        {
+            CRevClassificationTreeVM treeVM = (CRevClassificationTreeVM)this.OwnerTree;
+            if (this.propertyMngr == null || this.classificationModel == null)
+                return;
+
+            treeVM.propsDlg = this.propertyMngr.propertiesDialog(this.classificationModel.Guid);
+            treeVM.propsDlg.IsOpen = true;
+            if (treeVM.propsDlg.DialogResult == 1)
+            {
+                hasProperties = this.propertyMngr.setProperties(this.classificationModel.Guid, treeVM.propsDlg.SelectedItems);
+                this.setTreeChangesDone();
+            }
+        }
+
+
         public void mapPartclassesCommand(object dmy)
         {
             Classification classif = null;

@@ -57,6 +57,16 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
 
+        /// <summary>
+        /// The additional properties dialog of the node being edited.
+        /// </summary>
+        public virtual CRevItemCheckDlgVM propsDlg
+        {
+            get { return PropertyValue<CRevItemCheckDlgVM>("propsDlg"); }
+            set { SetPropertyValue("propsDlg", value); }
+        }
+
+
         public CRevClassificationPropertiesMngr propertyMngr
         {
             get { return m_propMgr; }

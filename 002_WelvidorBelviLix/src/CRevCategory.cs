@@ -192,9 +192,9 @@ namespace Welvidor.BelviLix
             List<int> retVal = null;
             retVal = new List<int>();
             // Each part class is kept when allowedCategoriesByPartClass lists cat, so the result
-            // follows the partClassId value order, and an unmatched cat gives an empty list,
+            // follows the part class table order, and an unmatched cat gives an empty list,
             // not null.
-            var partClasses = (partClassId[])Enum.GetValues(typeof(partClassId));
+            var partClasses = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(sm_partClassCategories.Keys, k => (partClassId)k));
             int pcl_cnt = partClasses.Length;
             for (int i = 0; i < pcl_cnt; ++i)
             {

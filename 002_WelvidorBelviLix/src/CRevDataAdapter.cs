@@ -7,7 +7,7 @@ using Autodesk.Revit.DB;
 
 namespace Welvidor.BelviLix
 {
-    public class CRevDataAdapter : IDataAdapter
+    public partial class CRevDataAdapter : IDataAdapter
     {
         public CRevDataUpdateInfo dataUpdateInfo
         {

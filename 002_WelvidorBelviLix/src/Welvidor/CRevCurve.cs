@@ -240,7 +240,7 @@ namespace Welvidor
       #endregion
     }
 
-    public class CRevConduitType : CRevCurveType
+    public partial class CRevConduitType : CRevCurveType
     {
       #region Public interface
       

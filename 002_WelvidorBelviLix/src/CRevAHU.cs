@@ -881,6 +881,18 @@ namespace Welvidor.BelviLix
 		private bool m_sizeLock;
 		private bool m_isInline;
 
+		/// <summary>
+		/// Whether the component's product family can be sized: the project holds more than one
+		/// size (family type) of the family in the part class to choose from.
+		/// </summary>
+		public unsafe bool supportMcSizing(CMrvProject* prj, CQpd.partClassId pcId, string productFamilyId)
+		{
+			Document doc = m_familySymbol?.Document;
+			if (doc == null || string.IsNullOrEmpty(productFamilyId))
+				return false;
+			return CRevElementIter.familySymbolsByFamilyId(doc, classification.category, productFamilyId, (int)pcId).Count > 1;
+		}
+
 		public CRevComponent() : base()
 		{
 			bool bDispose = false;

@@ -34,6 +34,18 @@ namespace Welvidor.BelviLix
 
         }
 
+        /// <summary>
+        /// Keeps the project and gives the manager its native property arrays (released in bgps)
+        /// and an empty list of updated property references.
+        /// </summary>
+        unsafe private void initialize(CMrvProject* prj)
+        {
+            m_prj = prj;
+            m_allProps = (CMrvPropertyArray*)Module1.@new((ulong)sizeof(CMrvPropertyArray));
+            m_allPropReferencesWithUpdates = (CMrvAdditionalPropArray*)Module1.@new((ulong)sizeof(CMrvAdditionalPropArray));
+            m_updatedPropertyReferencies = new List<string>();
+        }
+
         private void bgpr()
         {
             bgps();

@@ -108,6 +108,12 @@ namespace Welvidor.BelviLix
             return bVal;
         }
 
+        /// <summary>The size a valve takes in the pipe: the pipe's own size.</summary>
+        private DimensionData findValveSize(CRevCurveElement pipe, bool isZoneValve)
+        {
+            return pipe.dimensions;
+        }
+
         /* Returns -1 if con1 small than con2, 0 if same and 1 if bigger */
         private static int compareRadius(CRevConnector conn1, CRevConnector conn2)
         {

@@ -7,7 +7,7 @@ namespace Welvidor.BelviLix
     /// Holds the five manufacturer system classification strings for an element. It reads and
     /// writes them as shared parameters, but only for electrical elements.
     /// </summary>
-    public class CRevSystemClassificationData
+    public partial class CRevSystemClassificationData
     {
         /// <summary>
         /// All fields start as empty strings, not null, so callers can compare or display them

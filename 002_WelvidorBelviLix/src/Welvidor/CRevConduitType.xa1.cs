@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
+using Welvidor.RevitAPI.Common;
 
 namespace Welvidor.BelviLix
 {

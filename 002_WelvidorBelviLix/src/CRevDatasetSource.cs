@@ -10,7 +10,7 @@ namespace Welvidor.BelviLix
     /// Wraps the project's dataset reference for one Revit document and exposes its connection
     /// state and refresh.
     /// </summary>
-    public class CRevDatasetSource
+    public partial class CRevDatasetSource
     {
         private Welvidor.BelviLix.CRevDocument m_doc;
         private DatasetDocumentReference m_dsRef;

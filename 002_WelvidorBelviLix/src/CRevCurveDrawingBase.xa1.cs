@@ -2,6 +2,7 @@ using System;
 using Autodesk.Revit.DB;
 using Welvidor.BelviLix.Common.Data;
 using Welvidor.BelviLix.CurveDrawing;
+using Welvidor.BelviLix.ViewModels;
 using Welvidor.WPFAPI.Views.Utils;
 
 namespace Welvidor.BelviLix

@@ -4,7 +4,7 @@ using Autodesk.Revit.UI;
 
 namespace Welvidor.BelviLix
 {
-    public abstract class CRevMcsSymbol : IRevMcsSymbol, IDisposable
+    public abstract partial class CRevMcsSymbol : IRevMcsSymbol, IDisposable
     {
         private unsafe CMcSymbolModel* m_symbolModel;
 

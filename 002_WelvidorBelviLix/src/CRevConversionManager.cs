@@ -13,7 +13,7 @@ namespace Welvidor.BelviLix
     * converted with just one call, rather than having to iterate
     * through each convertable.
     */
-    public class CRevConversionManager : IDisposable
+    public partial class CRevConversionManager : IDisposable
     {
         private Document m_document;
         readonly List<IRevConvertable> m_convertables;

@@ -131,6 +131,21 @@ namespace Welvidor.BelviLix
 			set { this.m_itemlist = value; }
 		}
 
+		public unsafe CChBuffer* optionsToHex(CChBuffer* buffer, CMrvProject* prj)
+		{
+			return CRevHexItemUtil.toHex(this, buffer);
+		}
+
+		public unsafe bool hexToOptions(CChBuffer* hex)
+		{
+			CRevFluidType read = CRevHexItemUtil.fromHex<CRevFluidType>(hex);
+			if (read == null)
+				return false;
+			fluidType = read.fluidType;
+			itemlist = read.itemlist ?? new List<CRevFluidTemperatureItem>();
+			return true;
+		}
+
 	}
 
 

@@ -74,6 +74,20 @@ namespace Welvidor.BelviLix
         /// </summary>
         [System.Xml.Serialization.XmlElement(ElementName = "Div")]
         public List<CRevGasDiversityItem> itemlist { get => itemlist1; set => itemlist1 = value; }
+
+        public unsafe CChBuffer* optionsToHex(CChBuffer* buffer, CMrvProject* prj)
+        {
+            return CRevHexItemUtil.toHex(this, buffer);
+        }
+
+        public unsafe bool hexToOptions(CChBuffer* hex)
+        {
+            CRevGasDiversity read = CRevHexItemUtil.fromHex<CRevGasDiversity>(hex);
+            if (read == null)
+                return false;
+            itemlist = read.itemlist ?? new List<CRevGasDiversityItem>();
+            return true;
+        }
     }
 
     [System.Xml.Serialization.XmlRoot(ElementName = "GasDiversities")]

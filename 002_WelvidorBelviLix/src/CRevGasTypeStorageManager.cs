@@ -99,6 +99,30 @@ namespace Welvidor.BelviLix
             kFactor = kVal;
             gasType = gas;
         }
+
+        /// <summary>
+        /// Natural gas at the reference conditions (15 °C, 101325 Pa): the values a new gas type
+        /// starts with.
+        /// </summary>
+        public void setDefaultValues()
+        {
+            setOptions(39.8, 0.84, 15.0, 101325.0, 10.0, 0.0000108, 35.9, 1.0, 0);
+        }
+
+        public unsafe CChBuffer* optionsToHex(CChBuffer* buffer, CMrvProject* prj)
+        {
+            return CRevHexItemUtil.toHex(this, buffer);
+        }
+
+        public unsafe bool hexToOptions(CChBuffer* hex)
+        {
+            CRevGasType read = CRevHexItemUtil.fromHex<CRevGasType>(hex);
+            if (read == null)
+                return false;
+            setOptions(read.refConditionCalHeating, read.refConditionDensity, read.refConditionTemperature, read.refConditionPressure_Pa,
+                       read.networkTemperature, read.gasViscocity, read.lowerCalHeating, read.kFactor, read.gasType);
+            return true;
+        }
     }
 
     /// <summary>

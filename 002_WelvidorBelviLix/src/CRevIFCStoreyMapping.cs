@@ -16,7 +16,7 @@ namespace Welvidor.BelviLix
 	/// One storey pairing for XML: a model level and its IFC storey, with names, GUIDs and
 	/// positions as attributes.
 	/// </summary>
-	public class CRevIFCStoreyMapping
+	public partial class CRevIFCStoreyMapping
 	{
 		string m_platformName;
 		string m_ifcName;

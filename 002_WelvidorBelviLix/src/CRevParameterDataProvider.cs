@@ -158,7 +158,7 @@ namespace Welvidor.BelviLix
             }
             else
             {
-                List<BuiltInCategory> allowedCategories = CRevCategory.allowedCategoriesByPartClass(catId);
+                List<BuiltInCategory> allowedCategories = CRevCategory.allowedCategoriesByPartClass((partClassId)catId);
                 if (allowedCategories != null && allowedCategories.Count > 0)
                 {
                     foreach (BuiltInCategory _c in allowedCategories)
@@ -237,7 +237,7 @@ namespace Welvidor.BelviLix
             }
             else
             {
-                List<BuiltInCategory> allowedCategories = CRevCategory.allowedCategoriesByPartClass(catId);
+                List<BuiltInCategory> allowedCategories = CRevCategory.allowedCategoriesByPartClass((partClassId)catId);
                 if (allowedCategories != null && allowedCategories.Count > 0)
                 {
                     foreach (BuiltInCategory _c in allowedCategories)

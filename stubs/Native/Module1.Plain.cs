@@ -152,15 +152,11 @@ internal unsafe partial class Module1
 
     internal static void bbnn(CRoutePartSpacing* p, double space)
     {
-        NativeHeap.Set(p, "bbnu", space);
-        NativeHeap.Set(p, "bbns", space);
+        NativeHeap.Set(p, "bbnm", space);
     }
 
     internal static void bbnp(CRoutePartSpacing* p, double space)
     {
-        NativeHeap.Set(p, "bbni", space);
-        NativeHeap.Set(p, "bbnk", space);
-        NativeHeap.Set(p, "bbnm", space);
         NativeHeap.Set(p, "bbno", space);
     }
 

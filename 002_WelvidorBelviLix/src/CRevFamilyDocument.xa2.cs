@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Welvidor.RevitAPI.Element;
+using Welvidor.RevitAPI.Unit.ForgeSupport;
+using Welvidor.RevitCommonUtils;
+
+namespace Welvidor.BelviLix
+{
+    public partial class CRevFamilyDocument
+    {
+        /// <summary>
+        /// Adds the shared parameters the family's types lack (as instance parameters) and loads
+        /// the family back into the project; changed tells whether anything was added. False when
+        /// the family can't be edited, a parameter has no definition or the reload fails.
+        /// </summary>
+        public static bool addSharedParameters(Family family, BuiltInCategory cat, int partClassId, ICollection<CSharedParamId> paramIds, ref bool changed)
+        {
+            changed = false;
+            if (family == null)
+                throw new ArgumentException("family is null");
+            if (paramIds == null)
+                throw new ArgumentException("paramIds is null");
+
+            Document document = family.Document;
+            bool allPresent = true;
+            foreach (ElementId symbolId in family.GetFamilySymbolIds())
+            {
+                FamilySymbol symbol = document.GetElement(symbolId) as FamilySymbol;
+                if (symbol != null && !hasSharedParameters(symbol, paramIds))
+                {
+                    allPresent = false;
+                    break;
+                }
+            }
+            if (allPresent && family.GetFamilySymbolIds().Count > 0)
+                return true;
+            if (!canEditFamily(family))
+                return false;
+
+            CParamDefs defs = CParamDefs.instance(document.Application);
+            CRevFamilyDocument familyDocument = new CRevFamilyDocument(family);
+            FamilyManager manager = familyDocument.document.FamilyManager;
+            using (Transaction transaction = new Transaction(familyDocument.document, "Add shared parameters"))
+            {
+                transaction.Start();
+                foreach (CSharedParamId id in paramIds)
+                {
+                    CSharedParamDef definition = defs.definition(id);
+                    ExternalDefinition external = definition?.externalDefinition;
+                    if (external == null)
+                    {
+                        transaction.RollBack();
+                        familyDocument.close();
+                        return false;
+                    }
+                    if (manager.get_Parameter(definition.guid) != null)
+                        continue;
+                    manager.AddParameter(external, FBuiltInParameterGroup.GetId("PG_GENERAL"), true);
+                    changed = true;
+                }
+                transaction.Commit();
+            }
+            if (!changed)
+            {
+                familyDocument.close();
+                return true;
+            }
+            return familyDocument.loadDocumentAndClose() != null;
+        }
+
+        /// <summary>
+        /// Links each parameter of the 2D symbol to the family parameter of the same name, where
+        /// the family has one.
+        /// </summary>
+        public void associateParameters()
+        {
+            if (m_twoDSymbol == null)
+                return;
+            List<string> names = new List<string>();
+            foreach (Parameter parameter in m_twoDSymbol.Parameters)
+            {
+                string name = parameter.Definition?.Name;
+                if (!string.IsNullOrEmpty(name) && !names.Contains(name) && m_familyDocument.FamilyManager.get_Parameter(name) != null)
+                    names.Add(name);
+            }
+            foreach (string name in names)
+                AssociateElementParameterToFamilyParameter(name);
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// Places one instance of the 2D symbol at the family origin, shown as the air arrows are;
+        /// false without a 2D symbol.
+        /// </summary>
+        public bool createTwoDInstance()
+        {
+            if (m_twoDSymbol == null)
+                return false;
+            using (Transaction transaction = new Transaction(m_familyDocument, "createTwoDInstance"))
+            {
+                transaction.Start();
+                FamilyInstance instance = m_familyDocument.NewFamilyInstance(XYZ.Zero, m_twoDSymbol, StructuralType.NonStructural);
+                if (instance == null)
+                {
+                    transaction.RollBack();
+                    return false;
+                }
+                Parameter detailStart = instance.get_Parameter(BuiltInParameter.GENERIC_ANNOTATION_DETAIL_START);
+                if (detailStart != null)
+                    detailStart.Set(24638);
+                transaction.Commit();
+            }
+            GC.KeepAlive(this);
+            return true;
+        }
+    }
+}

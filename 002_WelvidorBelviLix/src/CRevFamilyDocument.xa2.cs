@@ -115,5 +115,35 @@ namespace Welvidor.BelviLix
             GC.KeepAlive(this);
             return true;
         }
+
+        /// <summary>
+        /// Sets where the family's 3D forms show (view directions and detail levels); false when
+        /// the family has no form.
+        /// </summary>
+        public bool setFamilyElementVisibility(Welvidor.RevitAPI.FamilyDocument.FamilyElementVisibility visibility)
+        {
+            const Welvidor.RevitAPI.FamilyDocument.ElementVisibility shown = Welvidor.RevitAPI.FamilyDocument.ElementVisibility.VISIBLE;
+            List<GenericForm> forms = ElementIterGeneric.Elements<GenericForm>(m_familyDocument);
+            if (forms.Count == 0)
+                return false;
+            using (Transaction transaction = new Transaction(m_familyDocument, "set visibility"))
+            {
+                transaction.Start();
+                foreach (GenericForm form in forms)
+                {
+                    FamilyElementVisibility revitVisibility = new FamilyElementVisibility(FamilyElementVisibilityType.Model);
+                    revitVisibility.IsShownInTopBottom = visibility.PlanRcp == shown;
+                    revitVisibility.IsShownInFrontBack = visibility.FrontBack == shown;
+                    revitVisibility.IsShownInLeftRight = visibility.LeftRight == shown;
+                    revitVisibility.IsShownInCoarse = visibility.Coarse == shown;
+                    revitVisibility.IsShownInMedium = visibility.Medium == shown;
+                    revitVisibility.IsShownInFine = visibility.Fine == shown;
+                    form.SetVisibility(revitVisibility);
+                }
+                transaction.Commit();
+            }
+            GC.KeepAlive(this);
+            return true;
+        }
     }
 }

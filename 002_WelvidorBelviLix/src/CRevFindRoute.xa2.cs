@@ -5,7 +5,7 @@ namespace Welvidor.BelviLix
 {
     public partial class CRevFindRoute
     {
-        protected CRevFindRoute()
+        public CRevFindRoute()
         {
             m_elemCache = new Dictionary<string, RElement>();
             m_connCache = new Dictionary<string, RConnector>();

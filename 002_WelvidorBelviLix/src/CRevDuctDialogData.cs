@@ -53,5 +53,29 @@ namespace Welvidor.BelviLix
       GC.KeepAlive(this);
     }
     #endregion
+
+    /// <summary>
+    /// Reads the insulation series the dataset allows for ducts.
+    /// </summary>
+    public override void readInsulations()
+    {
+      readInsulationsOf(CMrvVariableData.groupFlag.DuctGroup);
+    }
+
+    /// <summary>
+    /// Reads the dataset's sizing methods for ducts.
+    /// </summary>
+    public override void readSizingMethods()
+    {
+      readSizingMethodsOf(CMrvVariableData.groupFlag.DuctGroup);
+    }
+
+    /// <summary>
+    /// Reads the dataset's installation codes for ducts.
+    /// </summary>
+    public override void readInstallationCodes()
+    {
+      readInstallationCodesOf(CMrvVariableData.groupFlag.DuctGroup);
+    }
   }
 }

@@ -33,5 +33,29 @@ namespace Welvidor.BelviLix
         throw;
       }
     }
+
+    /// <summary>
+    /// Reads the insulation series the dataset allows for pipes.
+    /// </summary>
+    public override void readInsulations()
+    {
+      readInsulationsOf(CMrvVariableData.groupFlag.PipeGroup);
+    }
+
+    /// <summary>
+    /// Reads the dataset's sizing methods for pipes.
+    /// </summary>
+    public override void readSizingMethods()
+    {
+      readSizingMethodsOf(CMrvVariableData.groupFlag.PipeGroup);
+    }
+
+    /// <summary>
+    /// Reads the dataset's installation codes for pipes.
+    /// </summary>
+    public override void readInstallationCodes()
+    {
+      readInstallationCodesOf(CMrvVariableData.groupFlag.PipeGroup);
+    }
   }
 }

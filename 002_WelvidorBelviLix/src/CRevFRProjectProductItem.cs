@@ -10,7 +10,7 @@ namespace Welvidor.BelviLix
   /// <summary>
   /// Class to represent project product items
   /// </summary>
-  public class CRevFRProjectProductItem : CRevProjectProductItem
+  public partial class CRevFRProjectProductItem : CRevProjectProductItem
   {
     #region Members
 

@@ -29,6 +29,17 @@ public partial class CRevFormulaItemVM : CRevParameterItemVM, IRevEditableItemVM
 
         return sm_editVm;
     }
+    /// <summary>
+    /// Opens the shared formula dialog titled with the item's name, with the item's parameter
+    /// chosen; its window shows it while IsOpen.
+    /// </summary>
+    static void showEdit(ref CRevFormulaItemVM item, bool firstTime)
+    {
+        CRevCreateFormulaDlgVM vm = editVm(firstTime);
+        vm.Tittle = item.Name;
+        vm.selectedParam = item.m_parameter;
+        vm.IsOpen = true;
+    }
     void executeEditCmd(object dmy)
     {
         CRevFormulaItemVM item = this;

@@ -136,6 +136,13 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
         //- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -
+        public static Boolean checkFilterMatch( Object item )
+        {
+            CRevFrProjectTreeItemVM treeItem = item as CRevFrProjectTreeItemVM;
+            return treeItem != null && treeItem.filter();
+        }
+
+        //- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -
         protected virtual Boolean filter()
         {
             // Inactive items are hidden before the product filter runs.

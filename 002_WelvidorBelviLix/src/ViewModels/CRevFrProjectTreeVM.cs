@@ -32,6 +32,22 @@ namespace Welvidor.BelviLix.ViewModels
             setDiscipline( disciplineQpd );
         }
 
+        //- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -
+        // The part classes whose discipline is in the given discipline flags; checkItemDisciplineMatch
+        // shows Magi items of these classes only.
+        private void setDiscipline(
+            Int32 disciplineQpd )
+        {
+            m_filterQpd.Clear();
+            foreach( CQpd.partClassId partClass in Enum.GetValues( typeof( CQpd.partClassId ) ) )
+            {
+                if( ( (Int32)global::Module1.bdwf( partClass ) & disciplineQpd ) != 0 )
+                {
+                    m_filterQpd.Add( (Int64)partClass );
+                }
+            }
+        }
+
         #endregion
         #region properties
 

@@ -13,7 +13,6 @@ using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.Utils;
 
 using Welvidor.BelviLix;
-using MagiQpdBrowser;
 
 namespace Welvidor.BelviLix.ViewModels {
     /// <summary>

@@ -219,6 +219,19 @@ namespace Welvidor.BelviLix.ViewModels
 
 
     /// <summary>
+    /// The levels of the dialog data, by name, with the level id as item id.
+    /// </summary>
+    protected ListCollectionView createLevelList()
+    {
+      var items = new System.Collections.Generic.List<SimpleItemVM>();
+      foreach (Level level in m_legendToolDialogData.levels)
+      {
+        items.Add(new SimpleItemVM(level.Name, Welvidor.RevitAPI.Element.ElemId.GetValue(level.Id)));
+      }
+      return new ListCollectionView(items);
+    }
+
+    /// <summary>
     /// Must be called before the window loads, because OnWindowLoaded reads m_legendToolDialogData.
     /// </summary>
     public void init (CRevLegendToolDialogData data)

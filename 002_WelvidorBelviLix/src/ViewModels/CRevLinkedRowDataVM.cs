@@ -375,6 +375,17 @@ namespace Welvidor.BelviLix.ViewModels
         }       // Method
 
         //--------------------------------------------------------------------------
+        // A part class picked in the row's list is reported to the owner.
+        private void    partTypeChanged( object sender, EventArgs e )
+        //--------------------------------------------------------------------------
+        {
+            if ( partTypeChangedAction != null )
+            {
+                partTypeChangedAction( this );
+            }
+        }       // Method
+
+        //--------------------------------------------------------------------------
         public bool    isPartTypeNeeded()
         //--------------------------------------------------------------------------
         {

@@ -460,6 +460,34 @@ namespace Welvidor.BelviLix.ViewModels
             GC.KeepAlive(this);
         }
 
+        private CRevQuickSelectionListVM createRevitLinkLists()
+        {
+            return createSelectionLists(m_allLinks, linkFilterList);
+        }
+
+        private CRevQuickSelectionListVM createViewSheetsLists()
+        {
+            return createSelectionLists(m_allViewAndSheets, viewSheetFilterList);
+        }
+
+        private CRevQuickSelectionListVM createScheduleLegendsLists()
+        {
+            return createSelectionLists(m_allScheduleAndLegends, shuLegdFilterList);
+        }
+
+        /// <summary>
+        /// The available list shows the items whose group the filter list lets through; an item
+        /// activated there is copied to its target (selected) list.
+        /// </summary>
+        private CRevQuickSelectionListVM createSelectionLists(List<CRevGroupItemVM> items, CRevFilterListVM filter)
+        {
+            var available = new CRevQuickSelectionListVM(string.Empty);
+            available.SourceFilter = item => filter == null || filter.isFilterItemActive(((CRevGroupItemVM)item).groupId);
+            available.SetDataSource(items);
+            available.CreateDuplicatingTargetList(string.Empty);
+            return available;
+        }
+
         private void onTargetTextFieldModified(System.Object sender, System.EventArgs e)
         {
             // The result is discarded, so this call only re-runs validation for the target path.

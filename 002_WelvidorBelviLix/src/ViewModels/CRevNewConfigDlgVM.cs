@@ -80,7 +80,7 @@ namespace Welvidor.BelviLix.ViewModels
           }
           else
           {
-              CRevParameterInfoVM selectedParameter = this.selectedParam;
+              CRevParameterItemVM selectedParameter = this.selectedParam;
 
               if ((object) selectedParameter == null)
               {

@@ -341,6 +341,26 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
         /// <summary>
+        /// Like the copy command, but asks for the properties of this item itself (createNew
+        /// false).
+        /// </summary>
+        protected void datasetPropertiesCmdExecute(object param)
+        {
+            if (!this.IsSelected)
+            {
+                this.IsSelected = true;
+            }
+
+            var action = new CRevProductListAction();
+            action.createNew = false;
+            action.partType = (int)this.model.classification.partClassId;
+            action.deviceType = this.model.classification.deviceType;
+            action.useActiveItem = true;
+
+            raise_datasetPropertiesRequested(action);
+        }
+
+        /// <summary>
         /// Selects this item first, so a handler that honours useActiveItem acts on this item.
         /// </summary>
         protected void datasetPropertiesCopyNewCmdExecute(object param)

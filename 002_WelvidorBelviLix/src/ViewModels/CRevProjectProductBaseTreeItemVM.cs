@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Welvidor.WPFAPI.ViewModels;
 using Welvidor.WPFAPI.Utils;
-using WelvidorGenericExport;
 using Welvidor;
 using Welvidor.BelviLix.ViewModels;
 using Welvidor.WPFAPI.ViewModels.Utils;
@@ -260,6 +259,18 @@ namespace Welvidor.BelviLix.ViewModels
           items.Push(child);
         }
       }
+    }
+
+    // ------------------------------------------------
+    public void expandAllAssignedItems()
+    {
+      expandAllByCriteria(hasAssignment);
+    }
+
+    // ------------------------------------------------
+    public void expandAllUnAssignedItems()
+    {
+      expandAllByCriteria(hasNotAssignment);
     }
 
     // ------------------------------------------------

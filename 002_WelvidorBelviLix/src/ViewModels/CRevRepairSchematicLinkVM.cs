@@ -345,6 +345,31 @@ namespace Welvidor.BelviLix.ViewModels
 
 
         /// <summary>
+        /// The row holding elem gets its state again: not linked when the link is cleared, else
+        /// the state it was opened with.
+        /// </summary>
+        protected void setToRowAgain(Element elem, bool clearLink)
+        {
+            CRevRepairLinkRowDataVM row = null;
+            CRevSchematicUtils.SchematicLinkValidity status = CRevSchematicUtils.SchematicLinkValidity.lvNotLinked;
+
+            if (elem == null || !elem.IsValidObject)
+                return;
+
+            row = (findRowItem(elem.Id, selectedItems) ?? findRowItem(elem.Id, notAccessibleItems)) as CRevRepairLinkRowDataVM;
+            if (row == null)
+                return;
+
+            if (!clearLink && row.originalElem != null)
+                findOrigStatus(row.originalElem, ref status);
+
+            row.updateLinkState(status);
+            refreshListViews();
+            updateTabHeader();
+        }
+
+
+        /// <summary>
         /// An element missing from the original status list counts as accessible, and status and
         /// errorMsg are left unchanged. A closed document wins over a missing permission.
         /// </summary>

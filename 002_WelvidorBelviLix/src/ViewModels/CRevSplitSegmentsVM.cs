@@ -56,6 +56,57 @@ namespace Welvidor.BelviLix.ViewModels
             data.MsgInvalidCutLength = CRevString.localStr(56634, "Invalid cut length (must be at least 100 mm).");
         }
 
+        /// <summary>
+        /// The dialog's choices for the chosen discipline become the split options.
+        /// </summary>
+        protected static void dataOut(Document doc, CRevSplitOptions data1, SplitSegmentsWindowData data2)
+        {
+            switch (data2.Range)
+            {
+                case SplitSegmentsWindowData.RangeType.Project: data1.range = CRevSplitRange.Project; break;
+                case SplitSegmentsWindowData.RangeType.SelectObjects: data1.range = CRevSplitRange.SelectObjects; break;
+                case SplitSegmentsWindowData.RangeType.CurrentView: data1.range = CRevSplitRange.View; break;
+                case SplitSegmentsWindowData.RangeType.SelectedObjects: data1.range = CRevSplitRange.Preselected; break;
+                case SplitSegmentsWindowData.RangeType.Network: data1.range = CRevSplitRange.Network; break;
+                case SplitSegmentsWindowData.RangeType.SelectedLevels: data1.range = CRevSplitRange.Levels; break;
+            }
+            data1.levelNames = new List<string>(data2.SelLevels);
+
+            bool useConstLength;
+            int constLength;
+            if (data2.SelDiscipline == SplitSegmentsWindowData.Discipline.Ventilation)
+            {
+                data1.disciplineId = mrvDiscipline.disciplineId.mrvDiscHVAC;
+                data1.splitMode = (CRevSplitMode)data2.VentRoundCouplings;
+                data1.splitModeRect = (CRevSplitMode)data2.VentRectCouplings;
+                data1.tap_tolerance_mm = data2.VentToleranceBeforeTap;
+                data1.end_tolerance_mm = data2.VentMinSplitLength;
+                data1.adjustLastToStandardLength = data2.VentAdjustLastToStdLength;
+                useConstLength = data2.VentUseConstLength;
+                constLength = data2.VentConstLength;
+            }
+            else if (data2.SelDiscipline == SplitSegmentsWindowData.Discipline.Piping)
+            {
+                data1.disciplineId = mrvDiscipline.disciplineId.mrvDiscPLB;
+                data1.splitMode = (CRevSplitMode)data2.PipeCouplings;
+                data1.splitModeRect = (CRevSplitMode)data2.PipeCouplings;
+                data1.tap_tolerance_mm = data2.PipeToleranceBeforeTap;
+                data1.end_tolerance_mm = data2.PipeMinSplitLength;
+                useConstLength = data2.PipeUseConstLength;
+                constLength = data2.PipeConstLength;
+            }
+            else
+            {
+                data1.disciplineId = mrvDiscipline.disciplineId.mrvDiscEle;
+                data1.splitMode = (CRevSplitMode)data2.EleCouplings;
+                data1.splitModeRect = (CRevSplitMode)data2.EleCouplings;
+                data1.end_tolerance_mm = data2.EleMinSplitLength;
+                useConstLength = data2.EleUseConstLength;
+                constLength = data2.EleConstLength;
+            }
+            data1.constant_length_mm = useConstLength ? constLength : 0;
+        }
+
         protected static void dataIn(Document doc, CRevSplitOptions data1, SplitSegmentsWindowData data2)
         {
             List<string> availLevels = null;

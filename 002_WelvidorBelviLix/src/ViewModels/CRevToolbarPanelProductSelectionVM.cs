@@ -2,6 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.BelviLix.Interfaces;
+using Welvidor.BelviLix.Install;
 using Welvidor.WPFAPI.ViewModels;
 
 namespace Welvidor.BelviLix.ViewModels

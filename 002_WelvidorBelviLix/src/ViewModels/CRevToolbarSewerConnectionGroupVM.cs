@@ -174,6 +174,23 @@ namespace Welvidor.BelviLix.ViewModels
             return result;
         }
 
+        /// <summary>
+        /// The chosen appliance type is written to the sewer point, and the discharge unit or flow
+        /// is validated again against it.
+        /// </summary>
+        private void updateSewerPointParameters(CRevToolbarSimplePropertyItemVM item)
+        {
+            if (m_selfChange)
+                return;
+            m_selfChange = true;
+            item.synchToModel();
+            if (dischargeUnit != null)
+                dischargeUnit.doubleValue.ForceValidation();
+            else if (flow != null)
+                flow.doubleValue.ForceValidation();
+            m_selfChange = false;
+        }
+
         public override void mergeProperties(CRevToolbarConnectionPropertyGroupVM group2)
         {
 

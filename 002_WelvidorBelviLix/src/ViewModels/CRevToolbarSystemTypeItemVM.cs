@@ -12,7 +12,7 @@ namespace Welvidor.BelviLix.ViewModels
     /// system item and picks a default system.
     /// </summary>
     [DefaultMember("Item")]
-    class CRevToolbarSystemTypeItemVM : CRevToolbarSimplePropertyItemVM
+    partial class CRevToolbarSystemTypeItemVM : CRevToolbarSimplePropertyItemVM
     {
         public string nameBySystemType
         {

@@ -188,6 +188,16 @@ namespace Welvidor.BelviLix.ViewModels
 		    return (float)global::Module1.bccb(power, deltaT, waterDensity, waterSpecificHeatCapacity); 
 	    }
 
+	    /// <summary>
+	    /// Heat output of the active radiator size at the supply, return and room temperatures;
+	    /// 0 when the active variant is not a radiator.
+	    /// </summary>
+	    private float calculateRadiatorPower(float supplyT, float returnT, float roomT)
+	    {
+		    CRevRadiator radiator = m_prFam.sizeData.activeVariant as CRevRadiator;
+		    return radiator != null ? (float)radiator.calculatePower(supplyT, returnT, roomT) : 0.0f;
+	    }
+
 	    private float calculateDpTot(float flow, bool isCooling)
 	    {
 		    // Returns -1 when the active size variant is not a CRevRadiator, so callers get a

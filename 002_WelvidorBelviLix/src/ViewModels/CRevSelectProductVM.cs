@@ -374,7 +374,7 @@ internal partial class CRevSelectProductVM : WindowVM, IFilterableVM<string>, IR
         {
             return false;
         }
-        ProductOptions option = CRevProductItemVM.optionsTypeByPartClass((partClassId)activePartType);
+        ProductOptions? option = CRevProductItemVM.optionsTypeByPartClass((partClassId)activePartType);
         return ProductOptions.Fan == option || ProductOptions.DampConlyAirVentUnit == option;
     }
 
@@ -394,7 +394,7 @@ internal partial class CRevSelectProductVM : WindowVM, IFilterableVM<string>, IR
                 {
                     return false;
                 }
-                ProductOptions option = CRevProductItemVM.optionsTypeByPartClass((partClassId)activePartType);
+                ProductOptions? option = CRevProductItemVM.optionsTypeByPartClass((partClassId)activePartType);
                 // Also needs an active size variant on the current product.
                 return ProductOptions.Fan == option;
             }

@@ -659,7 +659,7 @@ namespace Welvidor.BelviLix.ViewModels
             // The attached coupling is found from the active product's active variant only, not
             // from each radiator item.
             radiator = ((object)this.m_productManager.activeSource.activeProduct.sizeData.activeVariant) as global::Welvidor.BelviLix.CRevRadiator;
-            coupling = Welvidor.BelviLix.Interop.Utils.CRevProductUtils.findDefaultAttahment(this.m_productManager.document, ((Welvidor.BelviLix.CRevBranded)(radiator)), 0);
+            coupling = Welvidor.BelviLix.Interop.Utils.CRevProductUtils.findDefaultAttahment(this.m_productManager.document, radiator, 0);
             // With no default attachment found, hasAttachedCoupling stays false and the coupling
             // code and image keep their earlier values.
             if ((coupling != null))

@@ -131,7 +131,7 @@ namespace Welvidor
       #endregion
     }
 
-    public class CRevPipeType : CRevCurveType
+    public partial class CRevPipeType : CRevCurveType
     {
       #region Public interface
 

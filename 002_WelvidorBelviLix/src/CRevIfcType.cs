@@ -121,7 +121,7 @@ namespace Welvidor.BelviLix
   /// <summary>
   /// One IFC export class and type pair, with child pairs forming a tree that find walks.
   /// </summary>
-  public class CRevIfcType : IRevBimData
+  public partial class CRevIfcType : IRevBimData
   {
     private string m_ifcExportAs;
     private string m_ifcType;

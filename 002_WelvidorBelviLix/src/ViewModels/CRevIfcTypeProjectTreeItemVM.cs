@@ -154,6 +154,24 @@ namespace Welvidor.BelviLix.ViewModels
                 return null;
         }
 
+        protected void executeRemoveMapping(object dmy)
+        {
+            ((CRevIfcTypeProjectTreeVM)base.OwnerTree).removeItemMapping(this, false);
+        }
+
+        protected void executeUpdateMapping(object dmy)
+        {
+            ((CRevIfcTypeProjectTreeVM)base.OwnerTree).updateItemMapping(this, false);
+        }
+
+        /// <summary>
+        /// Expands the branches down to every item whose IFC mapping is in error.
+        /// </summary>
+        public void expandAllErroredItems()
+        {
+            expandAllByCriteria(hasError);
+        }
+
         /// <summary>
         /// True as soon as any selected item has mapping data. With an empty selection it is false,
         /// so removal is offered only where there is something to remove.

@@ -81,6 +81,15 @@ namespace Welvidor.BelviLix.ViewModels
       }
     }
 
+    /// <summary>The project tree of the products, checked against the IFC type tree.</summary>
+    public override void createProjectTree(List<CRevProjectItem> products)
+    {
+      CRevIfcTypeProjectTreeVM tree = new CRevIfcTypeProjectTreeVM();
+      tree.createProjectTree(products);
+      tree.database = (ifcTypeTree != null) ? ifcTypeTree.model : null;
+      projectTree = tree;
+    }
+
     /// <summary>
     /// Conflicts are checked after the base load, once the project tree exists.
     /// </summary>
@@ -190,6 +199,76 @@ namespace Welvidor.BelviLix.ViewModels
     }
     #endregion Commands
     #endregion Data bindings
+
+    /// <summary>
+    /// The IFC type tree the product mappings are checked against (set by the window that loads
+    /// it); a mapping is updated from it.
+    /// </summary>
+    public CRevIfcType database { get; set; }
+
+    public CRevIfcTypeProjectTreeVM()
+    {
+      m_selection = new List<CRevIfcTypeProjectTreeItemVM>();
+      yesNoConfirmDlg = new CRevYesNoAllDlgVM();
+      expandErrorsCmd = new RelayCommand(executeExpandErrors);
+      resolveErrors = new RelayCommand(executeResolveErrors);
+      removeMappings = new RelayCommand(executeRemoveMappings);
+    }
+
+    /// <summary>
+    /// Runs the conflict check of every product in the tree and shows the result; the user is
+    /// asked once per check for each kind of change.
+    /// </summary>
+    public void checkConflicts()
+    {
+      m_removeConfirmResult = 0;
+      m_updateConfirmResult = 0;
+      foreach (CRevProjectProductBaseTreeItemVM product in products)
+      {
+        CRevIfcTypeProjectTreeItemVM item = product as CRevIfcTypeProjectTreeItemVM;
+        if (item != null)
+          item.checkConflict();
+      }
+      RefreshAll();
+    }
+
+    /// <summary>
+    /// Clears the item's IFC mapping (an empty IFC type); with ask, only when the user agrees.
+    /// </summary>
+    public void removeItemMapping(CRevIfcTypeProjectTreeItemVM item, bool ask)
+    {
+      if (ask && !confirmed(ref m_removeConfirmResult))
+        return;
+      item.setAssignment((CRevIfcTypeTreeItemVM)null);
+    }
+
+    /// <summary>
+    /// Gives the item the database's entry of its IFC type; with ask, only when the user agrees.
+    /// Nothing when the database has no such entry.
+    /// </summary>
+    public void updateItemMapping(CRevIfcTypeProjectTreeItemVM item, bool ask)
+    {
+      CRevIfcType current = item.modelItem.bimData as CRevIfcType;
+      CRevIfcType db = (database != null && current != null) ? database.find(current) : null;
+      if (db == null)
+        return;
+      if (ask && !confirmed(ref m_updateConfirmResult))
+        return;
+      item.setAssignment(new CRevIfcType(db.ifcExportAs, db.ifcType));
+    }
+
+    /// <summary>
+    /// The first call asks (1 yes, -1 no) and later calls take that answer.
+    /// </summary>
+    private bool confirmed(ref int answer)
+    {
+      if (answer == 0)
+      {
+        yesNoConfirmDlg.IsOpen = true;
+        answer = (yesNoConfirmDlg.DialogResult == 1) ? 1 : -1;
+      }
+      return answer == 1;
+    }
 
     //Methods	
     public void createProjectTree(List<CRevProjectItem> products)

@@ -164,7 +164,7 @@ namespace Welvidor.BelviLix.ViewModels
 
             checkAllCmd = new RelayCommand(checkAllDisciplines);
             checkNoneCmd = new RelayCommand(unCheckAllDisciplines);
-            allDisciplinesCheckedChangedCmd = new RelayCommand(onCheckedCountChanged);
+            allDisciplinesCheckedChangedCmd = new RelayCommand(item => onCheckedCountChanged(item, EventArgs.Empty));
 
             // The manager is created only when none has been restored. The settings below are
             // applied to either a restored or a new instance.

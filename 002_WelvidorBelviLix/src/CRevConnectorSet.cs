@@ -555,6 +555,8 @@ namespace Welvidor.BelviLix
                 if (!(bool)conn)
                     continue;
                 match = conn.connector.IsConnected ? state == CRevConnectionState.Connected : state == CRevConnectionState.UnConnected;
+                if (state == CRevConnectionState.Mismatch)
+                    match = conn.connector.IsConnected && conn.neighbour() is CRevConnector n && !conn.size.Equals(n.size);
                 if (!match)
                 {
                     if (state == CRevConnectionState.ConnectedPairs || state == CRevConnectionState.UnConnectedPairs)

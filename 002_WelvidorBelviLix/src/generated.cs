@@ -11,6 +11,7 @@ namespace Welvidor.BelviLix
         UnConnectedPairs = 0x0002,
         Connected = 0x0004,
         ConnectedPairs = 0x0008,
+        Mismatch = 0x0010,
     }
 
     public enum CRevConversionError : int

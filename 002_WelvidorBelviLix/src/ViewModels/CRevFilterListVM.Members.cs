@@ -69,13 +69,13 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
         /// <summary>
-        /// Tells actionChangedFilter once after changes made with suppressChanges on (with
-        /// latestChanged), and updates the summary.
+        /// Tells actionChangedFilter the active mask (filterState) once after changes made with
+        /// suppressChanges on, and updates the summary.
         /// </summary>
         public void refresh()
         {
             updateSummaryLabel();
-            actionChangedFilter?.Invoke(latestChanged);
+            actionChangedFilter?.Invoke(filterState);
         }
 
         private void onActivationChanged(object sender, EventArgs e)

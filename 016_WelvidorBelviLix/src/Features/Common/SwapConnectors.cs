@@ -30,9 +30,9 @@ namespace Welvidor.BelviLix.Features.Common
             categoryRule.addCondition(BuiltInCategory.OST_DuctFitting);
             rs.filter.addRule(categoryRule);
             CRevFittingTypeFilterRule fittingRule = new CRevFittingTypeFilterRule();
-            fittingRule.addCondition((int)CRevFittingType.Transition);
-            fittingRule.addCondition((int)CRevFittingType.Reduction); //reduction
-            fittingRule.addCondition((int)CRevFittingType.Offset); //Offset
+            fittingRule.addCondition((int)PartType.Transition);
+            fittingRule.addCondition((int)PartType.Transition); //reduction (a Revit reducer is a Transition part)
+            fittingRule.addCondition((int)PartType.Offset); //Offset
             rs.filter.addRule(fittingRule);
             CRevElementShapeFilterRule filterRound = new CRevElementShapeFilterRule(ConnectorProfileType.Round);
             filterRound.matchExactly = true;

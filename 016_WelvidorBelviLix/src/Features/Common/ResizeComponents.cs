@@ -36,7 +36,7 @@ namespace Welvidor.BelviLix.Features.Common {
             results = new CRevOperationResult();
             sizeSolver = new CRevComponentSizeSolver(Document);
             this.automaticUnlocking = false;
-            this.range = RangeType.SelectedElement;
+            this.range = RangeType.Selection;
             this.discipline = isPiping ? disciplineId.DISCIPLINE_PIPING : disciplineId.DISCIPLINE_DUCT;
             this.categories = new List<BuiltInCategory>();
             this.ignoredPartClasses = new List<int>();
@@ -58,9 +58,9 @@ namespace Welvidor.BelviLix.Features.Common {
         public override bool Do() {
             // The range is reset to all model elements on every run. GetUserOptions may then
             // narrow it before the interactive selection.
-            this.range = RangeType.AllModelElements;
+            this.range = RangeType.All;
 
-            ElementSelector selector = new ElementSelector(UiApplication, categories, RangeType.AllModelElements);
+            ElementSelector selector = new ElementSelector(UiApplication, categories, RangeType.All);
             // Accepting a single branch lets a selection spanning several branches through.
             selector.OneBranchEnough = true;
             if(ignoredPartClasses.Count > 0) {

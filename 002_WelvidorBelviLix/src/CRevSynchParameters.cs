@@ -19,7 +19,7 @@ using Welvidor.WPFAPI.Utils;
 
 namespace Welvidor.BelviLix
 {
-    public class CRevSynchParameters
+    public partial class CRevSynchParameters
     {
         #region Types
         /// <summary>

@@ -85,8 +85,10 @@ namespace Welvidor.BelviLix.Calculation
                 done &= data.setConnSize(conn, size);
             if (!done)
                 return false;
-            elem.Parameters.setValue((CParamId)1007, data.newProductId);
-            elem.Parameters.setValue((CSharedParamId)2005, data.newProductCode);
+            if (!string.IsNullOrEmpty(data.newProductId))
+                elem.Parameters.setValue((CParamId)1007, data.newProductId);
+            if (!string.IsNullOrEmpty(data.newProductCode))
+                elem.Parameters.setValue((CSharedParamId)2005, data.newProductCode);
             return true;
         }
     }

@@ -64,7 +64,7 @@ namespace Welvidor.BelviLix.Calculation
                     do
                     {
                         branch = selection.pickBranchDuctOrPipe(pickDiscipline);
-                        found.AddRange(branch.Where(e => categories.Contains((BuiltInCategory)e.Category.Id.GetValue())));
+                        found.AddRange(branch.Where(e => e.Category != null && categories.Contains((BuiltInCategory)e.Category.Id.GetValue())));
                     }
                     while (!OneBranchEnough && branch.Count > 0);
                     found = selection.filter.filterElements(found);

@@ -57,6 +57,16 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
 
+        /// <summary>
+        /// The additional properties dialog of the node being edited.
+        /// </summary>
+        public virtual CRevItemCheckDlgVM propsDlg
+        {
+            get { return PropertyValue<CRevItemCheckDlgVM>("propsDlg"); }
+            set { SetPropertyValue("propsDlg", value); }
+        }
+
+
         public CRevClassificationPropertiesMngr propertyMngr
         {
             get { return m_propMgr; }
@@ -145,6 +155,27 @@ namespace Welvidor.BelviLix.ViewModels
             return retVal;
         }
 
+
+        /// <summary>
+        /// Moves the selected node by step places among its siblings: it swaps SortPriority with
+        /// the sibling at the target place, and the parent's sorted view follows.
+        /// </summary>
+        public void moveCurrentItem(int step)
+        {
+            TreeItemVM node = SelectedItem;
+            Classification item = (node != null) ? node.Model as Classification : null;
+            if (item == null || item.Parent == null || node.Parent == null)
+                return;
+
+            Classification other = item.Parent.Classifications.Find(c => c.SortPriority == item.SortPriority + step);
+            if (other == null)
+                return;
+
+            other.SortPriority = item.SortPriority;
+            item.SortPriority += step;
+            node.Parent.RefreshViews();
+            changesDone = true;
+        }
 
         public void updateSelectedMappedNode(CRevClassificationTreeItemVM newselectedItem)
         {

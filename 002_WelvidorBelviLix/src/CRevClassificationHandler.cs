@@ -27,7 +27,10 @@ namespace Welvidor.BelviLix
             ap_IFCClassif,
             ap_classification,
             ap_ETIMClassif,
-            ap_updateAll
+            ap_updateAll,
+            // Flags of the classification shared parameters that updateClassificationParameters writes
+            ClassificationName = 8,
+            ClassificationListOrContainer = 16
         }
 
         /// <summary> Includes additional error codes what the classification selection may return. 

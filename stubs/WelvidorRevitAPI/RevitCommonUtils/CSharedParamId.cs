@@ -353,4 +353,6 @@ public enum CSharedParamId
 	SpaceSupplyAirDry = 1346,
 	SpaceTotSensible = 1347,
 	SheetSwbSchemaDirParam = 1348,
+	ClassificationName = 1349,
+	ClassificationListOrContainer = 1350,
 }

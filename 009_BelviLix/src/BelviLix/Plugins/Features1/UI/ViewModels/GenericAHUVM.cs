@@ -139,16 +139,16 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
         s_classifGuid = m_genericAHUData.ClassificationGuid;
       }
 
-      CRevClassificationHandler.AdditionalErrorCodes errCode = CRevClassificationHandler.AdditionalErrorCodes.NoError;
+      CRevClassificationHandler.AdditionalErrorCodes errCode = CRevClassificationHandler.AdditionalErrorCodes.None;
       int cid = m_genericAHUData.PartClassId;
       bool i_select_result =
         CRevClassificationHandler.selectClassification(rdoc, cid, false, ref s_classifGuid, false, out errCode);
       if (!i_select_result)
       {
-        if (errCode == CRevClassificationHandler.AdditionalErrorCodes.NoACtiveClassificationAvailable)
+        if (errCode == CRevClassificationHandler.AdditionalErrorCodes.NoActiveClassification)
         {
-          CRevUIUtils.errMsg(CRevString.localStr(71220,
-            "There is no active classification available. Define active classification for the dataset."));
+          CRevUIUtils.errMsg(71220,
+            "There is no active classification available. Define active classification for the dataset.");
         }
       }
       else
@@ -257,7 +257,7 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
             .AdditionalPropsId.ClassificationListOrContainer, true, result, true);
         // The message type depends only on the parameter update. It is decided before the
         // per-instance data update, whose own failure is swallowed by a rollback.
-        CRevResultMessage.ResultType resType = res ? CRevResultMessage.ResultType.Information : CRevResultMessage.ResultType.Error;
+        CRevResultMessage.ResultType resType = res ? CRevResultMessage.ResultType.Info : CRevResultMessage.ResultType.Error;
         if (res)
         {
           UpdateAHUDataForClassification(rdoc, listInstances,m_genericAHUData.ClassificationGuid);

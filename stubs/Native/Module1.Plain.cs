@@ -828,6 +828,12 @@ internal unsafe partial class Module1
         return NativeHeap.Alloc(size);
     }
 
+    // The C++ placement new (in MCrEv….cs, which is out of the build): constructs at the given place.
+    internal static void* @new(ulong size, void* where)
+    {
+        return where;
+    }
+
     internal static int GetSystemIndex(Welvidor.BelviLix.CIfcExporterObjectRvt* p)
     {
         return NativeHeap.Get<int>(p, "systemIndex");

@@ -55,7 +55,7 @@ namespace Welvidor.BelviLix.RevitInternals
 			}
 		}
 
-		public class CCandidateElement
+		public partial class CCandidateElement
 		{
 			public long elementId
 			{

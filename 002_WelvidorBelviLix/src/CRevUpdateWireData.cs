@@ -16,7 +16,7 @@ namespace Welvidor.BelviLix
   /// <summary>
   /// Holds the element selection and the wire-count threshold used by the wire data update.
   /// </summary>
-  public class CRevUpdateWireData : CRevUpdateParameters, IDisposable
+  public partial class CRevUpdateWireData : CRevUpdateParameters, IDisposable
   {
     private List< Element> m_preselectedElementList=null;
     

@@ -1,4 +1,4 @@
-// Stand-in for MrvNative's native engine reads of a project's dataset tables for curve dialogs (plain): the stand-in project is empty, so each table comes back empty and no installation method is set.
+// Stand-in for MrvNative's native engine reads of a project's product dataset (plain): the stand-in project holds no dataset, so tables come back empty and lookups find nothing.
 
 internal static unsafe partial class MrvNative
 {
@@ -35,5 +35,55 @@ internal static unsafe partial class MrvNative
         methodNumber = null;
         referenceMethod = null;
         return false;
+    }
+
+    /// <summary>True when the project's dataset has the product family of the part class as a dry valve.</summary>
+    internal static bool isDryValve(CMrvProject* prj, CQpd.partClassId partClass, string productFamilyId)
+    {
+        return false;
+    }
+
+    /// <summary>
+    /// The zone valve data the project's dataset has for the product family: its type
+    /// (0 none, 1 automatic, 2 constant) and the constant outlet pressure range in kPa; false
+    /// when the dataset has none.
+    /// </summary>
+    internal static bool zoneValveData(CMrvProject* prj, string productFamilyId, out int valveType, out double minPressure_kpa, out double maxPressure_kpa)
+    {
+        valveType = 0;
+        minPressure_kpa = 0.0;
+        maxPressure_kpa = 0.0;
+        return false;
+    }
+
+    /// <summary>
+    /// The collar of the product's 3D model (qmodel) in the project's dataset: whether it is
+    /// adjustable and its length with the allowed range in mm; false when the model has no collar.
+    /// </summary>
+    internal static bool qmodelCollarData(CMrvProject* prj, string productFamilyId, string productId, out bool adjustable, out double length_mm, out double min_mm, out double max_mm)
+    {
+        adjustable = false;
+        length_mm = 0.0;
+        min_mm = 0.0;
+        max_mm = 0.0;
+        return false;
+    }
+
+    /// <summary>
+    /// The insulation thickness (mm) the project's dataset gives an insulation series for a part
+    /// of the size (diameter, or width and height, in mm); 0 when the series is not there.
+    /// </summary>
+    internal static double insulationThickness(CMrvProject* prj, string insulationSeries, bool isRound, double diameterOrWidth_mm, double height_mm)
+    {
+        return 0.0;
+    }
+
+    /// <summary>
+    /// A new coil (heating or cooling) with the nominal values the project's dataset has for the
+    /// product, which the caller owns; null when the product has no such coil.
+    /// </summary>
+    internal static CMrvDeviceCoil* deviceCoil(CMrvProject* prj, string productFamilyId, string productId, CMrvDeviceCoil.coilTypeFlag type)
+    {
+        return null;
     }
 }

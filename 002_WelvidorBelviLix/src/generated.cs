@@ -11,6 +11,7 @@ namespace Welvidor.BelviLix
         UnConnectedPairs = 0x0002,
         Connected = 0x0004,
         ConnectedPairs = 0x0008,
+        Mismatch = 0x0010,
     }
 
     public enum CRevConversionError : int
@@ -463,7 +464,7 @@ namespace Welvidor.BelviLix
 
         namespace DuctPipeComponent
         {
-            internal class CDuctPipeComponentReplacer : CReplacer
+            internal abstract class CDuctPipeComponentReplacer : CReplacer
             {
                 protected System.String m_param_insulationSerie;
                 protected System.Double m_param_insulationThickness;
@@ -495,7 +496,7 @@ namespace Welvidor.BelviLix
 
         namespace Valve3Port
         {
-            internal class C3PortValveReplacer : CReplacer
+            internal abstract class C3PortValveReplacer : CReplacer
             {
                 protected System.String m_param_insulationSerie;
                 protected System.Double m_param_insulationThickness;

@@ -70,15 +70,6 @@ internal static unsafe partial class MrvNative
     }
 
     /// <summary>
-    /// The insulation thickness (mm) the project's dataset gives an insulation series for a part
-    /// of the size (diameter, or width and height, in mm); 0 when the series is not there.
-    /// </summary>
-    internal static double insulationThickness(CMrvProject* prj, string insulationSeries, bool isRound, double diameterOrWidth_mm, double height_mm)
-    {
-        return 0.0;
-    }
-
-    /// <summary>
     /// A new coil (heating or cooling) with the nominal values the project's dataset has for the
     /// product, which the caller owns; null when the product has no such coil.
     /// </summary>

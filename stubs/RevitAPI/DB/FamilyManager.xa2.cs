@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.FamilyManager of the Autodesk Revit API (the host program, which is not rebuilt): adding a shared parameter.
+// Stand-in for Autodesk.Revit.DB.FamilyManager of the Autodesk Revit API (the host program, which is not rebuilt): adding a shared parameter, setting a formula.
 namespace Autodesk.Revit.DB;
 
 public partial class FamilyManager
@@ -10,4 +10,7 @@ public partial class FamilyManager
 		parameters.Add(parameter);
 		return parameter;
 	}
+
+	/// <summary>Sets (or with null or empty text clears) the formula that gives the parameter its value.</summary>
+	public void SetFormula(FamilyParameter familyParameter, string formula) => familyParameter.Formula = formula;
 }

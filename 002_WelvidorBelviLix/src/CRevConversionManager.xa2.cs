@@ -15,6 +15,7 @@ namespace Welvidor.BelviLix
             m_warnings.Clear();
             foreach (IRevConvertable convertable in m_convertables)
             {
+                string lastTarget = null;
                 while (convertable.needsConversion())
                 {
                     CMrvVersionInfo* current = VersionNative.fromString("0.0");
@@ -22,6 +23,14 @@ namespace Welvidor.BelviLix
                     NativeModule.deleteVersionInfo(current, 1u);
                     if (to == null)
                         break;
+                    // A step that left the version where it was would be offered again.
+                    string target = to->majorRevision() + "." + to->minorRevision() + "." + to->baseRevision();
+                    if (target == lastTarget)
+                    {
+                        NativeModule.deleteVersionInfo(to, 1u);
+                        break;
+                    }
+                    lastTarget = target;
                     bool converted = convertable.convertTo(to);
                     NativeModule.deleteVersionInfo(to, 1u);
                     if (!converted)

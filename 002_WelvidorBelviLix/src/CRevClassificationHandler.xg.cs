@@ -17,7 +17,8 @@ namespace Welvidor.BelviLix
         public static bool selectSystemClassification(CRevDocument rDocument, List<int> systemClassifications, ref string classification, ref string classificationClass, ref string typeCode, ref string type, ref string abbreviation, out AdditionalErrorCodes errorCode)
         {
             errorCode = AdditionalErrorCodes.None;
-            ClassificationRoot root = activeClassificationRoot(rDocument, ClassificationType.SystemClassification);
+            // The project keeps one system classification (kind 2, where importSystemClassification puts it).
+            ClassificationRoot root = activeClassificationRoot(rDocument, 2);
             if (root == null)
             {
                 errorCode = AdditionalErrorCodes.NoActiveClassification;
@@ -100,15 +101,15 @@ namespace Welvidor.BelviLix
             return ok;
         }
 
-        private static unsafe ClassificationRoot activeClassificationRoot(CRevDocument rDocument, ClassificationType classificationType)
+        private static unsafe ClassificationRoot activeClassificationRoot(CRevDocument rDocument, int kind)
         {
-            CMrvClassification* classification = rDocument.datasetProject()->activeClassification((int)classificationType);
+            CMrvClassification* classification = rDocument.datasetProject()->classification(kind);
             return SerializeXmlBase.FromXmlString<ClassificationRoot>(classification->xml());
         }
 
         private static Classification findNationalClassification(CRevDocument rDocument, string classificationGuid, out ClassificationRoot root)
         {
-            root = activeClassificationRoot(rDocument, ClassificationType.NationalClassification);
+            root = activeClassificationRoot(rDocument, 0);
             Stack<Classification> stack = new Stack<Classification>();
             if (root?.RootClassification != null && !string.IsNullOrEmpty(classificationGuid))
                 stack.Push(root.RootClassification);

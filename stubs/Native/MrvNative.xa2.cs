@@ -77,4 +77,19 @@ internal static unsafe partial class MrvNative
     {
         return null;
     }
+
+    /// <summary>
+    /// The engine's symbol browser for a symbol group, over the window: the chosen symbol is
+    /// written to symbol; false when none is chosen (the stand-in has no symbol library to browse).
+    /// </summary>
+    internal static bool selectSymbol(CMrvProject* prj, int symbolGroup, System.IntPtr hwnd, CMcSymbolModel* symbol)
+    {
+        return false;
+    }
+
+    /// <summary>The id of a symbol model (as findSymbolModel sets it); empty for a model without one.</summary>
+    internal static string symbolId(CMcSymbolModel* symbol)
+    {
+        return symbol == null ? string.Empty : NativeHeap.Get(symbol, "id", string.Empty);
+    }
 }

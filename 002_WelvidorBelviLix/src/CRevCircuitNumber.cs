@@ -14,7 +14,7 @@ namespace Welvidor.BelviLix
 	/// <summary>
 	/// Holds no state or members.
 	/// </summary>
-	public class CRevCircuitNumber
+	public partial class CRevCircuitNumber
 	{
 		public CRevCircuitNumber()
 		{

@@ -83,23 +83,5 @@ namespace Welvidor.BelviLix
         {
             get { return new List<UserParameterDefinition>(); }
         }
-            /// <summary>
-        /// Reads the product's collar (size and length range, mm) from its model in the project;
-        /// a product without a collar keeps the values it has.
-        /// </summary>
-        public unsafe void fetchQmodelCollarData(CMrvProject* project)
-        {
-            bool adjustable;
-            double diameter, width, height, length, lengthMin, lengthMax;
-            if (!NativeMethods.productCollarData(project, this.productId, out adjustable, out diameter, out width, out height, out length, out lengthMin, out lengthMax))
-                return;
-            this.hasAdjustableCollar = adjustable;
-            this.collarDiameter = diameter;
-            this.collarWidth = width;
-            this.collarHeight = height;
-            this.collarLength = length;
-            this.collarLengthMin = lengthMin;
-            this.collarLengthMax = lengthMax;
-        }
     }
 }

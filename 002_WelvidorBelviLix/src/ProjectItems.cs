@@ -19,7 +19,7 @@ namespace Welvidor.BelviLix
   /// <summary>
   /// Base item of Revit family
   /// </summary>
-  public class CRevProjectFamilyItem : CRevProjectItem
+  public partial class CRevProjectFamilyItem : CRevProjectItem
   {
     protected Family m_family;
     protected Image m_previewImage;
@@ -106,7 +106,7 @@ namespace Welvidor.BelviLix
   /// <summary>
   /// Item of a product (match the Revit system ElementType)
   /// </summary>
-  public class CRevProjectProductItem : CRevProjectItem, IRevDocumentProduct
+  public partial class CRevProjectProductItem : CRevProjectItem, IRevDocumentProduct
   {
     protected ElementType m_type;
     protected long m_typeId;
@@ -912,7 +912,7 @@ namespace Welvidor.BelviLix
   /// <summary>
   /// Base class for revit element data
   /// </summary>
-  public class CRevSizeInfo : IRevBimData
+  public partial class CRevSizeInfo : IRevBimData
   {
     private DimensionData m_size;
 

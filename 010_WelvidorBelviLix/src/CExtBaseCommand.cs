@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix.Command;
 using Welvidor.BelviLix.Features.External;
+using Welvidor.BelviLix.Features1;
 using Welvidor.BelviLix.GUI.Utility;
 using Welvidor.BelviLix.Interfaces;
 
@@ -26,6 +27,7 @@ namespace Welvidor.BelviLix
 
             m_uiApplication = commandData.Application;
             m_uiDocument = m_uiApplication.ActiveUIDocument;
+            PluginInit.Init(m_uiApplication);
 
             CRevSilentModeMsgHandler messageHandler = new CRevSilentModeMsgHandler();
             CRevMCEnvironmentManager environmentManager = new CRevMCEnvironmentManager(m_uiDocument.Document, messageHandler);

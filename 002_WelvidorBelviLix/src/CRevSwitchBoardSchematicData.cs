@@ -174,7 +174,7 @@ namespace Welvidor.BelviLix
     /// One schematic row placed on a sheet. The symbols inside it are found by testing geometry
     /// against the row type's bounding box.
     /// </summary>
-    public class CRevSwbSchematicRow
+    public partial class CRevSwbSchematicRow
     {
         public CRevSwbSchematicRow(FamilyInstance rowFamilyInstance)
         {

@@ -372,7 +372,7 @@ namespace Welvidor.BelviLix
     /// symbols and family-based lines.
     /// </summary>
     [XmlRoot(ElementName="Assembly")]
-    public class CRevSchematicAssembly : SerializeXmlBase
+    public partial class CRevSchematicAssembly : SerializeXmlBase
     {
         CRevAssemblySymbol primaryElementValue;
         List<CRevAssemblyElement> elementsValue;

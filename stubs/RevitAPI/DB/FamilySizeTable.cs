@@ -20,7 +20,11 @@ public partial class FamilySizeTable
 
 	public int NumberOfRows => System.Math.Max(0, lines.Count - 1);
 
-	public FamilySizeTableColumn GetColumnHeader(int index) => new FamilySizeTableColumn(Header[index].Split(new[] { "##" }, System.StringSplitOptions.None)[0]);
+	public FamilySizeTableColumn GetColumnHeader(int index)
+	{
+		string[] cell = Header[index].Split(new[] { "##" }, System.StringSplitOptions.None);
+		return new FamilySizeTableColumn(cell[0], cell.Length > 1 ? cell[1] : string.Empty);
+	}
 
 	public string AsValueString(int row, int column) => lines[row + 1].Split(',')[column];
 }

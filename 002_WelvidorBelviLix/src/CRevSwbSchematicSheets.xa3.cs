@@ -37,5 +37,23 @@ namespace Welvidor.BelviLix
             }
             return sheets.OrderBy(s => s.SheetNumber).ToList();
         }
+
+        /// <summary>
+        /// Empties a circuit row: its circuit data, number and model circuit link are cleared and
+        /// its base symbol removed. False for a row that no longer exists.
+        /// </summary>
+        public static bool resetParameters(FamilyInstance rowInstance)
+        {
+            if (rowInstance == null || !rowInstance.IsValidObject)
+                return false;
+
+            using (CElementParameters pars = new CElementParameters(rowInstance))
+            {
+                foreach (string name in new[] { "GN", "PD", "IC", "N1", "N2", "N3", "N4", "GV", "GI", "GF", "LN", "RL", "RC", "O1", "O2", "O3", "O4", "MC_Model_circuit_link" })
+                    pars.resetValue(name);
+            }
+            new CRevSwbSchematicRow(rowInstance).clearBaseSymbol();
+            return true;
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace Welvidor.BelviLix
     /// <summary>
     /// Static helpers that wrap document-level Revit API calls used across the add-in.
     /// </summary>
-    public static class CRevDocumentUtil
+    public static partial class CRevDocumentUtil
     {
         /// <summary>
         /// Key names for stored settings. They are public static fields, not const, so any caller

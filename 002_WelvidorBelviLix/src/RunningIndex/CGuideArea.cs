@@ -16,7 +16,7 @@ namespace Welvidor.BelviLix.RunningIndex
     /// Describes a rectangular guide area in millimetres whose rows are used to order elements
     /// inside it.
     /// </summary>
-    public class CGuideArea
+    public partial class CGuideArea
     {
         protected CRevElement m_element;
 

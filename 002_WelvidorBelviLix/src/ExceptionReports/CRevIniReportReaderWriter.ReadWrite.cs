@@ -64,7 +64,7 @@ namespace Welvidor.BelviLix.ExceptionReports
                 {
                     data.currentOperations.Clear();
                     // Written innermost first: pushed back outermost first.
-                    foreach (string op in line.Substring(Value_Operations.Length).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Reverse())
+                    foreach (string op in Enumerable.Reverse(line.Substring(Value_Operations.Length).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)))
                         data.currentOperations.Push(op);
                 }
             }

@@ -153,7 +153,7 @@ namespace Welvidor.WPFAPI.ViewModels
                 item.IsExpanded = true;
         }
 
-        internal void RefreshViews()
+        public void RefreshViews()
         {
             NodesView?.Refresh();
             foreach (TreeItemVM node in Nodes)

@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Welvidor.BelviLix;
+using Xunit;
+
+namespace BelviLix.Tests;
+
+// What the program keeps up in a project by itself: the data conversion a command's environment runs
+// on the project (CRevMCEnvironmentManager.initProject) and the updaters that CRevDocument registers.
+[Collection("RevitHost start")]
+public class ProjectUpkeepTests
+{
+	private const string SavedVersion = "57454c56-5250-4944-c204-000000000000";
+	private const string SoundTotal = "57454c56-5250-4944-ae04-000000000000";
+	private const string SoundValue = "57454c56-5250-4944-af04-000000000000";
+
+	private static Document Open(string model)
+	{
+		string modelFile = Path.Combine(Path.GetTempPath(), "upkeep-" + Guid.NewGuid().ToString("N") + ".xml");
+		File.WriteAllText(modelFile, model);
+		return new UIApplication(new Autodesk.Revit.ApplicationServices.Application()).OpenAndActivateDocument(modelFile).Document;
+	}
+
+	private static Document OpenSavedAt(string version) => Open("<Model title='Old project'>"
+		+ "<Element id='1' class='ProjectInfo' name='Project Information'><Parameter name='Saved version' guid='" + SavedVersion + "'>" + version + "</Parameter></Element>"
+		+ "<Element id='2' class='Level' name='Level 1'/><Element id='3' class='ViewPlan' name='Level 1' level='2' viewType='FloorPlan'/>"
+		+ "<Element id='20' class='Family' name='Lamp' category='OST_LightingFixtures'/>"
+		+ "<Element id='21' class='FamilySymbol' name='Lamp 1' category='OST_LightingFixtures' family='20'>"
+		+ "<Parameter name='magi2DFilename'>lamp.dwg</Parameter><Parameter name='magi_symbolId'></Parameter></Element>"
+		+ "<Element id='30' class='Family' name='Sprinkler' category='OST_Sprinklers'/>"
+		+ "<Element id='31' class='FamilySymbol' name='Sprinkler 1' category='OST_Sprinklers' family='30'/>"
+		+ "<Element id='32' class='FamilyInstance' category='OST_Sprinklers' type='31'>"
+		+ "<Parameter name='Sound' guid='" + SoundValue + "' type='Double'>42</Parameter><Parameter name='Sound total' guid='" + SoundTotal + "' type='Double'>0</Parameter></Element>"
+		+ "<Element id='33' class='FamilyInstance' category='OST_Sprinklers' type='31'>"
+		+ "<Parameter name='Sound' guid='" + SoundValue + "' type='Double'>42</Parameter><Parameter name='Sound total' guid='" + SoundTotal + "' type='Double'>50</Parameter></Element>"
+		+ "<ActiveView id='3'/></Model>");
+
+	private static double Value(Document document, long id, string name) => document.GetElement(new ElementId(id)).LookupParameter(name).AsDouble();
+
+	private static string Text(Document document, long id, string name) => document.GetElement(new ElementId(id)).LookupParameter(name).AsString();
+
+	[Fact]
+	public void ProjectSavedByAnOlderVersionIsConvertedWhenACommandPreparesIt()
+	{
+		Document document = OpenSavedAt("2011.5");
+
+		Assert.True(new CRevMCEnvironmentManager(document, new CRevSilentModeMsgHandler()).initProject());
+
+		// 2011.11: a lighting fixture type's 2D file name becomes its symbol id.
+		Assert.Equal("lamp.dwg", Text(document, 21, "magi_symbolId"));
+		Assert.Equal("", Text(document, 21, "magi2DFilename"));
+		// 2012.11: a sprinkler's total sound level is filled from its sound value only where it was zero.
+		Assert.Equal(42.0, Value(document, 32, "Sound total"));
+		Assert.Equal(50.0, Value(document, 33, "Sound total"));
+	}
+
+	[Fact]
+	public void ProjectAlreadyAtAStepIsNotConvertedAgain()
+	{
+		Document document = OpenSavedAt("2012.11");
+
+		Assert.True(new CRevMCEnvironmentManager(document, new CRevSilentModeMsgHandler()).initProject());
+
+		Assert.Equal("lamp.dwg", Text(document, 21, "magi2DFilename"));
+		Assert.Equal("", Text(document, 21, "magi_symbolId"));
+		Assert.Equal(0.0, Value(document, 32, "Sound total"));
+	}
+}

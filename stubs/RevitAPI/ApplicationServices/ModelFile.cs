@@ -130,6 +130,9 @@ internal static partial class ModelFile
 			case ElectricalSystem electrical:
 				electrical.SystemType = Enum<ElectricalSystemType>(e, "systemType", electrical.SystemType);
 				break;
+			case MEPSystemType systemType:
+				systemType.SystemClassification = Enum<MEPSystemClassification>(e, "systemClassification", systemType.SystemClassification);
+				break;
 		}
 		if (element is MEPSystem system)
 		{

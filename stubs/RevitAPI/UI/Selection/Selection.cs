@@ -16,12 +16,16 @@ public partial class Selection
 
 	private List<ElementId> ids;
 
+	/// <summary>What the user picks, in turn: the model file's selection, which clearing or setting the selection leaves alone.</summary>
+	private readonly List<ElementId> picks;
+
 	private int picked;
 
 	internal Selection(Document document)
 	{
 		this.document = document;
 		ids = document.ModelSelection.ToList();
+		picks = ids.ToList();
 	}
 
 	public ICollection<ElementId> GetElementIds() => ids.ToList();
@@ -29,13 +33,12 @@ public partial class Selection
 	public void SetElementIds(ICollection<ElementId> elementIds)
 	{
 		ids = elementIds.ToList();
-		picked = 0;
 	}
 
-	private IEnumerable<Element> Candidates(ISelectionFilter filter) => ids.Skip(picked).Select(document.GetElement).Where(e => e != null && (filter == null || filter.AllowElement(e)));
+	private IEnumerable<Element> Candidates(ISelectionFilter filter) => picks.Skip(picked).Select(document.GetElement).Where(e => e != null && (filter == null || filter.AllowElement(e)));
 
 	/// <summary>Elements in the selected links: those selected in each linked model, placed as the link is.</summary>
-	private IEnumerable<Reference> LinkedCandidates(ISelectionFilter filter) => ids.Skip(picked).Select(document.GetElement).OfType<RevitLinkInstance>()
+	private IEnumerable<Reference> LinkedCandidates(ISelectionFilter filter) => picks.Skip(picked).Select(document.GetElement).OfType<RevitLinkInstance>()
 		.Where(link => filter == null || filter.AllowElement(link))
 		.SelectMany(link => link.GetLinkDocument().ModelSelection.Select(link.GetLinkDocument().GetElement).Where(e => e != null)
 			.Select(e => new Reference(link.Id, link.GetTotalTransform().OfPoint(Centre(e))) { LinkedElementId = e.Id }))
@@ -54,11 +57,11 @@ public partial class Selection
 		if (objectType == ObjectType.LinkedElement)
 		{
 			Reference reference = LinkedCandidates(selectionFilter).FirstOrDefault() ?? throw Cancelled(statusPrompt);
-			picked = ids.IndexOf(reference.ElementId) + 1;
+			picked = picks.IndexOf(reference.ElementId) + 1;
 			return reference;
 		}
 		Element element = Candidates(selectionFilter).FirstOrDefault() ?? throw Cancelled(statusPrompt);
-		picked = ids.IndexOf(element.Id) + 1;
+		picked = picks.IndexOf(element.Id) + 1;
 		return new Reference(element.Id, Centre(element));
 	}
 
@@ -73,7 +76,7 @@ public partial class Selection
 	public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt, IList<Reference> preSelected)
 	{
 		List<Reference> references = objectType == ObjectType.LinkedElement ? LinkedCandidates(selectionFilter).ToList() : Candidates(selectionFilter).Select(e => new Reference(e.Id, Centre(e))).ToList();
-		picked = ids.Count;
+		picked = picks.Count;
 		return references;
 	}
 

@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.UI;
+using Welvidor.BelviLix.Interop.Calculation;
+using Xunit;
+
+namespace BelviLix.Tests;
+
+// The network a duct calculation runs over: CalculationsCommon (the duct sizing, sound, pressure-drop,
+// balancing and flow-analysis commands) asks a CRevPickNetworkProvider for the whole ventilation network
+// of the picked element (the model's selection stands for the pick).
+[Collection("RevitHost start")]
+public class CalculationNetworkTests
+{
+	private const string Elements = @"
+  <Element id='311' class='Level' name='Level 1' elevation='0'/>
+  <Element id='401' class='ViewPlan' name='Level 1 - Mechanical' level='311' viewType='FloorPlan'/>
+  <Element id='500' class='Family' category='OST_MechanicalEquipment' name='AHU'/>
+  <Element id='501' class='FamilySymbol' category='OST_MechanicalEquipment' family='500' name='AHU 2000'/>
+  <Element id='510' class='Family' category='OST_DuctTerminal' name='Supply Diffuser'/>
+  <Element id='511' class='FamilySymbol' category='OST_DuctTerminal' family='510' name='600x600'/>
+  <Element id='520' class='Family' category='OST_DuctFitting' name='Round Elbow'/>
+  <Element id='521' class='FamilySymbol' category='OST_DuctFitting' family='520' name='Standard' partType='Elbow'/>
+  <Element id='600' class='DuctType' name='Round Duct' familyName='Round Duct'/>
+  <Element id='601' class='MechanicalSystemType' name='Supply Air' systemClassification='SupplyAir'/>
+  <Element id='700' class='MechanicalSystem' name='Supply Air 1' type='601' systemType='SupplyAir' baseEquipment='1001'/>
+  <Element id='1001' class='FamilyInstance' type='501' name='AHU 2000'><Location point='0,0,8'/>
+    <Connector id='1' domain='DomainHvac' origin='1,0,9' direction='1,0,0' shape='Round' radius='0.328' flowDirection='Out' flow='0.706' system='700' primary='true'/></Element>
+  <Element id='1002' class='Duct' type='600' name='Round Duct'><Location start='1,0,9' end='15,0,9'/>
+    <Connector id='0' domain='DomainHvac' origin='1,0,9' direction='-1,0,0' shape='Round' radius='0.328' system='700'/>
+    <Connector id='1' domain='DomainHvac' origin='15,0,9' direction='1,0,0' shape='Round' radius='0.328' system='700'/></Element>
+  <Element id='1003' class='FamilyInstance' type='521' name='Standard'><Location point='15,0,9'/>
+    <Connector id='1' domain='DomainHvac' origin='15,0,9' direction='-1,0,0' shape='Round' radius='0.328' system='700'/>
+    <Connector id='2' domain='DomainHvac' origin='15,0,9' direction='0,1,0' shape='Round' radius='0.328' system='700'/></Element>
+  <Element id='1004' class='Duct' type='600' name='Round Duct'><Location start='15,0,9' end='15,10,9'/>
+    <Connector id='0' domain='DomainHvac' origin='15,0,9' direction='0,-1,0' shape='Round' radius='0.328' system='700'/>
+    <Connector id='1' domain='DomainHvac' origin='15,10,9' direction='0,1,0' shape='Round' radius='0.328' system='700'/></Element>
+  <Element id='1005' class='FamilyInstance' type='511' name='600x600'><Location point='15,10,8.5'/>
+    <Connector id='1' domain='DomainHvac' origin='15,10,9' direction='0,0,1' shape='Round' radius='0.328' flowDirection='In' flow='0.706' system='700' primary='true'/></Element>
+  <Element id='1100' class='Duct' type='600' name='Round Duct'><Location start='40,0,9' end='50,0,9'/>
+    <Connector id='0' domain='DomainHvac' origin='40,0,9' direction='-1,0,0' shape='Round' radius='0.328' system='700'/>
+    <Connector id='1' domain='DomainHvac' origin='50,0,9' direction='1,0,0' shape='Round' radius='0.328' system='700'/></Element>
+  <Connection from='1001:1' to='1002:0'/>
+  <Connection from='1002:1' to='1003:1'/>
+  <Connection from='1003:2' to='1004:0'/>
+  <Connection from='1004:1' to='1005:1'/>";
+
+	private static IRevNetworProvider PickProvider(string picked)
+	{
+		string modelFile = Path.Combine(Path.GetTempPath(), "calc-net-" + Guid.NewGuid().ToString("N") + ".xml");
+		File.WriteAllText(modelFile, "<Model title='Ducts'>" + Elements + "<Selection ids='" + picked + "'/><ActiveView id='401'/></Model>");
+		UIDocument uiDocument = new UIApplication(new Autodesk.Revit.ApplicationServices.Application()).OpenAndActivateDocument(modelFile);
+		return new CRevPickNetworkProvider(uiDocument, CalculationDiscipline.Ventilation, false, false, false);
+	}
+
+	[Fact]
+	public void PickedDuctGivesItsWholeSupplyNetwork()
+	{
+		CRevNetworkNew network = null;
+
+		Assert.True(PickProvider("1004").tryGetNetwork(ref network));
+		Assert.Equal(new long[] { 1001, 1002, 1003, 1004, 1005 }, network.elementIds.Select(id => id.Value).OrderBy(v => v));
+	}
+
+	// A network of one part is no network: the calculation does not start.
+	[Fact]
+	public void LoneDuctIsNoNetwork()
+	{
+		CRevNetworkNew network = null;
+
+		Assert.False(PickProvider("1100").tryGetNetwork(ref network));
+	}
+}

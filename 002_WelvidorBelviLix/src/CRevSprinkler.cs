@@ -887,12 +887,11 @@ namespace Welvidor.BelviLix
             {
                 succeeded = oFamilyTblManager.RemoveSizeTable(oldName);
             }
-            // The temporary file is deleted whether or not the import succeeded; only a failed
-            // export makes the method return false.
+            // The temporary file is deleted whether or not the import succeeded.
             StaticUtils.deleteDiskFile(importFilePath);
 
 
-            return true;
+            return succeeded;
         }
 
         protected unsafe CRevFitting(string familyId, string productCode, string rfaName, string manufacturer, short shapeNbr, CQpd.partClassId pcId)

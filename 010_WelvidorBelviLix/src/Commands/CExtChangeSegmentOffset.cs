@@ -1,12 +1,18 @@
 using Autodesk.Revit.Attributes;
+using Welvidor.BelviLix.Features.External;
 
 namespace Welvidor.BelviLix
 {
     /// <summary>
-    /// Runs through CExtBaseCommand's default, which hands it to the engine.
+    /// The segment offset tool: 016's segment adjustment, which picks the segments through the
+    /// offset filter.
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     public class CExtChangeSegmentOffset : CExtBaseCommand
     {
+        private protected override bool performCommandTasks()
+        {
+            return new SegmentAdjustment(m_uiApplication).Do();
+        }
     }
 }

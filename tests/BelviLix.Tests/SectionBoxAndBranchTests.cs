@@ -65,20 +65,23 @@ public class SectionBoxAndBranchTests
 		Assert.Equal("{3D} Section Box (2)", new CRev3DSectionBoxDialogData(document).defaultViewName("{3D}"));
 	}
 
-	[Fact]
-	public void PickedBranchIsSplitFromItsTeeAndTrunk()
+	[Theory]
+	// Both kinds of tee are the junction to the main: the walk does not go on through them.
+	[InlineData("Pipe", "OST_PipeFitting", "DomainPiping")]
+	[InlineData("Duct", "OST_DuctFitting", "DomainHvac")]
+	public void PickedBranchIsSplitFromItsTeeAndTrunk(string curve, string fittingCategory, string domain)
 	{
 		string model = "<Model title='Branch'>"
 			+ "<Element id='1' class='Level' name='L1'/><Element id='2' class='ViewPlan' name='L1' level='1' viewType='FloorPlan'/>"
-			+ "<Element id='520' class='Family' category='OST_PipeFitting' name='Tee'/>"
-			+ "<Element id='521' class='FamilySymbol' category='OST_PipeFitting' family='520' name='Standard' partType='Tee'/>"
-			+ "<Element id='10' class='Pipe'><Location start='0,0,9' end='10,0,9'/></Element>"
-			+ "<Element id='11' class='FamilyInstance' category='OST_PipeFitting' type='521'><Location point='10,0,9'/>"
-			+ "<Connector id='1' domain='DomainPiping' origin='10,0,9' direction='-1,0,0' shape='Round' radius='0.1'/>"
-			+ "<Connector id='2' domain='DomainPiping' origin='10,0,9' direction='1,0,0' shape='Round' radius='0.1'/>"
-			+ "<Connector id='3' domain='DomainPiping' origin='10,0,9' direction='0,1,0' shape='Round' radius='0.1'/></Element>"
-			+ "<Element id='12' class='Pipe'><Location start='10,0,9' end='20,0,9'/></Element>"
-			+ "<Element id='13' class='Pipe'><Location start='10,0,9' end='10,8,9'/></Element>"
+			+ "<Element id='520' class='Family' category='" + fittingCategory + "' name='Tee'/>"
+			+ "<Element id='521' class='FamilySymbol' category='" + fittingCategory + "' family='520' name='Standard' partType='Tee'/>"
+			+ "<Element id='10' class='" + curve + "'><Location start='0,0,9' end='10,0,9'/></Element>"
+			+ "<Element id='11' class='FamilyInstance' category='" + fittingCategory + "' type='521'><Location point='10,0,9'/>"
+			+ "<Connector id='1' domain='" + domain + "' origin='10,0,9' direction='-1,0,0' shape='Round' radius='0.1'/>"
+			+ "<Connector id='2' domain='" + domain + "' origin='10,0,9' direction='1,0,0' shape='Round' radius='0.1'/>"
+			+ "<Connector id='3' domain='" + domain + "' origin='10,0,9' direction='0,1,0' shape='Round' radius='0.1'/></Element>"
+			+ "<Element id='12' class='" + curve + "'><Location start='10,0,9' end='20,0,9'/></Element>"
+			+ "<Element id='13' class='" + curve + "'><Location start='10,0,9' end='10,8,9'/></Element>"
 			+ "<Connection from='10:1' to='11:1'/><Connection from='11:2' to='12:0'/><Connection from='11:3' to='13:0'/>"
 			+ "<Selection ids='13'/><ActiveView id='2'/></Model>";
 		string modelFile = Path.Combine(Path.GetTempPath(), "branch-" + Guid.NewGuid().ToString("N") + ".xml");

@@ -67,7 +67,8 @@ namespace Welvidor.BelviLix.Interop.Calculation
                 if (!branch.ContainsKey(key))
                     branch.Add(key, el);
             }
-            int first = isPipeFittingOrNodeLink(start[0]) ? 1 : 0;
+            // A duct fitting picked first is the junction to the main too (buildDuctBranch drops it).
+            int first = isPipeFittingOrNodeLink(start[0]) || start[0].CategoryOf64() == (long)BuiltInCategory.OST_DuctFitting ? 1 : 0;
             for (int i = first; i < start.Count; i++)
                 seekBranch(new CRevElement(start[i]).endConnectors, branch, equipments);
         }

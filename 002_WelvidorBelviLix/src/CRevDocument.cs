@@ -1300,6 +1300,8 @@ namespace Welvidor.BelviLix
 				_updaterId = new UpdaterId(m_doc.Application.ActiveAddInId, _updaterGuid);
 				m_prodModelUpdater = new CRevProductionModelUpdater(_updaterId);
 				m_prodModelUpdater.registerUpdater(m_doc);
+				// It copies sizes onto taps as they are added: fittings added to the model trigger it.
+				m_prodModelUpdater.addTrigger(new ElementMulticategoryFilter(new List<BuiltInCategory> { BuiltInCategory.OST_DuctFitting, BuiltInCategory.OST_PipeFitting }), CRevUpdater.CRevChangeTypeFlag.addChange);
 			}
 			GC.KeepAlive(this);
 		}

@@ -1,11 +1,9 @@
 using System;
-using System.Diagnostics;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix.Command;
 using Welvidor.BelviLix.Features.External;
 using Welvidor.BelviLix.Features1;
-using Welvidor.BelviLix.GUI.Utility;
 using Welvidor.BelviLix.Interfaces;
 
 namespace Welvidor.BelviLix
@@ -15,6 +13,9 @@ namespace Welvidor.BelviLix
     /// runs the command's tasks and finishes the operation. The attributes are read with
     /// inheritance, since the loaders that Revit creates carry none of them.
     /// </summary>
+    // A command that names no view types of its own runs in the model views (its attributes are
+    // read with inheritance, and the view demand refuses every view that no attribute names).
+    [ARevValidViewType(ViewType.FloorPlan, ViewType.CeilingPlan, ViewType.EngineeringPlan, ViewType.AreaPlan, ViewType.Elevation, ViewType.Section, ViewType.Detail, ViewType.ThreeD)]
     public abstract class CExtBaseCommand : IExternalCommand
     {
         protected UIApplication m_uiApplication;
@@ -23,8 +24,6 @@ namespace Welvidor.BelviLix
 
         public virtual Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
-            CRevUI.Initialize(Process.GetCurrentProcess().MainWindowHandle);
-
             m_uiApplication = commandData.Application;
             m_uiDocument = m_uiApplication.ActiveUIDocument;
             PluginInit.Init(m_uiApplication);

@@ -7,9 +7,8 @@ using Xunit;
 
 namespace BelviLix.Tests;
 
-// The environment a command prepares before its tasks, from the command's attributes, which the
-// loaders that Revit creates inherit (CExtBaseCommand.Execute; its first step, the WPF dialog
-// set-up, does not run under Mono).
+// A command as Revit runs it through its loader: the environment its attributes demand (the loaders
+// inherit them), then its tasks.
 [Collection("RevitHost start")]
 public class CommandEnvironmentTests
 {
@@ -21,18 +20,19 @@ public class CommandEnvironmentTests
 	}
 
 	[Fact]
-	public void LoaderInheritsItsCommandsDatasetDemand()
+	public void LoaderRunsItsCommandWithTheDemandsOfItsAttributes()
 	{
-		Document document = Open("<Model title='No dataset'><Element id='1' class='Level' name='Level 1'/>"
+		string modelFile = Path.Combine(Path.GetTempPath(), "env-" + Guid.NewGuid().ToString("N") + ".xml");
+		File.WriteAllText(modelFile, "<Model title='No dataset'><Element id='1' class='Level' name='Level 1'/>"
 			+ "<Element id='2' class='ViewPlan' name='Level 1' level='1' viewType='FloorPlan'/><ActiveView id='2'/></Model>");
-		CRevSilentModeMsgHandler messages = new CRevSilentModeMsgHandler();
-		CRevMCEnvironmentManager environment = new CRevMCEnvironmentManager(document, messages);
-		CRevAttributeEnvDemandProvider demands = new CRevAttributeEnvDemandProvider(typeof(CExtCreateGenericDistributionBox_Loader));
+		StringWriter output = new StringWriter();
+		RevitHost.Host host = new RevitHost.Host(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelviLix.addin"), output);
 
-		Assert.True(environment.initApplication(demands));
-		Assert.True(environment.initProject());
-		Assert.False(environment.initOperation(demands));
-		Assert.Equal("Dataset is not loaded.", messages.getResult().lastResultMessage.message);
+		// Its command needs a dataset; the document has none.
+		Assert.Equal(Result.Failed, host.Run("Welvidor.BelviLix.CExtCreateGenericDistributionBox_Loader", modelFile));
+		Assert.Contains("Message: Dataset is not loaded.", output.ToString());
+		// Its command demands nothing of the document and goes to the engine's command entry.
+		Assert.Equal(Result.Succeeded, host.Run("Welvidor.BelviLix.CExtDuctToUnion_Loader", modelFile));
 	}
 
 	[Fact]

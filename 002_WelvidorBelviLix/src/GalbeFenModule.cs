@@ -82,6 +82,10 @@ namespace Welvidor.BelviLix
             {
                 return sm_activeAddIn;
             }
+            set
+            {
+                sm_activeAddIn = value;
+            }
         }
 
         private static void appViewActivated(

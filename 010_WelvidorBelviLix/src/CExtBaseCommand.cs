@@ -26,6 +26,7 @@ namespace Welvidor.BelviLix
         {
             m_uiApplication = commandData.Application;
             m_uiDocument = m_uiApplication.ActiveUIDocument;
+            BelviLixforRevit.instance.UIApp = m_uiApplication;
             PluginInit.Init(m_uiApplication);
 
             CRevSilentModeMsgHandler messageHandler = new CRevSilentModeMsgHandler();

@@ -12,7 +12,7 @@ namespace Welvidor.BelviLix
     /// Holds a product attached to equipment, with a native CAttachedProduct that this object
     /// deletes on Dispose.
     /// </summary>
-    public class CRevAttachedProduct : IRevAttachedProductInfoProvider, IDisposable
+    public partial class CRevAttachedProduct : IRevAttachedProductInfoProvider, IDisposable
     {
         protected CRevDocument m_rDoc;
         protected unsafe CMrvProject* m_sourcePrj;

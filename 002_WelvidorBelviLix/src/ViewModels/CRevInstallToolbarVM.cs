@@ -20,7 +20,7 @@ namespace Welvidor.BelviLix.ViewModels
     /// toolbar states as modes and buttons change, gates the finish button on validation, and keeps
     /// the last used modes in static fields so they outlive a single toolbar window.
     /// </summary>
-    internal class CRevInstallToolbarVM : WindowVM, IRevToolPanelsSource, IEnterLeaveHandler
+    internal partial class CRevInstallToolbarVM : WindowVM, IRevToolPanelsSource, IEnterLeaveHandler
     {
         #region Members.
         public static string vmId;

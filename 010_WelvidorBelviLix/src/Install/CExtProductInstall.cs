@@ -6,7 +6,7 @@ namespace Welvidor.BelviLix.Install
     /// <summary>
     /// Each discipline subclass must supply defaultDiscipline to pick its install context.
     /// </summary>
-    public abstract class CExtProductInstall : CExtBaseCommand
+    public abstract partial class CExtProductInstall : CExtBaseCommand
     {
         protected abstract ViewDiscipline defaultDiscipline
         {

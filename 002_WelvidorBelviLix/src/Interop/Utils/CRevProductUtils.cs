@@ -3,7 +3,7 @@ namespace Welvidor.BelviLix.Interop.Utils
 	/// <summary>
 	/// Определения свойств файлов инсталлирования продуктов + методы работы с ними
 	/// </summary>
-	public class CRevProductUtils
+	public partial class CRevProductUtils
 	{
 		public CRevProductUtils()
 		{

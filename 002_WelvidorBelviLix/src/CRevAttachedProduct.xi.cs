@@ -14,7 +14,9 @@ namespace Welvidor.BelviLix
             CRevAttachedProduct attached = new CRevAttachedProduct();
             attached.m_referenceInstance = instance;
             attached.m_rDoc = CRevDocument.get(instance.Document);
-            attached.m_productFamily = CRevProductFamily.create(CRevProduct.create(instance.Symbol));
+            CRevProduct product = CRevProduct.create(instance.Symbol);
+            product.familySymbol = instance.Symbol;
+            attached.m_productFamily = CRevProductFamily.create(product);
             return attached;
         }
 

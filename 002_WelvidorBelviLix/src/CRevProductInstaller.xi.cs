@@ -96,7 +96,8 @@ public partial class CRevProductInstaller
     }
 
     /// <summary>
-    /// A FamilyInstance of the product's symbol at the point, in a transaction of its own.
+    /// A FamilyInstance of the product's symbol at the point, in a transaction of its own; the
+    /// symbol is loaded when the product has none in the document yet.
     /// </summary>
     private FamilyInstance placeInstance(XYZ location, Level level)
     {
@@ -104,12 +105,14 @@ public partial class CRevProductInstaller
         using (Transaction transaction = new Transaction(m_document, "Install product"))
         {
             transaction.Start();
-            FamilySymbol symbol = loadProductSymbol();
+            FamilySymbol symbol = m_product.familySymbol != null && m_product.familySymbol.IsValidObject ? m_product.familySymbol : loadProductSymbol();
             if (symbol == null)
             {
                 transaction.RollBack();
                 return null;
             }
+            if (!symbol.IsActive)
+                symbol.Activate();
             instance = m_document.Create.NewFamilyInstance(location, symbol, level ?? m_instLevel ?? m_document.ActiveView.GenLevel, StructuralType.NonStructural);
             transaction.Commit();
         }

@@ -67,7 +67,9 @@ namespace Welvidor.BelviLix.Install
                 if (instance != null)
                 {
                     m_prManager.referenceInstance = new CRevProductElement(instance);
-                    family = CRevProductFamily.create(CRevProduct.create(instance.Symbol));
+                    CRevProduct product = CRevProduct.create(instance.Symbol);
+                    product.familySymbol = instance.Symbol;
+                    family = CRevProductFamily.create(product);
                 }
             }
             if (family == null || !(family.sizeData.activeVariant is CRevProduct))

@@ -39,7 +39,7 @@ namespace Welvidor.BelviLix.Install
                   userEscape = true;
                   restoreLoadedFamilySymbolOnDemand();
                   m_toolbarVM.fetchPropertiesValue(m_propManager);
-                  if (!m_prManager.load(m_product))
+                  if ((m_product.familySymbol == null || !m_product.familySymbol.IsValidObject) && !m_prManager.load(m_product))
                      break;
 
                   CRevProductInstaller installer = new CRevProductInstaller(m_uiDocument, m_product);

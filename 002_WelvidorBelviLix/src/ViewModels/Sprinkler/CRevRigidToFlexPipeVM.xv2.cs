@@ -11,29 +11,26 @@ namespace Welvidor.BelviLix.ViewModels.Sprinkler
         /// <summary>The sizes of the flexible pipe type's series; the first is chosen.</summary>
         private void createFlexPipeSizes(CRevCurveType flexPipeType)
         {
-            var items = new List<SimpleItemVM>();
-            if (flexPipeType != null)
-            {
-                foreach (int size in CRevPipeType.flexPipeSizes(flexPipeType.curveType))
-                    items.Add(new SimpleItemVM(size.ToString()));
-            }
-            flexPipeSizes = new ListCollectionView(items);
-            flexPipeSizes.MoveCurrentToFirst();
+            flexPipeSizes = itemList(flexPipeType == null ? null : CRevPipeType.flexPipeSizes(flexPipeType.curveType));
             selectedFlexPipeSize = (flexPipeSizes.CurrentItem as SimpleItemVM)?.Text1;
         }
 
         /// <summary>The lengths the series has for the size; the first is chosen.</summary>
         private void createFlexPipeLengths(CRevCurveType flexPipeType, double size)
         {
-            var items = new List<SimpleItemVM>();
-            if (flexPipeType != null)
-            {
-                foreach (float length in CRevPipeType.flexPipeLengths(flexPipeType.curveType, size))
-                    items.Add(new SimpleItemVM(length.ToString()));
-            }
-            flexPipeLengths = new ListCollectionView(items);
-            flexPipeLengths.MoveCurrentToFirst();
+            flexPipeLengths = itemList(flexPipeType == null ? null : CRevPipeType.flexPipeLengths(flexPipeType.curveType, size));
             selectedFlexPipeLength = (flexPipeLengths.CurrentItem as SimpleItemVM)?.Text1;
+        }
+
+        /// <summary>The values as a list of items, the first chosen (none for no values).</summary>
+        internal static ListCollectionView itemList<T>(IEnumerable<T> values)
+        {
+            var items = new List<SimpleItemVM>();
+            foreach (T value in values ?? new T[0])
+                items.Add(new SimpleItemVM(value.ToString()));
+            ListCollectionView list = new ListCollectionView(items);
+            list.MoveCurrentToFirst();
+            return list;
         }
 
         /// <summary>A type picked in the list becomes the selected type, which rebuilds the sizes.</summary>

@@ -11,28 +11,14 @@ namespace Welvidor.BelviLix.ViewModels.Sprinkler
         /// <summary>The sizes of the flexible pipe type's series; the first is chosen.</summary>
         private void createFlexPipeSizes(CRevCurveType flexPipeType)
         {
-            var items = new List<SimpleItemVM>();
-            if (flexPipeType != null)
-            {
-                foreach (int size in CRevPipeType.flexPipeSizes(flexPipeType.curveType))
-                    items.Add(new SimpleItemVM(size.ToString()));
-            }
-            flexPipeSizes = new ListCollectionView(items);
-            flexPipeSizes.MoveCurrentToFirst();
+            flexPipeSizes = CRevRigidToFlexPipeVM.itemList(flexPipeType == null ? null : CRevPipeType.flexPipeSizes(flexPipeType.curveType));
             selectedFlexPipeSize = (flexPipeSizes.CurrentItem as SimpleItemVM)?.Text1;
         }
 
         /// <summary>The lengths the series has for the size; the first is chosen.</summary>
         private void createFlexPipeLengths(CRevCurveType flexPipeType, double size)
         {
-            var items = new List<SimpleItemVM>();
-            if (flexPipeType != null)
-            {
-                foreach (float length in CRevPipeType.flexPipeLengths(flexPipeType.curveType, size))
-                    items.Add(new SimpleItemVM(length.ToString()));
-            }
-            flexPipeLengths = new ListCollectionView(items);
-            flexPipeLengths.MoveCurrentToFirst();
+            flexPipeLengths = CRevRigidToFlexPipeVM.itemList(flexPipeType == null ? null : CRevPipeType.flexPipeLengths(flexPipeType.curveType, size));
             selectedFlexPipeLength = (flexPipeLengths.CurrentItem as SimpleItemVM)?.Text1;
         }
 
@@ -45,14 +31,7 @@ namespace Welvidor.BelviLix.ViewModels.Sprinkler
         /// <summary>The nominal sizes of the connection pipe type's segments; the first is chosen.</summary>
         private void createConnPipeSizes(CRevCurveType connPipeType)
         {
-            var items = new List<SimpleItemVM>();
-            if (connPipeType != null)
-            {
-                foreach (double size in CRevPipeType.segmentNominalSizes(connPipeType.curveType))
-                    items.Add(new SimpleItemVM(size.ToString()));
-            }
-            connPipeSizes = new ListCollectionView(items);
-            connPipeSizes.MoveCurrentToFirst();
+            connPipeSizes = CRevRigidToFlexPipeVM.itemList(connPipeType == null ? null : CRevPipeType.segmentNominalSizes(connPipeType.curveType));
             selectedConnPipeSize = (connPipeSizes.CurrentItem as SimpleItemVM)?.Text1;
         }
 

@@ -9,7 +9,7 @@ namespace Welvidor.BelviLix
     public partial class CRevSwbSchematicRow
     {
         /// <summary>The row parameters that the row's symbols may show.</summary>
-        private static readonly string[] sm_rowTextParameters = { "GN", "PD", "IC", "N1", "N2", "N3", "N4", "GV", "GI", "GF", "LN", "RL", "RC", "O1", "O2", "O3", "O4" };
+        internal static readonly string[] sm_rowTextParameters = { "GN", "PD", "IC", "N1", "N2", "N3", "N4", "GV", "GI", "GF", "LN", "RL", "RC", "O1", "O2", "O3", "O4" };
 
         /// <summary>
         /// Copies the row's circuit data into its symbols: each symbol parameter named as a row

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 
@@ -6,8 +7,8 @@ namespace Welvidor.BelviLix
 {
     public partial class CRevSwbSchematicSheets
     {
-        /// <summary>The row parameters that make up a row's circuit data.</summary>
-        private static readonly string[] sm_rowDataParameters = { "GN", "PD", "IC", "N1", "N2", "N3", "N4", "GV", "GI", "GF", "LN", "RL", "RC", "O1", "O2", "O3", "O4", "MC_Model_circuit_link" };
+        /// <summary>The row parameters that make up a row's circuit data: those its symbols show and the model circuit link.</summary>
+        private static readonly string[] sm_rowDataParameters = CRevSwbSchematicRow.sm_rowTextParameters.Concat(new[] { "MC_Model_circuit_link" }).ToArray();
 
         /// <summary>
         /// Inserts the circuits as new rows at startRow (0-based, over the panel's model sheets

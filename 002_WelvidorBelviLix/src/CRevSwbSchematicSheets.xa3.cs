@@ -49,7 +49,7 @@ namespace Welvidor.BelviLix
 
             using (CElementParameters pars = new CElementParameters(rowInstance))
             {
-                foreach (string name in new[] { "GN", "PD", "IC", "N1", "N2", "N3", "N4", "GV", "GI", "GF", "LN", "RL", "RC", "O1", "O2", "O3", "O4", "MC_Model_circuit_link" })
+                foreach (string name in sm_rowDataParameters)
                     pars.resetValue(name);
             }
             new CRevSwbSchematicRow(rowInstance).clearBaseSymbol();

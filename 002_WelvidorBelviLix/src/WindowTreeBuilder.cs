@@ -10,11 +10,6 @@ namespace Welvidor.BelviLix
     /// </summary>
     public class WindowTreeBuilder
     {
-        private delegate bool EnumWindowsProc(IntPtr hwnd, IntPtr lParam);
-
-        [DllImport("user32.dll")]
-        private static extern bool EnumChildWindows(IntPtr hwndParent, EnumWindowsProc callback, IntPtr lParam);
-
         [DllImport("user32.dll")]
         private static extern IntPtr GetParent(IntPtr hwnd);
 
@@ -45,13 +40,13 @@ namespace Welvidor.BelviLix
 
         private void addChildren(WindowTreeNode node)
         {
-            EnumChildWindows(node.Hwnd, (hwnd, lParam) =>
+            UserDefinedWin32Functions.EnumChildWindows(node.Hwnd, (hwnd, lParam) =>
             {
                 // EnumChildWindows visits all descendants; only the direct children are taken
                 // here, the rest come with their own parents.
                 if (GetParent(hwnd) == node.Hwnd)
                     node.Nodes.Add(createNode(hwnd));
-                return true;
+                return 1;
             }, IntPtr.Zero);
             foreach (WindowTreeNode child in node.Nodes)
                 addChildren(child);

@@ -14,6 +14,17 @@ namespace Welvidor.BelviLix
         /// </summary>
         public bool addSharedParameters(ICollection<CSharedParamId> paramIds, BuiltInCategory cat, int partClassId)
         {
+            bool changed = false;
+            return addMissingSharedParameters(paramIds, ref changed);
+        }
+
+        /// <summary>
+        /// Adds the shared parameters the open family lacks (as instance parameters) in one
+        /// transaction; changed tells whether any was added. False, with nothing added, when a
+        /// parameter has no definition.
+        /// </summary>
+        private bool addMissingSharedParameters(ICollection<CSharedParamId> paramIds, ref bool changed)
+        {
             CParamDefs defs = CParamDefs.instance(m_document.Application);
             FamilyManager manager = m_familyDocument.FamilyManager;
             using (Transaction transaction = new Transaction(m_familyDocument, "Add shared parameters"))
@@ -28,8 +39,10 @@ namespace Welvidor.BelviLix
                         transaction.RollBack();
                         return false;
                     }
-                    if (manager.get_Parameter(definition.guid) == null)
-                        manager.AddParameter(external, FBuiltInParameterGroup.GetId("PG_GENERAL"), true);
+                    if (manager.get_Parameter(definition.guid) != null)
+                        continue;
+                    manager.AddParameter(external, FBuiltInParameterGroup.GetId("PG_GENERAL"), true);
+                    changed = true;
                 }
                 transaction.Commit();
             }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Welvidor.RevitAPI.Element;
-using Welvidor.RevitAPI.Unit.ForgeSupport;
 using Welvidor.RevitCommonUtils;
 
 namespace Welvidor.BelviLix
@@ -39,28 +38,11 @@ namespace Welvidor.BelviLix
             if (!canEditFamily(family))
                 return false;
 
-            CParamDefs defs = CParamDefs.instance(document.Application);
             CRevFamilyDocument familyDocument = new CRevFamilyDocument(family);
-            FamilyManager manager = familyDocument.document.FamilyManager;
-            using (Transaction transaction = new Transaction(familyDocument.document, "Add shared parameters"))
+            if (!familyDocument.addMissingSharedParameters(paramIds, ref changed))
             {
-                transaction.Start();
-                foreach (CSharedParamId id in paramIds)
-                {
-                    CSharedParamDef definition = defs.definition(id);
-                    ExternalDefinition external = definition?.externalDefinition;
-                    if (external == null)
-                    {
-                        transaction.RollBack();
-                        familyDocument.close();
-                        return false;
-                    }
-                    if (manager.get_Parameter(definition.guid) != null)
-                        continue;
-                    manager.AddParameter(external, FBuiltInParameterGroup.GetId("PG_GENERAL"), true);
-                    changed = true;
-                }
-                transaction.Commit();
+                familyDocument.close();
+                return false;
             }
             if (!changed)
             {

@@ -134,7 +134,7 @@ namespace Welvidor.BelviLix
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool initOperation(IRevEnvironmentDemandProvider demandProvider)
 		{
-			m_RevitCulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
+			setLanguage();
 
 			foreach (IRevEnvironmentDemand demand in demandProvider.environmentDemands)
 			{

@@ -177,9 +177,7 @@ internal static partial class ModelFile
 				if (!e.Elements("Connector").Any() && curve.Location is LocationCurve lc)
 				{
 					Domain domain = curve is Pipe ? Domain.DomainPiping : curve is Duct ? Domain.DomainHvac : curve is Wire ? Domain.DomainElectrical : Domain.DomainCableTrayConduit;
-					XYZ a = lc.Curve.GetEndPoint(0), b = lc.Curve.GetEndPoint(1), d = (b - a).Normalize();
-					MEPCurve.AddEnd(curve, 0, a, -d, domain);
-					MEPCurve.AddEnd(curve, 1, b, d, domain);
+					MEPCurve.AddEnds(curve, lc.Curve.GetEndPoint(0), lc.Curve.GetEndPoint(1), domain);
 				}
 				break;
 			case FamilyInstance instance:

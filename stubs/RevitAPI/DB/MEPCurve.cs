@@ -32,13 +32,19 @@ public partial class MEPCurve : HostObject
 	{
 		T curve = new T { TypeId = typeId, LevelId = levelId, Category = document.GetCategory(category), Location = new LocationCurve(Line.CreateBound(start, end)) };
 		curve.Name = (document.GetElement(typeId) as ElementType)?.Name ?? string.Empty;
-		XYZ direction = (end - start).Normalize();
-		AddEnd(curve, 0, start, -direction, domain);
-		AddEnd(curve, 1, end, direction, domain);
+		AddEnds(curve, start, end, domain);
 		return document.AddElement(curve);
 	}
 
-	internal static void AddEnd(MEPCurve curve, int id, XYZ origin, XYZ direction, Domain domain)
+	/// <summary>The two end connectors of a straight run, pointing outwards.</summary>
+	internal static void AddEnds(MEPCurve curve, XYZ start, XYZ end, Domain domain)
+	{
+		XYZ direction = (end - start).Normalize();
+		AddEnd(curve, 0, start, -direction, domain);
+		AddEnd(curve, 1, end, direction, domain);
+	}
+
+	private static void AddEnd(MEPCurve curve, int id, XYZ origin, XYZ direction, Domain domain)
 	{
 		Connector connector = curve.ConnectorManager.Add(id);
 		connector.Domain = domain;

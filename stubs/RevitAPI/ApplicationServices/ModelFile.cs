@@ -224,11 +224,10 @@ internal static partial class ModelFile
 		cs.Origin = Xyz((string)c.Attribute("origin") ?? "0,0,0");
 		if (c.Attribute("direction") != null)
 		{
-			XYZ z = Xyz((string)c.Attribute("direction")).Normalize();
-			XYZ x = (Math.Abs(z.Z) < 0.9 ? XYZ.BasisZ : XYZ.BasisX).CrossProduct(z).Normalize();
-			cs.BasisZ = z;
-			cs.BasisX = x;
-			cs.BasisY = z.CrossProduct(x);
+			Plane plane = Plane.CreateByNormalAndOrigin(Xyz((string)c.Attribute("direction")), cs.Origin);
+			cs.BasisZ = plane.Normal;
+			cs.BasisX = plane.XVec;
+			cs.BasisY = plane.YVec;
 		}
 		connector.CoordinateSystem = cs;
 		connector.Domain = Enum<Domain>(c, "domain", connector.Domain);

@@ -46,20 +46,25 @@ public class Host
 		}).ToList();
 	}
 
+	/// <summary>An add-in assembly, named relative to the manifest.</summary>
+	private Assembly LoadAssembly(string assemblyName)
+	{
+		string assemblyPath = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(manifestPath)), assemblyName);
+		return System.Reflection.Assembly.LoadFrom(assemblyPath);
+	}
+
 	public Type LoadType(AddinEntry entry)
 	{
-		string assemblyPath = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(manifestPath)), entry.Assembly);
-		Assembly assembly = System.Reflection.Assembly.LoadFrom(assemblyPath);
+		Assembly assembly = LoadAssembly(entry.Assembly);
 		return assembly.GetType(entry.FullClassName, throwOnError: true);
 	}
 
 	/// <summary>A class of any add-in assembly the manifest names.</summary>
 	public Type FindType(string fullClassName)
 	{
-		string directory = Path.GetDirectoryName(Path.GetFullPath(manifestPath));
 		foreach (string assemblyName in Entries.Select(e => e.Assembly).Distinct())
 		{
-			Type type = System.Reflection.Assembly.LoadFrom(Path.Combine(directory, assemblyName)).GetType(fullClassName);
+			Type type = LoadAssembly(assemblyName).GetType(fullClassName);
 			if (type != null)
 			{
 				return type;

@@ -185,7 +185,7 @@ internal static partial class ModelFile
 				PartType partType = symbol?.partType ?? PartType.Undefined;
 				if (e.Elements("Connector").Any() || symbol?.connectorTemplates.Count > 0 || partType != PartType.Undefined)
 				{
-					instance.MEPModel = partType == PartType.Undefined ? new MEPModel(instance) : new MechanicalFitting(instance, partType);
+					instance.MEPModel = MEPModel.For(instance, partType);
 					manager = instance.MEPModel.ConnectorManager;
 				}
 				symbol?.Family?.AddInstanceParameters(instance);

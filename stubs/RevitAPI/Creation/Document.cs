@@ -43,7 +43,7 @@ public partial class Document
 		symbol.Family?.AddInstanceParameters(instance);
 		if (symbol.connectorTemplates.Count > 0 || symbol.partType != PartType.Undefined)
 		{
-			instance.MEPModel = symbol.partType == PartType.Undefined ? new MEPModel(instance) : new MechanicalFitting(instance, symbol.partType);
+			instance.MEPModel = MEPModel.For(instance, symbol.partType);
 			CopyConnectors(instance, symbol);
 		}
 		return document.AddElement(instance);

@@ -15,6 +15,9 @@ public partial class MEPModel
 
 	public ConnectorManager ConnectorManager { get; }
 
+	/// <summary>The MEP side of an instance of a type of that part type: a fitting's when it has one.</summary>
+	internal static MEPModel For(FamilyInstance instance, PartType partType) => partType == PartType.Undefined ? new MEPModel(instance) : new MechanicalFitting(instance, partType);
+
 	public ISet<ElectricalSystem> GetElectricalSystems() => new HashSet<ElectricalSystem>(ConnectorManager.connectors.Select(c => c.MEPSystem).OfType<ElectricalSystem>());
 
 	public ISet<ElectricalSystem> GetAssignedElectricalSystems() => GetElectricalSystems();

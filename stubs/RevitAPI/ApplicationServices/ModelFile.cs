@@ -177,9 +177,7 @@ internal static partial class ModelFile
 				if (!e.Elements("Connector").Any() && curve.Location is LocationCurve lc)
 				{
 					Domain domain = curve is Pipe ? Domain.DomainPiping : curve is Duct ? Domain.DomainHvac : curve is Wire ? Domain.DomainElectrical : Domain.DomainCableTrayConduit;
-					XYZ a = lc.Curve.GetEndPoint(0), b = lc.Curve.GetEndPoint(1), d = (b - a).Normalize();
-					MEPCurve.AddEnd(curve, 0, a, -d, domain);
-					MEPCurve.AddEnd(curve, 1, b, d, domain);
+					MEPCurve.AddEnds(curve, lc.Curve.GetEndPoint(0), lc.Curve.GetEndPoint(1), domain);
 				}
 				break;
 			case FamilyInstance instance:
@@ -187,7 +185,7 @@ internal static partial class ModelFile
 				PartType partType = symbol?.partType ?? PartType.Undefined;
 				if (e.Elements("Connector").Any() || symbol?.connectorTemplates.Count > 0 || partType != PartType.Undefined)
 				{
-					instance.MEPModel = partType == PartType.Undefined ? new MEPModel(instance) : new MechanicalFitting(instance, partType);
+					instance.MEPModel = MEPModel.For(instance, partType);
 					manager = instance.MEPModel.ConnectorManager;
 				}
 				symbol?.Family?.AddInstanceParameters(instance);
@@ -226,11 +224,10 @@ internal static partial class ModelFile
 		cs.Origin = Xyz((string)c.Attribute("origin") ?? "0,0,0");
 		if (c.Attribute("direction") != null)
 		{
-			XYZ z = Xyz((string)c.Attribute("direction")).Normalize();
-			XYZ x = (Math.Abs(z.Z) < 0.9 ? XYZ.BasisZ : XYZ.BasisX).CrossProduct(z).Normalize();
-			cs.BasisZ = z;
-			cs.BasisX = x;
-			cs.BasisY = z.CrossProduct(x);
+			Plane plane = Plane.CreateByNormalAndOrigin(Xyz((string)c.Attribute("direction")), cs.Origin);
+			cs.BasisZ = plane.Normal;
+			cs.BasisX = plane.XVec;
+			cs.BasisY = plane.YVec;
 		}
 		connector.CoordinateSystem = cs;
 		connector.Domain = Enum<Domain>(c, "domain", connector.Domain);

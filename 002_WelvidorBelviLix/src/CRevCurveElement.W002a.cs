@@ -100,11 +100,6 @@ namespace Welvidor.BelviLix
             return locationRotate(calculateAngleForRotateToFixRoundBranchCreation(referenceConnector));
         }
 
-        /// <summary>Turns this piece about its own axis so its profile normal lines up with the main connector's.</summary>
-        protected bool rotateNormal(CRevConnector mainCurveConn)
-        {
-            return locationRotate(calculateAngleForRotateToFixRoundBranchCreation(mainCurveConn));
-        }
         /// <summary>
         /// Joins this branch to the two main pieces with a tee at the branch's own angle (no
         /// turning to the main run, unlike connectWithTeeBranch). Null when the tee family can't

@@ -4427,7 +4427,7 @@ namespace Welvidor.BelviLix
             // afterwards.
             retainedConnectors = disconnect();
 
-            rotateNormal(mainCurveConn);
+            rotateToFixRoundBranchCreation(mainCurveConn);
 
 
             tmpDim = tmpCurveConn.size;

@@ -118,8 +118,7 @@ namespace Welvidor.BelviLix
 				points = routeVertices(options, startPoint, endPoint);
 			}
 			ElementId viewId = options.viewId != null && options.viewId != ElementId.InvalidElementId ? options.viewId : m_uiDocument.ActiveView.Id;
-			WiringType wiringType = options.wiringType == CRevWiringType.Arc ? WiringType.Arc : WiringType.Chamfer;
-			Wire created = Wire.Create(m_document, options.wireTypeId, viewId, wiringType, points, null, null);
+			Wire created = Wire.Create(m_document, options.wireTypeId, viewId, options.revitWiringType, points, null, null);
 			if (created == null)
 				return WireStatus.Error;
 			wire = new CRevWire(created);

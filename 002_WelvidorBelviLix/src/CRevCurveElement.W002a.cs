@@ -50,7 +50,12 @@ namespace Welvidor.BelviLix
         /// <summary>Like connectWithTap(branchCurve), then gives the tap the family symbol given.</summary>
         public CRevProductElement connectWithTap(CRevCurveElement branchCurve, FamilySymbol tapSymbol)
         {
-            CRevProductElement tap = connectWithTap(branchCurve);
+            return withTapSymbol(connectWithTap(branchCurve), tapSymbol);
+        }
+
+        /// <summary>Gives the tap (when there is one) the family symbol given.</summary>
+        CRevProductElement withTapSymbol(CRevProductElement tap, FamilySymbol tapSymbol)
+        {
             if (tap != null && tapSymbol != null && tap.ApiElement.GetTypeId() != tapSymbol.Id)
             {
                 tap.ApiElement.ChangeTypeId(tapSymbol.Id);

@@ -10,7 +10,12 @@ namespace Welvidor.BelviLix
         /// </summary>
         public CRevProductElement connectWithTap(CRevCurveElement branchCurve, FamilySymbol tapSymbol, XYZ handOrientation, XYZ facingOrientation)
         {
-            CRevProductElement tap = connectWithTap(branchCurve, tapSymbol);
+            return turnTap(connectWithTap(branchCurve, tapSymbol), handOrientation, facingOrientation);
+        }
+
+        /// <summary>Turns the tap (when there is one) the way a tap it replaces was turned.</summary>
+        CRevProductElement turnTap(CRevProductElement tap, XYZ handOrientation, XYZ facingOrientation)
+        {
             if (tap?.ApiElement is FamilyInstance instance)
             {
                 bool flipped = false;

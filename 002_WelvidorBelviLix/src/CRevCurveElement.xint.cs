@@ -13,20 +13,7 @@ namespace Welvidor.BelviLix
         {
             if (curveType == null || branchElement == null || branchElement.endConnectors.size == 0)
                 return null;
-            CRevProductElement tap = connectWithTap(branchElement.endConnectors.connectorAt(0));
-            if (tap == null)
-                return null;
-            if (tapSymbol != null && tap.ApiElement.GetTypeId() != tapSymbol.Id)
-                tap.ApiElement.ChangeTypeId(tapSymbol.Id);
-            if (tap.ApiElement is FamilyInstance instance)
-            {
-                if (handOrientation != null && instance.CanFlipHand && instance.HandOrientation.DotProduct(handOrientation) < 0)
-                    instance.flipHand();
-                if (facingOrientation != null && instance.CanFlipFacing && instance.FacingOrientation.DotProduct(facingOrientation) < 0)
-                    instance.flipFacing();
-            }
-            OwnerDocument.Regenerate();
-            return tap;
+            return turnTap(withTapSymbol(connectWithTap(branchElement.endConnectors.connectorAt(0)), tapSymbol), handOrientation, facingOrientation);
         }
     }
 }

@@ -110,18 +110,9 @@ namespace Welvidor.BelviLix
         private static Classification findNationalClassification(CRevDocument rDocument, string classificationGuid, out ClassificationRoot root)
         {
             root = activeClassificationRoot(rDocument, 0);
-            Stack<Classification> stack = new Stack<Classification>();
-            if (root?.RootClassification != null && !string.IsNullOrEmpty(classificationGuid))
-                stack.Push(root.RootClassification);
-            while (stack.Count > 0)
-            {
-                Classification item = stack.Pop();
-                if (item.Guid == classificationGuid)
-                    return item;
-                foreach (Classification child in item.Classifications)
-                    stack.Push(child);
-            }
-            return null;
+            if (root == null || string.IsNullOrEmpty(classificationGuid))
+                return null;
+            return root.AllItems().FirstOrDefault(item => item.Guid == classificationGuid);
         }
     }
 }

@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Linq;
 using Welvidor.BelviLix.Common.Data.Serialization;
 
 namespace Welvidor.BelviLix
@@ -15,19 +15,10 @@ namespace Welvidor.BelviLix
                 return null;
             string guid = classificationGuid->ToString();
             ClassificationRoot root = SerializeXmlBase.FromXmlString<ClassificationRoot>(activeClassification->xml());
-            if (root == null || root.RootClassification == null || string.IsNullOrEmpty(guid))
+            if (root == null || string.IsNullOrEmpty(guid))
                 return null;
-            Stack<Classification> stack = new Stack<Classification>();
-            stack.Push(root.RootClassification);
-            while (stack.Count > 0)
-            {
-                Classification item = stack.Pop();
-                if (item.Guid == guid)
-                    return partClass == 0 || item.PartClasses.Contains(partClass) ? activeClassification->item(guid) : null;
-                foreach (Classification child in item.Classifications)
-                    stack.Push(child);
-            }
-            return null;
+            Classification item = root.AllItems().FirstOrDefault(c => c.Guid == guid);
+            return item != null && (partClass == 0 || item.PartClasses.Contains(partClass)) ? activeClassification->item(guid) : null;
         }
 
         /// <summary>The entry as the project's national classification holds it.</summary>

@@ -56,7 +56,7 @@ public class ClassificationRoot : SerializeXmlBase
         return guid;
     }
 
-    private IEnumerable<Classification> AllItems()
+    public IEnumerable<Classification> AllItems()
     {
         Stack<Classification> stack = new Stack<Classification>();
         if (RootClassification != null)

@@ -50,7 +50,12 @@ namespace Welvidor.BelviLix
         /// <summary>Like connectWithTap(branchCurve), then gives the tap the family symbol given.</summary>
         public CRevProductElement connectWithTap(CRevCurveElement branchCurve, FamilySymbol tapSymbol)
         {
-            CRevProductElement tap = connectWithTap(branchCurve);
+            return withTapSymbol(connectWithTap(branchCurve), tapSymbol);
+        }
+
+        /// <summary>Gives the tap (when there is one) the family symbol given.</summary>
+        CRevProductElement withTapSymbol(CRevProductElement tap, FamilySymbol tapSymbol)
+        {
             if (tap != null && tapSymbol != null && tap.ApiElement.GetTypeId() != tapSymbol.Id)
             {
                 tap.ApiElement.ChangeTypeId(tapSymbol.Id);
@@ -100,11 +105,6 @@ namespace Welvidor.BelviLix
             return locationRotate(calculateAngleForRotateToFixRoundBranchCreation(referenceConnector));
         }
 
-        /// <summary>Turns this piece about its own axis so its profile normal lines up with the main connector's.</summary>
-        protected bool rotateNormal(CRevConnector mainCurveConn)
-        {
-            return locationRotate(calculateAngleForRotateToFixRoundBranchCreation(mainCurveConn));
-        }
         /// <summary>
         /// Joins this branch to the two main pieces with a tee at the branch's own angle (no
         /// turning to the main run, unlike connectWithTeeBranch). Null when the tee family can't

@@ -6,6 +6,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
+using Welvidor.RevitAPI.Geometry;
 using RevitElement = Autodesk.Revit.DB.Element;
 using RevitFamily = Autodesk.Revit.DB.Family;
 using RevitFamilySymbol = Autodesk.Revit.DB.FamilySymbol;
@@ -80,8 +81,7 @@ public static partial class ElementIter
 			if (!isInstance(e))
 				continue;
 			BoundingBoxXYZ box = e.get_BoundingBox(null);
-			if (box != null && box.Min.X <= point.X && point.X <= box.Max.X && box.Min.Y <= point.Y && point.Y <= box.Max.Y
-				&& box.Min.Z <= point.Z && point.Z <= box.Max.Z)
+			if (box != null && new BoundingBox(box).IsPointInBoundingBox(point))
 				result.Add(e);
 		}
 		return result;
@@ -91,11 +91,11 @@ public static partial class ElementIter
 	public static List<RevitElement> ElementInstancesIntersecting(Document doc, BoundingBoxXYZ box, BuiltInCategory category)
 	{
 		var result = new List<RevitElement>();
+		var area = new BoundingBox(box);
 		foreach (RevitElement e in ElementInstances(doc, category))
 		{
 			BoundingBoxXYZ b = e.get_BoundingBox(null);
-			if (b != null && b.Min.X <= box.Max.X && box.Min.X <= b.Max.X && b.Min.Y <= box.Max.Y && box.Min.Y <= b.Max.Y
-				&& b.Min.Z <= box.Max.Z && box.Min.Z <= b.Max.Z)
+			if (b != null && new BoundingBox(b).Intersects(area))
 				result.Add(e);
 		}
 		return result;
@@ -110,11 +110,10 @@ public static partial class ElementIter
 			BoundingBoxXYZ b = e.get_BoundingBox(null);
 			if (b == null)
 				continue;
+			var elementBox = new BoundingBox(b);
 			foreach (Curve c in curves)
 			{
-				XYZ p0 = c.GetEndPoint(0), p1 = c.GetEndPoint(1);
-				if (Math.Min(p0.X, p1.X) <= b.Max.X && b.Min.X <= Math.Max(p0.X, p1.X) && Math.Min(p0.Y, p1.Y) <= b.Max.Y
-					&& b.Min.Y <= Math.Max(p0.Y, p1.Y) && Math.Min(p0.Z, p1.Z) <= b.Max.Z && b.Min.Z <= Math.Max(p0.Z, p1.Z))
+				if (elementBox.Intersects(new BoundingBox(c.GetEndPoint(0), c.GetEndPoint(1))))
 				{
 					result.Add(e);
 					break;

@@ -98,15 +98,7 @@ public partial class CElementParameters : IDisposable
 	{
 		Parameter from = key.Find(source);
 		Parameter to = key.Find(element);
-		if (from == null || to == null || to.IsReadOnly || !from.HasValue)
-			return false;
-		switch (from.StorageType)
-		{
-			case StorageType.Double: return to.Set(from.AsDouble());
-			case StorageType.Integer: return to.Set(from.AsInteger());
-			case StorageType.ElementId: return to.Set(from.AsElementId());
-			default: return to.Set(from.AsString() ?? string.Empty);
-		}
+		return from != null && to != null && new CParameter(to).copyValueFrom(new CParameter(from));
 	}
 
 	/// <summary>Empties the parameter (no text, zero, no element).</summary>

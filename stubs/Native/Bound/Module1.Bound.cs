@@ -256,7 +256,7 @@ internal unsafe partial class Module1
 
     internal static Welvidor.RevitAPI.Geometry.BoundingBox getSolidsBoundingBox(List<Autodesk.Revit.DB.Solid> solids, Autodesk.Revit.DB.Transform transform)
     {
-        Autodesk.Revit.DB.XYZ min = null, max = null;
+        Welvidor.RevitAPI.Geometry.BoundingBox box = null;
         foreach (var solid in solids)
         {
             var bb = solid.GetBoundingBox();
@@ -264,11 +264,11 @@ internal unsafe partial class Module1
             {
                 var p = bb.Transform.OfPoint(local);
                 if (transform != null) p = transform.OfPoint(p);
-                min = min == null ? p : new Autodesk.Revit.DB.XYZ(Math.Min(min.X, p.X), Math.Min(min.Y, p.Y), Math.Min(min.Z, p.Z));
-                max = max == null ? p : new Autodesk.Revit.DB.XYZ(Math.Max(max.X, p.X), Math.Max(max.Y, p.Y), Math.Max(max.Z, p.Z));
+                if (box == null) box = new Welvidor.RevitAPI.Geometry.BoundingBox(p);
+                else box.Add(p);
             }
         }
-        return min == null ? null : new Welvidor.RevitAPI.Geometry.BoundingBox(min, max);
+        return box;
     }
 
     internal static bool isValidSolid(Autodesk.Revit.DB.Solid solid)

@@ -81,7 +81,7 @@ public static partial class StaticUtils
 	/// <summary>The connector data of the family, read from a placed instance of one of its types; null when none is placed.</summary>
 	public static CConnectorInfoArray familyConnectorData(Family family)
 	{
-		FamilyInstance instance = new FilteredElementCollector(family.Document).ToElements().OfType<FamilyInstance>()
+		FamilyInstance instance = Welvidor.RevitAPI.Element.ElementIterGeneric.Elements<FamilyInstance>(family.Document)
 			.FirstOrDefault(i => i.Symbol?.Family?.Id == family.Id && i.MEPModel?.ConnectorManager != null);
 		if (instance == null)
 			return null;

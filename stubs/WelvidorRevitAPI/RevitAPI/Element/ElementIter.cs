@@ -138,7 +138,7 @@ public static partial class ElementIter
 	/// <summary>Element types of a category.</summary>
 	public static List<ElementType> ElementTypes(Document doc, BuiltInCategory category)
 	{
-		return all(doc).OfType<ElementType>().Where(e => isOf(e, category)).ToList();
+		return ElementIterGeneric.ElementTypes<ElementType>(doc, category);
 	}
 
 	/// <summary>Element types of a category with the given name.</summary>
@@ -196,17 +196,17 @@ public static partial class ElementIter
 
 	public static List<PipingSystem> PipingSystems(Document doc)
 	{
-		return all(doc).OfType<PipingSystem>().ToList();
+		return ElementIterGeneric.Elements<PipingSystem>(doc);
 	}
 
 	public static List<RevitMechanicalSystem> MechanicalSystems(Document doc)
 	{
-		return all(doc).OfType<RevitMechanicalSystem>().ToList();
+		return ElementIterGeneric.Elements<RevitMechanicalSystem>(doc);
 	}
 
 	public static List<MechanicalSystemType> MechanicalSystemTypes(Document doc)
 	{
-		return all(doc).OfType<MechanicalSystemType>().ToList();
+		return ElementIterGeneric.Elements<MechanicalSystemType>(doc);
 	}
 
 	public static List<PipingSystemType> PipingSystemTypes(Document doc, MEPSystemClassification classification)

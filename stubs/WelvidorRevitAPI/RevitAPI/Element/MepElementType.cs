@@ -35,7 +35,7 @@ public partial class MepElementType
 	{
 		get
 		{
-			FamilyInstance instance = new FilteredElementCollector(TypeElement.Document).ToElements().OfType<FamilyInstance>()
+			FamilyInstance instance = ElementIterGeneric.Elements<FamilyInstance>(TypeElement.Document)
 				.FirstOrDefault(i => i.GetTypeId() == TypeElement.Id);
 			Connector first = instance?.MEPModel?.ConnectorManager?.Connectors.Cast<Connector>().OrderBy(c => c.Id).FirstOrDefault();
 			return first?.Shape ?? ConnectorProfileType.Invalid;

@@ -5,6 +5,6 @@ internal static partial class ModuleUnits
 {
     internal static XYZ CSH(XYZ point_ft)
     {
-        return point_ft * 304.8;
+        return Welvidor.RevitCommonUtils.UnitExtensions.asMM(point_ft);
     }
 }

@@ -127,22 +127,22 @@ internal unsafe partial class Module1
 
     internal static bool azch(Autodesk.Revit.DB.XYZ v)
     {
-        return v != null && !v.IsZeroLength();
+        return Welvidor.RevitAPI.Geometry.GeomUtils.hasLength(v);
     }
 
     internal static Autodesk.Revit.DB.XYZ azce(Autodesk.Revit.DB.XYZ mm)
     {
-        return mm / 304.8;
+        return Welvidor.RevitCommonUtils.UnitExtensions.mm2ft(mm);
     }
 
     internal static Autodesk.Revit.DB.XYZ azcd(Autodesk.Revit.DB.XYZ ft)
     {
-        return ft * 304.8;
+        return Welvidor.RevitCommonUtils.UnitExtensions.asMM(ft);
     }
 
     internal static Autodesk.Revit.DB.XYZ ayym(Autodesk.Revit.DB.XYZ mm)
     {
-        return mm / 304.8;
+        return Welvidor.RevitCommonUtils.UnitExtensions.mm2ft(mm);
     }
 
     internal static List<Autodesk.Revit.DB.PlanarFace> azmt(List<Autodesk.Revit.DB.Face> faces)
@@ -246,7 +246,7 @@ internal unsafe partial class Module1
 
     internal static Autodesk.Revit.DB.XYZ RevitUnitsToMM(Autodesk.Revit.DB.XYZ ft)
     {
-        return ft * 304.8;
+        return Welvidor.RevitCommonUtils.UnitExtensions.asMM(ft);
     }
 
     internal static Autodesk.Revit.DB.XYZ azcn(Autodesk.Revit.DB.XYZ point, Autodesk.Revit.DB.XYZ planeOrigin, Autodesk.Revit.DB.XYZ planeNormal)

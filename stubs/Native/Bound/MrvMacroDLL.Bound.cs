@@ -8,7 +8,7 @@ internal static unsafe partial class MrvMacroDLL
 {
     internal static bool ISVALIDVECTOR(Autodesk.Revit.DB.XYZ v)
     {
-        return v != null && !v.IsZeroLength();
+        return Welvidor.RevitAPI.Geometry.GeomUtils.hasLength(v);
     }
 
     internal static bool ISPARALLEL(Autodesk.Revit.DB.XYZ a, Autodesk.Revit.DB.XYZ b)

@@ -5,10 +5,8 @@ namespace Welvidor.RevitAPI.Geometry;
 
 public static partial class GeomUtils
 {
-	private const double MillimetresPerFoot = 304.8;
-
 	/// <summary>The point (in feet) in millimetres.</summary>
-	public static XYZ toMm(XYZ p) => p * MillimetresPerFoot;
+	public static XYZ toMm(XYZ p) => Welvidor.RevitCommonUtils.UnitExtensions.asMM(p);
 
 	/// <summary>True for a vector that is not (almost) zero long.</summary>
 	public static bool hasLength(XYZ v) => v != null && !v.IsZeroLength();

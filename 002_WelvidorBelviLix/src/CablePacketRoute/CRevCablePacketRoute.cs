@@ -163,13 +163,9 @@ namespace Welvidor.BelviLix.CablePacketRoute
             protected IList<CRevElement> getAddedElements()
             {
                 var res = new List<CRevElement>();
-                Document doc = m_document ?? m_doc;
-                if (doc == null) return res;
-                foreach (ElementId id in m_addedElementIds)
-                {
-                    Element elem = doc.GetElement(id);
-                    if (elem != null) res.Add(new CRevElement(elem));
-                }
+                if (m_document == null) return res;
+                foreach (ElementId id in addedElementIds)
+                    res.Add(new CRevElement(m_document.GetElement(id)));
                 return res;
             }
 

@@ -27,21 +27,5 @@ namespace Welvidor.BelviLix.Interop.Calculation
             m_networkState = NetworkStatesNew.NetworkOk;
             return m_networkState;
         }
-
-        /// <summary>
-        /// Joins the second curve into the first (the second is deleted); tap data that named
-        /// the second as its main curve names the first from now on.
-        /// </summary>
-        protected override void joinCurves(CRevCurveElement c1, CRevCurveElement c2, System.Collections.Generic.List<CRevTapCurveDataNew> tapCurves)
-        {
-            Autodesk.Revit.DB.ElementId removedId = c2.element.Id;
-            if (!c1.join(c2) || tapCurves == null)
-                return;
-            foreach (CRevTapCurveDataNew tap in tapCurves)
-            {
-                if (tap.mainCurveId == removedId)
-                    tap.mainCurveId = c1.element.Id;
-            }
-        }
     }
 }

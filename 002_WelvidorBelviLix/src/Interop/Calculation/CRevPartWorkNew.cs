@@ -51,8 +51,6 @@ namespace Welvidor.BelviLix.Interop.Calculation
 
 		public abstract bool updateNodeNumbers(Document doc);
 
-		protected abstract void joinCurves(CRevCurveElement c1, CRevCurveElement c2, List<CRevTapCurveDataNew> tapCurves);
-
 		/// <summary>
 		/// Every run starts with a fresh id mapping, an empty node-link table and link ids counted
 		/// from 1.

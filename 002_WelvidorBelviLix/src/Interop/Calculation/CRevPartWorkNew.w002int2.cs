@@ -26,6 +26,22 @@ namespace Welvidor.BelviLix.Interop.Calculation
             return false;
         }
 
+        /// <summary>
+        /// Joins the second curve into the first (the second is deleted); tap data that named
+        /// the second as its main curve names the first from now on.
+        /// </summary>
+        protected void joinCurves(CRevCurveElement c1, CRevCurveElement c2, System.Collections.Generic.List<CRevTapCurveDataNew> tapCurves)
+        {
+            Autodesk.Revit.DB.ElementId removedId = c2.element.Id;
+            if (!c1.join(c2) || tapCurves == null)
+                return;
+            foreach (CRevTapCurveDataNew tap in tapCurves)
+            {
+                if (tap.mainCurveId == removedId)
+                    tap.mainCurveId = c1.element.Id;
+            }
+        }
+
         /// <summary>The virtual (native) project the calculation network is built on.</summary>
         protected unsafe void setVirtualProject(CMrvProject* project)
         {

@@ -29,11 +29,6 @@ namespace Welvidor.BelviLix.Interop.Calculation
             return m_mrvNetwork != null && writeNodeNumbers(doc, &m_mrvNetwork->xnet, true);
         }
 
-        public override unsafe CMrvReportHeader* prepareReportHeader()
-        {
-            return mrvModule.rph_create(m_primaryDocument.Title, m_primaryDocument.ProjectInformation?.Number);
-        }
-
         /// <summary>Writes the products the engine picked for the parts in the document onto their elements.</summary>
         public unsafe bool updateProductData(Document doc)
         {

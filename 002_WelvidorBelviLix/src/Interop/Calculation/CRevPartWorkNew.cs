@@ -47,8 +47,6 @@ namespace Welvidor.BelviLix.Interop.Calculation
 
 		public abstract bool showNetworkResults(UIApplication uiApp, int resultType, bool hlightIndexRoute, bool warningsOnly);
 
-		public abstract unsafe CMrvReportHeader* prepareReportHeader();
-
 		public abstract bool updateNodeNumbers(Document doc);
 
 		/// <summary>

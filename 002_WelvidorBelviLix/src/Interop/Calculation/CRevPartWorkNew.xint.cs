@@ -27,6 +27,12 @@ namespace Welvidor.BelviLix.Interop.Calculation
             return status.Length > 0 && mrvModule.os_size_locked(m_virtualQb, status);
         }
 
+        /// <summary>The report header of the calculation: the primary document's title and project number.</summary>
+        public unsafe CMrvReportHeader* prepareReportHeader()
+        {
+            return mrvModule.rph_create(m_primaryDocument.Title, m_primaryDocument.ProjectInformation?.Number);
+        }
+
         /// <summary>The network part calculated for the element, null when it has none.</summary>
         protected unsafe CMrvXwp* partOf(CMrvXwpNetwork* network, CRevDetailedElement elem)
         {

@@ -89,10 +89,5 @@ namespace Welvidor.BelviLix.Interop.Calculation
             setReducersSize(doc, reducers, new List<CRevTapCurveDataNew>());
             return true;
         }
-
-        public override unsafe CMrvReportHeader* prepareReportHeader()
-        {
-            return mrvModule.rph_create(m_primaryDocument.Title, m_primaryDocument.ProjectInformation?.Number);
-        }
     }
 }

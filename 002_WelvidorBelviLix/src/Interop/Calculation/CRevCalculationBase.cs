@@ -112,11 +112,18 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		}
 
 		/// <summary>
-		/// Shows the errors and warnings of writing the results in the BCF report.
+		/// Writes the results to every document of the network with updateDoc, then shows the
+		/// errors and warnings found in the BCF report.
 		/// </summary>
-		/// <returns>False when the user cancelled the report</returns>
-		protected bool reportUpdateResult(CRevOperationResult result)
+		/// <returns>False when a document could not be updated or the user cancelled the report</returns>
+		protected bool updateDocuments(Func<Document, CRevOperationResult, bool> updateDoc)
 		{
+			CRevOperationResult result = new CRevOperationResult();
+			foreach (Document doc in m_partWork.documentRange)
+			{
+				if (!updateDoc(doc, result))
+					return false;
+			}
 			if (result.overAllResult == CRevOperationResult.OperationResultCode.Success)
 				return true;
 			CRevBcfReportStatus status = CRevUtil.showBcfReport(m_uiApp.ActiveUIDocument, result, transactionText, CRevString.localStr(76001, "Errors and Warnings"));

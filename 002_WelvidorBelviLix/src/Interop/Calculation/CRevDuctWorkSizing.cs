@@ -140,17 +140,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
         /// </summary>
         protected override bool updateToProject()
         {
-            CRevOperationResult result = new CRevOperationResult();
-            foreach (Autodesk.Revit.DB.Document doc in ductWork.documentRange)
-            {
-                if (!updateToDoc(doc, result))
-                {
-                    return false;
-                }
-            }
-            bool success = reportUpdateResult(result);
-            GC.KeepAlive(this);
-            return success;
+            return updateDocuments(updateToDoc);
         }
 
         /// <summary>

@@ -47,15 +47,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		/// <returns>False when a document could not be resized</returns>
 		protected bool resize()
 		{
-			CRevOperationResult result = new CRevOperationResult();
-			foreach (Document doc in pipeWork.documentRange)
-			{
-				if (!resizeOneDoc(doc, result))
-					return false;
-			}
-			bool bRet = reportUpdateResult(result);
-			GC.KeepAlive(this);
-			return bRet;
+			return updateDocuments(resizeOneDoc);
 		}
 
 		/// <summary>

@@ -47,11 +47,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
 
 		public abstract bool showNetworkResults(UIApplication uiApp, int resultType, bool hlightIndexRoute, bool warningsOnly);
 
-		public abstract unsafe CMrvReportHeader* prepareReportHeader();
-
 		public abstract bool updateNodeNumbers(Document doc);
-
-		protected abstract void joinCurves(CRevCurveElement c1, CRevCurveElement c2, List<CRevTapCurveDataNew> tapCurves);
 
 		/// <summary>
 		/// Every run starts with a fresh id mapping, an empty node-link table and link ids counted

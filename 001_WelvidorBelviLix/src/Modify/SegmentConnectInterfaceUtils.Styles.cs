@@ -29,7 +29,7 @@ namespace Welvidor.BelviLix.Modify
                 CRevCurveElement second = curves[1];
                 if (CRevGeomUtils.isParallel(first.direction, second.direction, 0.1))
                 {
-                    return distanceToLine(first, second.startPoint) <= tol ? ConnectStyle.TwoParallelConcentric : ConnectStyle.TwoParallelNotConcentric;
+                    return CRevGeomUtils.isPointInLine(first.startPoint, first.direction, second.startPoint, UnitUtils.ConvertFromInternalUnits(tol, UnitTypeId.Millimeters)) ? ConnectStyle.TwoParallelConcentric : ConnectStyle.TwoParallelNotConcentric;
                 }
                 if (!coplanar)
                     return ConnectStyle.TwoNonCoplanar;
@@ -174,14 +174,6 @@ namespace Welvidor.BelviLix.Modify
             if (connectTrans.GetStatus() == TransactionStatus.Started)
                 connectTrans.RollBack();
             return res;
-        }
-
-        /// <summary>Distance of a point from the segment's (unbounded) line.</summary>
-        private static double distanceToLine(CRevCurveElement curve, XYZ point)
-        {
-            XYZ dir = curve.direction.Normalize();
-            XYZ offset = point - curve.startPoint;
-            return (offset - dir * offset.DotProduct(dir)).GetLength();
         }
 
         /// <summary>The point of the first segment's line nearest the second segment's line.</summary>

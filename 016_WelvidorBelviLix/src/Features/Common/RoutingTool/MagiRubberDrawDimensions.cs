@@ -16,6 +16,7 @@ namespace Welvidor.BelviLix.Features.Common.RoutingTool
         private readonly View m_view;
         private readonly MagiRubberDrawMEPSegment m_segment;
         private readonly XYZ m_referenceDirection;
+        private readonly DimensionType m_angularType;
 
         public MagiRubberDrawDimensions(Document doc, View view, MagiRubberDrawMEPSegment segment, XYZ referenceDirection)
             : base(doc)
@@ -23,6 +24,7 @@ namespace Welvidor.BelviLix.Features.Common.RoutingTool
             m_view = view;
             m_segment = segment;
             m_referenceDirection = referenceDirection.Normalize();
+            m_angularType = new FilteredElementCollector(doc).OfClass(typeof(DimensionType)).Cast<DimensionType>().FirstOrDefault();
         }
 
         public Dimension LinearDimension { get; private set; }
@@ -50,8 +52,7 @@ namespace Welvidor.BelviLix.Features.Common.RoutingTool
             {
                 XYZ y = normal.Normalize().CrossProduct(m_referenceDirection);
                 Arc arc = Arc.Create(start, start.DistanceTo(end) / 2.0, 0.0, angle, m_referenceDirection, y);
-                AngularDimension = AngularDimension.Create(RevitDocument, m_view, arc, new List<Reference> { new Reference(segment), new Reference(segment) },
-                    new FilteredElementCollector(RevitDocument).OfClass(typeof(DimensionType)).Cast<DimensionType>().FirstOrDefault());
+                AngularDimension = AngularDimension.Create(RevitDocument, m_view, arc, new List<Reference> { new Reference(segment), new Reference(segment) }, m_angularType);
             }
         }
 

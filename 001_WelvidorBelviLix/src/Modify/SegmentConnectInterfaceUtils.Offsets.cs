@@ -101,29 +101,22 @@ namespace Welvidor.BelviLix.Modify
         {
             return tryAngles(angleOptions, true, angle => runConnect(RoutingPreferenceRuleGroupType.Junctions, mainSegments, curves =>
             {
-                for (int b = 0; b < 3; b++)
-                {
-                    CRevCurveElement branch = curves[b];
-                    CRevCurveElement main1 = curves[(b + 1) % 3];
-                    CRevCurveElement main2 = curves[(b + 2) % 3];
-                    if (!CRevGeomUtils.isParallel(main1.direction, main2.direction, 0.1) || !GeomUtils.isTwoElementOnLine(main1, main2))
-                        continue;
+                if (!splitMainAndBranch(curves, out CRevCurveElement main1, out CRevCurveElement main2, out CRevCurveElement branch))
+                    return false;
 
-                    XYZ onMain = lineIntersection(main1, branch);
-                    XYZ onBranch = lineIntersection(branch, main1);
-                    CRevConnector branchConn = branch.endConnectors.nearestConnector(onBranch);
-                    XYZ top = onBranch - outward(branch, branchConn) * runFor(onMain.DistanceTo(onBranch), angle);
-                    branchConn.connector.Origin = top;
-                    CRevCurveElement riser = newPiece(main1, onMain, top);
-                    if (riser == null)
-                        return false;
-                    CRevConnector mainConn1 = main1.endConnectors.nearestConnector(main2.startPoint);
-                    CRevConnector mainConn2 = main2.endConnectors.nearestConnector(main1.startPoint);
-                    CRevProductElement elbow = riser.connectWithElbow(branch);
-                    AddInsulationForFitting(elbow, riser, branch, null, null);
-                    return elbow != null && connectTee(main1, main2, riser, mainConn1, mainConn2, mcFittings);
-                }
-                return false;
+                XYZ onMain = lineIntersection(main1, branch);
+                XYZ onBranch = lineIntersection(branch, main1);
+                CRevConnector branchConn = branch.endConnectors.nearestConnector(onBranch);
+                XYZ top = onBranch - outward(branch, branchConn) * runFor(onMain.DistanceTo(onBranch), angle);
+                branchConn.connector.Origin = top;
+                CRevCurveElement riser = newPiece(main1, onMain, top);
+                if (riser == null)
+                    return false;
+                CRevConnector mainConn1 = main1.endConnectors.nearestConnector(main2.startPoint);
+                CRevConnector mainConn2 = main2.endConnectors.nearestConnector(main1.startPoint);
+                CRevProductElement elbow = riser.connectWithElbow(branch);
+                AddInsulationForFitting(elbow, riser, branch, null, null);
+                return elbow != null && connectTee(main1, main2, riser, mainConn1, mainConn2, mcFittings);
             }));
         }
 

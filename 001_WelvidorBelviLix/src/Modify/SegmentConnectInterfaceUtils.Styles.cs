@@ -76,22 +76,33 @@ namespace Welvidor.BelviLix.Modify
         {
             return runConnect(RoutingPreferenceRuleGroupType.Junctions, mainSegments, curves =>
             {
-                for (int b = 0; b < 3; b++)
-                {
-                    CRevCurveElement branch = curves[b];
-                    CRevCurveElement main1 = curves[(b + 1) % 3];
-                    CRevCurveElement main2 = curves[(b + 2) % 3];
-                    if (!CRevGeomUtils.isParallel(main1.direction, main2.direction, 0.1) || !GeomUtils.isTwoElementOnLine(main1, main2))
-                        continue;
+                if (!splitMainAndBranch(curves, out CRevCurveElement main1, out CRevCurveElement main2, out CRevCurveElement branch))
+                    return false;
 
-                    CRevConnector mainConn1 = main1.endConnectors.nearestConnector(main2.startPoint);
-                    CRevConnector mainConn2 = main2.endConnectors.nearestConnector(main1.startPoint);
-                    if (CRevGeomUtils.isPerpendicular(main1.direction, branch.direction, 0.1))
-                        return connectTee(main1, main2, branch, mainConn1, mainConn2, mcFittings);
-                    return ConnectThreeSegmentsWithLateralTeeBranch(main1, main2, branch, mcFittings);
-                }
-                return false;
+                CRevConnector mainConn1 = main1.endConnectors.nearestConnector(main2.startPoint);
+                CRevConnector mainConn2 = main2.endConnectors.nearestConnector(main1.startPoint);
+                if (CRevGeomUtils.isPerpendicular(main1.direction, branch.direction, 0.1))
+                    return connectTee(main1, main2, branch, mainConn1, mainConn2, mcFittings);
+                return ConnectThreeSegmentsWithLateralTeeBranch(main1, main2, branch, mcFittings);
             });
+        }
+
+        /// <summary>
+        /// Of three segments, the two that run on one line (the main) and the third (the branch);
+        /// false when no two do.
+        /// </summary>
+        private static bool splitMainAndBranch(List<CRevCurveElement> curves, out CRevCurveElement main1, out CRevCurveElement main2, out CRevCurveElement branch)
+        {
+            for (int b = 0; b < 3; b++)
+            {
+                branch = curves[b];
+                main1 = curves[(b + 1) % 3];
+                main2 = curves[(b + 2) % 3];
+                if (CRevGeomUtils.isParallel(main1.direction, main2.direction, 0.1) && GeomUtils.isTwoElementOnLine(main1, main2))
+                    return true;
+            }
+            main1 = main2 = branch = null;
+            return false;
         }
 
         /// <summary>

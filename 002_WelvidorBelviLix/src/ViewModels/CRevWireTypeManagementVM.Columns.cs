@@ -14,22 +14,22 @@ namespace Welvidor.BelviLix.ViewModels
 
         private void changeDoubleColumnValues(object sender, EventArgs e)
         {
-            copyColumnValue(sender, (row, column) => row.setColumnValue(column, ((CRevDoubleField)sender).Value));
+            copyColumnValue(sender, (row, column, isPE) => row.setColumnValue(column, ((CRevDoubleField)sender).Value));
         }
 
         private void changeIntColumnValues(object sender, EventArgs e)
         {
-            copyColumnValue(sender, (row, column) => row.setColumnValue(column, ((CRevIntField)sender).Value));
+            copyColumnValue(sender, (row, column, isPE) => row.setColumnValue(column, ((CRevIntField)sender).Value));
         }
 
         private void changeBoolColumnValues(object sender, EventArgs e)
         {
-            copyColumnValue(sender, (row, column) => row.setColumnValue(column, ((CRevBoolField)sender).Value));
+            copyColumnValue(sender, (row, column, isPE) => row.setColumnValue(column, ((CRevBoolField)sender).Value));
         }
 
         private void changeStringColumnValues(object sender, EventArgs e)
         {
-            copyColumnValue(sender, (row, column) => row.setColumnValue(column, ((CRevStringField)sender).Value));
+            copyColumnValue(sender, (row, column, isPE) => row.setColumnValue(column, ((CRevStringField)sender).Value));
         }
 
         private void onListColumnValueChange(object sender, EventArgs e)
@@ -49,24 +49,14 @@ namespace Welvidor.BelviLix.ViewModels
             {
                 return;
             }
-            bool isPE = sourceIsPE(sender);
-            copyColumnValue(sender, (row, column) => row.setColumnValue(row.columnIdAt(column), isPE, item));
+            copyColumnValue(sender, (row, column, isPE) => row.setColumnValue(row.columnIdAt(column), isPE, item));
         }
 
-        private bool sourceIsPE(object sender)
-        {
-            foreach (CRevWireTypeVM row in wireTypeList.SourceCollection)
-            {
-                bool isPE;
-                if (row.columnOf(sender, out isPE) >= 0)
-                {
-                    return isPE;
-                }
-            }
-            return false;
-        }
-
-        private void copyColumnValue(object sender, Func<CRevWireTypeVM, int, bool> setValue)
+        /// <summary>
+        /// Finds the selected row and column that hold the sender and hands the column, and
+        /// whether it is the PE list, to setValue for each other selected row.
+        /// </summary>
+        private void copyColumnValue(object sender, Func<CRevWireTypeVM, int, bool, bool> setValue)
         {
             if (m_copyingColumnValue || wireTypeList == null || !wireTypeList.IsMultipleItemSelected)
             {
@@ -74,9 +64,9 @@ namespace Welvidor.BelviLix.ViewModels
             }
             CRevWireTypeVM source = null;
             int column = -1;
+            bool isPE = false;
             foreach (CRevWireTypeVM row in wireTypeList.SelectedItems)
             {
-                bool isPE;
                 column = row.columnOf(sender, out isPE);
                 if (column >= 0)
                 {
@@ -95,7 +85,7 @@ namespace Welvidor.BelviLix.ViewModels
                 {
                     if (row != source)
                     {
-                        setValue(row, column);
+                        setValue(row, column, isPE);
                     }
                 }
             }

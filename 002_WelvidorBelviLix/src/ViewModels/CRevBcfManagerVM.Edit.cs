@@ -8,6 +8,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using BelviLix.Plugins.Features1.UI.ViewModels;
 using Welvidor.BelviLix.BCF;
+using Welvidor.BelviLix.Interop.Utils;
 using Welvidor.RevitAPI.Communication;
 using Welvidor.WPFAPI.ViewModels;
 
@@ -641,7 +642,7 @@ namespace Welvidor.BelviLix.ViewModels
         /// </summary>
         protected void close(object buttonObj)
         {
-            String folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Welvidor Oy\\BelviLix-RS\\" + CRevMCEnvironmentManager.versionFolderName();
+            String folder = CRevAppUtils.applicationDataFolder();
             Directory.CreateDirectory(folder);
             CRevBcfExportData exportData = new CRevBcfExportData(folder + "\\" + sm_lastBcfReportFileName, ref m_bcfProject, m_viewpoints, m_images,
                 CRevBcfExportReportType.bcf, (CRevBcfExportReportVersionType)exportSettingsDlg.versionType, currentSortMethod());

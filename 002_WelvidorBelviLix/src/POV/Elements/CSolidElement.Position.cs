@@ -20,7 +20,7 @@ namespace Welvidor.BelviLix.POV.Elements
             {
                 t = transform.Multiply(t);
             }
-            return new CCoordinateSystem(t.Origin * 304.8, t.BasisX, t.BasisY, t.BasisZ);
+            return new CCoordinateSystem(CUtils.XYZ_ft2mm(t.Origin), t.BasisX, t.BasisY, t.BasisZ);
         }
     }
 }

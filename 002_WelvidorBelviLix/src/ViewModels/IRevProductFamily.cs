@@ -5,8 +5,6 @@ namespace Welvidor.BelviLix.Interfaces
 	/// </summary>
 	public interface IRevProductFamily : IRevProduct
 	{
-		string code { get; }
-		CRevProductClassification classification { get; }
 		System.Drawing.Image previewImage { get; }
 		IRevSizeData sizeData { get; }
 	}

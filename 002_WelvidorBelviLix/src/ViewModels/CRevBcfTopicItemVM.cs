@@ -27,10 +27,5 @@ namespace Welvidor.BelviLix.ViewModels
 			get { return PropertyValue<string>("ModifiedTime"); }
 			set { SetPropertyValue<string>("ModifiedTime", value); }
 		}
-		public virtual bool IsVisible
-		{
-			get { return PropertyValue<bool>("IsVisible"); }
-			set { SetPropertyValue<bool>("IsVisible", value); }
-		}
 	}
 }

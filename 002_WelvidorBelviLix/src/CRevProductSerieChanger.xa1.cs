@@ -42,24 +42,45 @@ namespace Welvidor.BelviLix
         }
 
         /// <summary>
-        /// Replaces the selected taps with tees through CRevCurveElement.changeTapToTee: the taps
-        /// are removed, each main curve is split at its branches and the branches are connected
-        /// to the pieces with tees.
+        /// Replaces each selected tap with a tee: the tap is removed, its main curve is split at
+        /// the tap point and the branch is connected to the two pieces with a tee.
         /// </summary>
         public bool changeTapToTee()
         {
-            List<CRevDetailedElement> taps = new List<CRevDetailedElement>();
+            bool changed = false;
             foreach (Element e in m_elementList)
             {
                 if (!CRevDocument.isValidElement(m_document, e.Id))
                     continue;
                 CRevDetailedElement tap = CRevElementFactory.instance.createDetailedElement(e);
-                if (tap.isTap())
-                    taps.Add(tap);
+                if (!tap.isTap())
+                    continue;
+                CRevConnector mainConnector = null;
+                CRevConnector branchConnector = null;
+                foreach (CRevConnector connector in tap.neighbours)
+                {
+                    if (connector.connector.ConnectorType == ConnectorType.Curve)
+                        mainConnector = connector;
+                    else
+                        branchConnector = connector;
+                }
+                if (!(bool)mainConnector || !(bool)branchConnector || !(branchConnector.owner is MEPCurve))
+                    continue;
+                CRevCurveElement mainCurve = new CRevCurveElement(mainConnector.owner);
+                CRevCurveElement branchCurve = new CRevCurveElement(branchConnector.owner);
+                XYZ tapPoint = mainConnector.connector.Origin;
+                tap.disconnect();
+                m_document.Delete(e.Id);
+                List<CRevConnector> pieces = mainCurve.split(tapPoint);
+                if (pieces == null || pieces.Count < 2)
+                    continue;
+                if (branchCurve.connectWithTeeBranch(pieces[0], pieces[1]) != null)
+                {
+                    m_changedElements++;
+                    changed = true;
+                }
             }
-            List<CRevDetailedElement> tees = CRevCurveElement.changeTapToTee(taps, new CRevOperationResult());
-            m_changedElements += tees.Count;
-            return tees.Count > 0;
+            return changed;
         }
     }
 }

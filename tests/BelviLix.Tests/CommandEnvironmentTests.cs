@@ -1,7 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using Welvidor.BelviLix.Command;
 using Welvidor.BelviLix;
 using Xunit;
 
@@ -19,12 +23,18 @@ public class CommandEnvironmentTests
 		return new UIApplication(new Autodesk.Revit.ApplicationServices.Application()).OpenAndActivateDocument(modelFile).Document;
 	}
 
+	private static string FloorPlanModel()
+	{
+		string modelFile = Path.Combine(Path.GetTempPath(), "env-" + Guid.NewGuid().ToString("N") + ".xml");
+		File.WriteAllText(modelFile, "<Model title='Floor plan'><Element id='1' class='Level' name='Level 1'/>"
+			+ "<Element id='2' class='ViewPlan' name='Level 1' level='1' viewType='FloorPlan'/><ActiveView id='2'/></Model>");
+		return modelFile;
+	}
+
 	[Fact]
 	public void LoaderRunsItsCommandWithTheDemandsOfItsAttributes()
 	{
-		string modelFile = Path.Combine(Path.GetTempPath(), "env-" + Guid.NewGuid().ToString("N") + ".xml");
-		File.WriteAllText(modelFile, "<Model title='No dataset'><Element id='1' class='Level' name='Level 1'/>"
-			+ "<Element id='2' class='ViewPlan' name='Level 1' level='1' viewType='FloorPlan'/><ActiveView id='2'/></Model>");
+		string modelFile = FloorPlanModel();
 		StringWriter output = new StringWriter();
 		RevitHost.Host host = new RevitHost.Host(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelviLix.addin"), output);
 
@@ -33,6 +43,44 @@ public class CommandEnvironmentTests
 		Assert.Contains("Message: Dataset is not loaded.", output.ToString());
 		// Its command demands nothing of the document and goes to the engine's command entry.
 		Assert.Equal(Result.Succeeded, host.Run("Welvidor.BelviLix.CExtDuctToUnion_Loader", modelFile));
+	}
+
+	[Fact]
+	public void IfcBatchExportPassesTheViewDemandAndReachesTheEngine()
+	{
+		StringWriter output = new StringWriter();
+		RevitHost.Host host = new RevitHost.Host(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelviLix.addin"), output);
+		var runCommands = (System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<int, string>>)host.FindType("MrvApplication")
+			.GetProperty("RunCommands", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+		Assert.Equal(Result.Succeeded, host.Run("Welvidor.BelviLix.CExtIfcBatchExport", FloorPlanModel()));
+		Assert.DoesNotContain("can not be used in this view", output.ToString());
+		Assert.Equal(new System.Collections.Generic.KeyValuePair<int, string>((int)CommandId.ExportIFCBatch, "IfcBatchExport"), runCommands.Last());
+	}
+
+	[Fact]
+	public void AboutOpensItsDialogWithVersionAndCopyright()
+	{
+		StringWriter output = new StringWriter();
+		RevitHost.Host host = new RevitHost.Host(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelviLix.addin"), output);
+		string[] texts = null;
+		// Runs inside the dialog's modal loop: reads the labels, then closes the dialog.
+		using Timer timer = new Timer { Interval = 200 };
+		timer.Tick += (sender, e) =>
+		{
+			Form about = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == "CRevAboutDlg");
+			if (about != null)
+			{
+				timer.Stop();
+				texts = new[] { "m_strVersion", "m_strCopyrightRow1", "m_strCopyrightRow2" }.Select(n => about.Controls[n].Text).ToArray();
+				about.Close();
+			}
+		};
+		timer.Start();
+
+		Assert.Equal(Result.Succeeded, host.Run("Welvidor.BelviLix.CExtAboutBelviLix_Loader", FloorPlanModel()));
+		Assert.StartsWith("BelviLix Building Services: version ", texts[0]);
+		Assert.Equal(new[] { "Copyright © 1998-2024 BelviLix Group", "All rights reserved" }, texts.Skip(1));
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -23,6 +24,8 @@ public class CommandEnvironmentTests
 		return new UIApplication(new Autodesk.Revit.ApplicationServices.Application()).OpenAndActivateDocument(modelFile).Document;
 	}
 
+	private static RevitHost.Host Host(TextWriter output) => new RevitHost.Host(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelviLix.addin"), output);
+
 	private static string FloorPlanModel()
 	{
 		string modelFile = Path.Combine(Path.GetTempPath(), "env-" + Guid.NewGuid().ToString("N") + ".xml");
@@ -36,7 +39,7 @@ public class CommandEnvironmentTests
 	{
 		string modelFile = FloorPlanModel();
 		StringWriter output = new StringWriter();
-		RevitHost.Host host = new RevitHost.Host(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelviLix.addin"), output);
+		RevitHost.Host host = Host(output);
 
 		// Its command needs a dataset; the document has none.
 		Assert.Equal(Result.Failed, host.Run("Welvidor.BelviLix.CExtCreateGenericDistributionBox_Loader", modelFile));
@@ -49,20 +52,19 @@ public class CommandEnvironmentTests
 	public void IfcBatchExportPassesTheViewDemandAndReachesTheEngine()
 	{
 		StringWriter output = new StringWriter();
-		RevitHost.Host host = new RevitHost.Host(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelviLix.addin"), output);
-		var runCommands = (System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<int, string>>)host.FindType("MrvApplication")
+		RevitHost.Host host = Host(output);
+		var runCommands = (List<KeyValuePair<int, string>>)host.FindType("MrvApplication")
 			.GetProperty("RunCommands", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
 		Assert.Equal(Result.Succeeded, host.Run("Welvidor.BelviLix.CExtIfcBatchExport", FloorPlanModel()));
 		Assert.DoesNotContain("can not be used in this view", output.ToString());
-		Assert.Equal(new System.Collections.Generic.KeyValuePair<int, string>((int)CommandId.ExportIFCBatch, "IfcBatchExport"), runCommands.Last());
+		Assert.Equal(new KeyValuePair<int, string>((int)CommandId.ExportIFCBatch, "IfcBatchExport"), runCommands.Last());
 	}
 
 	[Fact]
 	public void AboutOpensItsDialogWithVersionAndCopyright()
 	{
-		StringWriter output = new StringWriter();
-		RevitHost.Host host = new RevitHost.Host(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelviLix.addin"), output);
+		RevitHost.Host host = Host(new StringWriter());
 		string[] texts = null;
 		// Runs inside the dialog's modal loop: reads the labels, then closes the dialog.
 		using Timer timer = new Timer { Interval = 200 };

@@ -2398,6 +2398,7 @@ namespace Welvidor.BelviLix.Modify
             Autodesk.Revit.DB.FamilySymbol originalTransition = null;
             bool isDuctRectAndRoundReducer = false;
             bool isModifiedCableTrayTransition = false;
+            bool isDuctEccentricReducer = false;
             if (firstSegmentElement.isDuct() || firstSegmentElement.isCableTray())
             {
                 if (firstSegmentElement.isDuct())
@@ -2430,8 +2431,9 @@ namespace Welvidor.BelviLix.Modify
 
                     RoutingPreferenceRule routingPreferenceRule = new RoutingPreferenceRule(reducerfs.Id, CRevCurveType.routingPreferenceRuleDescription(RoutingPreferenceRuleGroupType.Transitions));
                     firstSegmentElement.curveType.curveType.RoutingPreferenceManager.AddRule(RoutingPreferenceRuleGroupType.Transitions, routingPreferenceRule, 0);
+                    isDuctEccentricReducer = true;
                 }
-                else if (mcFittings.IsCheckRoundDuctReducer && firstSegmentElement.isDuct() && firstSegmentElement.isRound())
+                else if (mcFittings.IsCheckRoundDuctReducer && firstSegmentElement.isDuct() && firstSegmentElement.isRound() && secondSegmentElement.isRound())
                 {
                     // Each segment's connector nearest the other segment's start point is taken as
                     // the end to be joined.
@@ -2476,6 +2478,10 @@ namespace Welvidor.BelviLix.Modify
                     else
                     {
                         firstSegmentElement.curveType.curveType.RoutingPreferenceManager.RemoveRule(RoutingPreferenceRuleGroupType.TransitionsRectangularToRound, 0);
+                        if (isDuctEccentricReducer)
+                        {
+                            firstSegmentElement.curveType.curveType.RoutingPreferenceManager.RemoveRule(RoutingPreferenceRuleGroupType.Transitions, 0);
+                        }
                     }
                 }
                 else

@@ -200,7 +200,7 @@ namespace Welvidor.BelviLix
 
 				// Face-based families are placed on a host face, so end-of-duct placement is
 				// offered only for non-face-based families.
-				isAllowed = (CRevElement.isFaceBased(familySymbol.Family) == false);
+				isAllowed = (familySymbol != null && CRevElement.isFaceBased(familySymbol.Family) == false);
 				GC.KeepAlive(this);
 				return isAllowed;
 			}
@@ -212,7 +212,7 @@ namespace Welvidor.BelviLix
 			{
 				bool isAllowed;
 
-				isAllowed = (CRevElement.isFaceBased(familySymbol.Family) == false);
+				isAllowed = (familySymbol != null && CRevElement.isFaceBased(familySymbol.Family) == false);
 				GC.KeepAlive(this);
 				return isAllowed;
 			}

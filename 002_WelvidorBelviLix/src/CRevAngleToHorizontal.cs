@@ -672,7 +672,7 @@ namespace Welvidor.BelviLix
             toSettings.selectedBendRadius = fromSettings.selectedBendRadius;
             // The angle id is converted to radians here. The rest of the class compares and
             // computes angles in radians.
-            toSettings.angle_rad = Module1.AngleIdToRad(fromSettings.selectedAngle_deg);
+            toSettings.angle_rad = Module1.AngleIdToRad(fromSettings.selectedAngle);
             toSettings.continueDrawing = fromSettings.continueDrawing;
             toSettings.createSide = fromSettings.createSide;
         }

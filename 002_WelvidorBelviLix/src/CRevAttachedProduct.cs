@@ -30,8 +30,7 @@ namespace Welvidor.BelviLix
         }
 
         /// <summary>
-        /// The pointer is not set to null after the delete, so a second Dispose would delete the
-        /// same pointer again.
+        /// The pointer is set to null after the delete, so a second Dispose does nothing.
         /// </summary>
         private unsafe void freeUnmanaged()
         {
@@ -39,6 +38,7 @@ namespace Welvidor.BelviLix
             {
                 CAttachedProduct* productPtr = this.m_attachedProduct;
                 CAttachedProduct.@delete(productPtr, 1);
+                this.m_attachedProduct = null;
             }
             GC.KeepAlive(this);
         }

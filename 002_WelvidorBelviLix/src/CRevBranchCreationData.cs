@@ -123,7 +123,7 @@ namespace Welvidor.BelviLix
 			}
 			foreach (CRevBranchCreationData item in branchCreationList.ToArray())
 			{
-				if (!item.branchCurve.isValid)
+				if (item.branchCurve == null || !item.branchCurve.isValid)
 				{
 					continue;
 				}

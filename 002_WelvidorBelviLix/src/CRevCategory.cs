@@ -111,6 +111,7 @@ namespace Welvidor.BelviLix
             // disciplineByCategory does not call initDisciplines and throws
             // InvalidOperationException for a category in none of the three tables, so this
             // overload throws where tryBelongsToDiscipline returns false.
+            initDisciplines();
             int discipline = disciplineByCategory(catId);
             // The uint casts leave the bit test unchanged: any shared set bit gives a non-zero
             // result, including the sign bit of a negative mask.

@@ -1368,7 +1368,7 @@ namespace Welvidor.BelviLix
                         }
                         else if (conIn == null)
                             conIn = cCon;
-                        else if (conOut == null)
+                        else if (conOut == null && !cCon.equals(conIn))
                             conOut = cCon;
                     }
                 }

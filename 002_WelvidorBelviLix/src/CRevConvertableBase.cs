@@ -36,14 +36,15 @@ namespace Welvidor.BelviLix
 
         #region IDisposable
         /// <summary>
-        /// Frees the native version info, with a count of 1. The pointer is not cleared afterwards,
-        /// so a second Dispose would pass the same pointer again.
+        /// Frees the native version info, with a count of 1. The pointer is cleared afterwards,
+        /// so a second Dispose does nothing.
         /// </summary>
         private unsafe void remDisposes()
         {
             if (m_version != null)
             {
                 NativeModule.deleteVersionInfo(m_version, 1u);
+                m_version = null;
             }
         }
 

@@ -632,7 +632,7 @@ namespace Welvidor.BelviLix
                 // Each connector is matched to m_point1 or m_point2 using the default
                 // IsAlmostEqualTo tolerance. A connector that matches neither leaves the
                 // corresponding m_offsetConnector field unchanged. If creation above throws
-                // ArgumentException, pMgr stays null and the exception is swallowed by the catch.
+                // ArgumentException, pMgr stays null and the catch returns false.
                 foreach (Connector x in pMgr.Connectors)
                 {
                     if (x.Origin.IsAlmostEqualTo(m_point1))
@@ -647,6 +647,7 @@ namespace Welvidor.BelviLix
             }
             catch (Autodesk.Revit.Exceptions.ArgumentException)
             {
+                return false;
             }
             // This creates the two connecting segments, from m_point1 to m_o3 and from m_point2 to
             // m_o4. The endpoints are the same in both branches; only the duct case distinguishes
@@ -752,6 +753,7 @@ namespace Welvidor.BelviLix
             }
             catch (Autodesk.Revit.Exceptions.ArgumentException)
             {
+                return false;
             }
             // The rotation runs only for rectangular profiles and only when angle is exactly π/2
             // (1.5707963267948966). The comparison is exact, so a value computed with rounding

@@ -74,7 +74,7 @@ namespace Welvidor.BelviLix
         {
             if (m_partSpace != null)
             {
-                // The part spacing is freed but the field is not cleared, unlike the two arrays
+                // The part spacing is freed and the field is cleared, like the two arrays
                 // below.
                 CRoutePartSpacing* partSpace = m_partSpace;
 
@@ -82,6 +82,8 @@ namespace Welvidor.BelviLix
                 {
                     global::Module1.azlo((void*)partSpace, 1U);
                 }
+
+                m_partSpace = null;
             }
 
             if (m_hostArray != null)

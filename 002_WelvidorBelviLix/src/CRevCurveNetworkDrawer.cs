@@ -1623,7 +1623,7 @@ namespace Welvidor.BelviLix
 						{
 							// Without unions the two curves are joined into one. The swap makes
 							// the reference curve the one that join is called on.
-							if (curve.Id64 != secondCurve.Id64)
+							if (curve.Id64 == secondCurve.Id64)
 							{
 								outCurve2 = secondCurve;
 								secondCurve = firstCurve;
@@ -2300,7 +2300,7 @@ namespace Welvidor.BelviLix
 			}
 
 			if (realCurve != null && refCurve != null)
-				inheritElbowSize(realCurve, refCurve, elbow);
+				inheritElbowSize(refCurve, realCurve, elbow);
 		}
 
 		/// <summary>

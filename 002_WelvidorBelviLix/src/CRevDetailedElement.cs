@@ -829,8 +829,8 @@ namespace Welvidor.BelviLix
     public ElementId insulationTypeElementId(Dictionary<string, ElementId> insulationTypes, string insulationSeries)
     {
       ElementId elementId;
-      // TryGetValue throws when insulationSeries is null.
-      if(insulationTypes.TryGetValue(insulationSeries, out elementId))
+      // A null insulationSeries finds no type and yields the invalid id.
+      if(insulationSeries != null && insulationTypes.TryGetValue(insulationSeries, out elementId))
         return elementId;
       return ElementId.InvalidElementId;
     }
@@ -1311,9 +1311,9 @@ namespace Welvidor.BelviLix
             transactionGroup.RollBack();
             this.refresh();
             // Equal solid counts with the zone shown and hidden means this zone adds no geometry,
-            // so the scan stops here and later zone ids are not examined.
+            // so this zone is skipped and the scan moves on to the next zone id.
             if(solidList1.Count == solidList2.Count)
-              return maintenanceZone;
+              continue;
             List<Solid> solids = new List<Solid>();
             foreach(Solid solid in solidList2)
             {

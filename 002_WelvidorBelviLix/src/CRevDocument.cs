@@ -982,11 +982,21 @@ namespace Welvidor.BelviLix
 			return _ret;
 		}
 		/// <summary>
-		/// Clears the registry for every document, not just this one. Wrappers are dropped without
-		/// unregistering updaters or being disposed.
+		/// Clears the registry for every document, not just this one. Each wrapper has its updaters
+		/// unregistered and is disposed before it is dropped.
 		/// </summary>
 		public void resetCache()
 		{
+			for (int _index = sm_docs.Count - 1; _index >= 0; --_index)
+			{
+				try
+				{
+					deleteDocumentAt(_index);
+				}
+				catch (Exception)
+				{
+				}
+			}
 			sm_docs.Clear();
 
 			GC.KeepAlive(this);

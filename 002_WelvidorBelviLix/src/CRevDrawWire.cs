@@ -1846,7 +1846,13 @@ namespace Welvidor.BelviLix
 			tagCategory = m_currentTagPreviewDocument.Settings.Categories.get_Item(BuiltInCategory.OST_CLines);
 			if (tagCategory != null)
 			{
-				previewView.SetCategoryHidden(tagCategory.Id, true);
+				using (var transactionObj = new Transaction(m_currentTagPreviewDocument, "temp"))
+				{
+					transaction = transactionObj;
+					transaction.Start();
+					previewView.SetCategoryHidden(tagCategory.Id, true);
+					transaction.Commit();
+				}
 			}
 
 			types = new List<Type>();

@@ -15,8 +15,8 @@ namespace Welvidor.BelviLix
       private Document m_document;
       unsafe private CMrvElecConnNodeArray* m_nodeArray;
       /// <summary>
-      /// Destroys the native node array once it has been set. The field is not cleared afterwards,
-      /// so a second call would destroy the array again.
+      /// Destroys the native node array once it has been set. The field is cleared afterwards,
+      /// so a second call does nothing.
       /// </summary>
       unsafe private void releaseComObjects()
       {
@@ -25,6 +25,7 @@ namespace Welvidor.BelviLix
             CMrvElecConnNodeArray* nodeArray = m_nodeArray;
             if (nodeArray != null)
                nodeArray->destroy(1u);
+            m_nodeArray = null;
          }
          // Keeps this object reachable until the native call has finished.
          GC.KeepAlive(this);

@@ -2364,8 +2364,12 @@ namespace Welvidor.BelviLix
             if (isFitting())
             {
                 int reducerType = 0;
+                FamilySymbol reducerSymbol = (m_fInstance != null) ? m_fInstance.Symbol : ApiElement as FamilySymbol;
 
-                CElementParameters.tryGetValue<int>(m_fInstance.Symbol.Family, BuiltInParameter.FAMILY_CONTENT_PART_TYPE, ref reducerType);
+                if (reducerSymbol != null)
+                {
+                    CElementParameters.tryGetValue<int>(reducerSymbol.Family, BuiltInParameter.FAMILY_CONTENT_PART_TYPE, ref reducerType);
+                }
                 if (reducerType == (int)PartType.Transition)
                 {
                     GC.KeepAlive(this);

@@ -33,7 +33,7 @@ namespace Welvidor.BelviLix
 
                 category = new CRevCategoryFilterRule(BuiltInCategory.OST_MechanicalEquipment);
                 connectorCount = new CRevConnectorCountFilterRule(2);
-                connectorCount.connectorDomain = Domain.DomainElectrical;
+                connectorCount.connectorDomain = Domain.DomainPiping;
                 piping = new CRevSystemClassificationFilterRule();
                 piping.addCondition(7);
                 piping.addCondition(19);

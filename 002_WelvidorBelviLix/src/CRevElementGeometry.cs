@@ -987,9 +987,14 @@ namespace Welvidor.BelviLix
                   // local coordinates. For example, a parent at x = 10 and a sub component at x =
                   // 12 give a sub transform that moves by 2.
                   Transform subTransform = familyInstance.GetTransform().Inverse * subInstance.GetTransform();
-                  // Passing true makes this recursive, so nested sub components are collected at
-                  // every depth.
-                  solids.AddRange(revElement.symbolGeometry.getGeometrySolids(options, subTransform, true));
+                  // Nested sub components are collected recursively at every depth, and their
+                  // solids are brought into this parent's space with the sub transform.
+                  foreach (Solid nestedSolid in revElement.symbolGeometry.getGeometrySubComponentsSolids(options))
+                  {
+                     solids.Add(SolidUtils.CreateTransformed(nestedSolid, subTransform));
+                  }
+
+                  solids.AddRange(revElement.symbolGeometry.getGeometrySolids(options, subTransform, false));
                }
 
             }

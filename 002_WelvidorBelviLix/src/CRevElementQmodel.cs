@@ -103,6 +103,7 @@ namespace Welvidor.BelviLix
                 {
                     Module1.baae(qmodelPtr, 1u);
                 }
+                m_qmodel = null;
             }
             GC.KeepAlive(this);
         }

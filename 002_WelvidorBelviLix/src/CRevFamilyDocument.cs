@@ -294,7 +294,7 @@ namespace Welvidor.BelviLix
                     // Copies the existing symbol family to a temp file so the new product document
                     // can load it; the temp file is deleted after the load.
                     string tempRfaPath = StaticUtils.getTempPath() + existingSymbol.Family.Name + ".rfa";
-                    Document symbolFamilyDocument = this.m_document.EditFamily(existingSymbol.Family);
+                    Document symbolFamilyDocument = existingSymbol.Document.EditFamily(existingSymbol.Family);
                     if (!StaticUtils.saveDocumentAs(symbolFamilyDocument, tempRfaPath))
                     {
                         GC.KeepAlive(this);

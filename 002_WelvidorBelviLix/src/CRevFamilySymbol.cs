@@ -308,7 +308,7 @@ namespace Welvidor.BelviLix
 		}
 
 		/// <summary>
-		/// Pointers are not cleared after release, so a second Dispose passes the same pointers to
+		/// Pointers are cleared after release, so a second Dispose does not pass the same pointers to
 		/// the native call again.
 		/// </summary>
 		private unsafe void deleteSymbols()
@@ -316,11 +316,13 @@ namespace Welvidor.BelviLix
 			if (m_mcsSymbol != null)
 			{
 				Module1.ayxw(m_mcsSymbol, 1u);
+				m_mcsSymbol = null;
 			}
 
 			if (m_mcsAdditionalSymbol != null)
 			{
 				Module1.ayxw(m_mcsAdditionalSymbol, 1u);
+				m_mcsAdditionalSymbol = null;
 			}
 			GC.KeepAlive(this);
 		}

@@ -229,7 +229,7 @@ namespace Welvidor.BelviLix
 			List<FluidType> existingFluidTypes = null;
 			// Every fluid type already in the model is fetched once and reused for all incoming
 			// items.
-			existingFluidTypes = ElementIterGeneric.ElementTypes<FluidType>(doc, Autodesk.Revit.DB.BuiltInCategory.OST_PlumbingFixtures);
+			existingFluidTypes = new FilteredElementCollector(doc).OfClass(typeof(FluidType)).Cast<FluidType>().ToList();
 
 			foreach (CRevFluidType fluidItem in fluidTypes)
 			{

@@ -193,8 +193,11 @@ namespace Welvidor.BelviLix
 				// Remove previous lines
 				foreach( DetailCurve curve in m_guideLines )
 				{
-					// These curves are not checked with IsValidObject, unlike in reset().
-					m_document.Delete( curve.Id );
+					// Curves the user has already deleted are no longer valid, as in reset().
+					if( curve.IsValidObject )
+					{
+						m_document.Delete( curve.Id );
+					}
 				}
 
 				m_guideLines.Clear();
@@ -266,7 +269,10 @@ namespace Welvidor.BelviLix
 
 				foreach( DetailCurve curve in m_guideLines )
 				{
-					m_document.Delete( curve.Id );
+					if( curve.IsValidObject )
+					{
+						m_document.Delete( curve.Id );
+					}
 				}
 
 				t.Commit();

@@ -26,6 +26,7 @@ namespace Welvidor.BelviLix
         {
             // Format tag written with the saved data; separate from the export configurations tag.
             base.format = "152";
+            storeyMappings = new List<CRevIFCStoreyMapping>();
         }
 
         [XmlAttribute(AttributeName = "Action")]

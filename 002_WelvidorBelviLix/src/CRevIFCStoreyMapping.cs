@@ -87,7 +87,7 @@ namespace Welvidor.BelviLix
 
 			// Elevation in feet turned to millimetres and rounded to two places, e.g. 10 ft gives
 			// 3048.00.
-			ifcPosZ = Math.Round(l.ProjectElevation * 304.8, 2);
+			platformPosZ = Math.Round(l.ProjectElevation * 304.8, 2);
 			// The name is refreshed from the level so renames in the model carry into the mapping.
 			platformName = l.Name;
 			GC.KeepAlive(this);

@@ -67,6 +67,7 @@ namespace Welvidor.BelviLix
                 if (projectInfo != null)
                 {
                     Marshal.FreeCoTaskMem(new IntPtr(projectInfo));				
+                    m_projectInfo = null;
                 }
             }
 
@@ -289,9 +290,9 @@ namespace Welvidor.BelviLix
 
                 attachedComponentsErg.Add(Welvidor.RevitAPI.Element.ElemId.GetValue(dependentId));
 
-                // Recursion gathers dependents of dependents, so the set holds the whole tree
-                // under elem; null means none.
-                nestedAttachedCollector = fetchElementSubComponents(dependent);
+                // Recursion gathers dependents of dependents into the same set, so the set holds
+                // the whole tree under elem.
+                collectSubComponents(dependent, attachedComponentsErg);
 
                 if (nestedAttachedCollector != null)
                 {						
@@ -300,6 +301,33 @@ namespace Welvidor.BelviLix
             }
 
             return (attachedComponentsErg);
+        }
+
+        /// <summary>
+        /// Adds all dependent components of elem to collected, skipping ids already present
+        /// </summary>
+        /// <param name="elem">Element</param>
+        /// <param name="collected">Ids gathered so far</param>
+        private static void collectSubComponents(Element elem, HashSet<long> collected)
+        {
+            ICollection<ElementId> dependentElems = elem.GetDependentElements(null);
+
+            if (dependentElems == null)
+            {
+                return;
+            }
+
+            foreach (ElementId currentId in dependentElems)
+            {
+                Element dependent = elem.Document.GetElement(currentId);
+
+                if (dependent == null || !collected.Add(Welvidor.RevitAPI.Element.ElemId.GetValue(currentId)))
+                {
+                    continue;
+                }
+
+                collectSubComponents(dependent, collected);
+            }
         }
     }
 

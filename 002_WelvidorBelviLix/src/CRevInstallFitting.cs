@@ -168,8 +168,8 @@ namespace Welvidor.BelviLix
 
          // Create instance
          t.Start();
-         // Creation is committed on its own before insulation and alignment, so a later rollback
-         // undoes only the second stage and the created instance stays.
+         // Creation is committed on its own before insulation and alignment; if alignment fails
+         // the second stage is rolled back and the created instance is deleted again.
          inst = m_doc.NewFamilyInstance(startingPoint, symbol, referenceCurve.level, StructuralType.NonStructural);
          t.Commit();
 
@@ -192,7 +192,7 @@ namespace Welvidor.BelviLix
            curveUpdater.lockProduct = lockProduct;
          }
 
-         // The created fitting is recorded before alignment, so it is still set even when
+         // The created fitting is recorded before alignment and cleared again when
          // alignment fails and the second stage is rolled back.
          m_createdFitting = instElem;
 
@@ -201,6 +201,10 @@ namespace Welvidor.BelviLix
          {
             // Something is wrong, roll back
             t.RollBack();
+            t.Start();
+            m_doc.Delete(inst.Id);
+            t.Commit();
+            m_createdFitting = null;
             GC.KeepAlive(this);
             return;
          }

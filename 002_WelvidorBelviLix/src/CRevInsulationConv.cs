@@ -156,13 +156,19 @@ namespace Welvidor.BelviLix
 				if ( elements[i].Name.Equals( "Empty" ) )
 					continue;
 
+				// skip names that an existing insulation type already uses
+				bool nameExists = false;
+				foreach ( ElementType existing in typesLstGet )
+					if ( existing.Name.Equals( elements[i].Name ) )
+						nameExists = true;
+				if ( nameExists )
+					continue;
+
 				// create and copy values
 				if ( category == BuiltInCategory.OST_DuctAccessory )
 					typeNew = typeInit.Duplicate( elements[i].Name );
 				else
 					typeNew = typeInit.Duplicate( elements[i].Name );
-				// Duplicate throws if a type with the same name already exists, for example when
-				// two series share a type name.
 				eltComponent = typeNew;
 				copyParameters( elements[i], eltComponent );
 			}
@@ -233,9 +239,11 @@ namespace Welvidor.BelviLix
 				if ( !String.IsNullOrEmpty( insulationThickness ) )
 				{
 					// The pipe diameter parameter is read for ducts and fittings too; for elements
-					// that lack it, param is null and AsDouble throws.
+					// that lack it, the diameter stays 0.0.
 					Parameter param = element.get_Parameter( BuiltInParameter.RBS_PIPE_DIAMETER_PARAM );
-					CRevUtil.insulate( element, param.AsDouble(), insulationThickness, "", "" );
+					if ( param != null )
+						diameter = param.AsDouble();
+					CRevUtil.insulate( element, diameter, insulationThickness, "", "" );
 				}
 			}
 			System.GC.KeepAlive( this );

@@ -222,6 +222,11 @@ namespace Welvidor.BelviLix
             // only turn about Z, so it is aligned by this horizontal direction.
             Face faceTemplate = getTemplateSolidFaceAtConnector(position, solidHelper, centroidFam, solidBBMinTemp, solidBBMaxTemp,
                 ref dirAtOutsideConnectorFacePoint, ref dirAtConnectorFacePoint);
+            if (faceTemplate == null)
+            {
+                GC.KeepAlive(this);
+                return null;
+            }
             #endregion //get point at face
 
             FamilySymbol familySymbol = null;

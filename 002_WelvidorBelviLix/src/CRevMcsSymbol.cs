@@ -21,8 +21,7 @@ namespace Welvidor.BelviLix
         private double m_scaleFactor;
 
         /// <summary>
-        /// Releases the native symbol model if one is held; the pointer field itself is left
-        /// unchanged.
+        /// Releases the native symbol model if one is held and clears the pointer field.
         /// </summary>
         private unsafe void dispose()
         {          
@@ -33,6 +32,7 @@ namespace Welvidor.BelviLix
                 {
                     ((McObject_EXPORT*)tmp + 1)->release();
                 }
+                m_symbolModel = null;
             }
             // Keeps this object reachable until the native release call has returned.
             GC.KeepAlive(this);

@@ -290,8 +290,8 @@ namespace Welvidor.BelviLix
 
         /// <summary>
         /// Only generic-model elements in Architectural or Coordination views can be filled; the
-        /// pattern check after that never changes the result, but it still needs a valid material
-        /// and pattern.
+        /// pattern check after that never changes the result and is skipped when the material or
+        /// pattern is missing.
         /// </summary>
         private bool isShapeFilled(ElementId categoryId, ElementId materialId)
         {
@@ -307,9 +307,9 @@ namespace Welvidor.BelviLix
                 result = false;
             }
             Material material = (Material)m_doc.GetElement(materialId);
-            FillPatternElement fillPatternElement = (FillPatternElement)m_doc.GetElement(material.SurfaceForegroundPatternId);
-            FillPattern fillPattern = fillPatternElement.GetFillPattern();
-            if (fillPattern.IsSolidFill && material.SurfaceForegroundPatternColor.Equals(new Color(0, 0, 0)) && result)
+            FillPatternElement fillPatternElement = material == null ? null : (FillPatternElement)m_doc.GetElement(material.SurfaceForegroundPatternId);
+            FillPattern fillPattern = fillPatternElement == null ? null : fillPatternElement.GetFillPattern();
+            if (fillPattern != null && fillPattern.IsSolidFill && material.SurfaceForegroundPatternColor.Equals(new Color(0, 0, 0)) && result)
             {
                 result = true;
             }

@@ -154,8 +154,11 @@ namespace Welvidor.BelviLix
                 pipingSystemTypeElement = m_pipingSystem.Document.GetElement(m_pipingSystem.GetTypeId());
                 fluidTypeId = null;
                 CElementParameters.tryGetValue(pipingSystemTypeElement, BuiltInParameter.RBS_PIPE_FLUID_TYPE_PARAM, ref fluidTypeId);
-                fluidElement = m_pipingSystem.Document.GetElement(fluidTypeId);
-                m_fluid = new CRevFluid(m_pipingSystem.Document, fluidElement.Name);
+                fluidElement = fluidTypeId == null ? null : m_pipingSystem.Document.GetElement(fluidTypeId);
+                if (fluidElement != null)
+                {
+                    m_fluid = new CRevFluid(m_pipingSystem.Document, fluidElement.Name);
+                }
                 CElementParameters.tryGetValue(pipingSystemTypeElement, BuiltInParameter.RBS_PIPE_FLUID_TEMPERATURE_PARAM, ref m_currentTemperature);
                 m_currentTemperature = UnitUtils.ConvertFromInternalUnits(m_currentTemperature, UnitTypeId.Celsius);
                 GC.KeepAlive(this);

@@ -72,7 +72,7 @@ namespace Welvidor.BelviLix
 					while (connectorIter.MoveNext())
 					{
 						CRevConnector con = (CRevConnector)connectorIter.Current;
-						if (checkConnectorMatch(con) == false)
+						if (m_conPredicate != null && m_conPredicate(con.connector) == false)
 						{
 							fAllow = false;
 							break;

@@ -77,6 +77,7 @@ namespace Welvidor.BelviLix
             if (this.m_dimensions != null)
             {
                 NativeMethods.deleteSized(this.m_dimensions, 12uL);
+                this.m_dimensions = null;
             }
 
             if (this.m_productPageData != null)
@@ -85,6 +86,7 @@ namespace Welvidor.BelviLix
                 if (productPageData != null)
                 {
                     NativeMethods.destroyProductPageData(productPageData, 1u);
+                    this.m_productPageData = null;
                 }
             }
 
@@ -94,6 +96,7 @@ namespace Welvidor.BelviLix
                 if (mcs2DSymbol != null)
                 {
                     NativeMethods.destroySymbolModel(mcs2DSymbol, 1u);
+                    this.m_mcs2DSymbol = null;
                 }
             }
 
@@ -103,6 +106,7 @@ namespace Welvidor.BelviLix
                 if (mcsAdditional2DSymbol != null)
                 {
                     NativeMethods.destroySymbolModel(mcsAdditional2DSymbol, 1u);
+                    this.m_mcsAdditional2DSymbol = null;
                 }
             }
 
@@ -112,6 +116,7 @@ namespace Welvidor.BelviLix
                 if (gmModel != null)
                 {
                     NativeMethods.destroyGmModel(gmModel, 1u);
+                    this.m_gmModel = null;
                 }
             }
             // Keeps this object reachable until the native calls have finished with its fields.

@@ -1017,7 +1017,7 @@ namespace Welvidor.BelviLix
 						{
 							// The minimum and normal flows are written as zero when the device is
 							// not VAV. The boost flow is always written as given.
-							double value = ((isVavDevice.value != 0)
+							double value = ((isVavDevice != null && isVavDevice.value != 0)
 								? minimumFlow.revitUnitValue
 								: 0.0);
 							cRevElement.Parameters.setValue(CSharedParamId.m_ParamVavDeviceMinFlow,
@@ -1026,7 +1026,7 @@ namespace Welvidor.BelviLix
 
 						if (normalFlow != null)
 						{
-							double value2 = ((isVavDevice.value != 0)
+							double value2 = ((isVavDevice != null && isVavDevice.value != 0)
 								? normalFlow.revitUnitValue
 								: 0.0);
 							cRevElement.Parameters.setValue(CSharedParamId.m_ParamVavDeviceNormFlow,

@@ -438,13 +438,15 @@ namespace Welvidor.BelviLix
 		{
 			if (m_symbol != null)
 			{
-				// The fields are not set to null after deletion, so a second call to Dispose
-				// deletes the same native memory again.
+				// The fields are set to null after deletion, so a second call to Dispose
+				// does not delete the same native memory again.
 				global::Module1.deleteSymbolModel(m_symbol, 1u);
+				m_symbol = null;
 			}
 			if (m_additionalSymbol != null)
 			{
 				global::Module1.deleteSymbolModel(m_additionalSymbol, 1u);
+				m_additionalSymbol = null;
 			}
 			System.GC.KeepAlive(this);
 		}

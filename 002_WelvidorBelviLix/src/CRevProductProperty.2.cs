@@ -638,10 +638,10 @@ namespace Welvidor.BelviLix
     {
       get
       {
-        // This getter never clears m_properties, so each read appends coverageArea, flowDensity,
-        // pressureByFlowDensity and givenPressure again after whatever add() put there; two reads
-        // of a group with all four set yield eight extra entries. The other groups clear first and
-        // so drop anything added through add().
+        // Clearing rebuilds the list from coverageArea, flowDensity, pressureByFlowDensity and
+        // givenPressure on every read, as the other groups do, so entries added through add() are
+        // discarded and repeated reads never grow the list.
+        m_properties.Clear();
         if (coverageArea != null)
           m_properties.Add(coverageArea);
 

@@ -573,8 +573,8 @@ namespace Welvidor.BelviLix
                     }
                     // For part type 508 the provider is seeded with the height from installation
                     // property 1036, but only when that property exists and holds a double. When
-                    // init has failed, the refresh call below reaches a null provider.
-                    if (m_dummyElement.PartTypeQpd == 508)
+                    // init has failed, no height is seeded.
+                    if (m_offsetProvider is not null && m_dummyElement.PartTypeQpd == 508)
                     {
                         property = propertyById(1036);
                         heightProperty = property as CRevProductProperty<double>;
@@ -831,18 +831,18 @@ namespace Welvidor.BelviLix
                 // so when the reference has both, the collar height is applied last and wins.
                 if (referenceInstance.Parameters.tryGetValue("Collar_Length", out value, UnitTypeId.Millimeters))
                 {
-                    offsetProvider.updateCollarLength(value);
+                    offsetProvider?.updateCollarLength(value);
                 }
                 if (referenceInstance.Parameters.tryGetValue(CSharedParamId.CollarHeight, out value, UnitTypeId.Millimeters))
                 {
-                    offsetProvider.updateCollarLength(value);
+                    offsetProvider?.updateCollarLength(value);
                 }
                 if (product.isFaceOffsetAllowed)
                 {
                     faceOffset = 0.0;
                     // The face offset is copied only for products that allow it; faceOffset starts
                     // at 0.0 so it has a defined value even when the parameter is missing.
-                    if (referenceInstance.Parameters.tryGetValue(BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM, out faceOffset, UnitTypeId.Millimeters))
+                    if (referenceInstance.Parameters.tryGetValue(BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM, out faceOffset, UnitTypeId.Millimeters) && offsetProvider is not null)
                     {
                         offsetProvider.offsetFace = faceOffset;
                     }

@@ -381,6 +381,10 @@ namespace Welvidor.BelviLix
 						}
 					}
 
+					if (mainCurve == null || tapConnector == null)
+					{
+						continue;
+					}
 					double angle = mainCurve.direction.AngleTo(tapConnector.direction);
 					// Converts radians to degrees; for example 1.5708 rad gives about 90.0, which
 					// rounds to 90.

@@ -184,14 +184,14 @@ namespace Welvidor.BelviLix
         }
 
         /// <summary>
-        /// Value is set before Minimum and Maximum, so it must already lie inside the old range or
-        /// the ProgressBar throws. An end value of 0 switches to marquee mode.
+        /// Minimum and Maximum are set before Value, and Value is kept inside the new range so the
+        /// ProgressBar does not throw. An end value of 0 switches to marquee mode.
         /// </summary>
         public void init(int startValue, int endValue, int step, int currentValue)
         {
-            CRevProgressBar.Value = currentValue;
             CRevProgressBar.Minimum = startValue;
             CRevProgressBar.Maximum = endValue;
+            CRevProgressBar.Value = Math.Min(Math.Max(currentValue, CRevProgressBar.Minimum), CRevProgressBar.Maximum);
             CRevProgressBar.Step = step;
 
             unknownProgress = endValue == 0;

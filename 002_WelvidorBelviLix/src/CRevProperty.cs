@@ -158,7 +158,7 @@ namespace Welvidor.BelviLix
 					// The scope box text is only taken from the parameter in workshared documents;
 					// otherwise the generic parameter path below is used.
 					if (sourceElement.ApiElement.Document.IsWorkshared == true)
-						s = parameter().AsValueString();
+						s = parameter()?.AsValueString();
 					break;
 			}
 
@@ -216,7 +216,7 @@ namespace Welvidor.BelviLix
 
 				case Id.ScopeBox:
 					if (sourceElement.ApiElement.Document.IsWorkshared == true)
-						o = parameter().AsValueString();
+						o = parameter()?.AsValueString();
 					break;
 			}
 

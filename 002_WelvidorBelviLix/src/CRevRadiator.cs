@@ -329,12 +329,18 @@ namespace Welvidor.BelviLix
         /// </summary>
         public override unsafe bool setSymbolParameters(CRevElement productSymbol)
         {
-            base.setSymbolParameters(productSymbol);
+            if (!base.setSymbolParameters(productSymbol))
+            {
+                return false;
+            }
 
             if (this.isMC)
             {
                 // MC_R is half the coil value in millimetres. Example: coil 22 gives 11 mm.
-                productSymbol.Parameters.setValue("MC_R", (double)Module1.bbqh(this.m_coil) / 2.0, UnitTypeId.Millimeters);
+                if (this.m_coil != null)
+                {
+                    productSymbol.Parameters.setValue("MC_R", (double)Module1.bbqh(this.m_coil) / 2.0, UnitTypeId.Millimeters);
+                }
                 productSymbol.Parameters.setValue("Height", this.m_height_mm, UnitTypeId.Millimeters);
                 productSymbol.Parameters.setValue("Length", this.m_length_mm, UnitTypeId.Millimeters);
                 productSymbol.Parameters.setValue("Width", (double)this.m_thickness_mm, UnitTypeId.Millimeters);

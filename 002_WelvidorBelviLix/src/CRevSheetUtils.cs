@@ -69,7 +69,7 @@ namespace Welvidor.BelviLix
             {
                 CRevElement revElem = new CRevElement(doc, id);
                 if (!revElem.PermissionToEdit) continue;
-                int tmp = nmbOfSamePanelCode;//Otherwise always(!) resets to the last
+                int tmp = samePanelCode.IndexOf(id) + 1;//Otherwise always(!) resets to the last
                 revElem.Parameters.setValue<string>(CSharedParamId.IL_SCHEMATICS_PAGE_IDX, tmp.ToString());
             }
             return true;

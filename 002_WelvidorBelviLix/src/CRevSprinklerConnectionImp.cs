@@ -297,6 +297,8 @@ namespace Welvidor.BelviLix
 
         device_0.refreshOnDemand();
         connector = targetConnector(device_0, systemClassification);
+        if (!(bool)connector)
+          continue;
         existingReducerSpace = 0.0;
         connDiameter = Math.Round(connector.size.Diameter, 4);
         if (pipe_size_mm != connDiameter && !diameterSizeList.TryGetValue(connDiameter, out existingReducerSpace))

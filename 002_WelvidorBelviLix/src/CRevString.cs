@@ -130,7 +130,7 @@ namespace Welvidor.BelviLix
 
             var splittedPath = originalPath.Split(new char[] { '\\' });
             int subfoldercount = 1;
-            if (containsFile == true)
+            if (containsFile == true || originalPath.EndsWith("\\"))
                 subfoldercount = 2;
 
             index = splittedPath.Length - subfoldercount;

@@ -238,7 +238,7 @@ namespace Welvidor.BelviLix
 								{
 									prCon.mappedPressureDrop = new CRevMappedConnectorProperty(
 										pressureDropName,
-										con.connector.Id,
+										checker.connector.Id,
 										SpecTypeId.PipingPressure);
 								}
 							}

@@ -51,10 +51,11 @@ namespace Welvidor.BelviLix
           if (ElementBase.CategoryOf64(element) == (long)zoneValveTagCategory)
           {
             FamilySymbol symbol = null;
-            // Throws NullReferenceException on the next line if this family symbol is not loaded
+            // The tag keeps its current type if this family symbol is not loaded
             // in the document.
             symbol = ElementIter.FamilySymbol(m_document, "magitag_zonevalve_ucode_size_kv", "magitag_zonevalve_ucode_size_kv");
-            element.ChangeTypeId(symbol.Id);
+            if (symbol != null)
+              element.ChangeTypeId(symbol.Id);
           }
         }
       }

@@ -66,33 +66,33 @@ namespace Welvidor.BelviLix
 					{
 						int partTypeQpd;
 						// Any element that cannot be edited, or whose part type is not 301 or 302,
-						// ends processing for the whole batch, not only for that element.
+						// is skipped and processing moves on to the next element.
 						if (!item.PermissionToEdit)
 						{
 							GC.KeepAlive(this);
-							return;
+							continue;
 						}
 						if ((partTypeQpd = item.PartTypeQpd) != 301 && partTypeQpd != 302)
 						{
 							GC.KeepAlive(this);
-							return;
+							continue;
 						}
 						List<BuiltInCategory> categories = new List<BuiltInCategory>();
 						categories.Add(BuiltInCategory.OST_MechanicalEquipment);
 						// Lookups are narrowed to mechanical equipment during the update and then
 						// widened again; if the update throws, the narrowing is left in place.
 						revDocument.virtualData.categories = categories;
-						connectorsUpdated = CRevRadiator.updateConnectorLocationParameters(item);
+						connectorsUpdated = CRevRadiator.updateConnectorLocationParameters(item) || connectorsUpdated;
 						revDocument.virtualData.setSupportAllCategories();
 						if (!connectorsUpdated)
 						{
 							GC.KeepAlive(this);
-							return;
+							continue;
 						}
 					}
 				}
 			}
-			// Regeneration runs only when the last processed element reported updated connectors.
+			// Regeneration runs only when any processed element reported updated connectors.
 			if (connectorsUpdated)
 			{
 				data.GetDocument().Regenerate();

@@ -334,6 +334,12 @@ namespace Welvidor.BelviLix
                     System.GC.KeepAlive(this);
                     rval = wattageUnits;
                 }
+                else if (specTypeId == Autodesk.Revit.DB.SpecTypeId.ApparentPower)
+                {
+                    Autodesk.Revit.DB.ForgeTypeId apparentPowerUnits = Autodesk.Revit.DB.SymbolTypeId.Va;
+                    System.GC.KeepAlive(this);
+                    rval = apparentPowerUnits;
+                }
                 else if (specTypeId == Autodesk.Revit.DB.SpecTypeId.Time)
                 {
                     Autodesk.Revit.DB.ForgeTypeId timeUnits = Autodesk.Revit.DB.SymbolTypeId.Second;

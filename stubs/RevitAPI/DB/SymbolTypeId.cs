@@ -23,6 +23,8 @@ public static partial class SymbolTypeId
 
 	public static ForgeTypeId Second => new ForgeTypeId("autodesk.unit.symbol:second-1.0.0");
 
+	public static ForgeTypeId Va => new ForgeTypeId("autodesk.unit.symbol:va-1.0.0");
+
 	public static ForgeTypeId Volt => new ForgeTypeId("autodesk.unit.symbol:volt-1.0.0");
 
 	public static ForgeTypeId Watt => new ForgeTypeId("autodesk.unit.symbol:watt-1.0.0");

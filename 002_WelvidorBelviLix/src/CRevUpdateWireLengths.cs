@@ -111,7 +111,7 @@ namespace Welvidor.BelviLix
           }
           // Adds the gap from the start point to the first route vertex, since the route curves
           // begin at the vertices and not at the connector.
-          pt2 = wireElem.getVertex(startIndex);
+          pt2 = wireElem.getVertex(0);
           length += Math.Sqrt(Math.Pow((pt1.X - pt2.X), 2) + Math.Pow((pt1.Y - pt2.Y), 2) );
           
           // The last vertex is taken as the end of the route curves, and the gap from it to the

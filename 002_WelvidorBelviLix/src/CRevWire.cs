@@ -65,7 +65,7 @@ namespace Welvidor.BelviLix
     /// </summary>
     public bool connect(CRevElement startElement, CRevElement endElement)
     {
-	    bool result = true;
+	    bool result = false;
 
       XYZ newStartPoint = new XYZ(
         startPoint.X + 0.0001,
@@ -106,7 +106,7 @@ namespace Welvidor.BelviLix
         {
           endConnector.connector.ConnectTo(endElement.electricalConnector.connector);
           result |= endConnector.connector.IsConnectedTo(endElement.electricalConnector.connector);
-          if (result)
+          if (endConnector.connector.IsConnectedTo(endElement.electricalConnector.connector))
           {
 	          m_wire.SetVertex(m_wire.NumberOfVertices - 1, newEndPoint);
 	          m_endElement = endElement;
@@ -1085,7 +1085,21 @@ namespace Welvidor.BelviLix
         if (ElemId.GetCategoryValue(elem.Category.Id) != BuiltInCategory.OST_Wire)
           continue;
 
-			  if (getWiresBetweenElements(elem, elem2, elem1, ref wires, ref numberOfWireRoutes, finalToElement))
+        if (s_wiresOnPath.Contains(elem.Id))
+          continue;
+
+        s_wiresOnPath.Add(elem.Id);
+        bool found;
+        try
+        {
+          found = getWiresBetweenElements(elem, elem2, elem1, ref wires, ref numberOfWireRoutes, finalToElement);
+        }
+        finally
+        {
+          s_wiresOnPath.Remove(elem.Id);
+        }
+
+			  if (found)
 			  {
 				  wires.Add(elem);
 				  wiresFound = true;
@@ -1120,6 +1134,9 @@ namespace Welvidor.BelviLix
     protected CRevElement m_endElement;
 
     protected CRevWireRoutingType m_originalRoutingType;
+
+    // Wires on the current search path of getWiresBetweenElements.
+    private static readonly HashSet<ElementId> s_wiresOnPath = new HashSet<ElementId>();
 
     #endregion
   }

@@ -1119,12 +1119,12 @@ namespace GalbeFen
 			{
 				return null;
 			}
-			xYZ1 = coordinateSystem.BasisY;
+			xYZ1 = coordinateSystem.BasisZ;
 			if (xYZ1 == null)
 			{
 				return null;
 			}
-			// The negated BasisY of the connector's coordinate system is used as the direction.
+			// The negated BasisZ of the connector's coordinate system is used as the direction.
 			value = xYZ1.Negate().Normalize();
 			if (!Module1.IsValidVector(value))
 			{

@@ -40,6 +40,7 @@ namespace Welvidor.BelviLix.Install
 				{
 					pointer = null;
 				}
+				this.points = null;
 			}
 			GC.KeepAlive(this);
 		}

@@ -370,8 +370,8 @@ namespace Welvidor.BelviLix.Interop.Calculation
 								}
 							}
 						}
-						// Without neighbours, a deleted-element message is written only for duct
-						// work; for pipe work nothing is reported.
+						// Without neighbours, a deleted-element message is written without
+						// element references.
 						if (revElemWorker.Count > 0)
 						{
 							resultMessage += "\n" + CRevString.localStr(22449, "Neighbour elements are added to components list.");
@@ -381,7 +381,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
 									CRevResultMessage.ResultType.Error, revElemWorker);
 							}
 						}
-						else if (ductWork != null)
+						else
 						{
 							result.addResultMessage(resultMessage, 0, CRevResultMessage.ResultType.Error);
 						}

@@ -305,11 +305,9 @@ namespace Welvidor.BelviLix.Interop.Calculation
                     
                         if (hasOpenNeighbours)
                         {
-                            continue;
+                            network.removeElement(e);
                         }
                     }
-
-                    network.removeElement(e);
                 }
                 finally
                 {

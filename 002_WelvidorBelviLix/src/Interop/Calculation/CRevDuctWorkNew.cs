@@ -343,6 +343,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                 windowHandle = GalbeFenModule.activeAddIn.WindowHandle;
                 if (!Module1.bcnx((HWND__*)windowHandle.ToPointer(), this.m_mrvNetwork))
                 {
+                    this.endTransactionGroups();
                     GC.KeepAlive(this);
                     return false;
                 }
@@ -357,6 +358,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                         windowHandle = GalbeFenModule.activeAddIn.WindowHandle;
                         if (!Module1.bcnw((HWND__*)windowHandle.ToPointer(), this.m_mrvNetwork, true))
                         {
+                            this.endTransactionGroups();
                             return false;
                         }
                         break;
@@ -375,6 +377,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                         windowHandle = GalbeFenModule.activeAddIn.WindowHandle;
                         if (!Module1.bcnv((HWND__*)windowHandle.ToPointer(), this.m_mrvNetwork, true, num))
                         {
+                            this.endTransactionGroups();
                             return false;
                         }
                         break;
@@ -385,6 +388,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                         windowHandle = GalbeFenModule.activeAddIn.WindowHandle;
                         if (!Module1.bcnu((HWND__*)windowHandle.ToPointer(), this.m_mrvNetwork, true, 0))
                         {
+                            this.endTransactionGroups();
                             return false;
                         }
                         break;
@@ -395,6 +399,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                         windowHandle = GalbeFenModule.activeAddIn.WindowHandle;
                         if (!Module1.bcnt((HWND__*)windowHandle.ToPointer(), this.m_mrvNetwork))
                         {
+                            this.endTransactionGroups();
                             return false;
                         }
                         break;
@@ -407,6 +412,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                         // the flow analysis setting.
                         if (!Module1.bcnv((HWND__*)windowHandle.ToPointer(), this.m_mrvNetwork, true, 0))
                         {
+                            this.endTransactionGroups();
                             return false;
                         }
                         break;

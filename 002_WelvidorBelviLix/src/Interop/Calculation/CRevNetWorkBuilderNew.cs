@@ -711,10 +711,9 @@ namespace Welvidor.BelviLix.Interop.Calculation
                             foreach (CRevConnector otherConn in otherConns)
                             {
                                 conn = otherConn;
-                                elemConnDesc = conn.connector.Description;
-                                // A null description on another connector would throw here, since
-                                // only the current connector's description is checked for null or
-                                // empty.
+                                elemConnDesc = conn.connector.Description ?? string.Empty;
+                                // A null description on another connector is read as empty, so
+                                // that connector matches neither branch nor main and is skipped.
                                 if (elemConnDesc.Contains("Branch") || elemConnDesc.Contains("branch"))
                                 {
                                     if (conn.systemClassification() == currentConnector.systemClassification())

@@ -353,6 +353,11 @@ namespace Welvidor.BelviLix.Interop.Calculation
 
         List<Element> getExternalNeighbours(bool onlyCurves, CRevElement neighbor, CRevElement current)
         {
+            return getExternalNeighbours(onlyCurves, neighbor, current, new HashSet<ObjectId>());
+        }
+
+        private List<Element> getExternalNeighbours(bool onlyCurves, CRevElement neighbor, CRevElement current, HashSet<ObjectId> visited)
+        {
             List<Element> retList = new List<Element>();
             ObjectId id = neighbor.element.GetObjectId(ObjectIdScope.Global);
             // Recursion walks through neighbours already in the network (and, when onlyCurves is
@@ -361,9 +366,14 @@ namespace Welvidor.BelviLix.Interop.Calculation
             // from stepping straight back.
             if (m_revElemDict.ContainsKey(id) || onlyCurves && !neighbor.isCurve())
             {
+                if (!visited.Add(id))
+                {
+                    return retList;
+                }
+
                 foreach (Element el in neighbor.neighbourElements(current.Id64))
                 {
-                    retList.AddRange(getExternalNeighbours(onlyCurves, new CRevElement(el), neighbor));
+                    retList.AddRange(getExternalNeighbours(onlyCurves, new CRevElement(el), neighbor, visited));
                 }
             }
             else
@@ -713,28 +723,25 @@ namespace Welvidor.BelviLix.Interop.Calculation
                 {
                     return null;
                 }
-                // When the list has more than one element, list[index + 1] must exist, so index
-                // must be less than Count - 1.
-                if (list.Count > 1)
+                // list[index + 1] is read only when the start element is not the last one.
+                if (list.Count > index + 1)
                 {
                     endEl = list[index + 1];
-                    // The element index is also used as the connector index, so this works only
-                    // for index 0 (and index+1 must not exceed 1). Among the start element's two
-                    // connectors, it picks the one that does not point at the next element in the
-                    // list.
-                    CRevConnector cr = connectors.connectorAt(index);
+                    // Among the start element's two connectors, it picks the one that does not
+                    // point at the next element in the list.
+                    CRevConnector cr = connectors.connectorAt(0);
                     if (cr.neighbourElement().ElemID != endEl.ElemID)
                     {
                         connector = cr;
                     }
                     else
                     {
-                        connector = connectors.connectorAt(index + 1);
+                        connector = connectors.connectorAt(1);
                     }
                 }
                 else
                 {
-                    connector = connectors.connectorAt(index);
+                    connector = connectors.connectorAt(0);
                 }
             }
             (startEl)?.Dispose();

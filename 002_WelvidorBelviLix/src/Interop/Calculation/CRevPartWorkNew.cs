@@ -671,6 +671,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
 							{
 								break;
 							}
+							crevCurveElement2 = null;
 						}
 						// If no round neighbour curve is found, the main curve is used when it is
 						// round.

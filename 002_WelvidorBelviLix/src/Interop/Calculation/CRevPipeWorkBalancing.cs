@@ -39,6 +39,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
             if (m_balancingOpts != null)
             {
                 CMrvPipeBalancingOptions * dtor_tmp = m_balancingOpts;
+                m_balancingOpts = null;
                 if (dtor_tmp != null)
                     delete_CMrvPipeBalancingOptions(dtor_tmp, 1);
             }

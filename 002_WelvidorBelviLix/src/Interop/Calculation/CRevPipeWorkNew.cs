@@ -386,7 +386,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                     legalSysType = true;
 
                     // See if system should be calculated
-                    bool sysTypeAlr = hasSystemType(elemSysType);
+                    bool sysTypeAlr = elemSysType == null || hasSystemType(elemSysType);
 
                     // Add new system
                     if (!sysTypeAlr)
@@ -734,7 +734,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                  if (!mrvModule.pwpn_show_errors_and_warnings((HWND__*)windowHandle.ToPointer(), m_mrvNetwork, true, true))
                 {
                     GC.KeepAlive(this);
-                    return false;
+                    return endNetworkResultsDisplay();
                 }
             }
             else
@@ -750,7 +750,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                         IntPtr windowHandle = GalbeFenModule.activeAddIn.WindowHandle;
                         if (!mrvModule.pwpn_show_results_index((HWND__*)windowHandle.ToPointer(), m_mrvNetwork, true))
                         {
-                            return false;
+                            return endNetworkResultsDisplay();
                         }
                     }
                     else if (m_systemType == 1)
@@ -758,7 +758,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                         IntPtr windowHandle = GalbeFenModule.activeAddIn.WindowHandle;
                         if (!mrvModule.pwpn_show_results_domhw((HWND__*)windowHandle.ToPointer(), m_mrvNetwork, true))
                         {
-                            return false;
+                            return endNetworkResultsDisplay();
                         }
                     }
                     else if (m_systemType == 5)
@@ -766,7 +766,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                         IntPtr windowHandle = GalbeFenModule.activeAddIn.WindowHandle;
                         if (!mrvModule.pwpn_show_results_hpd((HWND__*)windowHandle.ToPointer(), m_mrvNetwork, true))
                         {
-                            return false;
+                            return endNetworkResultsDisplay();
                         }
                     }
                     else if (m_systemType == 6)
@@ -774,7 +774,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                         IntPtr windowHandle = GalbeFenModule.activeAddIn.WindowHandle;
                         if (!mrvModule.pwpn_show_results_gas((HWND__*)windowHandle.ToPointer(), m_mrvNetwork, true))
                         {
-                            return false;
+                            return endNetworkResultsDisplay();
                         }
                     }
                     break;
@@ -784,7 +784,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                         IntPtr windowHandle = GalbeFenModule.activeAddIn.WindowHandle;
                         if (!mrvModule.pwpn_show_results_hydraulic((HWND__*)windowHandle.ToPointer(), m_mrvNetwork, true))
                         {
-                            return false;
+                            return endNetworkResultsDisplay();
                         }
                     }
                     else if (m_systemType == 1)
@@ -792,7 +792,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
                         IntPtr windowHandle = GalbeFenModule.activeAddIn.WindowHandle;
                         if (!mrvModule.pwpn_show_results_domcw((HWND__*)windowHandle.ToPointer(), m_mrvNetwork, true))
                         {
-                            return false;
+                            return endNetworkResultsDisplay();
                         }
                     }
                     break;
@@ -800,21 +800,21 @@ namespace Welvidor.BelviLix.Interop.Calculation
                     IntPtr windowHandle1 = GalbeFenModule.activeAddIn.WindowHandle;
                     if (!mrvModule.pwpn_show_results_sprinkler((HWND__*)windowHandle1.ToPointer(), m_mrvNetwork, true))
                     {
-                        return false;
+                        return endNetworkResultsDisplay();
                     }
                     break;
                 case mrvNetworkResultType.NET_RESULT_DRAINAGE:
                     IntPtr windowHandle2 = GalbeFenModule.activeAddIn.WindowHandle;
                     if (!mrvModule.pwpn_show_results_hydraulic((HWND__*)windowHandle2.ToPointer(), m_mrvNetwork, true))
                     {
-                        return false;
+                        return endNetworkResultsDisplay();
                     }
                     break;
                 case mrvNetworkResultType.NET_RESULT_GASSUPPLY:
                     IntPtr windowHandle3 = GalbeFenModule.activeAddIn.WindowHandle;
                     if (!mrvModule.pwpn_show_sizing_results(m_mrvNetwork, (HWND__*)windowHandle3.ToPointer(), m_sprinklerCalculationOptions, null, null))
                     {
-                        return false;
+                        return endNetworkResultsDisplay();
                     }
                     break;
                 default:
@@ -1376,6 +1376,14 @@ namespace Welvidor.BelviLix.Interop.Calculation
         private NetworkStatesNew addPipePartToCalc(partClassId pcId, CRevProductElement element)
         {
             return addPipePartToCalc(pcId, element, 0);
+        }
+
+        // Reverts the result display state and returns false
+        private bool endNetworkResultsDisplay()
+        {
+            mrvModule.pwpn_detach();
+            endTransactionGroups();
+            return false;
         }
 
         private NetworkStatesNew addElbowToCalc(CRevProductElement element)

@@ -84,11 +84,11 @@ namespace Welvidor.BelviLix.Interop.Calculation
 			/// Remove external neighbours, do not calculate connected branches!
 			partWork.removeExternalNeighbourConnectors();
 			
-			// A domestic cold water network is accepted here and switched to the sewer system type
+			// A sanitary network is accepted here and switched to the sewer system type
 			// for the engine.
-			if ( network.containsSystemClassification( MEPSystemClassification.DomesticColdWater ) )
+			if ( network.containsSystemClassification( MEPSystemClassification.Sanitary ) )
 			{
-				partWork.addValidSystem( MEPSystemClassification.DomesticColdWater );
+				partWork.addValidSystem( MEPSystemClassification.Sanitary );
 				partWork.setSystemType( CADInteropMrv.MrvSystemTypes.SYSTEM_TYPE_SEWER );
 			}
 

@@ -644,9 +644,9 @@ internal partial class Module1
 			return flowDirectionTypeToIfcFlowDirection(flowDir);
 		}
 		Domain domain = conn.Domain;
-		// Connector.Direction is read only for duct and electrical connectors. Every other domain
+		// Connector.Direction is read only for duct and pipe connectors. Every other domain
 		// reports not-defined unless the description names a direction.
-		if (domain == Domain.DomainHvac || domain == Domain.DomainElectrical)
+		if (domain == Domain.DomainHvac || domain == Domain.DomainPiping)
 		{
 			return flowDirectionTypeToIfcFlowDirection(conn.Direction);
 		}

@@ -371,13 +371,13 @@ namespace Welvidor.BelviLix.ViewModels
             if(null == m_productManager.pickedReferenceSpace)
                 return 0;
 
-            // Supply air is the default. The two grille/diffuser part classes map to return and
-            // exhaust air respectively, so the flow read matches the duct system the product
-            // serves.
+            // Supply air is the default. The supply grille/diffuser part class reads supply air
+            // and the return class reads exhaust air, so the flow read matches the duct system the
+            // product serves.
             var ductSysType = Autodesk.Revit.DB.Mechanical.DuctSystemType.SupplyAir;
 
             if(m_productManager.activeSource.activeProduct.classification.partClassId == CQpd.partClassId.PART_GRDIFFUSER_SUPPLY)
-                ductSysType = Autodesk.Revit.DB.Mechanical.DuctSystemType.ReturnAir;
+                ductSysType = Autodesk.Revit.DB.Mechanical.DuctSystemType.SupplyAir;
             else if(m_productManager.activeSource.activeProduct.classification.partClassId == CQpd.partClassId.PART_GRDIFFUSER_RETURN)
                 ductSysType = Autodesk.Revit.DB.Mechanical.DuctSystemType.ExhaustAir;
 

@@ -266,8 +266,8 @@ namespace Welvidor.BelviLix.ViewModels
 
         /// <summary>
         /// Two top-level items match on sheet number alone. Any other pairing, including one
-        /// top-level item with one circuit item, is compared through circuitData, so both items
-        /// must then have circuitData set.
+        /// top-level item with one circuit item, is compared through circuitData, and an item
+        /// without circuitData then never matches.
         /// </summary>
         public virtual bool Equals(CRevCircuitItemVM o)
         {
@@ -288,7 +288,8 @@ namespace Welvidor.BelviLix.ViewModels
             else
             {
                 //a project circuit never equals a system circuit
-                if (circuitData.isProjectCircuit != o.circuitData.isProjectCircuit)
+                if (circuitData == null || o.circuitData == null ||
+                    circuitData.isProjectCircuit != o.circuitData.isProjectCircuit)
                 {
                     // The project flag is checked before the id, so a project circuit and a system
                     // circuit with the same circuitId still differ.
@@ -311,18 +312,18 @@ namespace Welvidor.BelviLix.ViewModels
         {
             int retVal;
 
-            // circuitData is checked before the role. An item without circuit data falls back to
-            // the base hash even when it is top-level.
-            if (circuitData == null)
+            // The role is checked before circuitData. A top-level item hashes on its sheet number;
+            // any other item without circuit data falls back to the base hash.
+            if (Role == (int)CRole.TopLevel)
+            {
+                retVal = sheetNumber == null ? 0 : sheetNumber.GetHashCode();
+                GC.KeepAlive(this);
+                return retVal;
+            }
+            else if (circuitData == null)
             {
                 GC.KeepAlive(this);
                 return base.GetHashCode();
-            }
-            else if (Role == (int)CRole.TopLevel)
-            {
-                retVal = sheetNumber.GetHashCode();
-                GC.KeepAlive(this);
-                return retVal;
             }
 
             //hash on the circuit id

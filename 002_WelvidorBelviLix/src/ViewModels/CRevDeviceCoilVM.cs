@@ -288,10 +288,10 @@ namespace Welvidor.BelviLix.ViewModels
       requiredPower.SetValueInternal(1000);
       requiredPower.ValueChanged += onOptionsChanged;
 
-      // No ValueChanged handler is attached, so changing the radiator count alone does not
-      // recompute requiredPower.
+      // Changing the radiator count recomputes requiredPower.
       numberOfRadiators = new InputFieldVM<int>(CRevString.localStr(41112, "Invalid format"));
       numberOfRadiators.SetValueInternal(1);
+      numberOfRadiators.ValueChanged += onDesignHeatingLoadChanged;
 
       calculatedPower = new CRevInputFieldWithUnitVM(CRevString.localStr(41112, "Invalid format"), null, Autodesk.Revit.DB.SpecTypeId.HvacPower, Autodesk.Revit.DB.UnitTypeId.Watts);
       calculatedFlow = new CRevInputFieldWithUnitVM(CRevString.localStr(41112, "Invalid format"), null, Autodesk.Revit.DB.SpecTypeId.Flow, Autodesk.Revit.DB.UnitTypeId.LitersPerSecond);

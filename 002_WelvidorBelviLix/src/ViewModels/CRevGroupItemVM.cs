@@ -31,6 +31,7 @@ namespace Welvidor.BelviLix.ViewModels
             // Initialize some filtering on/off
             filterStatus = true;
             textFilterStatus = true;
+            groupId = id;
         } // EoM Constructor
 
         /// <summary>

@@ -274,8 +274,8 @@ namespace Welvidor.BelviLix.ViewModels
         private void copyToClipboardButton(object dmy)
         {
             // The log goes in as Unicode text, and the data may be converted to other formats. A
-            // null log still gets placed on the clipboard.
-            var dataObj = new System.Windows.DataObject(DataFormats.UnicodeText, IfcLogString, true);
+            // null log is placed on the clipboard as empty text.
+            var dataObj = new System.Windows.DataObject(DataFormats.UnicodeText, IfcLogString ?? string.Empty, true);
             // Passing false means the data does not stay on the clipboard after the application
             // exits.
             Clipboard.SetDataObject(dataObj, false);

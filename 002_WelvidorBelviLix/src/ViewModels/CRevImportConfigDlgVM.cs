@@ -85,6 +85,9 @@ namespace Welvidor.BelviLix.ViewModels
         {
             base.OnWindowLoaded();
 
+            if (configurationList == null)
+                return;
+
             // Moving to the first item fires CurrentChanged, and the preview is also set
             // explicitly because the loaded window needs a preview even if the current item was
             // already first.
@@ -115,7 +118,7 @@ namespace Welvidor.BelviLix.ViewModels
             selectedConfs.Clear();
             // The output list is cleared first, so a cancelled dialog (any result other than 1)
             // always returns an empty list rather than a stale selection.
-            if (DialogResult == 1)
+            if (DialogResult == 1 && configurationList != null)
             {
                 foreach (SimpleItemVM<CRevParameterConfig> dmy_conf in configurationList)
                 {
@@ -144,6 +147,9 @@ namespace Welvidor.BelviLix.ViewModels
             if (!IsOpen)
                 return false;
 
+            if (configurationList == null)
+                return false;
+
             foreach (SimpleItemVM<CRevParameterConfig> dmy_selected_conf in configurationList)
             {
                 if (dmy_selected_conf != null && dmy_selected_conf.IsActive)
@@ -163,8 +169,8 @@ namespace Welvidor.BelviLix.ViewModels
         {
             ListCollectionView confs_list = null;
 
-            // A null configuration set gives a null view; checkAll and unCheckAll then do nothing,
-            // but the OK-close check and showConfiguration iterate the view without a null check.
+            // A null configuration set gives a null view; checkAll, unCheckAll, the window load
+            // handler, the OK-close check and showConfiguration then skip the view.
             if (confs == null)
                 return null;
 

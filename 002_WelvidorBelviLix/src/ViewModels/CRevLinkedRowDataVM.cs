@@ -482,26 +482,32 @@ namespace Welvidor.BelviLix.ViewModels
         {
             int aTmp;
 
-            // Which cell is compared depends only on a; b is assumed to have the same cell filled,
-            // and its Text2 must be non-null, or the call throws.
+            // Each row is keyed by its model cell text, or by its schema cell text when it has no
+            // model cell.
             if ( a.modelItem != null )
             {
-                aTmp = a.modelItem.Text2.CompareTo( b.modelItem.Text2 );
+                aTmp = string.Compare( a.modelItem.Text2, rowText( b ) );
                 GC.KeepAlive( this );
             }
             else if ( a.schemaItem != null )
             {
-                aTmp = a.schemaItem.Text2.CompareTo( b.schemaItem.Text2 );
+                aTmp = string.Compare( a.schemaItem.Text2, rowText( b ) );
                 GC.KeepAlive( this );
             }
             else
             {
-                // Rows with neither cell compare equal, so their relative order is left to the
-                // sort.
-                aTmp = 0;
+                // Rows with neither cell compare equal to each other and sort before filled rows.
+                aTmp = string.Compare( null, rowText( b ) );
             }
 
             return aTmp;
+        }       // Method
+
+        //--------------------------------------------------------------------------
+        private static string rowText( CRevLinkedRowDataVM row )
+        //--------------------------------------------------------------------------
+        {
+            return ( row.modelItem != null ) ? row.modelItem.Text2 : row.schemaItem?.Text2;
         }       // Method
     }       // Class
 }       // Namespace

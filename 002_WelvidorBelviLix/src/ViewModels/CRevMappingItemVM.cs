@@ -50,6 +50,7 @@ namespace Welvidor.BelviLix.ViewModels
       //Manually update selected parameter. The WPF mechanism of updating
       //is unreliable and sometimes doesn't switch the selected parameter
       //to empty after a combo emptying with "Reset mapping"
+      selectedParam = null;
       NotifyPropertyChanged("isParamSelected");
     }
   }

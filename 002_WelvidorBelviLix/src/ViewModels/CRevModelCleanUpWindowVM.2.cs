@@ -259,7 +259,7 @@ namespace Welvidor.BelviLix.ViewModels
                 // CentralServerPath is non-empty only for a server-hosted workshared model, in
                 // which case the central location is shown to the user.
                 if (!string.IsNullOrEmpty(modelPath.CentralServerPath))
-                    centralFilePath = CRevString.localStr(32556, "Work shared[Central Model :") + modelPath.ServerPath + "]";
+                    centralFilePath = CRevString.localStr(32556, "Work shared[Central Model :") + modelPath.CentralServerPath + "]";
 
                 bool initSucess = m_dataModel.init(exportFileOpen.TextField);
                 // A failed init still goes on to rebuild the lists from whatever m_dataModel holds

@@ -358,15 +358,15 @@ namespace Welvidor.BelviLix.ViewModels
         public static CRevParameterItemVM create(CRevParameterConfigItem model, Parameter someParam) {
             CRevParameterItemVM revParameterItemVM = null;
 
-            // The flag names these kinds, but IsInstance gets its negation, so instance and host
-            // and system type parameters end up with IsInstance false.
+            // The flag names these kinds, and IsInstance takes it directly, so instance, host
+            // instance and system instance parameters end up with IsInstance true.
             bool isInstance = (model.type == CRevConfigItemType.InstanceParam ||
-              model.type == CRevConfigItemType.HostTypeParam || model.type ==
-              CRevConfigItemType.SystemTypeParam);
+              model.type == CRevConfigItemType.HostInstanceParam || model.type ==
+              CRevConfigItemType.SystemInstanceParam);
 
             revParameterItemVM = new CRevParameterItemVM(model.name, model.parameterRef, model.id);
             revParameterItemVM.IsActive = true;
-            revParameterItemVM.IsInstance = !isInstance;
+            revParameterItemVM.IsInstance = isInstance;
             revParameterItemVM.Role = 1;
             revParameterItemVM.isText = (model.storageType == CRevParameterStorageType.Str);
             revParameterItemVM.isHostParam = model.isHostParameter;

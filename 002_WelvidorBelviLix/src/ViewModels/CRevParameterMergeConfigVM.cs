@@ -521,12 +521,12 @@ namespace Welvidor.BelviLix.ViewModels
             CRevParameterConfigItem pci)
         {
             // The separator is kept only when several system values may be joined. With
-            // primarySystemOnly set it becomes an empty string and allowMultiValue is false.
-            pci.allowMultiValue = (primarySystemOnly == false);
+            // the item's recorded primarySystemOnly flag set it becomes an empty string and allowMultiValue is false.
+            pci.allowMultiValue = (pItem.IsHighlighted == false);
 
             if (pci.allowMultiValue == true)
             {
-                pci.valueSeparator = systemSeparator;
+                pci.valueSeparator = pItem.Text3;
             }
             else
             {

@@ -585,7 +585,11 @@ namespace Welvidor.BelviLix.ViewModels
         {
             // Remembers the chosen pipe type by its element id value, so the next dialog can
             // preselect it in OnWindowLoaded.
-            lastUsedPipeTypeId = ElemId.GetValue(selectedCurveType.curveType.Id);
+            BelviLix.CRevPipeType chosenType = selectedCurveType;
+            if (chosenType != null)
+            {
+                lastUsedPipeTypeId = ElemId.GetValue(chosenType.curveType.Id);
+            }
             System.GC.KeepAlive(this);
             return true;
         }

@@ -103,8 +103,8 @@ namespace Welvidor.BelviLix.ViewModels {
 
 
         /// <summary>
-        /// Any non-null CRevPipeSizeItemVM compares equal to this one, because the typed overload
-        /// checks only for null.
+        /// Another CRevPipeSizeItemVM compares equal to this one only when the typed overload
+        /// finds it to be the same instance.
         /// </summary>
         public override bool Equals(object o) {
             bool retb;
@@ -131,8 +131,8 @@ namespace Welvidor.BelviLix.ViewModels {
 
 
         /// <summary>
-        /// Returns true for every non-null argument; no field is compared. Two items with different
-        /// sizes still count as equal.
+        /// Returns true only when the argument is this same instance; no field is compared. Two
+        /// distinct items never count as equal.
         /// </summary>
         public virtual bool Equals(CRevPipeSizeItemVM o) {
             bool retb;
@@ -142,7 +142,7 @@ namespace Welvidor.BelviLix.ViewModels {
                 retb = false;
             }
             else {
-                retb = true;
+                retb = ReferenceEquals(this, o);
             }
 
             return retb;
@@ -150,8 +150,7 @@ namespace Welvidor.BelviLix.ViewModels {
 
 
         /// <summary>
-        /// Uses the base hash, so equal items may hash differently. Hash-based collections will not
-        /// treat them as one key.
+        /// Uses the base hash; equal items are the same instance, so they always hash alike.
         /// </summary>
         public override int GetHashCode() {
             int hashcode;

@@ -410,14 +410,31 @@ namespace Welvidor.BelviLix.ViewModels
                             rvtPath = rvtPath + ".rvt";
                             exportBrowse.TextField = rvtPath;
                             path = rvtPath;
-                            // Changing the extension can make the path equal to the open project,
-                            // so it is checked again. Whether the new ".rvt" file already exists
-                            // is not checked here.
+                            // Changing the extension can make the path equal to the open project
+                            // or to an existing file, so it is checked again.
                             failed = rvtPath == currentProjectPath;
                             if (failed)
                             {
                                 showFileSameError = true;
                                 showFileSameError = false;
+                            }
+                            else if (File.Exists(rvtPath))
+                            {
+                                if (CRevUtil.IsFileLocked(new FileInfo(rvtPath)))
+                                {
+                                    showFileUsedError = true;
+                                    showFileUsedError = false;
+                                    failed = true;
+                                }
+                                else
+                                {
+                                    showFileExistsWarning = true;
+                                    showFileExistsWarning = false;
+                                    if (warningResult == MessageBoxResult.No)
+                                    {
+                                        failed = true;
+                                    }
+                                }
                             }
                         }
                     }

@@ -210,7 +210,7 @@ namespace Welvidor.BelviLix.ViewModels
         public bool containsText(string filterText)
         {
             bool flag;
-            flag = this.productCode.ToLower().Contains(filterText.ToLower());
+            flag = this.productCode != null && this.productCode.ToLower().Contains(filterText.ToLower());
             if (flag)
             {
                 GC.KeepAlive(this);
@@ -226,7 +226,8 @@ namespace Welvidor.BelviLix.ViewModels
                 while (enumerator.MoveNext())
                 {
                     string name = enumerator.Current;
-                    flag = this.m_propertyObject.dataProperties.propertyValue(name).ToString().ToLower().Contains(filterText.ToLower());
+                    object value = this.m_propertyObject.dataProperties.propertyValue(name);
+                    flag = value != null && value.ToString().ToLower().Contains(filterText.ToLower());
                     if (flag)
                     {
                         GC.KeepAlive(this);

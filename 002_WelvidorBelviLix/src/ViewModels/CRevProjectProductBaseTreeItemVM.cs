@@ -201,7 +201,7 @@ namespace Welvidor.BelviLix.ViewModels
       List<TreeItemVM> newNodes = null;
 
       // A null Nodes list is set through SetNodes. A null result from createSubNodes leaves it
-      // null here, but in the else branch it is passed to AddRange.
+      // null here, and leaves the cleared list empty in the else branch.
       if (this.Nodes == null)
       {
         // Create sub nodes
@@ -215,7 +215,11 @@ namespace Welvidor.BelviLix.ViewModels
       {
         // Clear existing nodes and add the new ones.
         this.Nodes.Clear();
-        this.Nodes.AddRange(createSubNodes());
+        newNodes = createSubNodes();
+        if (newNodes != null)
+        {
+          this.Nodes.AddRange(newNodes);
+        }
       }
     }
 

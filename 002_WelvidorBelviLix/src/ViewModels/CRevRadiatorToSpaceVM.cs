@@ -1004,6 +1004,10 @@ namespace Welvidor.BelviLix.ViewModels
             {
                 return false;
             }
+            if ((null == this.supplySystemType.CurrentSystem) || (null == this.returnSystemType.CurrentSystem))
+            {
+                return false;
+            }
             // The dialog cannot be confirmed while the supply fluid temperature is below the
             // return fluid temperature. Equal temperatures are allowed.
             if ((((double)(this.supplySystemType.CurrentSystem.Temperature_C)) < ((double)(this.returnSystemType.CurrentSystem.Temperature_C))))

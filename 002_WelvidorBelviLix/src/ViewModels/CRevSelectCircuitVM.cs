@@ -691,7 +691,7 @@ namespace Welvidor.BelviLix.ViewModels {
       int firstIndex, lastIndex;
       // firstIndex and lastIndex cover every row the move touches, whether the block moves up or
       // down, so permission is checked on all of them.
-      if (fromIndex < toIndex + schematicCircuits.SelectedCount - 1) {
+      if (fromIndex < toIndex) {
         firstIndex = fromIndex;
         lastIndex = toIndex + schematicCircuits.SelectedCount - 1;
       } else {
@@ -702,7 +702,7 @@ namespace Welvidor.BelviLix.ViewModels {
         if (string.IsNullOrEmpty(item.Text1))
           continue;
         int row = Convert.ToInt32(item.Text1);
-        if (item.circuitData.panelName.Equals(selectedPanel) && row >= firstIndex && row <= lastIndex && !item.circuitData.PermissionToEdit)
+        if (item.circuitData.panelName.Equals(selectedPanel) && row - 1 >= firstIndex && row - 1 <= lastIndex && !item.circuitData.PermissionToEdit)
           permissionToEdit = false;
       }
       if (!permissionToEdit) {

@@ -251,9 +251,11 @@ namespace Welvidor.BelviLix.ViewModels {
             } // if (this.isProductConstraint == bp)
             else {
                 // Restores the saved full list. If the constraint was never applied,
-                // allFittingTypes is empty and so is the list.
-                fittingTypes.Clear();
-                fittingTypes.AddRange(allFittingTypes);
+                // allFittingTypes is empty and fittingTypes already holds the full list.
+                if (allFittingTypes.Count > 0) {
+                    fittingTypes.Clear();
+                    fittingTypes.AddRange(allFittingTypes);
+                }
             }
 
             this.init();

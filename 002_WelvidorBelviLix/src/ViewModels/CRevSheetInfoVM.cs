@@ -25,7 +25,7 @@ namespace Welvidor.BelviLix.ViewModels
 
 		public CRevSheetInfoVM(ViewSheet sheet)
 		{
-			SetPropertyValue("views", new ObservableCollection<CRevFilteredListCollectionView<CRevViewItemVM>>());
+			SetPropertyValue("views", new List<CRevFilteredListCollectionView<CRevViewItemVM>>());
 			SetPropertyValue("parameters", new ObservableCollection<CRevSheetManagerParameterItemVM>());
 			isDisabledRow = false;
 			isEditableRow = false;

@@ -114,9 +114,10 @@ namespace Welvidor.BelviLix.ViewModels
             }
 
             SetPropertyValue("fluidTypes", list);
-            // Throws when the document has no fluid segment elements. Assigning through the
+            // Nothing is selected when the document has no fluid segment elements. Assigning through the
             // property saves, loads and draws, so m_settings is set only after this line.
-            selectedFluidType = fluidTypes[0];
+            if (fluidTypes.Count > 0)
+                selectedFluidType = fluidTypes[0];
         }
 
 
@@ -129,12 +130,15 @@ namespace Welvidor.BelviLix.ViewModels
             maxTemperature = null;
             maxTemperatureValue = null;
             list = new ObservableCollection<CRevSimpleItemSpecificHeatVM>();
-            // m_settings is non-null here only because selectedFluidType was set just before;
-            // calling this earlier would throw.
-            minTemperature = m_settings.value("MinTemp");
-            minTemperatureValue = m_settings.value("MinTempValue");
-            maxTemperature = m_settings.value("MaxTemp");
-            maxTemperatureValue = m_settings.value("MaxTempValue");
+            // m_settings is non-null here only when a fluid has been selected; otherwise the
+            // default rows are used.
+            if (m_settings != null)
+            {
+                minTemperature = m_settings.value("MinTemp");
+                minTemperatureValue = m_settings.value("MinTempValue");
+                maxTemperature = m_settings.value("MaxTemp");
+                maxTemperatureValue = m_settings.value("MaxTempValue");
+            }
             // If even one of the four stored values is empty, both rows fall back to "0" and "3".
             // A fluid with partial settings therefore loses the values it did have.
             if (string.IsNullOrEmpty(minTemperature) || string.IsNullOrEmpty(minTemperatureValue) ||
@@ -156,9 +160,9 @@ namespace Welvidor.BelviLix.ViewModels
                 list.Add(valuesTemp2);
             }
 
-            // The chart is drawn from the stored strings, not from the rows just built, so on the
-            // fallback path it gets the empty or null values.
-            drawPicture(minTemperature, maxTemperature, minTemperatureValue, maxTemperatureValue);
+            // The chart is drawn from the rows just built, so on the fallback path it gets the
+            // default values.
+            drawPicture(list[0].Text1, list[1].Text1, list[0].Text2, list[1].Text2);
 
             SetPropertyValue("temperatures", list);
             // New handlers are attached to the newly created rows each time, so rows from a

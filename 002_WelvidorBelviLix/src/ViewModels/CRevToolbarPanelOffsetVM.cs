@@ -594,8 +594,8 @@ namespace Welvidor.BelviLix.ViewModels
 
         /// <summary>
         /// Only runs when the collar field exists, because the field is built only for an
-        /// adjustable vertical collar. No ForceValidation is called here, so the collar field
-        /// refreshes its error only through its own validation.
+        /// adjustable vertical collar. ForceValidation runs even when the edit was rejected, so
+        /// the collar field shows the provider error.
         /// </summary>
         public void collarLengthUpdated(object dmy, EventArgs e)
         {
@@ -612,6 +612,7 @@ namespace Welvidor.BelviLix.ViewModels
                 offsetInstallation.ValueRelativeToOffset = offsetOptions.offsetProvider.offsetInst;
             }
 
+            collarLength.ForceValidation();
             selfChange = false;
         }
 

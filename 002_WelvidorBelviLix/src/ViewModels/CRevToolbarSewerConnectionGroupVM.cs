@@ -145,24 +145,13 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
         /// <summary>
-        /// Rejects a negative discharge unit value, or a negative flow if there is none. An error
-        /// already in err is kept and fails validation.
+        /// Rejects a negative value being validated. An error already in err is kept and fails
+        /// validation.
         /// </summary>
         [SuppressMessage("ReSharper", "VSTHRD105")]
         public bool validate(double val, ref string err)
         {
-            double getFlow;
-            if (dischargeUnit != null)
-            {
-                getFlow = dischargeUnit.doubleValue.Value;
-            }
-            else
-            {
-                // Assumes flow exists whenever dischargeUnit is null.
-                getFlow = flow.doubleValue.Value;
-            }
-
-            if (getFlow < 0.0)
+            if (val < 0.0)
             {
                 err = CRevString.localStr(63484, "Value should be zero or greater than zero");
             }

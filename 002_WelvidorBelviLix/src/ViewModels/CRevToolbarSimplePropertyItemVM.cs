@@ -426,6 +426,16 @@ namespace Welvidor.BelviLix.ViewModels
 					else
 						doubleProp.value = 0;
 				}
+				else if (m_property is CRevProductParameterProperty<int> intScalarProp &&
+						inputType == CRevInputType.IntInput)
+				{
+					intScalarProp.value = intValue;
+				}
+				else if (m_property is CRevProductParameterProperty<long> int64ScalarProp &&
+						inputType == CRevInputType.Int64Input)
+				{
+					int64ScalarProp.value = int64Value;
+				}
 				else if (m_property != null &&
 						inputType == CRevInputType.StringInput)
 				{

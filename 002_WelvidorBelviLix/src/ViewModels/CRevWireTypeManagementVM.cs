@@ -43,9 +43,9 @@ namespace Welvidor.BelviLix.ViewModels
             Predicate<object> canOkCmdExec = this.canOkCmdExecute;
             okCommand = new RelayCommand(okCmdExec, canOkCmdExec);
 
-            // This command reuses the OK execute and can-execute methods, so it is enabled under
+            // This command reuses the OK can-execute method, so it is enabled under
             // exactly the same conditions as OK.
-            Action<object> changeSettingsCmdExec = this.okCmdExecute;
+            Action<object> changeSettingsCmdExec = param => { revitElecSettingsRequested = true; this.okCmdExecute(param); };
             Predicate<object> canChangeSettingsCmdExec = this.canOkCmdExecute;
             changeSettingsCommand = new RelayCommand(changeSettingsCmdExec, canChangeSettingsCmdExec);
 

@@ -20,6 +20,7 @@ namespace Welvidor.BelviLix.ViewModels.Sprinkler
 
         private static List<CRevConnectionTypeItemVM> sm_headConTypeList;
         private static List<CRevConnectionTypeItemVM> sm_branchConTypeList;
+        private static CRevConnectionOptionsVM sm_headValidationOwner;
         private EventHandler m_optionsChanged;
         private readonly List<double> m_slopes;
         private int m_pipeH_mm;
@@ -63,6 +64,10 @@ namespace Welvidor.BelviLix.ViewModels.Sprinkler
 
             typeItemVM = null;
             headConnections.CurrentChanged -= OnSprPipeConnectionsChanged;
+            if (ReferenceEquals(sm_headValidationOwner, this))
+            {
+                sm_headValidationOwner = null;
+            }
 
             foreach (CRevConnectionTypeItemVM item in sm_headConTypeList)
             {
@@ -453,6 +458,12 @@ namespace Welvidor.BelviLix.ViewModels.Sprinkler
             return true;
         }// end method checkValue
 
+        private static bool checkHeadValue(int val, ref string err)
+        {
+            CRevConnectionOptionsVM owner = sm_headValidationOwner;
+            return owner == null || owner.checkValue(val, ref err);
+        }// end method checkHeadValue
+
         /// <summary>
         /// Role 1 marks the branch option and Role 2 the head option.
         /// </summary>
@@ -518,10 +529,11 @@ namespace Welvidor.BelviLix.ViewModels.Sprinkler
         {
             InputFieldVM<int>.ValidationDelegate validationDelegate = null;
 
-            validationDelegate = checkValue;
+            sm_headValidationOwner = this;
+            validationDelegate = checkHeadValue;
 
             ListCollectionView retList = null;
-            // All four head types use checkValue from the instance that created the list first.
+            // All four head types use checkValue from the most recently created live instance.
             if (sm_headConTypeList == null)
             {
                 sm_headConTypeList = new List<CRevConnectionTypeItemVM>();

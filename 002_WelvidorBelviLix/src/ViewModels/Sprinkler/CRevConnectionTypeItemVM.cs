@@ -129,15 +129,18 @@ namespace Welvidor.BelviLix.ViewModels.Sprinkler
 
         /// <summary>
         /// The copy gets fresh inputs from the constructor, and those are then replaced by clones.
-        /// The handlers of the copy stay attached to the discarded inputs, so edits to the cloned
-        /// inputs are not tracked, and the copy has no validator.
+        /// The handlers of the copy are moved to the cloned inputs, so edits to the cloned
+        /// inputs are tracked, and the copy has no validator.
         /// </summary>
         public override object Clone()
         {
             CRevConnectionTypeItemVM tvm = new CRevConnectionTypeItemVM((SprinklerConnectionType)base.Role);
+            tvm.detachValueChangedHandlers();
             // Each input is cloned so that edits to the copy do not reach the inputs of this item.
             tvm.x = (InputFieldVM<int>)this.x.Clone();
             tvm.h = (InputFieldVM<int>)this.h.Clone();
+            tvm.h.ValueChanged += new EventHandler(tvm.OnhValueChanged);
+            tvm.x.ValueChanged += new EventHandler(tvm.OnxValueChanged);
             return tvm;
         }
 

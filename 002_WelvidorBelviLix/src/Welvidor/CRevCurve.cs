@@ -114,9 +114,7 @@ namespace Welvidor
           {
             CRevDuctType duct_type = new CRevDuctType(curve_type.curveType);
 
-            // Disposing inside the loop means every element returned in the list has already been
-            // disposed; callers must not rely on anything Dispose releases.
-            using (duct_type)
+            // Elements are returned undisposed; callers own the returned wrappers.
             {
               dudtypes.Add(duct_type);
             }

@@ -206,7 +206,7 @@ namespace BelviLix
         Parameter param = null, qpd = null;
 
         // Copy magiQPD
-        qpd = original.LookupParameter("magiQpd");
+        qpd = original.LookupParameter("magiQPD");
         if(qpd != null)
         {
           copy.LookupParameter("magiQPD").Set(qpd.AsString());
@@ -214,9 +214,9 @@ namespace BelviLix
 
         // Thermal Resistance
         param = original.get_Parameter(THERMAL_RESISTANCE_PARAM);
-        // Thermal resistance is copied as a string when the old type has it.
+        // Thermal resistance is copied as a number when the old type has it.
         if(param != null)
-          copy.get_Parameter(THERMAL_RESISTANCE_PARAM).Set(param.AsString());
+          copy.get_Parameter(THERMAL_RESISTANCE_PARAM).Set(param.AsDouble());
 
         GC.KeepAlive(this);
       } // End of copyParameters.
@@ -251,7 +251,7 @@ namespace BelviLix
               {
 
                   Parameter diameter = ducts.get_Parameter(CURVE_DIAMETER_PARAM);
-                  CRevUtil.insulate(ducts, diameter.AsDouble(), featureinfoasString, "", "");
+                  CRevUtil.insulate(ducts, diameter != null ? diameter.AsDouble() : 0.0, featureinfoasString, "", "");
               }
           } //End of for..=>.
           GC.KeepAlive(this);

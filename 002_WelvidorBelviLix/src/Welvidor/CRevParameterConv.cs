@@ -103,9 +103,10 @@ namespace BelviLix
       param = fs.LookupParameter("magi2DFilename");
       // The 2D filename moves into magi_symbolId and is then cleared, so types already converted
       // are skipped on a rerun.
-      if(param != null && !string.IsNullOrEmpty(param.AsString()))
+      Parameter symbolParam = fs.LookupParameter("magi_symbolId");
+      if(param != null && !string.IsNullOrEmpty(param.AsString()) && symbolParam != null)
       {
-        fs.LookupParameter("magi_symbolId").Set(param.AsString());
+        symbolParam.Set(param.AsString());
         param.Set("");
       }
     } // End of for..=>.

@@ -203,7 +203,7 @@ namespace Welvidor.BelviLix
                 {
                     result = true;
                 }
-                else if (flag && filterMode.HasFlag(SystemFilterMode.Systems))
+                else if (flag && !flag2 && filterMode.HasFlag(SystemFilterMode.Systems))
                 {
                     result = true;
                 }
@@ -226,7 +226,7 @@ namespace Welvidor.BelviLix
                     }
                     else if (filterMode.HasFlag(SystemFilterMode.SystemTypes))
                     {
-                        result = flag3;
+                        result = flag3 && flag;
                     }
                     else if (filterMode.HasFlag(SystemFilterMode.Systems))
                     {

@@ -87,15 +87,16 @@ namespace DalneNex.Connect.Common.TalleLor.Controls
 
                     accumulatedHeight += currentLineSize.Height;
                     currentLineSize = sz;
+                    firstInLine = i;
 
                     if (sz.Width > arrangeBounds.Width) //the element is wider then the constraint - give it a separate line                    
                     {
                         //we just do it right there, instead of passing it as debt to next row handling
-                        ArrangeLine(accumulatedHeight, sz, arrangeBounds.Width, i, ++i);
+                        ArrangeLine(accumulatedHeight, sz, arrangeBounds.Width, i, i + 1);
                         accumulatedHeight += sz.Height;
                         currentLineSize = new Size();
+                        firstInLine = i + 1;
                     }
-                    firstInLine = i;
                 }
                 else //continue to accumulate a line
                 {

@@ -70,6 +70,7 @@ namespace DalneNex.Connect.Common.TalleLor.Views
                         // Only the first five stored entries are considered. An entry skipped
                         // below still uses one of the five slots, so fewer than five buttons may
                         // show.
+                        var shownRecentlyUsed = new List<ConnectFeatureInfo>();
                         for (int i = 0; i < BrandedPageVM.RecentlyUsedButtonsFeatureInfos.Count && i < 5; i++)
                         {
                             if (!BrandedPageVM.RecentlyUsedButtonsFeatureInfos[i].IsVisible || !BrandedPageVM.RecentlyUsedButtonsFeatureInfos[i].IsEnabled)
@@ -80,12 +81,15 @@ namespace DalneNex.Connect.Common.TalleLor.Views
                                 continue;
 
                             BrandedRecentlyUsedButtonWrapPanel.Children.Add(CreateButton(BrandedPageVM.RecentlyUsedButtonsFeatureInfos[i]));
+                            shownRecentlyUsed.Add(BrandedPageVM.RecentlyUsedButtonsFeatureInfos[i]);
                             // The row becomes visible only once at least one button is actually
                             // added. If every entry is skipped, the row stays collapsed from the
                             // XAML default.
                             BrandedSearchRecentlyUsedGrid.Visibility = Visibility.Visible;
                             BrandedPageGrid.RowDefinitions[0].Height = GridLength.Auto;                            
                         }
+                        // Keeps the collection in step with the buttons actually shown.
+                        BrandedPageVM.RecentlyUsedButtonsFeatureInfos = new ObservableCollection<ConnectFeatureInfo>(shownRecentlyUsed);
                     }
                     else
                     {
@@ -120,7 +124,7 @@ namespace DalneNex.Connect.Common.TalleLor.Views
                         Dispatcher.Invoke(() => MoveInRecentlyUsed(args.OldStartingIndex));
                         break;
                     case NotifyCollectionChangedAction.Remove:
-                        Dispatcher.Invoke(() => RemoveFromRecentlyUsed(args.NewStartingIndex));
+                        Dispatcher.Invoke(() => RemoveFromRecentlyUsed(args.OldStartingIndex));
                         break;
                 }
             };
@@ -153,7 +157,8 @@ namespace DalneNex.Connect.Common.TalleLor.Views
 
         private void RemoveFromRecentlyUsed(int index)
         {
-            BrandedRecentlyUsedButtonWrapPanel.Children.RemoveAt(index);
+            if (index >= 0 && index < BrandedRecentlyUsedButtonWrapPanel.Children.Count)
+                BrandedRecentlyUsedButtonWrapPanel.Children.RemoveAt(index);
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace Welvidor.BelviLix.Common.Geometry.OperationArea
             {
                 opAngleRad = 0;
             }
-            if (sh == OperationAreaShape.Undefined)
+            if (sh == OperationAreaShape.Undefined || sh == OperationAreaShape.Circle)
             {
                 opAngleRad = 2 * Math.PI;
             }

@@ -14,7 +14,7 @@ namespace BelviLix.Plugins.Clash.UI.Views
         private bool IsNumeric(string value)
         {
             if (string.Equals(value, "")) { return false; }
-            try { Convert.ToDouble(value); return true; } catch (Exception) { }
+            try { Convert.ToDecimal(value); return true; } catch (Exception) { }
             return false;
         }
 

@@ -184,8 +184,8 @@ namespace RenriRix.Handlers
 
 
         /// <summary>
-        /// Returns true when a mail process started, or when the clipboard fallback ran without
-        /// error; false otherwise.
+        /// Returns true when the mail link was handed to the shell, or when the clipboard fallback
+        /// ran without error; false otherwise.
         /// </summary>
         public static bool SendReportViaEmail(Report report, bool asFallbackCopyToClipboard = true)
         {
@@ -194,6 +194,7 @@ namespace RenriRix.Handlers
             ErrorHandler.AssignLastErrorShownValueIfInOfflineModeAndHiddenConfigLoadErrorExists();
             
             Process emailProc = null;
+            bool emailOpened = false;
             try
             {
                 // Output serialized report into file
@@ -214,22 +215,24 @@ namespace RenriRix.Handlers
                 {
                     UseShellExecute = true
                 });
+                emailOpened = true;
             }
             catch(Exception ex)
             {
                 ErrorHandler.LogError(ex);
             }
 
-            // A started process leaves emailProc set; any exception or null result leaves it null
-            // and triggers the fallback.
-            if (emailProc == null && asFallbackCopyToClipboard)
+            // Handing the link to the shell without an exception sets emailOpened, even when an
+            // already running mail client takes it and no process is returned; any exception
+            // leaves it false and triggers the fallback.
+            if (!emailOpened && asFallbackCopyToClipboard)
             {
                 // Opening email app failed -> Fallback to copying message body into clipboard (include required info)
                 return TryCopyReportMessageBodyToClipboard(report);
             }
             else
             {
-                return emailProc != null;
+                return emailOpened;
             }
         }
 

@@ -194,16 +194,16 @@ namespace BelviLix.PluginManager.PluginManagerWPF.ViewModels
             {
                 // ErrorCode is read from the model before anything here sets it, so it must
                 // already be ERROR_SUCCESS from an earlier step for the installer to run.
-                if (model.ErrorCode == ErrorCodes.ERROR_SUCCESS)
+                if (result && model.ErrorCode == ErrorCodes.ERROR_SUCCESS)
                 {
                     try
                     {
                         CurrentlyLoadingLabel = Resources.Install + " " + model.Name;
                         CurrentProgressStatus(0);                               // Start progress status
-                        // The install path is joined to the file name with no separator, so it is
-                        // expected to end with one already; the Update branch below adds a
+                        // The install path is joined to the file name with Path.Combine, so it
+                        // may end with a separator or not; the Update branch below adds a
                         // backslash itself.
-                        string downloadedFile = string.Format("{0}{1}", this.SettingsStorage.PluginInstallPath, model.PluginLocalizInstallPack.FileName);
+                        string downloadedFile = Path.Combine(this.SettingsStorage.PluginInstallPath, model.PluginLocalizInstallPack.FileName);
                         model.ErrorCode = this.pluginLoader.InstallPlugin(downloadedFile);
                     }
                     catch (Exception ex)
@@ -220,7 +220,7 @@ namespace BelviLix.PluginManager.PluginManagerWPF.ViewModels
                 // Loading runs only when the installer reported plain success; a reboot-required
                 // or user-exit code skips loading but keeps result as it was, so the result dialog
                 // shows a warning rather than an error.
-                if (model.ErrorCode == ErrorCodes.ERROR_SUCCESS)
+                if (result && model.ErrorCode == ErrorCodes.ERROR_SUCCESS)
                 {
                     try
                     {

@@ -19,7 +19,7 @@ namespace BelviLix.Plugins.RevitEx
             }
             else
             {
-                // Host picks use the single-argument constructor, so their id is the category id.
+                // Host picks use the single-argument constructor, so their id is the element id.
                 revitElem = new RevitElement(doc.GetElement(reference.ElementId));
             }
 

@@ -56,13 +56,12 @@ namespace BelviLix.Plugins.RevitEx
         }
 
         /// <summary>
-        /// The id here is the category id, not the element id, so any two elements of one category
-        /// compare equal.
+        /// The id here is the element id, so distinct host elements compare unequal.
         /// </summary>
         public RevitElement(Element curElement)
         {
             _curElement = curElement;
-            _id = ElemId.GetValue(_curElement.Category.Id).ToString();
+            _id = ElemId.GetValue(_curElement.Id).ToString();
         }
 
         public Line CropCenterLine { get; set; }

@@ -79,7 +79,16 @@ namespace SelvaLin
                 // Reset per tab so a button found under an earlier tab whose name had no match in
                 // its own panels is not carried over.
                 foundItem = null;
-                var ribbonPanels = _uiapp.GetRibbonPanels(TabNmae);
+                List<Autodesk.Revit.UI.RibbonPanel> ribbonPanels;
+                try
+                {
+                    ribbonPanels = _uiapp.GetRibbonPanels(TabNmae);
+                }
+                catch (Autodesk.Revit.Exceptions.ArgumentException)
+                {
+                    // Built-in tabs are not reachable by name through the API; move on.
+                    continue;
+                }
                 foreach (Autodesk.Revit.UI.RibbonPanel ribbonPanel in ribbonPanels)
                 {
                     foreach (Autodesk.Revit.UI.RibbonItem item2 in ribbonPanel.GetItems())

@@ -282,7 +282,7 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
         /// <summary>
         /// Y-direction rows sort before X-direction rows. Y-direction rows are ordered by ascending
         /// start X, and X-direction rows by descending start Y. Only the first segment is used.
-        /// Equal coordinates give 1 or -1, never 0. A null other, or a row with no curves, compares
+        /// Equal coordinates give 0. A null other, or a row with no curves, compares
         /// as 0.
         /// </summary>
         public int CompareTo(GridInfo other)
@@ -309,7 +309,7 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
                 {
                     return -1;
                 }
-                return 1;
+                return startPointSelf.X > startPointOther.X ? 1 : 0;
             }
             else if(bSelfYDirection && !bOtherYDirection)
             {
@@ -325,7 +325,7 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
                 {
                     return 1;
                 }
-                return -1;
+                return startPointSelf.Y > startPointOther.Y ? -1 : 0;
             }
 
             return 1;

@@ -124,7 +124,6 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
 						OnPropertyChanged("IsRound");
 				  }
 
-				  m_hostWindow.Visibility = Visibility.Visible;
 				  m_hostWindow.ShowDialog();
 			}
 

@@ -50,8 +50,8 @@ namespace BelviLix.Plugins.Features1.UI.Views.Behavior
 							if (dummy != null)
 							{
 								type = dummy.PropertyType;
-								xx = dummy.GetValue(xx);
-								yy = dummy.GetValue(yy);
+								xx = xx == null ? null : dummy.GetValue(xx);
+								yy = yy == null ? null : dummy.GetValue(yy);
 							}
 							dummy = type.GetProperty(currentProperty);
 						}

@@ -12,8 +12,7 @@ namespace BelviLix.Plugins.Features1.UI.Views.Behavior
 
         /// <summary>
         /// Shared by every text box that uses this helper. It holds the text captured when
-        /// LimitByRegex or IsLimitSpecialChar last changed on any box, and the digits-only check
-        /// prefixes it to each typed chunk.
+        /// LimitByRegex or IsLimitSpecialChar last changed on any box.
         /// </summary>
         private static string value;
 
@@ -111,10 +110,10 @@ namespace BelviLix.Plugins.Features1.UI.Views.Behavior
 
         private static void text_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            // Checks the captured text plus the new input, not the box's current text. For
-            // example, captured "12" plus typed "3" tests "123" and is allowed, while typed "a" is
+            // Checks the box's current text plus the new input. For
+            // example, text "12" plus typed "3" tests "123" and is allowed, while typed "a" is
             // blocked.
-            e.Handled = ViewScaleLimit(value + e.Text);
+            e.Handled = ViewScaleLimit(((TextBox)sender).Text + e.Text);
         }
 
         /// <summary>

@@ -28,17 +28,16 @@ namespace BelviLix.Plugins.Features1.UI.Views
         }
 
         /// <summary>
-        /// Registered with type CGeometryModel while the CLR wrapper is typed string, so only
-        /// CGeometryModel values can be set.
+        /// Registered with type CGeometryModel, as its CLR wrapper is typed.
         /// </summary>
         public readonly static System.Windows.DependencyProperty GeometryModelProperty =
             System.Windows.DependencyProperty.Register("GeometryModel", typeof(CGeometryModel),
                                                        typeof(C3dGeometryPreviewHost), new System.Windows.PropertyMetadata(GeometryModelPropertyChanged));
-        public string GeometryModel
+        public CGeometryModel GeometryModel
         {
             get
             {
-                return (string)GetValue(GeometryModelProperty);
+                return (CGeometryModel)GetValue(GeometryModelProperty);
             }
             set
             {

@@ -225,8 +225,15 @@ namespace NorroVan.ViewModels.ViewManager
                 var primaryNews = datas.Where(item => item.IsNew && item.Parent == null && item.CView == null && item.OldDuplicateItem == null);
                 foreach (var item in primaryNews)
                 {
-                    item.CView = CreateView(item);
-                    item.CView.Name = item.Name.Data;
+                    try
+                    {
+                        item.CView = CreateView(item);
+                        item.CView.Name = item.Name.Data;
+                    }
+                    catch (Exception)
+                    {
+                        // ignored
+                    }
                 }
 
                 // revit document regenerate(before create dependent views)
@@ -314,7 +321,15 @@ namespace NorroVan.ViewModels.ViewManager
                                     (item.IsEdited || item.IsNew) && !item.IsDeleted && item.CView != null);
                 foreach (var item in updateParamsDatas)
                 {
-                    item.CView.Name = item.Name.Data.ToString();
+                    try
+                    {
+                        item.CView.Name = item.Name.Data.ToString();
+                    }
+                    catch (Exception)
+                    {
+                        // ignored
+                    }
+
                     item.UpdateParameterToRevit();
                 }
             }
@@ -510,6 +525,7 @@ namespace NorroVan.ViewModels.ViewManager
                                                       $" {newDependItem.Name.Data}";
                             newCloneItem.DuplicateOption = ViewDuplicateOption.AsDependent;
                             newCloneItem.Parent = newDependItem;
+                            newCloneItem.OldDuplicateItem = newDependItem;
                             newCloneItem.Name.Data = name;
                             // CView is cleared and a fresh Id assigned so the clone counts as a
                             // new row and SaveDatas duplicates it from its parent.

@@ -712,8 +712,8 @@ namespace Welvidor.BelviLix
 	[ARevValidViewType(new ViewType[] { ViewType.FloorPlan })]
 	[ARevDatasetDemand(false)]
 	[Autodesk.Revit.Attributes.Journaling(JournalingMode.NoCommandData)]
-	[Welvidor.BelviLix.Command.Batch.BatchableCommand("b8f3284b-1166-4e01-8e6f-8767be16be17", CommandId.ExportDuctDuctDamperFireDamper, OptionsRequired = false)]
-	[CommandId(CommandId.ExportDuctDuctDamperFireDamper)]
+	[Welvidor.BelviLix.Command.Batch.BatchableCommand("b8f3284b-1166-4e01-8e6f-8767be16be17", CommandId.AddBendSymbol, OptionsRequired = false)]
+	[CommandId(CommandId.AddBendSymbol)]
 	public partial class CExtAddBendSymbols : CExtBaseCommand, IBatchFeature, IBatchCommand
 	{
 		public virtual Welvidor.BelviLix.Command.Batch.BatchCommandContext GetBatchExecutionContext()

@@ -280,7 +280,7 @@ namespace DalneNex.Connect.Common
         private static Dictionary<string, Bitmap> CreateImageDictionary(IEnumerable<ConnectFeatureInfo> infos)
         {
             Dictionary<string, Bitmap> result = new Dictionary<string, Bitmap>();
-            foreach (var item in infos) // Collect unique image url's
+            foreach (var item in infos.Where(i => i != null)) // Collect unique image url's
             {
                 var urls = new[] { item.ManufacturerLogoUrl, item.IconUrl }.Where(u => !string.IsNullOrEmpty(u)).ToArray();
                 foreach (var url in urls)

@@ -172,7 +172,7 @@ namespace DalneNex.Connect.Common.Models
         {
             get
             {
-                var code = ((ProductDataCloud)SelectionToolProductDatas.ProductDataList.FirstOrDefault())?.Code ?? "";
+                var code = (SelectionToolProductDatas.ProductDataList.FirstOrDefault() as ProductDataCloud)?.Code ?? "";
                 return code;
             }
         }

@@ -152,6 +152,7 @@ namespace BelviLix.Plugins.Application.Views
                 using (var stream = new FileStream(pngFilePath, FileMode.Open, FileAccess.Read))
                 {
                     stream.CopyTo(memoryBitmap);
+                    memoryBitmap.Position = 0;
                     var bitMap = new BitmapImage();
                     bitMap.BeginInit();
                     bitMap.StreamSource = memoryBitmap;

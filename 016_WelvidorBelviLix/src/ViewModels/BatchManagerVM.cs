@@ -265,7 +265,7 @@ namespace Welvidor.BelviLix.ViewModels
       SaveConfig();
       BatchProcessList.SourceCollection.OfType<BatchProcessItemVM>().ToList().ForEach(bpsi =>
       {
-        bpsi.IsValid = !bpsi.Attachment.Validate();
+        bpsi.IsValid = bpsi.Attachment.Validate();
       });
       this.changesDone = false;
     }

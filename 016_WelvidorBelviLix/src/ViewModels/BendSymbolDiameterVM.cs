@@ -106,12 +106,12 @@ namespace Welvidor.BelviLix.ViewModels
                     DiameterList.CommitEdit();
                 }
                 // Removal only happens once pending add or edit transactions are committed;
-                // otherwise RemoveAt would throw on the view.
+                // otherwise Remove would throw on the view.
                 if (!DiameterList.IsAddingNew && !DiameterList.IsEditingItem)
                 {
                     var currentPos = DiameterList.CurrentPosition;
-                    // Removes the current row, not necessarily the item passed in.
-                    DiameterList.RemoveAt(currentPos);
+                    // Removes the item passed in.
+                    DiameterList.Remove(obj);
                 }
             }
         }

@@ -88,7 +88,7 @@ namespace Welvidor.BelviLix.ViewModels
 		{
 			get
 			{
-				ElementGroup newGroup = (ElementGroup)original.Clone();
+				ElementGroup newGroup = (ElementGroup)(original?.Clone() ?? new ElementGroup());
 				newGroup.Name = Name.Value;
 				newGroup.PartClassId = PartClassId;
 				newGroup.DeviceList.Clear();

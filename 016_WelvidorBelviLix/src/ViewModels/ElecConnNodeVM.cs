@@ -315,6 +315,11 @@ namespace Welvidor.BelviLix.ViewModels
                     if (!Attachment.IsStatusRemove)
                         Apply = true;
                 }
+                else
+                {
+                    IsApplyVisible = false;
+                    Apply = false;
+                }
             }
             else
             {

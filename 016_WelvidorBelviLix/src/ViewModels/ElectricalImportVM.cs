@@ -324,7 +324,7 @@ namespace Welvidor.BelviLix.ViewModels
             {
                 filterExpression += " AND " + m_filterExpressionToShowOnlyMissingElem;
             }
-            else if (ShowOnlyChanged)
+            else if (ShowOnlyChanged && !string.IsNullOrEmpty(m_filterExpressionToShowOnlyChangedElem))
             {
                 filterExpression += " AND " + "(" + m_filterExpressionToShowOnlyChangedElem + ")";
             }

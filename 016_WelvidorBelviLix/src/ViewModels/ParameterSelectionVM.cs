@@ -91,9 +91,9 @@ namespace Welvidor.BelviLix.ViewModels
         }
 
         /// <summary>
-        /// The handler is attached before MoveCurrentToFirst so the first source loads its
-        /// parameters at once. With an empty source list there is no current item and the list
-        /// stays empty.
+        /// The view already holds the first source as current, so MoveCurrentToFirst raises no
+        /// change and the first source's parameters are loaded directly. With an empty source list
+        /// there is no current item and the list stays empty.
         /// </summary>
         public static ParameterSelectionVM RemoteParameterSelection(List<SimpleItemVM> sources, Func<long, List<CRevParameterItemVM>> paramItemFunc)
         {
@@ -103,6 +103,7 @@ namespace Welvidor.BelviLix.ViewModels
             selVm.SourceList = new ListCollectionView(sources);
             selVm.SourceList.CurrentChanged += (sender, args) => selVm.OnSourceChanged(paramItemFunc, selVm.SourceList.CurrentItem as SimpleItemVM);
             selVm.SourceList.MoveCurrentToFirst();
+            selVm.OnSourceChanged(paramItemFunc, selVm.SourceList.CurrentItem as SimpleItemVM);
 
             return selVm;
         }

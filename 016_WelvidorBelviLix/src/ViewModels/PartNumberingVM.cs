@@ -331,9 +331,9 @@ namespace Welvidor.BelviLix.ViewModels
                 }
             }
 
-            // This assumes OnWindowLoaded has already created Categories. Before that, Categories
-            // is null here.
-            bool anySelected = Categories.Items.Where(i => i.IsSelected).Any();
+            // OnWindowLoaded creates Categories. Before that, Categories is null here and no
+            // category counts as selected.
+            bool anySelected = Categories != null && Categories.Items.Where(i => i.IsSelected).Any();
 
             if (!anySelected)
             {

@@ -362,7 +362,7 @@ namespace Welvidor.BelviLix.ViewModels
             var view = new ListCollectionView(ELVSchematicDiagramTypes);
             if (SelectedSchematicType == null && ELVSchematicDiagramTypes.Count > 0)
             {
-                SetPropertyValue("SelectedSchematicType", ELVSchematicDiagramTypes[0]);
+                SelectedSchematicType = ELVSchematicDiagramTypes[0];
             }
             return view;
         }

@@ -546,18 +546,18 @@ namespace Welvidor.BelviLix.ViewModels
           row["coolLoadOriginal"] = string.Format("{0,12:F0}", UnitUtils.ConvertFromInternalUnits(space.DesignCoolingLoad, UnitTypeId.Watts));
 
           double value = 0.0;
-          // When the shared parameter is missing, the value falls back to 0.0 and the conversion
-          // still runs, so the cell is always filled.
+          // When the shared parameter is missing, the value falls back to zero in display units and
+          // the conversion still runs, so the cell is always filled.
           if (CElementParameters.tryGetValue(space, CSharedTypedParam.SpaceHeatDry.ID, out value) == false)
           {
-             value = 0.0;
+             value = UnitUtils.ConvertToInternalUnits(0.0, UnitTypeId.Celsius);
           }
           row["heatDryOriginal"] = string.Format("{0,12:F0}", UnitUtils.ConvertFromInternalUnits(value, UnitTypeId.Celsius));
 
           double valCoolDry = 0.0;
           if (CElementParameters.tryGetValue(space, CSharedTypedParam.SpaceCoolDry.ID, out valCoolDry) == false)
           {
-             valCoolDry = 0.0;
+             valCoolDry = UnitUtils.ConvertToInternalUnits(0.0, UnitTypeId.Celsius);
           }
           row["coolDryOriginal"] = string.Format("{0,12:F0}", UnitUtils.ConvertFromInternalUnits(valCoolDry, UnitTypeId.Celsius));
 
@@ -571,7 +571,7 @@ namespace Welvidor.BelviLix.ViewModels
           double valSupplyDry = 0.0;
           if (CElementParameters.tryGetValue(space, CSharedTypedParam.SpaceSupplyAirDry.ID, out valSupplyDry) == false)
           {
-             valSupplyDry = 0.0;
+             valSupplyDry = UnitUtils.ConvertToInternalUnits(0.0, UnitTypeId.Celsius);
           }
           row["supplyAirDryOriginal"] = string.Format("{0,12:F0}", UnitUtils.ConvertFromInternalUnits(valSupplyDry, UnitTypeId.Celsius));
 

@@ -308,6 +308,8 @@ namespace Welvidor.BelviLix.ViewModels
 
             AnglePairItemVM selectedItem = null;
 
+            PrimaryAngles.Refresh();
+
             if (previouslySelectedPrimary != null)
             {
                 previouslySelectedPrimary.IsSelected = true;
@@ -358,8 +360,8 @@ namespace Welvidor.BelviLix.ViewModels
         {
             if (string.IsNullOrEmpty(msg))
                 return;
-            // Assumes WarningMsg has been given a value, because a null value here would throw.
-            if (WarningMsg.Contains(msg))
+            // A null WarningMsg is treated as holding no messages.
+            if (WarningMsg != null && WarningMsg.Contains(msg))
                 return;
             
             if (!string.IsNullOrEmpty(WarningMsg))
@@ -379,8 +381,8 @@ namespace Welvidor.BelviLix.ViewModels
             if (SecondaryAngles == null)
             {
                 // Created lazily, on the first primary item that has secondary angles. The view
-                // wraps the passed list once; later calls refill angleSecondaryItems.
-                SecondaryAngles = new ListCollectionView(items);
+                // wraps angleSecondaryItems once; later calls refill angleSecondaryItems.
+                SecondaryAngles = new ListCollectionView(angleSecondaryItems);
 
                 SetFilters();
 

@@ -663,8 +663,8 @@ namespace Welvidor.BelviLix.ViewModels
 				{
 					ElementId fluidId = null;
 					CElementParameters.tryGetValue(SystemType, BuiltInParameter.RBS_PIPING_FLUID_PARAM, ref fluidId);
-					Element fluid = SystemType.Document.GetElement( fluidId );
-					originalFluid = fluid.Name;
+					Element fluid = fluidId != null ? SystemType.Document.GetElement( fluidId ) : null;
+					originalFluid = fluid?.Name;
 				}
 			}
 

@@ -48,7 +48,7 @@ namespace Welvidor.BelviLix.GUI.UserControls
 			selectionBoxHost = StaticDialogUtils.FindVisualChild<ContentPresenter>(this);
 
 			// If SelectionBox is not empty, modify it's Content DataTemplate
-			if (selectionBoxHost != null)
+			if (selectionBoxHost != null && this.SelectionBoxTemplate != null)
 			{
 				selectionBoxHost.ContentTemplate = this.SelectionBoxTemplate;
 			}

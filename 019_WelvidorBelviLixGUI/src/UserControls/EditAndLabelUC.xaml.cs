@@ -177,7 +177,7 @@ namespace Welvidor.BelviLix.GUI.UserControls
             if (editAndLabel == null)
                 return;
 
-            editAndLabel.label.Text = e.NewValue.ToString();
+            editAndLabel.label.Text = e.NewValue as string;
         }
 
         private static void OnEditWidthChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -19,7 +19,7 @@ namespace Welvidor.BelviLix.GUI.UserControls
 
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (ComboBoxParam.Items.Count > 1)
+            if (ComboBoxParam.Items.Count > 0)
             {
                 ComboBoxParam.SelectedIndex = 0;
             }

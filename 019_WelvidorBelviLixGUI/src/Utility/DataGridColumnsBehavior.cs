@@ -19,6 +19,12 @@ namespace Welvidor.BelviLix.GUI.Utility
                 "BindableColumns",
                 typeof(ObservableCollection<DataGridColumn>),
                 typeof(DataGridColumnsBehavior), new UIPropertyMetadata(null, BindableColumnsPropertyChanged));
+
+        private static readonly DependencyProperty BindableColumnsHandlerProperty =
+            DependencyProperty.RegisterAttached(
+                "BindableColumnsHandler",
+                typeof(System.Collections.Specialized.NotifyCollectionChangedEventHandler),
+                typeof(DataGridColumnsBehavior), new UIPropertyMetadata(null));
       
         /// <summary>
         /// Attaches observable collection of columns to specified datagrid
@@ -54,6 +60,11 @@ namespace Welvidor.BelviLix.GUI.Utility
             //Clear grid columns
             grid.Columns.Clear();
 
+            ObservableCollection<DataGridColumn> oldValue = e.OldValue as ObservableCollection<DataGridColumn>;
+            var oldHandler = grid.GetValue(BindableColumnsHandlerProperty) as System.Collections.Specialized.NotifyCollectionChangedEventHandler;
+            if (oldValue != null && oldHandler != null)
+                oldValue.CollectionChanged -= oldHandler;
+
             // A null collection leaves the grid with no columns and no change listener.
             if (newValue == null)
                 return;
@@ -65,7 +76,7 @@ namespace Welvidor.BelviLix.GUI.Utility
             }
 
             //Listen for changes on ViewModel columns collection
-            newValue.CollectionChanged += (sender, e2) =>
+            System.Collections.Specialized.NotifyCollectionChangedEventHandler handler = (sender, e2) =>
                 {
                     var senderCollection = e2;
                     // Reset normally carries no NewItems, so after a Clear() on the source the
@@ -103,6 +114,8 @@ namespace Welvidor.BelviLix.GUI.Utility
                     }
 
                 };
+            newValue.CollectionChanged += handler;
+            grid.SetValue(BindableColumnsHandlerProperty, handler);
         }
 
         /// <summary>
@@ -181,13 +194,15 @@ namespace Welvidor.BelviLix.GUI.Utility
         /// <param name="e"></param>
         private static void ColumnDefsPropertyChanged(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {
-            // Only a GridView target works; a null new value throws when the loop enumerates it.
+            // Only a GridView target works; a null new value leaves the view with no columns.
             GridView gridView = source as GridView;
             ObservableCollection<CRevGridColumnVM> newValue = e.NewValue as ObservableCollection<CRevGridColumnVM>;
 
             // All columns are rebuilt from scratch on every new collection; later changes inside
             // the collection are not tracked.
             gridView.Columns.Clear();
+            if (newValue == null)
+                return;
             foreach (CRevGridColumnVM item in newValue)
             {
                 // Each column gets its own header style so the header content stretches across the
@@ -226,8 +241,8 @@ namespace Welvidor.BelviLix.GUI.Utility
             while (gridView.Columns.Count > 4)
                 gridView.Columns.RemoveAt(3);
 
-            // Fewer than four definitions leave the columns as they are after the trim.
-            if (newValue.Count < 4)
+            // A missing collection or fewer than four definitions leave the columns as they are after the trim.
+            if (newValue == null || newValue.Count < 4)
                 return;
 
             for (int i = 0; i < 3; i++)
@@ -265,7 +280,7 @@ namespace Welvidor.BelviLix.GUI.Utility
             }
             // The last definition restyles the column at its own index, which after the inserts is
             // the last column.
-            if (newValue.Count > 4 && gridView.Columns.Count > 3)
+            if (newValue.Count >= 4 && gridView.Columns.Count > 3)
             {
                 int lastindex = newValue.Count - 1;
                 CRevGridColumnVM item = newValue[lastindex];
@@ -285,6 +300,9 @@ namespace Welvidor.BelviLix.GUI.Utility
             // column after them.
             while (gridView.Columns.Count > 3)
                 gridView.Columns.RemoveAt(3);
+
+            if (newValue == null)
+                return;
 
             for (int i = 0; i < 3; i++)
             {
@@ -326,6 +344,9 @@ namespace Welvidor.BelviLix.GUI.Utility
         {
             GridView gridView = source as GridView;
             ObservableCollection<CRevGridColumnVM> newValue = e.NewValue as ObservableCollection<CRevGridColumnVM>;
+
+            if (newValue == null)
+                return;
 
             for (int i = 0; i < newValue.Count; i++)
             {

@@ -573,7 +573,8 @@ namespace Welvidor.BelviLix.GUI.Views {
         }
 
         private bool IsValidDecimal(string str) {
-            return !String.IsNullOrEmpty(str) && str.All(char.IsDigit);
+            int n;
+            return !String.IsNullOrEmpty(str) && str.All(c => c >= '0' && c <= '9') && int.TryParse(str, out n);
         }
 
         private void ReportInvalidNumber(TextBox txtBox) {

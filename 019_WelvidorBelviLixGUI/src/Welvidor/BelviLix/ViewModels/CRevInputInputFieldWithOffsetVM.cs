@@ -37,7 +37,8 @@ namespace Welvidor.BelviLix.ViewModels
     /// <param name="validation">метод валидации первоначального значения вводимого поля</param>
     /// <param name="defaultValue">Значение по умолчанию</param>
     public CRevInputInputFieldWithOffsetVM(string inputFormatError, ValidationDelegate validation, TInput defaultValue)
-      : this(inputFormatError, defaultValue) {
+      : base(inputFormatError, validation, defaultValue) {
+      Offset = default(TInput);
     }
 
     /// <summary>

@@ -387,7 +387,7 @@ namespace Welvidor.BelviLix.ViewModels
     private void CreateLabelList()
     {
       List<SimpleItemVM> listForSorting = currentLabels.ToList();
-      LabelCollectionView = new ListCollectionView(listForSorting);
+      LabelCollectionView = new ListCollectionView(currentLabels);
       LabelCollectionView.SortDescriptions.Add(new SortDescription("Text1", ListSortDirection.Ascending));
 
       changesDone = false;

@@ -91,7 +91,7 @@ namespace Welvidor.BelviLix
             get
             {
                 // Face-based sprinkler families cannot be placed at the end or the side of a duct.
-                bool result = !CRevElement.isFaceBased(familySymbol.Family);
+                bool result = familySymbol != null && !CRevElement.isFaceBased(familySymbol.Family);
                 GC.KeepAlive(this);
                 return result;
             }
@@ -102,7 +102,7 @@ namespace Welvidor.BelviLix
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool result = !CRevElement.isFaceBased(familySymbol.Family);
+                bool result = familySymbol != null && !CRevElement.isFaceBased(familySymbol.Family);
                 GC.KeepAlive(this);
                 return result;
             }

@@ -1300,7 +1300,7 @@ namespace Welvidor.BelviLix
         ///</summary>
         ///<param name="familyInstance">Family instance</param>
         ///<returns>List of sub component faces</returns>
-        protected List<Face> fetchSubComponentFaces(FamilyInstance familyInstance)
+        protected List<Face> fetchSubComponentFaces(FamilyInstance familyInstance, Transform parentTrans = null)
         {
             System.Collections.Generic.IEnumerator<ElementId> en = null;
             List<Face> faces = null;
@@ -1337,10 +1337,15 @@ namespace Welvidor.BelviLix
                               // Same relative transform as for solids: the sub component is placed
                               // in the coordinate space of its parent family instance.
                               retTrans = transform.Inverse.Multiply(subcompTrans);
+                              if (parentTrans != null)
+                              {
+                                 retTrans = parentTrans.Multiply(retTrans);
+                              }
                               faces.AddRange(fetchFaces(geom, retTrans));
-                              // Recursion collects nested sub components; elements that are not
-                              // family instances are skipped.
-                              faces.AddRange(fetchSubComponentFaces(subComp));
+                              // Recursion collects nested sub components, brought into the top
+                              // parent's space through this one; elements that are not family
+                              // instances are skipped.
+                              faces.AddRange(fetchSubComponentFaces(subComp, retTrans));
                            }
 
                         }

@@ -64,4 +64,40 @@ public class SegmentConnectTests
 		Assert.Contains(new ElementId(1002L), joined);
 		Assert.Contains(new ElementId(1004L), joined);
 	}
+
+	private static string DuctEnd(string id, string x, bool rectangular, string direction) => "<Connector id='" + id + "' domain='DomainHvac' origin='" + x + ",0,9' direction='" + direction + ",0,0' "
+		+ (rectangular ? "shape='Rectangular' width='1' height='0.5'/>" : "shape='Round' radius='0.328'/>");
+
+	// A rectangular duct and a round one in line are joined with a transition, not with the
+	// round reducer the option forces between round ducts; the routing rules put on the first duct's
+	// type for the connection are all taken off again.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void RectangularAndRoundDuctsGetATransitionAndTheTypeKeepsItsRules(bool firstRectangular)
+	{
+		UIDocument uidoc = Open("<Model title='Transition'><Element id='311' class='Level' name='Level 1' elevation='0'/>"
+			+ "<Element id='530' class='Family' category='OST_DuctFitting' name='DuctRectAndRoundReducerName'/>"
+			+ "<Element id='531' class='FamilySymbol' category='OST_DuctFitting' family='530' name='Standard' partType='Transition'/>"
+			+ "<Element id='540' class='Family' category='OST_DuctFitting' name='DuctRectEccentricReducerName'/>"
+			+ "<Element id='541' class='FamilySymbol' category='OST_DuctFitting' family='540' name='Standard' partType='Transition'/>"
+			+ "<Element id='550' class='Family' category='OST_DuctFitting' name='DuctRoundEccentricReducerName'/>"
+			+ "<Element id='551' class='FamilySymbol' category='OST_DuctFitting' family='550' name='Standard' partType='Transition'/>"
+			+ "<Element id='600' class='DuctType' name='First Duct' familyName='First Duct'/><Element id='601' class='DuctType' name='Second Duct' familyName='Second Duct'/>"
+			+ "<Element id='1002' class='Duct' type='600' level='311'><Location start='1,0,9' end='10,0,9'/>" + DuctEnd("0", "1", firstRectangular, "-1") + DuctEnd("1", "10", firstRectangular, "1") + "</Element>"
+			+ "<Element id='1004' class='Duct' type='601' level='311'><Location start='12,0,9' end='20,0,9'/>" + DuctEnd("0", "12", !firstRectangular, "-1") + DuctEnd("1", "20", !firstRectangular, "1") + "</Element></Model>");
+		Document doc = uidoc.Document;
+		Assert.True(PluginInit.Init(uidoc.Application));
+		SegmentConnectInterfaceUtils connect = ModifyInterfaceManager.GetInstance().SegmentConnect;
+		var ducts = new List<Element> { doc.GetElement(new ElementId(1002L)), doc.GetElement(new ElementId(1004L)) };
+		var fittings = new global::BelviLix.Modify.UI.BelviLixFittings { IsCheckDuctReducer = true, IsCheckRoundDuctReducer = true };
+
+		Assert.Equal(ConnectStyle.TwoParallelConcentric, connect.checkSegmentConnectStyle(ducts));
+		Assert.Equal(ConnectState.Successful, connect.connectMainSegmentsInternal(ConnectStyle.TwoParallelConcentric, ducts, 90, false, 45, fittings));
+
+		Assert.DoesNotContain(new ElementId(551L), new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Select(e => e.GetTypeId()));
+		RoutingPreferenceManager rules = ((MEPCurveType)doc.GetElement(new ElementId(600L))).RoutingPreferenceManager;
+		Assert.Equal(0, rules.GetNumberOfRules(RoutingPreferenceRuleGroupType.Transitions));
+		Assert.Equal(0, rules.GetNumberOfRules(RoutingPreferenceRuleGroupType.TransitionsRectangularToRound));
+	}
 }

@@ -172,8 +172,9 @@ namespace BelviLix
           int j;
           for(j = 0; j < fsList.Count; j++)
           {
-            // Types named Empty get no insulation type but are still removed with their family.
-            if(!fsList[j].Name.Equals("Empty"))
+            // Types named Empty, or named like an insulation type the project already has, get no
+            // insulation type but are still removed with their family.
+            if(!fsList[j].Name.Equals("Empty") && !outFamilyList.Exists(t => t.Name.Equals(fsList[j].Name)))
             {
               // Both branches duplicate the first insulation type under the old type's name.
               if(category == BuiltInCategory.OST_DuctAccessory)

@@ -937,6 +937,7 @@ namespace Welvidor.BelviLix
                 {
                     ptr = NativeInterop.deleteProjectQb(qbProject, 1u);
                 }
+                m_qbPrj = null;
 
             }
             GC.KeepAlive(this);

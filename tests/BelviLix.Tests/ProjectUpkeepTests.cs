@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix;
@@ -66,5 +67,59 @@ public class ProjectUpkeepTests
 		Assert.Equal("lamp.dwg", Text(document, 21, "magi2DFilename"));
 		Assert.Equal("", Text(document, 21, "magi_symbolId"));
 		Assert.Equal(0.0, Value(document, 32, "Sound total"));
+	}
+
+	// 2011.4: an old insulation series family becomes insulation types of the same names; a name the project
+	// already has an insulation type for is not made again.
+	[Fact]
+	public void InsulationSeriesTypeNamedLikeAnExistingInsulationTypeIsNotMadeAgain()
+	{
+		Document document = Open("<Model title='Old insulation'>"
+			+ "<Element id='1' class='ProjectInfo' name='Project Information'><Parameter name='Saved version' guid='" + SavedVersion + "'>2011.1</Parameter></Element>"
+			+ "<Element id='2' class='Level' name='Level 1'/><Element id='3' class='ViewPlan' name='Level 1' level='2' viewType='FloorPlan'/>"
+			+ "<Element id='10' class='ElementType' name='13 mm' category='OST_DuctInsulations'/>"
+			+ "<Element id='20' class='Family' name='BelviLix Duct Insulation Series' category='OST_DuctAccessory'/>"
+			+ "<Element id='21' class='FamilySymbol' name='13 mm' category='OST_DuctAccessory' family='20'/>"
+			+ "<Element id='22' class='FamilySymbol' name='25 mm' category='OST_DuctAccessory' family='20'/>"
+			+ "<ActiveView id='3'/></Model>");
+
+		Assert.True(new CRevMCEnvironmentManager(document, new CRevSilentModeMsgHandler()).initProject());
+
+		Assert.Equal(new[] { "13 mm", "25 mm" }, new FilteredElementCollector(document).OfClass(typeof(ElementType)).Cast<ElementType>()
+			.Where(t => t.Category?.Id == new ElementId(BuiltInCategory.OST_DuctInsulations)).Select(t => t.Name).OrderBy(n => n));
+		Assert.Null(document.GetElement(new ElementId(20L)));
+	}
+
+	// A type change of several mechanical equipment elements at once: CRevDocument's type change updater
+	// gives each radiator (part type 301) the connection ids of its new type's connector positions; other
+	// equipment changed in the same edit is passed over.
+	[Fact]
+	public void TypeChangeUpdatesEveryRadiatorChangedTogetherWithOtherEquipment()
+	{
+		Document document = Open("<Model title='Radiators'>"
+			+ "<Element id='1' class='ProjectInfo' name='Project Information'/>"
+			+ "<Element id='2' class='Level' name='Level 1'/><Element id='3' class='ViewPlan' name='Level 1' level='2' viewType='FloorPlan'/>"
+			+ "<Element id='40' class='Family' name='AHU' category='OST_MechanicalEquipment'/>"
+			+ "<Element id='41' class='FamilySymbol' name='AHU 2000' category='OST_MechanicalEquipment' family='40'/>"
+			+ "<Element id='50' class='Family' name='Radiator' category='OST_MechanicalEquipment'/>"
+			+ "<Element id='51' class='FamilySymbol' name='22-600-1000' category='OST_MechanicalEquipment' family='50'>"
+			+ "<Parameter name='ModelPartbase_TypeQpd_i' type='Integer'>301</Parameter></Element>"
+			+ "<Element id='60' class='FamilyInstance' category='OST_MechanicalEquipment' type='41'/>"
+			+ "<Element id='61' class='FamilyInstance' category='OST_MechanicalEquipment' type='51'>"
+			+ "<Parameter name='Supply_connector_position' type='Integer'>2</Parameter><Parameter name='inletConnectionId' type='Integer'>1</Parameter>"
+			+ "<Parameter name='Return_connector_position' type='Integer'>4</Parameter><Parameter name='outletConnectionId' type='Integer'>3</Parameter></Element>"
+			+ "<ActiveView id='3'/></Model>");
+		CRevDocument.get(document);
+		IUpdater updater = UpdaterRegistry.Registered.OfType<CRevTypeChangeUpdater>().First();
+
+		using (Transaction transaction = new Transaction(document, "Change types"))
+		{
+			transaction.Start();
+			updater.Execute(new UpdaterData(document, new ElementId[0], new[] { new ElementId(60L), new ElementId(61L) }, new ElementId[0]));
+			transaction.Commit();
+		}
+
+		Assert.Equal(2, document.GetElement(new ElementId(61L)).LookupParameter("inletConnectionId").AsInteger());
+		Assert.Equal(4, document.GetElement(new ElementId(61L)).LookupParameter("outletConnectionId").AsInteger());
 	}
 }

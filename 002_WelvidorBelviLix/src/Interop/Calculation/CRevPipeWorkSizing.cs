@@ -33,6 +33,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
             if (m_pipeSizingOptions != null)
             {
                 CMrvPipeSizingOptions * dtor_tmp = m_pipeSizingOptions;
+                m_pipeSizingOptions = null;
                 if (dtor_tmp != null)
                     delete_CMrvPipeSizingOptions(dtor_tmp, 1);
             }

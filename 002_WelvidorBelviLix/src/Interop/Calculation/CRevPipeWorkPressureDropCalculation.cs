@@ -49,6 +49,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
             if (m_pressureDropOptions != null)
             {
                 CMrvPressureDropOptions * dtor_tmp = m_pressureDropOptions;
+                m_pressureDropOptions = null;
                 if (dtor_tmp != null)
                     delete_CMrvPressureDropOptions(dtor_tmp, 1);
             }

@@ -35,6 +35,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
             if (m_waterBalancingOpts != null)
             {
                 CMrvWaterBalancingOptions * dtor_tmp = m_waterBalancingOpts;
+                m_waterBalancingOpts = null;
                 if (dtor_tmp != null)
                     delete_CMrvWaterBalancingOptions(dtor_tmp, 1);
             }

@@ -46,9 +46,8 @@ namespace Welvidor.BelviLix.Interop.Calculation
         {
             if (m_ductSizingOptions != null)
             {
-                // The pointer is not reset to null after deletion, so a second call would delete
-                // it again; Dispose must run only once per object.
                 NativeMethods.deleteDuctSizingOptions(m_ductSizingOptions);
+                m_ductSizingOptions = null;
             }
             // Keeps this object reachable until the native delete has returned, so a finalizer
             // cannot run on it while its pointer is still in use.
@@ -375,6 +374,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
             if (m_balancingOptions != null)
             {
                 NativeMethods.deleteDuctBalancingOptions(m_balancingOptions);
+                m_balancingOptions = null;
             }
             GC.KeepAlive(this);
         }
@@ -526,6 +526,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
             if (m_pressureDropOptions != null)
             {
                 NativeMethods.deletePressureDropOptions(m_pressureDropOptions);
+                m_pressureDropOptions = null;
             }
             GC.KeepAlive(this);
         }
@@ -662,6 +663,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
             if (m_balancingOptions != null)
             {
                 NativeMethods.deleteDuctBalancingOptions(m_balancingOptions);
+                m_balancingOptions = null;
             }
             GC.KeepAlive(this);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix.Interop.Calculation;
 using Xunit;
@@ -70,5 +71,43 @@ public class CalculationNetworkTests
 		CRevNetworkNew network = null;
 
 		Assert.False(PickProvider("1100").tryGetNetwork(ref network));
+	}
+
+	// A ring main: three ducts and a tee closing on themselves, the tee's branch going out to a diffuser.
+	// The walk to the elements next to the network (what the production model update takes in for a
+	// branch) goes round the ring once and ends at the diffuser.
+	[Fact]
+	public void RingNetworkGivesTheElementOutsideItOnce()
+	{
+		string modelFile = Path.Combine(Path.GetTempPath(), "calc-ring-" + Guid.NewGuid().ToString("N") + ".xml");
+		File.WriteAllText(modelFile, "<Model title='Ring'>"
+			+ "<Element id='311' class='Level' name='Level 1' elevation='0'/>"
+			+ "<Element id='510' class='Family' category='OST_DuctTerminal' name='Supply Diffuser'/>"
+			+ "<Element id='511' class='FamilySymbol' category='OST_DuctTerminal' family='510' name='600x600'/>"
+			+ "<Element id='530' class='Family' category='OST_DuctFitting' name='Round Tee'/>"
+			+ "<Element id='531' class='FamilySymbol' category='OST_DuctFitting' family='530' name='Standard' partType='Tee'/>"
+			+ "<Element id='600' class='DuctType' name='Round Duct' familyName='Round Duct'/>"
+			+ "<Element id='2001' class='Duct' type='600'><Location start='0,0,9' end='10,0,9'/>"
+			+ "<Connector id='0' domain='DomainHvac' origin='0,0,9' direction='-1,0,0' shape='Round' radius='0.328'/>"
+			+ "<Connector id='1' domain='DomainHvac' origin='10,0,9' direction='1,0,0' shape='Round' radius='0.328'/></Element>"
+			+ "<Element id='2002' class='Duct' type='600'><Location start='10,0,9' end='10,10,9'/>"
+			+ "<Connector id='0' domain='DomainHvac' origin='10,0,9' direction='0,-1,0' shape='Round' radius='0.328'/>"
+			+ "<Connector id='1' domain='DomainHvac' origin='10,10,9' direction='0,1,0' shape='Round' radius='0.328'/></Element>"
+			+ "<Element id='2003' class='Duct' type='600'><Location start='10,10,9' end='0,0,9'/>"
+			+ "<Connector id='0' domain='DomainHvac' origin='10,10,9' direction='0.7071,0.7071,0' shape='Round' radius='0.328'/>"
+			+ "<Connector id='1' domain='DomainHvac' origin='0,0,9' direction='-0.7071,-0.7071,0' shape='Round' radius='0.328'/></Element>"
+			+ "<Element id='2004' class='FamilyInstance' type='531'><Location point='0,0,9'/>"
+			+ "<Connector id='1' domain='DomainHvac' origin='0,0,9' direction='1,0,0' shape='Round' radius='0.328'/>"
+			+ "<Connector id='2' domain='DomainHvac' origin='0,0,9' direction='0.7071,0.7071,0' shape='Round' radius='0.328'/>"
+			+ "<Connector id='3' domain='DomainHvac' origin='0,0,9' direction='0,0,-1' shape='Round' radius='0.328'/></Element>"
+			+ "<Element id='2005' class='FamilyInstance' type='511'><Location point='0,0,8.5'/>"
+			+ "<Connector id='1' domain='DomainHvac' origin='0,0,9' direction='0,0,1' shape='Round' radius='0.328'/></Element>"
+			+ "<Connection from='2001:1' to='2002:0'/><Connection from='2002:1' to='2003:0'/>"
+			+ "<Connection from='2003:1' to='2004:2'/><Connection from='2004:1' to='2001:0'/><Connection from='2004:3' to='2005:1'/>"
+			+ "</Model>");
+		Document document = new UIApplication(new Autodesk.Revit.ApplicationServices.Application()).OpenAndActivateDocument(modelFile).Document;
+		CRevNetworkNew network = new CRevNetworkNew(new long[] { 2001, 2002, 2003, 2004 }.Select(id => document.GetElement(new ElementId(id))).ToList(), false);
+
+		Assert.Equal(new long[] { 2005 }, network.getExternalNeighbours(false).Select(e => e.Id.Value).Distinct());
 	}
 }

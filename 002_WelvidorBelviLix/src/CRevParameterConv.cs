@@ -79,14 +79,13 @@ namespace Welvidor.BelviLix
 					
 					if ( par  != null)
 					{
-						if (String.IsNullOrEmpty( par.AsString()))
+						Parameter symbolPar = symbol.LookupParameter( "magi_symbolId" );
+						// A type without magi_symbolId is skipped and keeps its filename.
+						if (String.IsNullOrEmpty( par.AsString()) || symbolPar == null)
 						{
 							continue;
 						}
-						// Assumes every type that has the filename parameter also has
-						// magi_symbolId; if it is missing the call throws and the transaction is
-						// never committed.
-						symbol.LookupParameter( "magi_symbolId" ).Set( par.AsString() );
+						symbolPar.Set( par.AsString() );
 						par.Set( "" );
 					}
 				}

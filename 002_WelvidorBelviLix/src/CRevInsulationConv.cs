@@ -188,11 +188,11 @@ namespace Welvidor.BelviLix
 			Parameter originalParameter = null, originalThickness = null;
 
 			// copy MAGIQPD
-			originalParameter = original.LookupParameter( "magiQpd" );
+			originalParameter = original.LookupParameter( "magiQPD" );
 			if ( originalParameter != null )
 			{
-				// Lookup is case-sensitive; the source is read as "magiQpd" and the target written
-				// as "magiQPD", and the target parameter is assumed to exist.
+				// Lookup is case-sensitive; source and target are both named "magiQPD", and the
+				// target parameter is assumed to exist.
 				copy.LookupParameter( "magiQPD" ).Set( originalParameter.AsString() );
 			}
 

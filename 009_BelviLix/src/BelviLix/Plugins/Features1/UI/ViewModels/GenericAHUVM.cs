@@ -294,7 +294,6 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
         }, "");
       }
 
-      m_myWnd.Visibility = Visibility.Visible;
       m_myWnd.ShowDialog();
     }
 
@@ -628,7 +627,6 @@ namespace BelviLix.Plugins.Features1.UI.ViewModels
       }
       // Runs on every path, including cancelled picks and rejected units, so the dialog always
       // comes back.
-      m_myWnd.Visibility = Visibility.Visible;
       m_myWnd.ShowDialog();
     }
     #endregion

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using Welvidor.BelviLix;
 using Xunit;
@@ -16,6 +17,7 @@ public class ProjectUpkeepTests
 	private const string SavedVersion = "57454c56-5250-4944-c204-000000000000";
 	private const string SoundTotal = "57454c56-5250-4944-ae04-000000000000";
 	private const string SoundValue = "57454c56-5250-4944-af04-000000000000";
+	private const string SymbolId = "57454c56-5250-4944-b004-000000000000";
 
 	private static Document Open(string model)
 	{
@@ -121,5 +123,52 @@ public class ProjectUpkeepTests
 
 		Assert.Equal(2, document.GetElement(new ElementId(61L)).LookupParameter("inletConnectionId").AsInteger());
 		Assert.Equal(4, document.GetElement(new ElementId(61L)).LookupParameter("outletConnectionId").AsInteger());
+	}
+
+	[Fact]
+	public void LightingTypeWithoutSymbolIdIsSkippedAndTheOthersAreConverted()
+	{
+		Document document = Open("<Model title='Old project'>"
+			+ "<Element id='1' class='ProjectInfo' name='Project Information'><Parameter name='Saved version' guid='" + SavedVersion + "'>2011.5</Parameter></Element>"
+			+ "<Element id='2' class='Level' name='Level 1'/><Element id='3' class='ViewPlan' name='Level 1' level='2' viewType='FloorPlan'/>"
+			+ "<Element id='20' class='Family' name='Lamp' category='OST_LightingFixtures'/>"
+			+ "<Element id='21' class='FamilySymbol' name='Lamp 1' category='OST_LightingFixtures' family='20'><Parameter name='magi2DFilename'>old.dwg</Parameter></Element>"
+			+ "<Element id='22' class='FamilySymbol' name='Lamp 2' category='OST_LightingFixtures' family='20'>"
+			+ "<Parameter name='magi2DFilename'>lamp.dwg</Parameter><Parameter name='magi_symbolId'></Parameter></Element><ActiveView id='3'/></Model>");
+
+		Assert.True(new CRevMCEnvironmentManager(document, new CRevSilentModeMsgHandler()).initProject());
+
+		// Lamp 1 has no symbol id parameter: it keeps its file name, and the conversion goes on to Lamp 2.
+		Assert.Equal("old.dwg", Text(document, 21, "magi2DFilename"));
+		Assert.Equal("lamp.dwg", Text(document, 22, "magi_symbolId"));
+	}
+
+	[Fact]
+	public void InsulationSeriesBecomeInsulationTypesAndTheirDuctsAreInsulated()
+	{
+		Document document = Open("<Model title='Old project'>"
+			+ "<Element id='1' class='ProjectInfo' name='Project Information'><Parameter name='Saved version' guid='" + SavedVersion + "'>2011.3</Parameter></Element>"
+			+ "<Element id='2' class='Level' name='Level 1'/><Element id='3' class='ViewPlan' name='Level 1' level='2' viewType='FloorPlan'/>"
+			+ "<Element id='40' class='Family' name='BelviLix Duct Insulation Series' category='OST_DuctAccessory'/>"
+			+ "<Element id='41' class='FamilySymbol' name='Mineral wool 50' category='OST_DuctAccessory' family='40'>"
+			+ "<Parameter name='magiQPD'>QPD-50</Parameter><Parameter builtIn='-1010103' type='Double'>0.25</Parameter></Element>"
+			+ "<Element id='45' class='ElementType' name='Insulation' category='OST_DuctInsulations'>"
+			+ "<Parameter name='magiQPD'></Parameter><Parameter builtIn='-1010103' type='Double'>0</Parameter></Element>"
+			+ "<Element id='10' class='Duct'><Parameter name='Symbol id' guid='" + SymbolId + "'>Mineral wool 50</Parameter>"
+			+ "<Parameter builtIn='-1150431' type='Double'>0.16</Parameter><Location start='0,0,9' end='10,0,9'/></Element>"
+			+ "<Element id='11' class='Duct'><Parameter name='Symbol id' guid='" + SymbolId + "'>Mineral wool 50</Parameter><Location start='10,0,9' end='20,0,9'/></Element>"
+			+ "<ActiveView id='3'/></Model>");
+
+		Assert.True(new CRevMCEnvironmentManager(document, new CRevSilentModeMsgHandler()).initProject());
+
+		// 2011.4: the old series type becomes an insulation type with its QPD and thermal resistance, and the
+		// duct naming it gets insulated; duct 11 has no diameter and the conversion goes on past it.
+		ElementType converted = new FilteredElementCollector(document).OfCategory(BuiltInCategory.OST_DuctInsulations).OfType<ElementType>().Single(t => t.Name == "Mineral wool 50");
+		Assert.Equal("QPD-50", converted.LookupParameter("magiQPD").AsString());
+		Assert.Equal(0.25, converted.get_Parameter((BuiltInParameter)(-1010103)).AsDouble());
+		Assert.Null(document.GetElement(new ElementId(40L)));
+		DuctInsulation insulation = new FilteredElementCollector(document).OfClass(typeof(DuctInsulation)).Cast<DuctInsulation>().Single();
+		Assert.Equal(10L, insulation.HostElementId.Value);
+		Assert.Equal(converted.Id, insulation.GetTypeId());
 	}
 }

@@ -199,7 +199,7 @@ namespace Welvidor.BelviLix.GUI.UserControls
         }
         private static void OnRestrictionCharsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            string restrictionChars = e.NewValue.ToString();
+            string restrictionChars = e.NewValue as string;
             // An empty or null value is skipped, so clearing RestrictionChars leaves the earlier
             // restriction still applied to the box.
             if (string.IsNullOrEmpty(restrictionChars) == false)

@@ -96,7 +96,7 @@ namespace Welvidor.BelviLix.Features.Common
             {
                 double value = 0.0;
                 if (!CElementParameters.tryGetValue(space, param.ID, out value))
-                    value = 0.0;
+                    value = UnitUtils.ConvertToInternalUnits(0.0, UnitTypeId.Celsius);
                 return UnitUtils.ConvertFromInternalUnits(value, UnitTypeId.Celsius);
             }
             // Values differ when they differ as the grid shows them (flows with two decimals, the rest whole).

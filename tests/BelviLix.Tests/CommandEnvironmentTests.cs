@@ -62,6 +62,17 @@ public class CommandEnvironmentTests
 	}
 
 	[Fact]
+	public void AddBendSymbolsReachesTheEngineWithItsOwnCommandId()
+	{
+		RevitHost.Host host = Host(new StringWriter());
+		var runCommands = (List<KeyValuePair<int, string>>)host.FindType("MrvApplication")
+			.GetProperty("RunCommands", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+		Assert.Equal(Result.Succeeded, host.Run("Welvidor.BelviLix.CExtAddBendSymbols_Loader", FloorPlanModel()));
+		Assert.Equal(new KeyValuePair<int, string>((int)CommandId.AddBendSymbol, "AddBendSymbols"), runCommands.Last());
+	}
+
+	[Fact]
 	public void AboutOpensItsDialogWithVersionAndCopyright()
 	{
 		RevitHost.Host host = Host(new StringWriter());

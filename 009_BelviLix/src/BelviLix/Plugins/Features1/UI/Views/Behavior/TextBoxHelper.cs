@@ -10,12 +10,6 @@ namespace BelviLix.Plugins.Features1.UI.Views.Behavior
         // Identifies the TextBoxHelper.LimitByRegex attached property.
         public static readonly DependencyProperty LimitByRegexProperty = DependencyProperty.RegisterAttached("LimitByRegex", typeof(bool), typeof(TextBoxHelper), new PropertyMetadata(false, IsLimitByRegexChange));
 
-        /// <summary>
-        /// Shared by every text box that uses this helper. It holds the text captured when
-        /// LimitByRegex or IsLimitSpecialChar last changed on any box.
-        /// </summary>
-        private static string value;
-
         // Gets a value whether input restrictions are in place that prevent the user
         // from typing special characters.
         public static bool GetLimitByRegex(DependencyObject obj)
@@ -92,7 +86,6 @@ namespace BelviLix.Plugins.Features1.UI.Views.Behavior
             {
                 return;
             }
-            value = textBox.Text;
             if ((bool)e.NewValue)
             {
                 textBox.PreviewTextInput += IsLimitByRegex_PreviewTextInput;

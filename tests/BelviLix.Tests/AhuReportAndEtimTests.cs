@@ -15,14 +15,14 @@ using Xunit;
 
 namespace BelviLix.Tests;
 
-// Issue 14: 008's Generic AHU report (GAHUExport, with GAHUDrawing's preview) through 004's Excel
+// 008's Generic AHU report (GAHUExport, with GAHUDrawing's preview) through 004's Excel
 // template export, and 004's ETIM classification update from the REST server it is given.
 [Collection("RevitHost start")]
 public class AhuReportAndEtimTests
 {
 	private static UIDocument Open(string model)
 	{
-		string modelFile = Path.Combine(Path.GetTempPath(), "t13-" + Guid.NewGuid().ToString("N") + ".xml");
+		string modelFile = Path.Combine(Path.GetTempPath(), "ahu-" + Guid.NewGuid().ToString("N") + ".xml");
 		File.WriteAllText(modelFile, model);
 		return new UIApplication(new Autodesk.Revit.ApplicationServices.Application()).OpenAndActivateDocument(modelFile);
 	}
@@ -35,7 +35,7 @@ public class AhuReportAndEtimTests
 	public void AhuReportFillsTheTemplate()
 	{
 		UIDocument uidoc = Open("<Model title='AHU'><Element id='5' class='ProjectInfo' name='Hospital'/></Model>");
-		string folder = Path.Combine(Path.GetTempPath(), "t13-" + Guid.NewGuid().ToString("N"));
+		string folder = Path.Combine(Path.GetTempPath(), "ahu-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(folder);
 		string template = Path.Combine(folder, "template.xlsx"), report = Path.Combine(folder, "report.xlsx");
 		using (var package = new ExcelPackage())

@@ -12,14 +12,14 @@ using Xunit;
 
 namespace BelviLix.Tests;
 
-// Issue 13: 001's segment connect tool, which PluginInit (run by every command) hands to
+// 001's segment connect tool, which PluginInit (run by every command) hands to
 // ModifyInterfaceManager, over ducts.
 [Collection("RevitHost start")]
 public class SegmentConnectTests
 {
 	private static UIDocument Open(string model)
 	{
-		string modelFile = Path.Combine(Path.GetTempPath(), "t13-" + Guid.NewGuid().ToString("N") + ".xml");
+		string modelFile = Path.Combine(Path.GetTempPath(), "segment-" + Guid.NewGuid().ToString("N") + ".xml");
 		File.WriteAllText(modelFile, model);
 		return new UIApplication(new Autodesk.Revit.ApplicationServices.Application()).OpenAndActivateDocument(modelFile);
 	}

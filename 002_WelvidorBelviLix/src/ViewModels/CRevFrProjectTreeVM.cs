@@ -220,14 +220,14 @@ namespace Welvidor.BelviLix.ViewModels
             CRevProjectCategoryItem cat = treeItem.modelItem as CRevProjectCategoryItem;
             if( cat != null )
             {
-                Boolean broad = false;
-                Boolean catMatch = CRevCategory.tryBelongsToDiscipline(
+                Boolean belongs = false;
+                Boolean supported = CRevCategory.tryBelongsToDiscipline(
                                         m_filterDiscipline,
                                         (BuiltInCategory)cat.classification,
-                                        ref broad);
-                // A category that belongs to the discipline without the broad flag is hidden here,
-                // while broad or non-matching categories fall through to the checks below.
-                if(catMatch && !broad)
+                                        ref belongs);
+                // A supported category that does not belong to the discipline is hidden here, while
+                // one that belongs, or an unsupported one, falls through to the checks below.
+                if(supported && !belongs)
                 {
                     return false;
                 }

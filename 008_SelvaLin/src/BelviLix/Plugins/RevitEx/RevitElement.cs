@@ -78,7 +78,7 @@ namespace BelviLix.Plugins.RevitEx
 
         public override int GetHashCode()
         {
-            // Hashes ToString(), which is not overridden, so equal objects can hash differently.
+            // Hashes ToString(), which is not overridden: the type name, the same for every element.
             return ToString().GetHashCode();
         }
 

@@ -118,10 +118,10 @@ namespace Welvidor.BelviLix
             // The thickness is looked up from the target value, so the same target name always
             // gives the same thickness for a given element.
             double thickness = elementData.findInsulationThicknessFor(m_valueTo);
-            bool flag = CRevUtil.insulate(elementData.element, thickness, m_valueTo, elementData.objectStatus, elementData.objectStatusDescription);
-            if (flag)
+            bool insulated = CRevUtil.insulate(elementData.element, thickness, m_valueTo, elementData.objectStatus, elementData.objectStatusDescription);
+            if (insulated)
                 ++m_changedElements;
-            return flag;
+            return insulated;
         }
 
         protected bool changePipeInsulationThickness(
@@ -130,10 +130,10 @@ namespace Welvidor.BelviLix
             double thickness = 0.0;
             CRevDocument crevDocument = CRevDocument.get(m_document);
             thickness = elementData.findInsulationThicknessFor(m_valueTo);
-            bool flag = CRevUtil.insulate(elementData.element, thickness, m_valueTo, elementData.objectStatus, elementData.objectStatusDescription);
-            if (flag)
+            bool insulated = CRevUtil.insulate(elementData.element, thickness, m_valueTo, elementData.objectStatus, elementData.objectStatusDescription);
+            if (insulated)
                 ++m_changedElements;
-            return flag;
+            return insulated;
         }
 
         /// <summary>
@@ -144,10 +144,10 @@ namespace Welvidor.BelviLix
         {
             for (int index = 0; index < m_RevElementList.Count; ++index)
             {
-                long num = m_RevElementList[index].category64;
-                if (num == -2008000L || num == -2008020L || (num == -2008010L || num == -2008016L))
+                long categoryId = m_RevElementList[index].category64;
+                if (categoryId == -2008000L || categoryId == -2008020L || (categoryId == -2008010L || categoryId == -2008016L))
                     changeDuctInsulationThickness(m_RevElementList[index]);
-                else if (num == -2008044L || num == -2008050L || (num == -2008049L || num == -2008055L))
+                else if (categoryId == -2008044L || categoryId == -2008050L || (categoryId == -2008049L || categoryId == -2008055L))
                     changePipeInsulationThickness(m_RevElementList[index]);
             }
             GC.KeepAlive(this);
@@ -161,19 +161,19 @@ namespace Welvidor.BelviLix
         /// </summary>
         protected bool isChangeableInsulation(Element element, Parameter parameter)
         {
-            bool flag1 = true;
-            bool flag2 = false;
+            bool hasValue = true;
+            bool isChangeable = false;
             string A = parameter.AsString();
             if (parameter.AsString() == null || parameter.AsString() == "")
-                flag1 = false;
+                hasValue = false;
             if (m_valueFrom.CompareTo("*") == 0)
-                flag2 = true;
-            else if (m_valueFrom.Length == 0 && !flag1)
-                flag2 = true;
+                isChangeable = true;
+            else if (m_valueFrom.Length == 0 && !hasValue)
+                isChangeable = true;
             else if (m_valueFrom.Length > 0 && m_valueFrom.CompareTo(parameter.AsString()) == 0)
-                flag2 = true;
+                isChangeable = true;
             GC.KeepAlive(this);
-            return flag2;
+            return isChangeable;
         }
 
         /// <summary>
@@ -234,14 +234,14 @@ namespace Welvidor.BelviLix
         {
             CRevProductSerieChanger crevProductSerieChanger = null;
             crevProductSerieChanger = new CRevProductSerieChanger(m_elementList);
-            bool flag = false;
+            bool changed = false;
             // A from-value of "1" (the comparison ignores case) converts tees to taps; any other
             // value converts taps to tees.
             if (string.Compare(m_valueFrom, "1", StringComparison.OrdinalIgnoreCase) == 0)
-                flag = crevProductSerieChanger.changeTeeToTap();
+                changed = crevProductSerieChanger.changeTeeToTap();
             else
-                flag = crevProductSerieChanger.changeTapToTee();
-            if (flag)
+                changed = crevProductSerieChanger.changeTapToTee();
+            if (changed)
                 m_changedElements = crevProductSerieChanger.changedElements();
             GC.KeepAlive(this);
             return true;
@@ -255,27 +255,27 @@ namespace Welvidor.BelviLix
         protected bool shouldBaseEquipmentBeDisconnected(
           CRevConnector baseEquipmentCon)
         {
-            bool flag1 = false;
+            bool equipmentSelected = false;
 
-            foreach (Element element2 in m_elementList)
+            foreach (Element selectedElement in m_elementList)
             {
-                if (element2.Id == baseEquipmentCon.owner.Id)
-                    flag1 = true;
+                if (selectedElement.Id == baseEquipmentCon.owner.Id)
+                    equipmentSelected = true;
             }
-            if (!flag1)
+            if (!equipmentSelected)
             {
-                foreach (Element element2 in CRevSystem.elements(baseEquipmentCon.connector.MEPSystem))
+                foreach (Element systemElement in CRevSystem.elements(baseEquipmentCon.connector.MEPSystem))
                 {
-                    long categoryId = ElementBase.CategoryOf64(element2);
+                    long categoryId = ElementBase.CategoryOf64(systemElement);
                     if (categoryId == -2001140L || categoryId == -2008013L || (categoryId == -2001160L || categoryId == -2008099L))
                     {
-                        bool flag2 = false;
-                        foreach (Element element4 in m_elementList)
+                        bool isSelected = false;
+                        foreach (Element selectedElement in m_elementList)
                         {
-                            if (element2.Id == element4.Id)
-                                flag2 = true;
+                            if (systemElement.Id == selectedElement.Id)
+                                isSelected = true;
                         }
-                        if (!flag2)
+                        if (!isSelected)
                         {
                             GC.KeepAlive(this);
                             return false;

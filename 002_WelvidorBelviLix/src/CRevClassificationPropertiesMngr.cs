@@ -57,17 +57,17 @@ namespace Welvidor.BelviLix
         /// </summary>
         unsafe   private void bgps()
         {
-            CMrvPropertyArray* num = m_allProps;
+            CMrvPropertyArray* allProps = m_allProps;
             void* ptr;
-            if (num != null)
+            if (allProps != null)
             {
-                ptr = Module1.azln(num, 1);
+                ptr = Module1.azln(allProps, 1);
             }
-            CMrvAdditionalPropArray* num2 = m_allPropReferencesWithUpdates;
+            CMrvAdditionalPropArray* allPropRefs = m_allPropReferencesWithUpdates;
             void* ptr2;
-            if (num2 != null)
+            if (allPropRefs != null)
             {
-                ptr2 = Module1.azlm(num2, 1);
+                ptr2 = Module1.azlm(allPropRefs, 1);
             }
             // Keeps this object alive until both native calls have returned, so the finalizer
             // cannot run against the same fields mid-call.
@@ -82,8 +82,8 @@ namespace Welvidor.BelviLix
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
         {
             // Both branches end in bgps; the managed path only adds the bgpr step in front.
-            bool flag = A_0;
-            if (flag)
+            bool disposing = A_0;
+            if (disposing)
             {
                 bgpr();
             }

@@ -24,17 +24,17 @@ namespace Welvidor.BelviLix
         /// </summary>
         unsafe   private void bgpt()
         {
-            CMrvDuctworkOptions* num = m_dwOptions;
+            CMrvDuctworkOptions* dwOptions = m_dwOptions;
             void* ptr;
-            if (num != null)
+            if (dwOptions != null)
             {
-                ptr = Module1.bbbl(num, 1);
+                ptr = Module1.bbbl(dwOptions, 1);
             }
-            CChBuffer* num2 = m_hexData;
+            CChBuffer* hexData = m_hexData;
             void* ptr2;
-            if (num2 != null)
+            if (hexData != null)
             {
-                ptr2 = Module1.bbbm(num2, 1);
+                ptr2 = Module1.bbbm(hexData, 1);
             }
             GC.KeepAlive(this);
         }

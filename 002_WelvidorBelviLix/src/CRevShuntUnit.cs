@@ -203,16 +203,16 @@ namespace Welvidor.BelviLix
         /// </summary>
         public CRevShuntUnit()
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 classification.partClassId = partClassId.PID_SHUNT_UNIT;
                 GC.KeepAlive(this);
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
@@ -225,25 +225,25 @@ namespace Welvidor.BelviLix
         /// </summary>
         public override List<CRevProductPropertyGroup> installationProperties(CRevDocument rdoc)
         {
-            List<CRevProductPropertyGroup> list = null;
-            List<CRevProductPropertyGroup> list2 = null;
-            CRevProductPropertyGroup cRevProductPropertyGroup = null;
-            CRevProductPropertyGroup cRevProductPropertyGroup2 = null;
-            cRevProductPropertyGroup2 = null;
-            list2 = null;
-            list = new List<CRevProductPropertyGroup>();
-            cRevProductPropertyGroup2 = CRevProduct.mechanicalGroupWithVolume();
-            list.Add(cRevProductPropertyGroup2);
-            cRevProductPropertyGroup = new CRevProductPropertyGroup(CRevProductPropertyGroupType.Identity);
+            List<CRevProductPropertyGroup> groups = null;
+            List<CRevProductPropertyGroup> baseGroups = null;
+            CRevProductPropertyGroup identityGroup = null;
+            CRevProductPropertyGroup mechanicalGroup = null;
+            mechanicalGroup = null;
+            baseGroups = null;
+            groups = new List<CRevProductPropertyGroup>();
+            mechanicalGroup = CRevProduct.mechanicalGroupWithVolume();
+            groups.Add(mechanicalGroup);
+            identityGroup = new CRevProductPropertyGroup(CRevProductPropertyGroupType.Identity);
             // The installation-code property is built for the PID_VALVE_CONTROL class rather than
             // the shunt unit's own class.
-            base.initInstallationCodeProperty(rdoc, ref cRevProductPropertyGroup, partClassId.PID_VALVE_CONTROL, CMrvVariableData.groupFlag.GROUP_PRODUCT_INFORMATION);
-            base.initStatusCodeProperty(rdoc, ref cRevProductPropertyGroup);
-            list.Add(cRevProductPropertyGroup);
-            list2 = base.installationProperties(rdoc);
-            list.AddRange(list2);
+            base.initInstallationCodeProperty(rdoc, ref identityGroup, partClassId.PID_VALVE_CONTROL, CMrvVariableData.groupFlag.GROUP_PRODUCT_INFORMATION);
+            base.initStatusCodeProperty(rdoc, ref identityGroup);
+            groups.Add(identityGroup);
+            baseGroups = base.installationProperties(rdoc);
+            groups.AddRange(baseGroups);
             GC.KeepAlive(this);
-            return list;
+            return groups;
         }
 
         /// <summary>
@@ -269,110 +269,110 @@ namespace Welvidor.BelviLix
         public override void fetchCalculationData(CRevProductElement productElement)
         {
             base.fetchCalculationData(productElement);
-            double num = 0.0;
+            double primaryFlow = 0.0;
 
             // Flows are read in litres per second, pressures in pascals and the temperature
             // difference in degrees Celsius. Kv values are read without a unit.
-            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_PrimaryFlow, ref num, UnitTypeId.LitersPerSecond))
+            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_PrimaryFlow, ref primaryFlow, UnitTypeId.LitersPerSecond))
             {
-                num = 0.0;
+                primaryFlow = 0.0;
             }
 
-            this.primarySizingFlow = num;
-            double num2 = 0.0;
+            this.primarySizingFlow = primaryFlow;
+            double primaryPressureDrop = 0.0;
 
-            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_PrimaryPressureDrop, ref num2, UnitTypeId.Pascals))
+            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_PrimaryPressureDrop, ref primaryPressureDrop, UnitTypeId.Pascals))
             {
-                num2 = 0.0;
+                primaryPressureDrop = 0.0;
             }
 
-            this.primaryGivePressureDrop = num2;
-            double num3 = 0.0;
-            if (!productElement.Parameters.tryGetValue2(CSharedParamId.G_StrangCommon_TemperatureDifference, ref num3, UnitTypeId.Celsius))
+            this.primaryGivePressureDrop = primaryPressureDrop;
+            double tempDiff = 0.0;
+            if (!productElement.Parameters.tryGetValue2(CSharedParamId.G_StrangCommon_TemperatureDifference, ref tempDiff, UnitTypeId.Celsius))
             {
-                num3 = 0.0;
+                tempDiff = 0.0;
             }
 
-            this.givenTempDiff = num3;
-            double num4 = 0.0;
-            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_ControlValveKv, ref num4))
+            this.givenTempDiff = tempDiff;
+            double ctrlValveKv = 0.0;
+            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_ControlValveKv, ref ctrlValveKv))
             {
-                num4 = 0.0;
+                ctrlValveKv = 0.0;
             }
 
-            this.controlValveKv = num4;
-            double num5 = 0.0;
-            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_ControlValveDp, ref num5, UnitTypeId.Pascals))
+            this.controlValveKv = ctrlValveKv;
+            double ctrlValveDp = 0.0;
+            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_ControlValveDp, ref ctrlValveDp, UnitTypeId.Pascals))
             {
-                num5 = 0.0;
+                ctrlValveDp = 0.0;
             }
 
-            this.controlValveDp = num5;
-            double num6 = 0.0;
-            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_AdjValveKvMaxDp, ref num6))
+            this.controlValveDp = ctrlValveDp;
+            double adjValveKvMaxDp = 0.0;
+            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_AdjValveKvMaxDp, ref adjValveKvMaxDp))
             {
-                num6 = 0.0;
+                adjValveKvMaxDp = 0.0;
             }
 
-            this.adjustableValveKvForMaxDp = num6;
-            double num7 = 0.0;
-            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_AdjValveKvMinDp, ref num7))
+            this.adjustableValveKvForMaxDp = adjValveKvMaxDp;
+            double adjValveKvMinDp = 0.0;
+            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_AdjValveKvMinDp, ref adjValveKvMinDp))
             {
-                num7 = 0.0;
+                adjValveKvMinDp = 0.0;
             }
 
-            this.adjustableValveKvForMinDp = num7;
-            double num8 = 0.0;
-            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_AdjValveMaxDp, ref num8, UnitTypeId.Pascals))
+            this.adjustableValveKvForMinDp = adjValveKvMinDp;
+            double adjValveMaxDp = 0.0;
+            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_AdjValveMaxDp, ref adjValveMaxDp, UnitTypeId.Pascals))
             {
-                num8 = 0.0;
+                adjValveMaxDp = 0.0;
             }
 
-            this.adjustableValveMaxDp = num8;
-            double num9 = 0.0;
-            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_AdjValveMinDp, ref num9, UnitTypeId.Pascals))
+            this.adjustableValveMaxDp = adjValveMaxDp;
+            double adjValveMinDp = 0.0;
+            if (!productElement.Parameters.tryGetValue2(CSharedParamId.eShuntBox_AdjValveMinDp, ref adjValveMinDp, UnitTypeId.Pascals))
             {
-                num9 = 0.0;
+                adjValveMinDp = 0.0;
             }
 
-            this.adjustableValveMinDp = num9;
-            int num10 = 0;
+            this.adjustableValveMinDp = adjValveMinDp;
+            int valveLocation = 0;
             // Valve location and configuration type live on the type (symbol), not the instance,
             // matching where setSymbolParameters writes them.
-            if (!productElement.TypeParameters.tryGetValue2(CSharedParamId.eShuntBox_ShuntControlValveLocation, ref num10))
+            if (!productElement.TypeParameters.tryGetValue2(CSharedParamId.eShuntBox_ShuntControlValveLocation, ref valveLocation))
             {
-                num10 = 0;
+                valveLocation = 0;
             }
 
-            this.shuntControlValveLocation = num10;
-            int num11 = 0;
-            if (!productElement.TypeParameters.tryGetValue2(CSharedParamId.eShuntBox_ShuntConfigurationType, ref num11))
+            this.shuntControlValveLocation = valveLocation;
+            int configurationType = 0;
+            if (!productElement.TypeParameters.tryGetValue2(CSharedParamId.eShuntBox_ShuntConfigurationType, ref configurationType))
             {
-                num11 = 0;
+                configurationType = 0;
             }
 
-            this.shuntConfigurationType = num11;
-            double num12 = 0.0;
-            if (!productElement.Parameters.tryGetValue2(CSharedParamId.R_StrangCommon_CalcResultFlow_ls, ref num12, UnitTypeId.LitersPerSecond))
+            this.shuntConfigurationType = configurationType;
+            double resultPrimaryFlow = 0.0;
+            if (!productElement.Parameters.tryGetValue2(CSharedParamId.R_StrangCommon_CalcResultFlow_ls, ref resultPrimaryFlow, UnitTypeId.LitersPerSecond))
             {
-                num12 = 0.0;
+                resultPrimaryFlow = 0.0;
             }
 
-            this.calcResulPrimaryFlow_ls = num12;
-            double num13 = 0.0;
-            if (!productElement.Parameters.tryGetValue2(CSharedParamId.R_StrangCommon_SecondaryFlow, ref num13, UnitTypeId.LitersPerSecond))
+            this.calcResulPrimaryFlow_ls = resultPrimaryFlow;
+            double resultSecondaryFlow = 0.0;
+            if (!productElement.Parameters.tryGetValue2(CSharedParamId.R_StrangCommon_SecondaryFlow, ref resultSecondaryFlow, UnitTypeId.LitersPerSecond))
             {
-                num13 = 0.0;
+                resultSecondaryFlow = 0.0;
             }
 
-            this.calcResultSecondaryFlow_ls = num13;
-            double num14 = 0.0;
-            if (!productElement.Parameters.tryGetValue2(CSharedParamId.R_StrangCommon_SecondaryPressureDrop, ref num14, UnitTypeId.Pascals))
+            this.calcResultSecondaryFlow_ls = resultSecondaryFlow;
+            double resultSecondaryPressureDrop = 0.0;
+            if (!productElement.Parameters.tryGetValue2(CSharedParamId.R_StrangCommon_SecondaryPressureDrop, ref resultSecondaryPressureDrop, UnitTypeId.Pascals))
             {
-                num14 = 0.0;
+                resultSecondaryPressureDrop = 0.0;
             }
 
-            this.calcResultSecondaryPressureDrop_pa = num14;
+            this.calcResultSecondaryPressureDrop_pa = resultSecondaryPressureDrop;
         }
 
         /// <summary>

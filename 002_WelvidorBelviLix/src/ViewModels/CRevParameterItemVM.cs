@@ -209,7 +209,7 @@ namespace Welvidor.BelviLix.ViewModels
         public bool isFamilyParameter {
             [return: MarshalAs(UnmanagedType.U1)]
             get {
-                bool flag3;
+                bool result;
                 if (this.IsShared) {
                     return false;
                 }
@@ -219,14 +219,14 @@ namespace Welvidor.BelviLix.ViewModels
                 }
 
                 if ((this.parameterInstance.Definition as InternalDefinition) != null) {
-                    bool flag = ((this.parameterInstance.Definition as
+                    bool isFamilyParam = ((this.parameterInstance.Definition as
                       InternalDefinition).BuiltInParameter == BuiltInParameter.INVALID);
                     GC.KeepAlive(this);
-                    return flag;
+                    return isFamilyParam;
                 }
                 GC.KeepAlive(this);
-                flag3 = false;
-                return flag3;
+                result = false;
+                return result;
             }
         }
 
@@ -338,11 +338,11 @@ namespace Welvidor.BelviLix.ViewModels
         /// entry.
         /// </summary>
         public override void ApplyFilter(string filterString) {
-            bool flag = false;
+            bool nameMatches = false;
             if (this.Text1 != null && filterString != null) {
-                flag = this.Text1.ToLower().Contains(filterString.ToLower());
+                nameMatches = this.Text1.ToLower().Contains(filterString.ToLower());
             }
-            this.textFilterStatus = flag;
+            this.textFilterStatus = nameMatches;
         }
 
         /// <summary>
@@ -420,13 +420,13 @@ namespace Welvidor.BelviLix.ViewModels
             }
             // The definition name is shown, the given name becomes paramRef, and a new GUID is the
             // internal id, so each call creates a distinct id.
-            bool flag = !Welvidor.BelviLix.Common.Element.ElementBase.IsInstance(someParam.Element);
+            bool isType = !Welvidor.BelviLix.Common.Element.ElementBase.IsInstance(someParam.Element);
             revParameterItemVM = new CRevParameterItemVM(someParam.Definition.Name, name, Guid.NewGuid().ToString());
             revParameterItemVM.parameterInstance = someParam;
             revParameterItemVM.IsActive = false;
             revParameterItemVM.isHostParam = false;
             revParameterItemVM.isSystemParam = false;
-            revParameterItemVM.IsInstance = !flag;
+            revParameterItemVM.IsInstance = !isType;
             revParameterItemVM.isReadOnly = someParam.IsReadOnly;
             revParameterItemVM.Role = 1;
             revParameterItemVM.isText = (someParam.StorageType == StorageType.String);
@@ -506,10 +506,10 @@ namespace Welvidor.BelviLix.ViewModels
         [return: MarshalAs(UnmanagedType.U1)]
         public bool parameterCategoryIdMatch(CRevParameterDataProvider eDataProvider, IEnumerable<IItemVM> categoryItems) {
             IItemVM current;
-            List<BuiltInCategory> list = null;
-            List<Parameter> list2 = null;
+            List<BuiltInCategory> categories = null;
+            List<Parameter> parameters = null;
             IEnumerator<IItemVM> enumerator = null;
-            list = new List<BuiltInCategory>();
+            categories = new List<BuiltInCategory>();
             enumerator = categoryItems.GetEnumerator();
             using (enumerator) {
                 while (enumerator.MoveNext()) {
@@ -520,9 +520,9 @@ namespace Welvidor.BelviLix.ViewModels
                     // to its allowed categories.
                     if (CRevCategory.isCategorySupported((BuiltInCategory)
                       current.Id)) {
-                        list.Add((BuiltInCategory)current.Id);
+                        categories.Add((BuiltInCategory)current.Id);
                     } else {
-                        list.AddRange(CRevCategory.allowedCategoriesByPartClass(
+                        categories.AddRange(CRevCategory.allowedCategoriesByPartClass(
                           (partClassId)current.Id));
                     }
                     if (!eDataProvider.hasParametersOf((BuiltInCategory)current.Id)) {
@@ -531,26 +531,26 @@ namespace Welvidor.BelviLix.ViewModels
                 }
             }
             // Fetched after the loop so that parameters of every listed category are loaded first.
-            list2 = eDataProvider.parametersById(this.paramRef);
+            parameters = eDataProvider.parametersById(this.paramRef);
 
             // With no categories at all the result stays false.
-            bool flag = false;
-            foreach (BuiltInCategory current2 in list) {
-                flag = false;
-                foreach (Parameter current3 in list2) {
-                    if ((int)current2 == Welvidor.RevitAPI.Element.ElementExtensions.CategoryOf64(current3.Element)) {
-                        flag = true;
+            bool categoryMatched = false;
+            foreach (BuiltInCategory category in categories) {
+                categoryMatched = false;
+                foreach (Parameter parameter in parameters) {
+                    if ((int)category == Welvidor.RevitAPI.Element.ElementExtensions.CategoryOf64(parameter.Element)) {
+                        categoryMatched = true;
                         break;
                     }
                 }
 
-                // Stops at the first category with no match, leaving flag false.
-                if (!flag) {
+                // Stops at the first category with no match, leaving categoryMatched false.
+                if (!categoryMatched) {
                     break;
                 }
             }
             GC.KeepAlive(this);
-            bool result = flag;
+            bool result = categoryMatched;
             return result;
         }
 

@@ -34,18 +34,18 @@ namespace Welvidor.BelviLix
     /// </summary>
     public CRevPipeComponent()
     {
-      bool flag = false;
+      bool constructed = false;
       try
       {
         this.isInline = true;
         // Every component starts as an inline item with no zone valve role; initInstanceData and
         // fetchReplacementData may change these later.
         this.zoneValveType = CRevZoneValveType.None;
-        flag = true;
+        constructed = true;
       }
       finally
       {
-        if (!flag)
+        if (!constructed)
           base.Dispose(true);
       }
     }
@@ -405,41 +405,41 @@ namespace Welvidor.BelviLix
         GC.KeepAlive((object) this);
         return revResultMessage;
       }
-      int num1 = 0;
-      // If the parameter is missing, num1 stays 0, which reads as unlocked.
-      elem.Parameters.tryGetValue<int>(PredefParamId.RVT_CP_INT_HVAC_SIZE_LOCKED_PARAM_ID, ref num1);
-      this.sizeLock = num1 != 0;
+      int sizeLocked = 0;
+      // If the parameter is missing, sizeLocked stays 0, which reads as unlocked.
+      elem.Parameters.tryGetValue<int>(PredefParamId.RVT_CP_INT_HVAC_SIZE_LOCKED_PARAM_ID, ref sizeLocked);
+      this.sizeLock = sizeLocked != 0;
       if (this.classification.partClassId == (partClassId) 305 || this.classification.partClassId == (partClassId) 306 || (this.classification.partClassId == (partClassId) 307 || this.classification.partClassId == (partClassId) 304))
       {
-        int num2 = 0;
-        elem.Parameters.tryGetValue<int>(PredefParamId.HVACECC_BOOL_IS_MEASURING_VALVE_PARAM_ID, ref num2);
-        this.isMeasuringValve = num2 != 0;
+        int measuringValve = 0;
+        elem.Parameters.tryGetValue<int>(PredefParamId.HVACECC_BOOL_IS_MEASURING_VALVE_PARAM_ID, ref measuringValve);
+        this.isMeasuringValve = measuringValve != 0;
         this.fetchDryValveDataForReplacement(elem);
       }
       if (this.classification.partClassId == (partClassId) 304)
       {
-        double num2 = 0.0;
-        elem.Parameters.tryGetValue(PredefParamId.RV_DIFPRESSURE_PRESSURE_PARAM_ID, ref num2, UnitTypeId.Kilopascals);
+        double diffPressure = 0.0;
+        elem.Parameters.tryGetValue(PredefParamId.RV_DIFPRESSURE_PRESSURE_PARAM_ID, ref diffPressure, UnitTypeId.Kilopascals);
         // Both pressures are reset first, so a value from an earlier element cannot stay when the
         // new element has none or fails the checks below.
         this.differentialPressure = 0.0f;
-        double num4 = 0.0;
-        double num3 = 0.0;
-        if (elem.Parameters.tryGetValue(PredefParamId.RV_CONST_ZONE_VALVE_OUTLET_PRESSURE_SHARED_PARAM_ID, ref num3, UnitTypeId.Kilopascals))
-          num4 = num3;
+        double outletPressure = 0.0;
+        double readOutletPressure = 0.0;
+        if (elem.Parameters.tryGetValue(PredefParamId.RV_CONST_ZONE_VALVE_OUTLET_PRESSURE_SHARED_PARAM_ID, ref readOutletPressure, UnitTypeId.Kilopascals))
+          outletPressure = readOutletPressure;
         this.constantValveOutletPressure = 0.0;
         // Zone valve data is fetched only when one of the pressures is set, so an element with
         // zero pressures skips that lookup.
-        if (num2 > 0.0001 || num4 > 0.0001)
+        if (diffPressure > 0.0001 || outletPressure > 0.0001)
         {
           if (this.fetchZoneValveData())
           {
             if (this.zoneValveType == CRevZoneValveType.Automatic)
-              this.differentialPressure = (float) num2;
+              this.differentialPressure = (float) diffPressure;
             // A constant outlet pressure is kept only inside the closed range [min, max]; for
             // example, with 20 to 80 kPa, 85 is dropped and the value stays 0.
-            if (this.zoneValveType == CRevZoneValveType.Constant && this.constZoneValveMinPressure_kpa <= num4 && this.constZoneValveMaxPressure_kpa >= num4)
-              this.constantValveOutletPressure = num4;
+            if (this.zoneValveType == CRevZoneValveType.Constant && this.constZoneValveMinPressure_kpa <= outletPressure && this.constZoneValveMaxPressure_kpa >= outletPressure)
+              this.constantValveOutletPressure = outletPressure;
           }
         }
       }

@@ -21,18 +21,18 @@ namespace Welvidor.BelviLix
 
     public CRevProductElement(Document doc, ElementId eId) : base(doc, eId)
     {
-      bool flag = false;
+      bool constructed = false;
       try
       {
         // The product is loaded lazily on first read of product, so it starts null here.
         this.m_product = null;
-        flag = true;
+        constructed = true;
       }
       finally
       {
         // If the constructor body throws, the base part is disposed before the exception leaves,
         // so no half-built wrapper stays alive.
-        if (!flag)
+        if (!constructed)
         {
           base.Dispose(true);
         }
@@ -41,15 +41,15 @@ namespace Welvidor.BelviLix
 
     public CRevProductElement(Element elem) : base(elem)
     {
-      bool flag = false;
+      bool constructed = false;
       try
       {
         this.m_product = null;
-        flag = true;
+        constructed = true;
       }
       finally
       {
-        if (!flag)
+        if (!constructed)
         {
           base.Dispose(true);
         }
@@ -264,9 +264,9 @@ namespace Welvidor.BelviLix
     {
       bool flag = true;
       List<double> nonZeroAngles;
-      string str = null;
-      string str1 = null;
-      double num;
+      string insulationType = null;
+      string builtInInsulationType = null;
+      double insulationThickness;
       string str2 = null;
       nonZeroAngles = null;
       // Without stored connector data only the bare type change is done.
@@ -278,17 +278,17 @@ namespace Welvidor.BelviLix
       {
         // Insulation values are read before the type change, because the change and regeneration
         // can reset them.
-        str = "";
-        base.Parameters.tryGetValue((CSharedParamId)2017, ref str);
-        str1 = string.Empty;
-        if (str.Equals(""))
+        insulationType = "";
+        base.Parameters.tryGetValue((CSharedParamId)2017, ref insulationType);
+        builtInInsulationType = string.Empty;
+        if (insulationType.Equals(""))
         {
           // The built-in insulation type is only a fallback when the shared parameter is empty.
-          base.Parameters.tryGetValue((BuiltInParameter)(-1150430), ref str1);
+          base.Parameters.tryGetValue((BuiltInParameter)(-1150430), ref builtInInsulationType);
         }
 
-        num = 0d;
-        base.Parameters.tryGetValue((BuiltInParameter)(-1150431), ref num);
+        insulationThickness = 0d;
+        base.Parameters.tryGetValue((BuiltInParameter)(-1150431), ref insulationThickness);
         str2 = "";
         base.Parameters.tryGetValue((CSharedParamId)2015, ref str2);
         this.changeType(typeElem.element);
@@ -330,14 +330,14 @@ namespace Welvidor.BelviLix
         }
 
         base.Parameters.setValue((CSharedParamId)2015, str2);
-        if (!str.Equals(""))
+        if (!insulationType.Equals(""))
         {
-          base.Parameters.setValue((CSharedParamId)2017, str);
-          this.insulate(str, num, this.objectStatus, this.objectStatusDescription);
+          base.Parameters.setValue((CSharedParamId)2017, insulationType);
+          this.insulate(insulationType, insulationThickness, this.objectStatus, this.objectStatusDescription);
         }
-        else if (!str1.Equals(""))
+        else if (!builtInInsulationType.Equals(""))
         {
-          this.insulate(str1, num, this.objectStatus, this.objectStatusDescription);
+          this.insulate(builtInInsulationType, insulationThickness, this.objectStatus, this.objectStatusDescription);
         }
 
         // Clearing initOk and the cached parameters makes init reread everything from the changed
@@ -414,17 +414,17 @@ namespace Welvidor.BelviLix
     {
       CRevProductElement cRevProductElement;
       List<Element> elements;
-      int num;
+      int steps;
       CRevConnector cRevConnector;
-      List<CRevProductElement> cRevProductElements = null;
+      List<CRevProductElement> fittings = null;
       cRevProductElement = null;
       cRevConnector = null;
       elements = null;
-      byte num1;
-      List<CRevProductElement> cRevProductElements1;
+      byte hasNeighbours;
+      List<CRevProductElement> result;
       long id64 = conn.ownerId64;
       Element element = null;
-      cRevProductElements = new List<CRevProductElement>();
+      fittings = new List<CRevProductElement>();
       id64 = conn.ownerId64;
       cRevProductElement = null;
       cRevConnector = conn.neighbour();
@@ -433,23 +433,23 @@ namespace Welvidor.BelviLix
         cRevProductElement = new CRevProductElement(cRevConnector.owner);
       }
 
-      num = 0;
-      while ((bool)cRevProductElement && cRevProductElement.isFitting() && partTypes.Contains((PartType)cRevProductElement.partType) && num < 100)
+      steps = 0;
+      while ((bool)cRevProductElement && cRevProductElement.isFitting() && partTypes.Contains((PartType)cRevProductElement.partType) && steps < 100)
       {
-        cRevProductElements.Add(cRevProductElement);
+        fittings.Add(cRevProductElement);
         // Excluding the element just come from keeps the walk moving forward; only the first other
         // neighbour is followed, so branches are not explored.
         elements = cRevProductElement.neighbourElements(id64);
         if (elements != null)
         {
-          num1 = 1;
+          hasNeighbours = 1;
         }
         else
         {
-          num1 = 0;
+          hasNeighbours = 0;
         }
 
-        if (num1 == 0 || elements.Count == 0)
+        if (hasNeighbours == 0 || elements.Count == 0)
         {
           cRevProductElement = null;
         }
@@ -466,11 +466,11 @@ namespace Welvidor.BelviLix
           }
         }
 
-        num = num + 1;
+        steps = steps + 1;
       }
 
-      cRevProductElements1 = cRevProductElements;
-      return cRevProductElements1;
+      result = fittings;
+      return result;
     }
 
     /// <summary>
@@ -480,9 +480,9 @@ namespace Welvidor.BelviLix
     public static int onDemandConversionFormat(FamilySymbol fSym)
     {
       string str = null;
-      int num;
+      int format;
       int index;
-      int num3;
+      int digit;
       using (CElementParameters cElementParameter = new CElementParameters(fSym))
       {
         if (cElementParameter.paramExists("nSize"))
@@ -491,7 +491,7 @@ namespace Welvidor.BelviLix
         }
 
         str = null;
-        num = -1;
+        format = -1;
         if (cElementParameter.tryGetValue2((CParamId)1002, ref str))
         {
           // Only a single leading digit counts: "3.2" gives 3, while "12.0" has the dot at index 2
@@ -500,20 +500,20 @@ namespace Welvidor.BelviLix
           if (index == 1)
           {
             str = str.Remove(index);
-            num3 = int.Parse(str);
-            if (num3 > 0 && num3 < 9)
+            digit = int.Parse(str);
+            if (digit > 0 && digit < 9)
             {
-              num = num3;
+              format = digit;
             }
           }
         }
 
-        if (num == -1 && (cElementParameter.paramExists("concLocTheta") || cElementParameter.paramExists("concLocTheta1")))
+        if (format == -1 && (cElementParameter.paramExists("concLocTheta") || cElementParameter.paramExists("concLocTheta1")))
         {
-          num = 0;
+          format = 0;
         }
 
-        return num;
+        return format;
       }
     }
 
@@ -546,16 +546,16 @@ namespace Welvidor.BelviLix
     public override void setFlangeTypes()
     {
       bool flag = true;
-      CRevElement cRevElement;
-      int num;
-      CRevConnector cRevConnector;
+      CRevElement neighbourElement;
+      int connectorIndex;
+      CRevConnector neighbourConnector;
       CRevConnectorSet cRevConnectorSet = null;
-      cRevConnector = null;
-      cRevElement = null;
+      neighbourConnector = null;
+      neighbourElement = null;
       CSharedParamId paramId;
-      string empty;
+      string flangeType;
       List<Element> elements = null;
-      empty = null;
+      flangeType = null;
       if (!this.isFitting() || !this.isDuctPart())
       {
         return;
@@ -563,13 +563,13 @@ namespace Welvidor.BelviLix
 
       cRevConnectorSet = this.mainConnectorsAndPrimarySorting();
       cRevConnectorSet.addConnectors(this.branchConnectors());
-      for (num = 0; num < cRevConnectorSet.size; num = num + 1)
+      for (connectorIndex = 0; connectorIndex < cRevConnectorSet.size; connectorIndex = connectorIndex + 1)
       {
-        cRevConnector = cRevConnectorSet.connectorAt(num).neighbour();
-        if ((bool)cRevConnector)
+        neighbourConnector = cRevConnectorSet.connectorAt(connectorIndex).neighbour();
+        if ((bool)neighbourConnector)
         {
           // Connections to pipes or ducts themselves give no flange type and are skipped.
-          if (cRevConnector.connector.ConnectorType == ConnectorType.Curve)
+          if (neighbourConnector.connector.ConnectorType == ConnectorType.Curve)
           {
             continue;
           }
@@ -579,28 +579,28 @@ namespace Welvidor.BelviLix
           // writes every value to the first.
           if (!this.isTap())
           {
-            paramId = (CSharedParamId)((int)paramId + num);
+            paramId = (CSharedParamId)((int)paramId + connectorIndex);
           }
 
-          cRevElement = new CRevElement(cRevConnector.owner);
-          if (cRevElement.isReducer() == flag)
+          neighbourElement = new CRevElement(neighbourConnector.owner);
+          if (neighbourElement.isReducer() == flag)
           {
-            elements = cRevElement.neighbourElements(base.Id64);
+            elements = neighbourElement.neighbourElements(base.Id64);
             // A reducer is looked through only when it has exactly one other neighbour.
             if (elements.Count == 1)
             {
-              cRevElement = new CRevElement(elements[0]);
+              neighbourElement = new CRevElement(elements[0]);
             }
           }
 
-          empty = string.Empty;
-          cRevElement.Parameters.tryGetValue((CSharedParamId)2339, ref empty);
-          if (string.IsNullOrEmpty(empty))
+          flangeType = string.Empty;
+          neighbourElement.Parameters.tryGetValue((CSharedParamId)2339, ref flangeType);
+          if (string.IsNullOrEmpty(flangeType))
           {
-            cRevElement.TypeParameters.tryGetValue((CSharedParamId)2343, ref empty);
+            neighbourElement.TypeParameters.tryGetValue((CSharedParamId)2343, ref flangeType);
           }
 
-          base.Parameters.setValue(paramId, empty);
+          base.Parameters.setValue(paramId, flangeType);
         }
       }
 
@@ -614,19 +614,19 @@ namespace Welvidor.BelviLix
     [return: System.Runtime.InteropServices.MarshalAs(UnmanagedType.U1)]
     public static bool swapConnectors(CRevConnector conn1, CRevConnector conn2)
     {
-      CRevConnector cRevConnector;
-      CRevConnector cRevConnector1 = null;
-      cRevConnector = null;
-      CRevConnector cRevConnector2;
-      bool flag;
+      CRevConnector neighbour2;
+      CRevConnector neighbour1 = null;
+      neighbour2 = null;
+      CRevConnector farConnector;
+      bool swapped;
       IntersectionResult intersectionResult;
       Autodesk.Revit.DB.Line line;
       IntersectionResult intersectionResult1;
       Autodesk.Revit.DB.Line line1;
-      CRevElement cRevElement2 = null;
+      CRevElement ownerElement = null;
       line1 = null;
       intersectionResult1 = null;
-      cRevConnector2 = null;
+      farConnector = null;
       line = null;
       intersectionResult = null;
       if (conn1 == null)
@@ -639,36 +639,36 @@ namespace Welvidor.BelviLix
         throw new ArgumentNullException("Conn2 is null");
       }
 
-      cRevConnector1 = conn1.neighbour();
-      if (cRevConnector1 == null)
+      neighbour1 = conn1.neighbour();
+      if (neighbour1 == null)
       {
-        flag = false;
+        swapped = false;
       }
       else
       {
-        cRevConnector = conn2.neighbour();
-        if (cRevConnector == null)
+        neighbour2 = conn2.neighbour();
+        if (neighbour2 == null)
         {
-          flag = false;
+          swapped = false;
         }
         else
         {
-          cRevElement2 = new CRevElement(conn1.owner);
+          ownerElement = new CRevElement(conn1.owner);
           // The element is disconnected first so moving connectors does not drag the old
           // neighbours along.
-          cRevElement2.disconnect();
-          cRevElement2.rotate(conn2, cRevConnector1, conn1, cRevConnector);
-          using (CRevElement cRevElement1 = new CRevElement(cRevConnector1.owner))
+          ownerElement.disconnect();
+          ownerElement.rotate(conn2, neighbour1, conn1, neighbour2);
+          using (CRevElement neighbourElement1 = new CRevElement(neighbour1.owner))
           {
-            using (CRevElement cRevElement = new CRevElement(cRevConnector.owner))
+            using (CRevElement neighbourElement2 = new CRevElement(neighbour2.owner))
             {
               // When both neighbours are curves, conn1 is projected onto the line of the new
               // neighbour so the two stay collinear, and both curves are then stretched to meet
               // the moved connectors.
-              if (cRevElement1.isCurve() && cRevElement.isCurve())
+              if (neighbourElement1.isCurve() && neighbourElement2.isCurve())
               {
-                conn2.moveTo(cRevConnector1.connector.Origin);
-                line1 = Autodesk.Revit.DB.Line.CreateUnbound(cRevConnector.connector.Origin, cRevConnector.direction);
+                conn2.moveTo(neighbour1.connector.Origin);
+                line1 = Autodesk.Revit.DB.Line.CreateUnbound(neighbour2.connector.Origin, neighbour2.direction);
                 if (line1 != null)
                 {
                   intersectionResult1 = line1.Project(conn1.connector.Origin);
@@ -678,42 +678,42 @@ namespace Welvidor.BelviLix
                   }
                 }
 
-                cRevConnector1.moveNextTo(conn2.connector.Origin);
-                cRevConnector.moveNextTo(conn1.connector.Origin);
+                neighbour1.moveNextTo(conn2.connector.Origin);
+                neighbour2.moveNextTo(conn1.connector.Origin);
               }
               else
               {
-                conn2.moveTo(cRevConnector1.connector.Origin);
-                cRevConnector.moveTo(conn1.connector.Origin);
-                if (cRevElement.isCurve())
+                conn2.moveTo(neighbour1.connector.Origin);
+                neighbour2.moveTo(conn1.connector.Origin);
+                if (neighbourElement2.isCurve())
                 {
                   // Only a curve on the second side has its far end projected onto conn1's axis,
                   // keeping it straight.
-                  cRevConnector2 = cRevElement.endConnectors.farthestConnector(cRevConnector1.connector.Origin);
-                  if ((bool)cRevConnector2)
+                  farConnector = neighbourElement2.endConnectors.farthestConnector(neighbour1.connector.Origin);
+                  if ((bool)farConnector)
                   {
                     line = Autodesk.Revit.DB.Line.CreateUnbound(conn1.connector.Origin, conn1.direction);
                     if (line != null)
                     {
-                      intersectionResult = line.Project(cRevConnector2.connector.Origin);
+                      intersectionResult = line.Project(farConnector.connector.Origin);
                       if (intersectionResult != null)
                       {
-                        cRevConnector2.moveTo(intersectionResult.XYZPoint);
+                        farConnector.moveTo(intersectionResult.XYZPoint);
                       }
                     }
                   }
                 }
               }
 
-              conn1.connector.ConnectTo(cRevConnector.connector);
-              conn2.connector.ConnectTo(cRevConnector1.connector);
-              flag = true;
+              conn1.connector.ConnectTo(neighbour2.connector);
+              conn2.connector.ConnectTo(neighbour1.connector);
+              swapped = true;
             }
           }
         }
       }
 
-      return flag;
+      return swapped;
     }
 
     /// <summary>
@@ -724,11 +724,11 @@ namespace Welvidor.BelviLix
     public override bool getFlangeType(CRevConnectorSet mainConns, CRevConnectorSet branchConns, CRevConnector connector, ref string flangeType)
     {
       flangeType = string.Empty;
-      bool flag;
+      bool found;
       if (!this.isFitting() || !this.isDuctPart())
       {
-        flag = false;
-        return flag;
+        found = false;
+        return found;
       }
 
       if (mainConns == null)
@@ -767,14 +767,14 @@ namespace Welvidor.BelviLix
       if (string.IsNullOrEmpty(flangeType))
       {
         GC.KeepAlive(this);
-        flag = false;
+        found = false;
       }
       else
       {
-        flag = true;
+        found = true;
       }
 
-      return flag;
+      return found;
     }
 
     private void destruct()

@@ -29,30 +29,30 @@ namespace Welvidor.BelviLix
 
 		public List<CRevDetailedElement> convertToFlex(CRevCurveType flexCurveType, int minPointEvaluationRatio, double lengthDivider, double length, ref CRevOperationResult results)
 		{
-			List<CRevDetailedElement> list = null;
+			List<CRevDetailedElement> flexElements = null;
 			Curve curve = null;
-			CRevConnector cRevConnector = null;
-			CRevConnector cRevConnector2 = null;
+			CRevConnector startConnector = null;
+			CRevConnector splitConnector = null;
 
 			if (results == null)
 			{
 				results = new CRevOperationResult();
 			}
-			cRevConnector = null;
-			cRevConnector2 = null;
-			list = new List<CRevDetailedElement>();
+			startConnector = null;
+			splitConnector = null;
+			flexElements = new List<CRevDetailedElement>();
 
 			List<CRevDetailedElement> result;
-			curve = calculateFlexCurveForNetwork(list, ref cRevConnector, ref cRevConnector2, flexCurveType, minPointEvaluationRatio, lengthDivider, length);
+			curve = calculateFlexCurveForNetwork(flexElements, ref startConnector, ref splitConnector, flexCurveType, minPointEvaluationRatio, lengthDivider, length);
 			if (curve == null)
 			{
-				result = list;
+				result = flexElements;
 			}
 			else
 			{
-				list.AddRange(convertToFlex(curve, cRevConnector, cRevConnector2, flexCurveType, minPointEvaluationRatio, lengthDivider, length, ref results));
+				flexElements.AddRange(convertToFlex(curve, startConnector, splitConnector, flexCurveType, minPointEvaluationRatio, lengthDivider, length, ref results));
 				GC.KeepAlive(this);
-				result = list;
+				result = flexElements;
 			}
 
 			return result;
@@ -61,10 +61,10 @@ namespace Welvidor.BelviLix
 		public Curve calculateFlexCurveForNetwork(CRevCurveType flexCurveType, int minPointEvaluationRatio, double lengthDivider)
 		{
 			Curve curve = null;
-			CRevConnector connectorObject = null;
-			CRevConnector connectorObject2 = null;
+			CRevConnector startConnector = null;
+			CRevConnector splitConnector = null;
 
-			curve = calculateFlexCurveForNetwork(new List<CRevDetailedElement>(), ref connectorObject, ref connectorObject2, flexCurveType, minPointEvaluationRatio, lengthDivider, double.MaxValue);
+			curve = calculateFlexCurveForNetwork(new List<CRevDetailedElement>(), ref startConnector, ref splitConnector, flexCurveType, minPointEvaluationRatio, lengthDivider, double.MaxValue);
 
 			return curve;
 		}
@@ -86,10 +86,10 @@ namespace Welvidor.BelviLix
 		/// <summary>Deletes the network's elements from their document.</summary>
 		public void deleteFromDocument()
 		{
-			List<Element> list = elements;
-			if (list.Count > 0)
+			List<Element> networkElements = elements;
+			if (networkElements.Count > 0)
 			{
-				list[0].Document.Delete(elementIds);
+				networkElements[0].Document.Delete(elementIds);
 			}
 		}
 
@@ -100,180 +100,180 @@ namespace Welvidor.BelviLix
 		{
 			bool targetConnectorEnabled = true;
 
-			List<XYZ> list = null;
-			double num = 0.0;
-			double num2 = 0.0;
-			int num3 = 0;
-			CRevConnector cRevConnector = null;
-			CRevConnector cRevConnector2 = null;
-			CRevConnector cRevConnector4 = null;
-			CRevDetailedElement cRevDetailedElement = null;
-			list = new List<XYZ>();
-			bool flag = false;
+			List<XYZ> points = null;
+			double totalLength = 0.0;
+			double segmentLength = 0.0;
+			int splitIndex = 0;
+			CRevConnector currentConnector = null;
+			CRevConnector farConnector = null;
+			CRevConnector neighbourConnector = null;
+			CRevDetailedElement detailedElement = null;
+			points = new List<XYZ>();
+			bool limitReached = false;
 			// Revit internal lengths are in feet; this factor converts each segment length to
 			// millimetres so it can be compared with length and lengthDivider.
-			double num5 = 304.799999536704;
-			int num6 = 0;
-			num = (double)0;
+			double feetToMm = 304.799999536704;
+			int elementIndex = 0;
+			totalLength = (double)0;
 			startConnector = startConnectorAt(0);
-			cRevConnector = startConnector;
-			// Walks revElements in order from the start connector, summing converted length in num
+			currentConnector = startConnector;
+			// Walks revElements in order from the start connector, summing converted length in totalLength
 			// until the limit is reached or an element fails allowedElement.
-			while ((bool)cRevConnector && num6 < revElements.Count)
+			while ((bool)currentConnector && elementIndex < revElements.Count)
 			{
-				cRevDetailedElement = revElements[num6];
-				if (!allowedElement(cRevDetailedElement.ApiElement))
+				detailedElement = revElements[elementIndex];
+				if (!allowedElement(detailedElement.ApiElement))
 				{
 					break;
 				}
-				cRevConnector = cRevDetailedElement.endConnectors.nearestConnector(cRevConnector.connector.Origin);
-				cRevConnector2 = cRevDetailedElement.endConnectors.farthestConnector(cRevConnector.connector.Origin);
+				currentConnector = detailedElement.endConnectors.nearestConnector(currentConnector.connector.Origin);
+				farConnector = detailedElement.endConnectors.farthestConnector(currentConnector.connector.Origin);
 				// With a single element there is no chain to show the direction, so the ends are
 				// swapped when the near end is free and the far end connected, or when the near
 				// end meets a pipe fitting.
 				if (revElements.Count == 1)
 				{
-					if (!cRevConnector.connector.IsConnected && cRevConnector2.connector.IsConnected == targetConnectorEnabled)
+					if (!currentConnector.connector.IsConnected && farConnector.connector.IsConnected == targetConnectorEnabled)
 					{
-						startConnector = cRevConnector2;
-						cRevConnector2 = cRevConnector;
-						cRevConnector = startConnector;
+						startConnector = farConnector;
+						farConnector = currentConnector;
+						currentConnector = startConnector;
 					}
 					else
 					{
-						cRevConnector4 = cRevConnector.neighbour();
-						if (cRevConnector4.ownerCategory64 == (long)BuiltInCategory.OST_PipeFitting)
+						neighbourConnector = currentConnector.neighbour();
+						if (neighbourConnector.ownerCategory64 == (long)BuiltInCategory.OST_PipeFitting)
 						{
-							startConnector = cRevConnector2;
-							cRevConnector2 = cRevConnector;
-							cRevConnector = startConnector;
+							startConnector = farConnector;
+							farConnector = currentConnector;
+							currentConnector = startConnector;
 						}
 					}
 				}
-				list.Add(cRevConnector.connector.Origin);
-				if (cRevDetailedElement.isCurve())
+				points.Add(currentConnector.connector.Origin);
+				if (detailedElement.isCurve())
 				{
-					if ((bool)cRevConnector2)
+					if ((bool)farConnector)
 					{
-						Curve curve = Line.CreateBound(cRevConnector.connector.Origin, cRevConnector2.connector.Origin);
-						if (cRevDetailedElement.isFlexCurve())
+						Curve curve = Line.CreateBound(currentConnector.connector.Origin, farConnector.connector.Origin);
+						if (detailedElement.isFlexCurve())
 						{
-							curve = cRevDetailedElement.element.LocationCurve();
+							curve = detailedElement.element.LocationCurve();
 						}
-						num2 = curve.Length * num5;
-						num3 = num6;
+						segmentLength = curve.Length * feetToMm;
+						splitIndex = elementIndex;
 						// Keeping lengthDivider of margin stops a remainder shorter than one
 						// division being left over. If the overshoot past the limit is below
 						// lengthDivider, this element is kept in the flex and cutting starts at
 						// the next one.
-						if (num + num2 + lengthDivider > length)
+						if (totalLength + segmentLength + lengthDivider > length)
 						{
-							if (num2 - (length - num) < lengthDivider)
+							if (segmentLength - (length - totalLength) < lengthDivider)
 							{
-								num3 = num6 + 1;
+								splitIndex = elementIndex + 1;
 							}
-							flag = true;
+							limitReached = true;
 						}
-						num += num2;
+						totalLength += segmentLength;
 						// Adds one evaluation point per lengthDivider of segment length, never
 						// fewer than minPointEvaluationRatio. For example, 1000 mm with a divider
 						// of 100 gives 10 points, and a ratio of 0 adds no intermediate points.
-						int num8 = (int)(num2 / lengthDivider);
+						int pointCount = (int)(segmentLength / lengthDivider);
 						if (minPointEvaluationRatio > 0)
 						{
-							int num9;
-							if (num8 > minPointEvaluationRatio)
+							int evaluationPoints;
+							if (pointCount > minPointEvaluationRatio)
 							{
-								num9 = num8;
+								evaluationPoints = pointCount;
 							}
 							else
 							{
-								num9 = minPointEvaluationRatio;
+								evaluationPoints = minPointEvaluationRatio;
 							}
-							list.AddRange(curve.ToPoints(num9, num9));
+							points.AddRange(curve.ToPoints(evaluationPoints, evaluationPoints));
 						}
-						list.Add(cRevConnector2.connector.Origin);
+						points.Add(farConnector.connector.Origin);
 					}
 					// Advances only when the far end differs from the near end, so a degenerate
 					// element does not reset the walk.
-					if ((bool)cRevConnector2 && cRevConnector2.connector.Id != cRevConnector.connector.Id)
+					if ((bool)farConnector && farConnector.connector.Id != currentConnector.connector.Id)
 					{
-						cRevConnector = cRevConnector2;
+						currentConnector = farConnector;
 					}
 				}
-				else if (cRevDetailedElement.isElbow())
+				else if (detailedElement.isElbow())
 				{
-					num3 = num6;
-					double val = cRevConnector.connector.Origin.DistanceTo(cRevConnector2.connector.Origin);
-					double num10 = val * num5;
+					splitIndex = elementIndex;
+					double elbowDistance = currentConnector.connector.Origin.DistanceTo(farConnector.connector.Origin);
+					double elbowDistanceMm = elbowDistance * feetToMm;
 					// Estimates the elbow arc as a quarter of a circle whose diameter is the chord
 					// times the square root of 2. For example, a chord of 100 mm gives about 111
 					// mm.
-					double num11 = 3.141592653589793 * (num10 * System.Math.Pow(2.0, 0.5)) / 4.0;
-					if (num + num11 > length)
+					double arcLength = 3.141592653589793 * (elbowDistanceMm * System.Math.Pow(2.0, 0.5)) / 4.0;
+					if (totalLength + arcLength > length)
 					{
-						num3 = num6;
-						flag = true;
+						splitIndex = elementIndex;
+						limitReached = true;
 					}
-					else if (num + num11 + lengthDivider > length)
+					else if (totalLength + arcLength + lengthDivider > length)
 					{
-						num3 = num6 + 1;
-						flag = true;
-						if ((bool)cRevConnector2 && cRevConnector2.connector.Id != cRevConnector.connector.Id)
+						splitIndex = elementIndex + 1;
+						limitReached = true;
+						if ((bool)farConnector && farConnector.connector.Id != currentConnector.connector.Id)
 						{
-							cRevConnector = cRevConnector2;
+							currentConnector = farConnector;
 						}
 					}
-					else if ((bool)cRevConnector2 && cRevConnector2.connector.Id != cRevConnector.connector.Id)
+					else if ((bool)farConnector && farConnector.connector.Id != currentConnector.connector.Id)
 					{
-						cRevConnector = cRevConnector2;
+						currentConnector = farConnector;
 					}
-					num += num11;
+					totalLength += arcLength;
 				}
 				else
 				{
-					num3 = num6;
-					double val2 = cRevConnector.connector.Origin.DistanceTo(cRevConnector2.connector.Origin);
-					double num12 = val2 * num5;
-					if (num + num12 > length)
+					splitIndex = elementIndex;
+					double distance = currentConnector.connector.Origin.DistanceTo(farConnector.connector.Origin);
+					double distanceMm = distance * feetToMm;
+					if (totalLength + distanceMm > length)
 					{
-						num3 = num6;
-						flag = true;
+						splitIndex = elementIndex;
+						limitReached = true;
 					}
-					else if (num + num12 + lengthDivider > length)
+					else if (totalLength + distanceMm + lengthDivider > length)
 					{
-						num3 = num6 + 1;
-						flag = true;
-						if ((bool)cRevConnector2 && cRevConnector2.connector.Id != cRevConnector.connector.Id)
+						splitIndex = elementIndex + 1;
+						limitReached = true;
+						if ((bool)farConnector && farConnector.connector.Id != currentConnector.connector.Id)
 						{
-							cRevConnector = cRevConnector2;
+							currentConnector = farConnector;
 						}
 					}
-					else if ((bool)cRevConnector2 && cRevConnector2.connector.Id != cRevConnector.connector.Id)
+					else if ((bool)farConnector && farConnector.connector.Id != currentConnector.connector.Id)
 					{
-						cRevConnector = cRevConnector2;
+						currentConnector = farConnector;
 					}
-					num += num12;
+					totalLength += distanceMm;
 				}
-				if (flag)
+				if (limitReached)
 				{
 					break;
 				}
-				num3 = num6 + 1;
-				num6++;
+				splitIndex = elementIndex + 1;
+				elementIndex++;
 			}
-			// Every element from index num3 onward is removed from the network and returned to the
+			// Every element from index splitIndex onward is removed from the network and returned to the
 			// caller in skippingElements. This loop relies on removeElement shrinking revElements,
 			// or it would not end.
-			while (num3 < revElements.Count)
+			while (splitIndex < revElements.Count)
 			{
-				CRevDetailedElement cRevDetailedElement2 = revElements[num3];
-				skippingElements.Add(cRevDetailedElement2);
-				removeElement(cRevDetailedElement2);
+				CRevDetailedElement skippedElement = revElements[splitIndex];
+				skippingElements.Add(skippedElement);
+				removeElement(skippedElement);
 			}
 			// The split is at the last connector reached; a null start or split connector makes
 			// the whole result null.
-			splitConnector = cRevConnector;
+			splitConnector = currentConnector;
 			List<XYZ> result;
 			if (!(bool)startConnector || !(bool)splitConnector)
 			{
@@ -282,7 +282,7 @@ namespace Welvidor.BelviLix
 			}
 			else
 			{
-				result = list;
+				result = points;
 			}
 			return result;
 		}
@@ -366,7 +366,7 @@ namespace Welvidor.BelviLix
 		[return: MarshalAs(UnmanagedType.U1)]
 		private bool connectToNeighbour(CRevConnector connector, CRevCurveElement curve)
 		{
-			bool flag = false;
+			bool connected = false;
 			Element elm = null;
 			if ((object)connector.neighbourElement() == null)
 			{
@@ -388,27 +388,27 @@ namespace Welvidor.BelviLix
 				if (cRevDetailedElement.isCurve() && curve.curveType.activeFittingType(RoutingPreferenceRuleGroupType.Transitions) == null)
 				{
 					CRevCurveElement cRevCurveElement = new CRevCurveElement(element);
-					bool flag2;
+					bool transitionConnected;
 					if (cRevCurveElement.connectWithTransition(curve) == null)
 					{
-						flag2 = false;
+						transitionConnected = false;
 					}
 					else
 					{
-						flag2 = true;
+						transitionConnected = true;
 					}
-					// flag starts false, so these AND operations always give false whatever the
+					// connected starts false, so these AND operations always give false whatever the
 					// connection calls return.
-					flag = (flag & flag2);
+					connected = (connected & transitionConnected);
 				}
 				else
 				{
-					flag = (flag & curve.connect(new CRevDetailedElement(element) as CRevElement));
+					connected = (connected & curve.connect(new CRevDetailedElement(element) as CRevElement));
 				}
 			}
-			flag = (flag & curve.refreshOnDemand());
+			connected = (connected & curve.refreshOnDemand());
 			GC.KeepAlive(this);
-			return flag;
+			return connected;
 		}
 
 		/// <summary>

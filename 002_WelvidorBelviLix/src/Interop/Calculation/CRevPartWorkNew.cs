@@ -163,51 +163,51 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		{
 			CRevDetailedElement crevDetailedElement = null;
 			CRevCurveElement crevCurveElement = null;
-			CRevConnectorSet crevConnectorSet = null;
-			CRevConnectorSet crevConnectorSet2 = null;
-			List<MEPSystem> source = null;
-			List<MEPSystem> source2 = null;
-			string text = null;
+			CRevConnectorSet neighbourConnectors = null;
+			CRevConnectorSet ownConnectors = null;
+			List<MEPSystem> neighbourSystems = null;
+			List<MEPSystem> ownSystems = null;
+			string message = null;
 			foreach (CRevDetailedElement crevDetailedElement2 in revElements)
 			{
 				crevDetailedElement = crevDetailedElement2;
-				bool flag = !crevDetailedElement.isCurve() && !crevDetailedElement.isFitting() && !crevDetailedElement.isAccessory();
-				if (!flag)
+				bool skipElement = !crevDetailedElement.isCurve() && !crevDetailedElement.isFitting() && !crevDetailedElement.isAccessory();
+				if (!skipElement)
 				{
 					// Own connectors and neighbouring connectors are collected apart so their
 					// systems can be compared.
-					crevConnectorSet2 = new CRevConnectorSet(crevDetailedElement.endConnectors.connectorsExcludingDomain(Domain.DomainElectrical));
-					crevConnectorSet = new CRevConnectorSet(crevDetailedElement.endNeighbours.connectorsExcludingDomain(Domain.DomainElectrical));
-					bool flag2 = crevDetailedElement.isCurve();
-					if (flag2)
+					ownConnectors = new CRevConnectorSet(crevDetailedElement.endConnectors.connectorsExcludingDomain(Domain.DomainElectrical));
+					neighbourConnectors = new CRevConnectorSet(crevDetailedElement.endNeighbours.connectorsExcludingDomain(Domain.DomainElectrical));
+					bool isCurve = crevDetailedElement.isCurve();
+					if (isCurve)
 					{
 						crevCurveElement = (CRevCurveElement)crevDetailedElement;
-						crevConnectorSet2.addConnectors(crevCurveElement.curveConnectors);
-						crevConnectorSet.addConnectors(crevCurveElement.curveNeighbours);
+						ownConnectors.addConnectors(crevCurveElement.curveConnectors);
+						neighbourConnectors.addConnectors(crevCurveElement.curveNeighbours);
 					}
-					source2 = crevConnectorSet2.mepSystems;
-					source = crevConnectorSet.mepSystems;
-					bool flag3 = false;
+					ownSystems = ownConnectors.mepSystems;
+					neighbourSystems = neighbourConnectors.mepSystems;
+					bool inconsistent = false;
 					// Zero or several systems on either side count as inconsistent, which also
 					// keeps the [0] indexing below in range.
-					bool flag4 = source2.Count != 1 || source.Count != 1;
-					if (flag4)
+					bool notSingleSystem = ownSystems.Count != 1 || neighbourSystems.Count != 1;
+					if (notSingleSystem)
 					{
-						flag3 = true;
+						inconsistent = true;
 					}
-					bool flag5 = !flag3 && source2[0].Id != source[0].Id;
-					if (flag5)
+					bool differentSystems = !inconsistent && ownSystems[0].Id != neighbourSystems[0].Id;
+					if (differentSystems)
 					{
-						flag3 = true;
+						inconsistent = true;
 					}
-					bool flag6 = flag3;
-					if (flag6)
+					bool reportInconsistency = inconsistent;
+					if (reportInconsistency)
 					{
 						// The first inconsistent part sets the state, is shown to the user and
 						// stops the scan; later parts are not checked.
 						m_networkState = NetworkStatesNew.InconsistentSystems;
-						text = CRevString.localStr(22628, "System inconsistency found. Please, check the systems of the network.");
-						CRevUtil.showElementError(crevDetailedElement.OwnerDocument, crevDetailedElement.element.Id, text);
+						message = CRevString.localStr(22628, "System inconsistency found. Please, check the systems of the network.");
+						CRevUtil.showElementError(crevDetailedElement.OwnerDocument, crevDetailedElement.element.Id, message);
 						break;
 					}
 				}
@@ -232,32 +232,32 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		/// </summary>
 		public bool showSizingMethodInfo()
 		{
-			bool flag = false;
+			bool proceed = false;
 			string caption = null;
-			string empty = null;
-			empty = null;
-			flag = true;
+			string message = null;
+			message = null;
+			proceed = true;
 			// The warning needs a missing method, segment-assigned methods in use and the static
 			// flag still set.
-			bool flag2 = m_sizingMethodMissing && useAssignedMethodsForSegments && sm_showWarning;
-			if (flag2)
+			bool showWarning = m_sizingMethodMissing && useAssignedMethodsForSegments && sm_showWarning;
+			if (showWarning)
 			{
 				caption = CRevString.localStr(22662, "Sizing warning");
-				empty = CRevString.localStr(22664, "Sizing methods have not been properly assigned to all or parts of the duct or pipe segments.");
-				empty += "\n";
-				empty += CRevString.localStr(22666, "The sizing will continue, but the selected sizing method will be used where no sizing method have been assigned to the duct or pipe segments. Continue?");
-				bool flag3 = false;
-				flag = MessageBoxWindow.ShowWithCheckBoxAndCancel(empty, caption, MessageBoxImage.None, out flag3);
-				bool flag4 = flag;
+				message = CRevString.localStr(22664, "Sizing methods have not been properly assigned to all or parts of the duct or pipe segments.");
+				message += "\n";
+				message += CRevString.localStr(22666, "The sizing will continue, but the selected sizing method will be used where no sizing method have been assigned to the duct or pipe segments. Continue?");
+				bool dontShowAgain = false;
+				proceed = MessageBoxWindow.ShowWithCheckBoxAndCancel(message, caption, MessageBoxImage.None, out dontShowAgain);
+				bool continued = proceed;
 				// Ticking the checkbox and continuing hides the warning for every later instance
 				// in this session, because the flag is static.
-				if (flag4)
+				if (continued)
 				{
-					sm_showWarning = !flag3;
+					sm_showWarning = !dontShowAgain;
 				}
 			}
 			GC.KeepAlive(this);
-			return flag;
+			return proceed;
 		}
 
 		public bool disconnectFaultyPartsFromDoc(Document doc, CRevOperationResult result)
@@ -277,13 +277,13 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		public void showElement(UIDocument uiDoc, ElementId id)
 		{
 			// Null and the invalid id are both ignored, so nothing is zoomed.
-			bool flag = id != null;
-			if (flag)
+			bool validId = id != null;
+			if (validId)
 			{
-				flag = (id != ElementId.InvalidElementId);
+				validId = (id != ElementId.InvalidElementId);
 			}
-			bool flag2 = flag;
-			if (flag2)
+			bool zoomToElement = validId;
+			if (zoomToElement)
 			{
 				CRevZoomManager.showElements(uiDoc, id, true);
 			}
@@ -293,11 +293,11 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		public void setSizeLockByObjectStatus(CRevDetailedElement element, ref int calcFlags)
 		{
 			// Only curves and the three listed categories can take a size lock from object status.
-			bool flag = element.isCurve() || element.category64 == -2008010L || element.category64 == -2008016L || element.category64 == -2008055L;
-			if (flag)
+			bool canLock = element.isCurve() || element.category64 == -2008010L || element.category64 == -2008016L || element.category64 == -2008055L;
+			if (canLock)
 			{
-				bool flag2 = isSizeLockedByObjectStatus(element);
-				if (flag2)
+				bool lockedByStatus = isSizeLockedByObjectStatus(element);
+				if (lockedByStatus)
 				{
 					// Adds bit 24 (16777216) to the calculation flags; other bits stay as they
 					// are.
@@ -332,9 +332,9 @@ namespace Welvidor.BelviLix.Interop.Calculation
 			base.replacePart(id, detElem);
 			bool result;
 			long calculationId = m_elemIdManager.Mapping(detElem);
-			bool flag = m_elemIdManager.updateMapping(calculationId, detElem);
+			bool updated = m_elemIdManager.updateMapping(calculationId, detElem);
 			GC.KeepAlive(this);
-			result = flag;
+			result = updated;
 			return result;
 		}
 
@@ -357,8 +357,8 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		public static int docId(Element elem)
 		{
 			int result = 0;
-			bool flag = elem != null;
-			if (flag)
+			bool hasElement = elem != null;
+			if (hasElement)
 			{
 				result = docId(elem.Document);
 			}
@@ -368,8 +368,8 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		public static int docId(Document doc)
 		{
 			int result = 0;
-			bool flag = doc != null;
-			if (flag)
+			bool hasDocument = doc != null;
+			if (hasDocument)
 			{
 				// The hash code of the document stands in as its id, so ids are only comparable
 				// within one session.
@@ -393,8 +393,8 @@ namespace Welvidor.BelviLix.Interop.Calculation
 			foreach (Document value in m_documentRange)
 			{
 				document = value;
-				bool flag = CRevPartWorkNew.docId(document) == docId;
-				if (flag)
+				bool idMatches = CRevPartWorkNew.docId(document) == docId;
+				if (idMatches)
 				{
 					GC.KeepAlive(this);
 					return document;
@@ -440,13 +440,13 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		/// </summary>
 		public void stopProgressBar()
 		{
-			bool flag = m_progressBar != null;
-			if (flag)
+			bool isRunning = m_progressBar != null;
+			if (isRunning)
 			{
-				flag = m_progressBar.isStarted();
+				isRunning = m_progressBar.isStarted();
 			}
-			bool flag2 = flag;
-			if (flag2)
+			bool stopBar = isRunning;
+			if (stopBar)
 			{
 				m_progressBar.stop();
 			}
@@ -478,8 +478,8 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		{
 			CRevDetailedElement crevDetailedElement = null;
 			// A null native part is ignored.
-			bool flag = xwp != null;
-			if (flag)
+			bool hasPart = xwp != null;
+			if (hasPart)
 			{
 				crevDetailedElement = m_elemIdManager.Element(xwp->m_calcId, doc);
 				updateErrorsAndWarnigs(crevDetailedElement, xwp);
@@ -512,49 +512,49 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		protected static Element fixZeroLengthCurve(MEPCurve curve)
 		{
 			Element element = null;
-			CRevConnector crevConnector = null;
-			XYZ origin = null;
+			CRevConnector disconnectedConnector = null;
+			XYZ neighbourDirection = null;
 			using (CRevConnectorSet crevConnectorSet = new CRevConnectorSet(curve.ConnectorManager.Connectors))
 			{
 				foreach (object obj in crevConnectorSet)
 				{
-					CRevConnector crevConnector2 = (CRevConnector)obj;
-					CRevConnector crevConnector3 = crevConnector2.neighbour();
-					if (crevConnector3 == null || !crevConnector3.isValid)
+					CRevConnector ownConnector = (CRevConnector)obj;
+					CRevConnector neighbourConnector = ownConnector.neighbour();
+					if (neighbourConnector == null || !neighbourConnector.isValid)
 					{
 						continue;
 					}
 					// The neighbour's owner is wrapped only to test whether it is a tap, and the
 					// wrapper is disposed right away.
-					bool flag = (bool)crevConnector3;
-					if (flag)
+					bool notTap = (bool)neighbourConnector;
+					if (notTap)
 					{
-						using (CRevDetailedElement crevDetailedElement = new CRevDetailedElement(crevConnector3.owner))
+						using (CRevDetailedElement crevDetailedElement = new CRevDetailedElement(neighbourConnector.owner))
 						{
-							flag = !crevDetailedElement.isTap();
+							notTap = !crevDetailedElement.isTap();
 						}
 					}
-					if (flag)
+					if (notTap)
 					{
 						try
 						{
-							origin = crevConnector3.direction;
-							crevConnector2.connector.DisconnectFrom(crevConnector3.connector);
-							element = crevConnector3.owner;
-							crevConnector = crevConnector2;
+							neighbourDirection = neighbourConnector.direction;
+							ownConnector.connector.DisconnectFrom(neighbourConnector.connector);
+							element = neighbourConnector.owner;
+							disconnectedConnector = ownConnector;
 							break;
 						}
 						catch (Autodesk.Revit.Exceptions.InvalidOperationException)
 						{
-							origin = null;
+							neighbourDirection = null;
 						}
 					}
 				}
-				bool flag2 = (bool)crevConnector && origin != null;
-				if (flag2)
+				bool canPullBack = (bool)disconnectedConnector && neighbourDirection != null;
+				if (canPullBack)
 				{
-					XYZ xyz = CRevGeomUtils.move(crevConnector.connector.Origin, origin.Negate(), UnitUtils.ConvertToInternalUnits(3.0, UnitTypeId.Millimeters));
-					crevConnector.moveTo(xyz);
+					XYZ xyz = CRevGeomUtils.move(disconnectedConnector.connector.Origin, neighbourDirection.Negate(), UnitUtils.ConvertToInternalUnits(3.0, UnitTypeId.Millimeters));
+					disconnectedConnector.moveTo(xyz);
 				}
 			}
 			return element;
@@ -566,85 +566,85 @@ namespace Welvidor.BelviLix.Interop.Calculation
 		/// </summary>
 		protected CRevProductElement createTap(CRevTapCurveDataNew curveData)
 		{
-			CRevCurveElement crevCurveElement = null;
-			CRevDetailedElement crevDetailedElement = null;
+			CRevCurveElement mainCurve = null;
+			CRevDetailedElement branchElement = null;
 			Element element = null;
 			CRevProductElement result = null;
-			CRevCurveElement crevCurveElement2 = null;
-			CRevCurveElement crevCurveElement3 = null;
+			CRevCurveElement roundCurve = null;
+			CRevCurveElement branchCurve = null;
 			Document document = null;
 			CRevConnector crevConnector = null;
 			document = curveData.typeElement.Document;
 			element = document.GetElement(curveData.mainCurveId);
-			bool flag = element != null;
-			if (flag)
+			bool mainExists = element != null;
+			if (mainExists)
 			{
-				crevCurveElement = new CRevCurveElement(document, curveData.mainCurveId);
+				mainCurve = new CRevCurveElement(document, curveData.mainCurveId);
 			}
-			crevDetailedElement = null;
+			branchElement = null;
 			element = document.GetElement(curveData.branchCurveId);
-			bool flag2 = element != null;
-			if (flag2)
+			bool branchExists = element != null;
+			if (branchExists)
 			{
-				crevDetailedElement = CRevElementFactory.instance.createDetailedElement(element);
+				branchElement = CRevElementFactory.instance.createDetailedElement(element);
 			}
 			result = null;
-			bool flag3 = (bool)crevDetailedElement;
+			bool flag3 = (bool)branchElement;
 			if (flag3)
 			{
-				flag3 = crevDetailedElement.isCurve();
+				flag3 = branchElement.isCurve();
 			}
 			bool flag4 = flag3;
 			if (flag4)
 			{
-				crevCurveElement3 = (CRevCurveElement)crevDetailedElement;
-				bool flag5 = (bool)crevCurveElement;
-				if (flag5)
+				branchCurve = (CRevCurveElement)branchElement;
+				bool bothValid = (bool)mainCurve;
+				if (bothValid)
 				{
-					flag5 = (bool)crevCurveElement3;
-					if (flag5)
+					bothValid = (bool)branchCurve;
+					if (bothValid)
 					{
-						flag5 = crevCurveElement.isValid;
-						if (flag5)
+						bothValid = mainCurve.isValid;
+						if (bothValid)
 						{
-							flag5 = crevCurveElement3.isValid;
+							bothValid = branchCurve.isValid;
 						}
 					}
 				}
-				bool flag6 = flag5;
-				if (flag6)
+				bool validAfterFix = bothValid;
+				if (validAfterFix)
 				{
 					// Fixing the direction can change the curves, so both are checked for validity
 					// again before the tap is made.
-					bool hasModifiedOppositeDirection = crevCurveElement3.hasModifiedOppositeDirection;
+					bool hasModifiedOppositeDirection = branchCurve.hasModifiedOppositeDirection;
 					if (hasModifiedOppositeDirection)
 					{
-						crevCurveElement3.fixModifiedOppositeDirection();
+						branchCurve.fixModifiedOppositeDirection();
 					}
-					flag6 = crevCurveElement.isValid;
-					if (flag6)
+					validAfterFix = mainCurve.isValid;
+					if (validAfterFix)
 					{
-						flag6 = crevCurveElement3.isValid;
+						validAfterFix = branchCurve.isValid;
 					}
-					bool flag7 = flag6;
+					bool flag7 = validAfterFix;
 					if (flag7)
 					{
-						result = crevCurveElement.connectWithTap(crevCurveElement3, (FamilySymbol)curveData.typeElement, curveData.handOrientation, curveData.facingOrientation);
+						result = mainCurve.connectWithTap(branchCurve, (FamilySymbol)curveData.typeElement, curveData.handOrientation, curveData.facingOrientation);
 					}
 				}
 			}
 			else
 			{
-				flag3 = (bool)crevDetailedElement;
+				flag3 = (bool)branchElement;
 				if (flag3)
 				{
-					flag3 = (bool)crevCurveElement;
+					flag3 = (bool)mainCurve;
 					if (flag3)
 					{
-						flag3 = crevCurveElement.isValid;
+						flag3 = mainCurve.isValid;
 						if (flag3)
 						{
-							flag3 = crevDetailedElement.isValid;
+							flag3 = branchElement.isValid;
 						}
 					}
 				}
@@ -653,55 +653,55 @@ namespace Welvidor.BelviLix.Interop.Calculation
 				{
 					// For a non-curve branch the tap only works when its first end connector is
 					// round.
-					bool flag9 = crevDetailedElement.endConnectors.connectorAt(0).isRound();
-					if (flag9)
+					bool firstConnectorRound = branchElement.endConnectors.connectorAt(0).isRound();
+					if (firstConnectorRound)
 					{
-						crevCurveElement2 = null;
-						foreach (object obj in crevDetailedElement.endConnectors)
+						roundCurve = null;
+						foreach (object obj in branchElement.endConnectors)
 						{
 							crevConnector = (CRevConnector)obj;
-							crevCurveElement2 = CRevCurveElement.neighbourCurve(crevConnector);
-							bool flag10 = (bool)crevCurveElement2;
-							if (flag10)
+							roundCurve = CRevCurveElement.neighbourCurve(crevConnector);
+							bool isRoundNeighbour = (bool)roundCurve;
+							if (isRoundNeighbour)
 							{
-								flag10 = crevCurveElement2.isRound();
+								isRoundNeighbour = roundCurve.isRound();
 							}
-							bool flag11 = flag10;
-							if (flag11)
+							bool foundRound = isRoundNeighbour;
+							if (foundRound)
 							{
 								break;
 							}
-							crevCurveElement2 = null;
+							roundCurve = null;
 						}
 						// If no round neighbour curve is found, the main curve is used when it is
 						// round.
-						bool flag12 = crevCurveElement2 == null && crevCurveElement.isRound();
-						if (flag12)
+						bool useMainCurve = roundCurve == null && mainCurve.isRound();
+						if (useMainCurve)
 						{
-							crevCurveElement2 = crevCurveElement;
+							roundCurve = mainCurve;
 						}
-						bool flag13 = crevCurveElement2 == null;
-						if (flag13)
+						bool noRoundCurve = roundCurve == null;
+						if (noRoundCurve)
 						{
 							GC.KeepAlive(this);
 							return null;
 						}
-						result = crevCurveElement.connectWithTap(crevCurveElement2.curveType.curveType, crevDetailedElement, (FamilySymbol)curveData.typeElement, curveData.handOrientation, curveData.facingOrientation);
+						result = mainCurve.connectWithTap(roundCurve.curveType.curveType, branchElement, (FamilySymbol)curveData.typeElement, curveData.handOrientation, curveData.facingOrientation);
 					}
 				}
 			}
 			// Size lock is only copied onto a tap created in category -2008010.
-			bool flag14 = curveData.isProductLocked > 0;
-			if (flag14)
+			bool copySizeLock = curveData.isProductLocked > 0;
+			if (copySizeLock)
 			{
-				flag14 = (bool)result;
-				if (flag14)
+				copySizeLock = (bool)result;
+				if (copySizeLock)
 				{
-					flag14 = (result.category64 == -2008010L);
+					copySizeLock = (result.category64 == -2008010L);
 				}
 			}
-			bool flag15 = flag14;
-			if (flag15)
+			bool applySizeLock = copySizeLock;
+			if (applySizeLock)
 			{
 				result.Parameters.setValue<int>(CSharedParamId.SP_SIZELOCK_KEY, curveData.isProductLocked);
 			}

@@ -86,16 +86,16 @@ namespace Welvidor.BelviLix
             }
             if ((bool)m_dummyElement)
             {
-                bool flag;
+                bool isGasOperated;
                 // The gas-operated flag is pushed only to substation products, and only when it is
                 // true; otherwise the product keeps its current value.
-                flag = m_dummyElement.isGasOperatedSubstation();
-                if (flag)
+                isGasOperated = m_dummyElement.isGasOperatedSubstation();
+                if (isGasOperated)
                 {
                     cRevSubstation = m_product as CRevSubstation;
                     if (cRevSubstation is not null)
                     {
-                        cRevSubstation.isGasOperated = flag;
+                        cRevSubstation.isGasOperated = isGasOperated;
                     }
                 }
             }
@@ -234,7 +234,7 @@ namespace Welvidor.BelviLix
         public virtual bool applyToElement(Autodesk.Revit.DB.Element element)
         {
             CRevProductPropertyBase cRevProductPropertyBase;
-            bool flag;
+            bool allApplied;
             byte b;
             bool result;
             CRevProductPropertyGroup cRevProductPropertyGroup;
@@ -245,7 +245,7 @@ namespace Welvidor.BelviLix
             {
                 throw new ArgumentNullException("element");
             }
-            flag = true;
+            allApplied = true;
             IEnumerator<CRevProductConnection> enumerator = connections.GetEnumerator();
             try
             {
@@ -254,7 +254,7 @@ namespace Welvidor.BelviLix
                     cConnection = enumerator.Current;
                     // Every connection is applied even after one fails; the &= only records the
                     // failure in the combined result.
-                    flag &= cConnection.applyToElement(element);
+                    allApplied &= cConnection.applyToElement(element);
                 }
             }
             finally
@@ -267,7 +267,7 @@ namespace Welvidor.BelviLix
             IEnumerator<CRevProductPropertyGroup> enumerator2 = installationPropertyGroups.GetEnumerator();
             try
             {
-                bool flag2;
+                bool applied;
                 while (enumerator2.MoveNext())
                 {
                     cRevProductPropertyGroup = enumerator2.Current;
@@ -288,9 +288,9 @@ namespace Welvidor.BelviLix
                             // applying the remaining properties. A linked reference property is
                             // applied only after its own property succeeds, and its result does
                             // not count toward the return value.
-                            flag2 = cRevProductPropertyBase.applyToElement(element);
-                            flag &= flag2;
-                            if (flag2)
+                            applied = cRevProductPropertyBase.applyToElement(element);
+                            allApplied &= applied;
+                            if (applied)
                             {
                                 if (cRevProductPropertyBase.referenceProperty is not null)
                                 {
@@ -324,7 +324,7 @@ namespace Welvidor.BelviLix
                 }
             }
             GC.KeepAlive(this);
-            result = flag;
+            result = allApplied;
             return result;
         }
 
@@ -694,9 +694,9 @@ namespace Welvidor.BelviLix
             CRevProductPropertyGroup result;
             CRevInputSimpleListProperty cRevInputSimpleListProperty2;
             string empty;
-            List<Workset> list;
+            List<Workset> userWorksets;
             CRevDocument cRevDocument = null;
-            list = null;
+            userWorksets = null;
             defaultWorksetId = null;
             identityGroup = null;
             worksetInput = null;
@@ -705,11 +705,11 @@ namespace Welvidor.BelviLix
             empty = null;
             cRevInputSimpleListProperty2 = null;
             cRevDocument = CRevDocument.get(m_document);
-            list = new List<Workset>();
+            userWorksets = new List<Workset>();
             defaultWorksetId = null;
             // Returns null when the document's open user worksets cannot be read, for example when
             // worksharing is off. The caller then simply leaves the identity group out.
-            if (!cRevDocument.getOpenUserWorksets(ref list, ref defaultWorksetId))
+            if (!cRevDocument.getOpenUserWorksets(ref userWorksets, ref defaultWorksetId))
             {
                 GC.KeepAlive(this);
                 result = null;
@@ -728,7 +728,7 @@ namespace Welvidor.BelviLix
                 {
                     worksetInput.setDefaultValue(defaultWorksetId.IntegerValue);
                 }
-                IEnumerator<Workset> enumerator = list.GetEnumerator();
+                IEnumerator<Workset> enumerator = userWorksets.GetEnumerator();
                 try
                 {
                     while (enumerator.MoveNext())
@@ -790,7 +790,7 @@ namespace Welvidor.BelviLix
             CRevConnector rConnector;
             CRevConnector cRevConnector;
             CRevMappedConnectorProperty cRevMappedConnectorProperty;
-            double num;
+            double connectorFlow;
             CRevConnector connector;
             CRevRadiator cRevRadiator;
             CRevDocument cRevDocument;
@@ -808,9 +808,9 @@ namespace Welvidor.BelviLix
             byte b4;
             double value = default(double);
             bool result;
-            double num2;
-            int num3 = default(int);
-            int num4 = default(int);
+            double coldFlowValue;
+            int returnPosition = default(int);
+            int supplyPosition = default(int);
             double faceOffset;
             double offset = default(double);
             // Returns false without touching any state when no reference instance is set; in every
@@ -909,16 +909,16 @@ namespace Welvidor.BelviLix
                             }
                             if (b4 != 0 && cRevMappedConnectorProperty.unit.defaultUnit is not null)
                             {
-                                num = UnitUtils.ConvertFromInternalUnits(rConnector.connector.AssignedFlow, cRevMappedConnectorProperty.unit.defaultUnit);
+                                connectorFlow = UnitUtils.ConvertFromInternalUnits(rConnector.connector.AssignedFlow, cRevMappedConnectorProperty.unit.defaultUnit);
                                 // When a connection combines others, the reference flow is
                                 // multiplied by their count plus one. For example, with 2 combined
                                 // connections and an assigned flow of 0.1 in the target unit, the
                                 // value becomes 0.3.
                                 if (cConnection.combinedConnections.Count != 0)
                                 {
-                                    num *= cConnection.combinedConnections.Count + 1;
+                                    connectorFlow *= cConnection.combinedConnections.Count + 1;
                                 }
-                                cRevMappedConnectorProperty.value = num;
+                                cRevMappedConnectorProperty.value = connectorFlow;
                             }
                         }
                         if (cConnection.isPaired)
@@ -928,18 +928,18 @@ namespace Welvidor.BelviLix
                             if (referenceInstance.Parameters.paramExists("Supply_connector_position"))
                             {
                                 cRevRadiator = (CRevRadiator)m_product;
-                                if (referenceInstance.Parameters.tryGetValue("Supply_connector_position", out num4))
+                                if (referenceInstance.Parameters.tryGetValue("Supply_connector_position", out supplyPosition))
                                 {
                                     // The connector position read from the reference is shifted by
                                     // 300 to give a connection id; a stored position of 1 becomes
                                     // id 301. The cast to CRevRadiator runs only when the
                                     // reference has this parameter, and it throws if the product
                                     // is not a radiator.
-                                    cRevRadiator.inletConnectionId = (short)(num4 + 300);
+                                    cRevRadiator.inletConnectionId = (short)(supplyPosition + 300);
                                 }
-                                if (referenceInstance.Parameters.tryGetValue("Return_connector_position", out num3))
+                                if (referenceInstance.Parameters.tryGetValue("Return_connector_position", out returnPosition))
                                 {
-                                    cRevRadiator.outletConnectionId = (short)(num3 + 300);
+                                    cRevRadiator.outletConnectionId = (short)(returnPosition + 300);
                                 }
                             }
                             if ((bool)cRevConnector)
@@ -954,8 +954,8 @@ namespace Welvidor.BelviLix
                                 // classified as cold water.
                                 if (cRevDocument.domesticWaterStandard == 15 && cConnection.coldFlow is not null && cRevConnector.systemClassification() == 20)
                                 {
-                                    num2 = UnitUtils.ConvertFromInternalUnits(cRevConnector.connector.AssignedFlow, cConnection.coldFlow.unit.defaultUnit);
-                                    cConnection.coldFlow.value = num2;
+                                    coldFlowValue = UnitUtils.ConvertFromInternalUnits(cRevConnector.connector.AssignedFlow, cConnection.coldFlow.unit.defaultUnit);
+                                    cConnection.coldFlow.value = coldFlowValue;
                                 }
                             }
                         }
@@ -1205,18 +1205,18 @@ namespace Welvidor.BelviLix
                         // throws, Dispose runs without a Commit, which lets Revit roll the
                         // creation back.
                         CRevTransaction cRevTransaction = new CRevTransaction(m_document, "tmp");
-                        bool flag = false;
+                        bool committed = false;
                         try
                         {
                             transaction = cRevTransaction;
                             transaction.Start();
                             createDummyElement();
                             transaction.Commit();
-                            flag = true;
+                            committed = true;
                         }
                         finally
                         {
-                            if (!flag)
+                            if (!committed)
                             {
                                 ((IDisposable)transaction)?.Dispose();
                             }
@@ -1235,24 +1235,24 @@ namespace Welvidor.BelviLix
         public void propertyAfterCheck()
         {
             bool flag = true;
-            CRevProductPropertyGroup cRevProductPropertyGroup;
-            CRevProductPropertyBase cRevProductPropertyBase;
-            string text;
-            CRevProductPropertyBase cRevProductPropertyBase2;
-            CRevProductPropertyGroup cRevProductPropertyGroup2;
-            bool flag2;
+            CRevProductPropertyGroup waterGroup;
+            CRevProductPropertyBase flushValveProperty;
+            string flushValveTitle;
+            CRevProductPropertyBase property;
+            CRevProductPropertyGroup group;
+            bool coldWaterOnly;
             CRevProductConnection cRevProductConnection = null;
-            cRevProductPropertyBase = null;
-            cRevProductPropertyGroup = null;
-            cRevProductPropertyGroup2 = null;
-            cRevProductPropertyBase2 = null;
-            text = null;
+            flushValveProperty = null;
+            waterGroup = null;
+            group = null;
+            property = null;
+            flushValveTitle = null;
             // A water closet keeps its Flush Valve property only when it has exactly one
             // connection and that connection is cold water only; otherwise the property is removed
             // from the water group.
             if (m_product.classification.partClassId == partClassId.WaterCloset)
             {
-                flag2 = false;
+                coldWaterOnly = false;
                 if (connections.Count == 1)
                 {
                     IEnumerator<CRevProductConnection> enumerator = connections.GetEnumerator();
@@ -1263,7 +1263,7 @@ namespace Welvidor.BelviLix
                             cRevProductConnection = enumerator.Current;
                             if (cRevProductConnection.isColdWaterOnly == flag)
                             {
-                                flag2 = true;
+                                coldWaterOnly = true;
                             }
                         }
                     }
@@ -1275,19 +1275,19 @@ namespace Welvidor.BelviLix
                         }
                     }
                 }
-                if (!flag2)
+                if (!coldWaterOnly)
                 {
-                    cRevProductPropertyBase = null;
-                    cRevProductPropertyGroup = null;
+                    flushValveProperty = null;
+                    waterGroup = null;
                     IEnumerator<CRevProductPropertyGroup> enumerator2 = m_installationPropertyGroups.GetEnumerator();
                     try
                     {
                         while (enumerator2.MoveNext())
                         {
-                            cRevProductPropertyGroup2 = enumerator2.Current;
-                            if (cRevProductPropertyGroup2.groupType == (int)CRevProductPropertyGroupType.Water)
+                            group = enumerator2.Current;
+                            if (group.groupType == (int)CRevProductPropertyGroupType.Water)
                             {
-                                cRevProductPropertyGroup = cRevProductPropertyGroup2;
+                                waterGroup = group;
                                 break;
                             }
                         }
@@ -1299,22 +1299,22 @@ namespace Welvidor.BelviLix
                             ((IDisposable)enumerator2).Dispose();
                         }
                     }
-                    if (cRevProductPropertyGroup is not null)
+                    if (waterGroup is not null)
                     {
-                        IEnumerator<CRevProductPropertyBase> enumerator3 = cRevProductPropertyGroup.properties.GetEnumerator();
+                        IEnumerator<CRevProductPropertyBase> enumerator3 = waterGroup.properties.GetEnumerator();
                         try
                         {
                             while (enumerator3.MoveNext())
                             {
-                                cRevProductPropertyBase2 = enumerator3.Current;
-                                text = null;
-                                text = CRevString.localStr(46539, "Flush Valve");
+                                property = enumerator3.Current;
+                                flushValveTitle = null;
+                                flushValveTitle = CRevString.localStr(46539, "Flush Valve");
                                 // The title is compared to the localised string, so the match
                                 // relies on the property having been created with the same
                                 // localised title.
-                                if (cRevProductPropertyBase2.title.Equals(text))
+                                if (property.title.Equals(flushValveTitle))
                                 {
-                                    cRevProductPropertyBase = cRevProductPropertyBase2;
+                                    flushValveProperty = property;
                                     break;
                                 }
                             }
@@ -1327,9 +1327,9 @@ namespace Welvidor.BelviLix
                             }
                         }
                     }
-                    if (cRevProductPropertyGroup is not null && cRevProductPropertyBase is not null)
+                    if (waterGroup is not null && flushValveProperty is not null)
                     {
-                        cRevProductPropertyGroup.properties.Remove(cRevProductPropertyBase);
+                        waterGroup.properties.Remove(flushValveProperty);
                     }
                 }
             }
@@ -1341,14 +1341,14 @@ namespace Welvidor.BelviLix
         {
             byte b;
             byte b2;
-            double num;
+            double elevation;
             FamilyInstance familyInstance = null;
             if (m_product.familySymbol is null)
             {
                 GC.KeepAlive(this);
                 return;
             }
-            num = 0.0;
+            elevation = 0.0;
             if (m_document.ActiveView is not null)
             {
                 b2 = 1;
@@ -1373,7 +1373,7 @@ namespace Welvidor.BelviLix
                     // just over the level elevation rather than exactly on it; without an active
                     // view or a view level the elevation stays 0.0 and no level is recorded.
                     double levelGap = 0.00656;
-                    num = m_document.ActiveView.GenLevel.ProjectElevation + levelGap;
+                    elevation = m_document.ActiveView.GenLevel.ProjectElevation + levelGap;
                     // The level is stored for the offset provider, which is initialised with it
                     // later; it stays null when the active view has no generating level.
                     m_level = m_document.ActiveView.GenLevel;
@@ -1382,7 +1382,7 @@ namespace Welvidor.BelviLix
             // The temporary instance is placed far from the model origin at the computed elevation
             // so it does not coincide with real geometry; Regenerate follows so its parameters and
             // connectors can be read before it is wrapped.
-            familyInstance = m_document.NewFamilyInstance(new XYZ(-1000.0, -1000.0, num), m_product.familySymbol, m_document.ActiveView, StructuralType.NonStructural);
+            familyInstance = m_document.NewFamilyInstance(new XYZ(-1000.0, -1000.0, elevation), m_product.familySymbol, m_document.ActiveView, StructuralType.NonStructural);
             m_document.Regenerate();
             m_dummyElement = new CRevElement(familyInstance);
         }

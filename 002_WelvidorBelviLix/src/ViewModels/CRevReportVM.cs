@@ -101,9 +101,9 @@ namespace Welvidor.BelviLix.ViewModels
 			// changes.
 			set
 			{
-				bool flag = base.PropertyValue<bool>("elementListShown");
+				bool oldValue = base.PropertyValue<bool>("elementListShown");
 				base.SetPropertyValue<bool>("elementListShown", value);
-				if (flag == value)
+				if (oldValue == value)
 				{
 					return;
 				}
@@ -122,9 +122,9 @@ namespace Welvidor.BelviLix.ViewModels
 			}
 			set
 			{
-				bool flag = base.PropertyValue<bool>("showErrors");
+				bool oldValue = base.PropertyValue<bool>("showErrors");
 				base.SetPropertyValue<bool>("showErrors", value);
-				if (flag != value)
+				if (oldValue != value)
 				{
 					this.primaryList.Refresh();
 				}
@@ -141,9 +141,9 @@ namespace Welvidor.BelviLix.ViewModels
 			}
 			set
 			{
-				bool flag = base.PropertyValue<bool>("showWarnings");
+				bool oldValue = base.PropertyValue<bool>("showWarnings");
 				base.SetPropertyValue<bool>("showWarnings", value);
-				if (flag != value)
+				if (oldValue != value)
 				{
 					this.primaryList.Refresh();
 				}
@@ -160,9 +160,9 @@ namespace Welvidor.BelviLix.ViewModels
 			}
 			set
 			{
-				bool flag = base.PropertyValue<bool>("ShowInfos");
+				bool oldValue = base.PropertyValue<bool>("ShowInfos");
 				base.SetPropertyValue<bool>("ShowInfos", value);
-				if (flag != value)
+				if (oldValue != value)
 				{
 					this.primaryList.Refresh();
 				}
@@ -575,60 +575,60 @@ namespace Welvidor.BelviLix.ViewModels
 		/// </summary>
 		private bool primaryListFilter(object item)
 		{
-			bool flag;
-			CRevReportItemVM cRevReportItemVM = null;
+			bool accepted;
+			CRevReportItemVM reportItem = null;
 			if (item == null)
 			{
-				flag = false;
+				accepted = false;
 			}
 			else
 			{
-				cRevReportItemVM = (CRevReportItemVM)item;
-				if (!this.elementListShown && cRevReportItemVM.Role != 0)
+				reportItem = (CRevReportItemVM)item;
+				if (!this.elementListShown && reportItem.Role != 0)
 				{
 					GC.KeepAlive(this);
-					flag = false;
+					accepted = false;
 				}
-				else if (!this.elementListShown || cRevReportItemVM.Role == 1)
+				else if (!this.elementListShown || reportItem.Role == 1)
 				{
-					if (!cRevReportItemVM.IsActive)
+					if (!reportItem.IsActive)
 					{
 						GC.KeepAlive(this);
-						flag = false;
+						accepted = false;
 					}
-					else if (!this.showErrors || !cRevReportItemVM.isError)
+					else if (!this.showErrors || !reportItem.isError)
 					{
-						if (!this.showWarnings || !cRevReportItemVM.isWarning)
+						if (!this.showWarnings || !reportItem.isWarning)
 						{
-							if (!this.ShowInfos || !cRevReportItemVM.isInfo)
+							if (!this.ShowInfos || !reportItem.isInfo)
 							{
-								flag = false;
+								accepted = false;
 							}
 							else
 							{
 								GC.KeepAlive(this);
-								flag = true;
+								accepted = true;
 							}
 						}
 						else
 						{
 							GC.KeepAlive(this);
-							flag = true;
+							accepted = true;
 						}
 					}
 					else
 					{
 						GC.KeepAlive(this);
-						flag = true;
+						accepted = true;
 					}
 				}
 				else
 				{
 					GC.KeepAlive(this);
-					flag = false;
+					accepted = false;
 				}
 			}
-			return flag;
+			return accepted;
 		}
 
 		/// <summary>
@@ -638,74 +638,74 @@ namespace Welvidor.BelviLix.ViewModels
 		/// </summary>
 		private bool secondaryListFilter(object item)
 		{
-			bool flag;
-			CRevReportItemVM cRevReportItemVM = null;
-			bool flag1;
-			CRevReportItemVM cRevReportItemVM1 = null;
-			flag1 = false;
-			cRevReportItemVM = null;
-			cRevReportItemVM1 = null;
+			bool accepted;
+			CRevReportItemVM reportItem = null;
+			bool linked;
+			CRevReportItemVM primaryItem = null;
+			linked = false;
+			reportItem = null;
+			primaryItem = null;
 			try
 			{
 				if (item == null)
 				{
-					flag = false;
+					accepted = false;
 				}
 				else if (this.primaryList.CurrentItem != null)
 				{
-					cRevReportItemVM = (CRevReportItemVM)item;
-					cRevReportItemVM1 = (CRevReportItemVM)this.primaryList.CurrentItem;
+					reportItem = (CRevReportItemVM)item;
+					primaryItem = (CRevReportItemVM)this.primaryList.CurrentItem;
 					if (!this.elementListShown)
 					{
-						if (cRevReportItemVM.Role != 1)
+						if (reportItem.Role != 1)
 						{
-							flag = false;
+							accepted = false;
 						}
-						else if (cRevReportItemVM.Id != cRevReportItemVM1.Id)
+						else if (reportItem.Id != primaryItem.Id)
 						{
-							flag1 = false;
-							flag = flag1;
+							linked = false;
+							accepted = linked;
 						}
 						else
 						{
-							flag1 = true;
-							flag = flag1;
+							linked = true;
+							accepted = linked;
 						}
 					}
-					else if (cRevReportItemVM.Role != 0)
+					else if (reportItem.Role != 0)
 					{
-						flag = false;
+						accepted = false;
 					}
-					else if (cRevReportItemVM.elementReference == (long)0)
+					else if (reportItem.elementReference == (long)0)
 					{
-						flag = false;
+						accepted = false;
 					}
-					else if (cRevReportItemVM.elementReference != cRevReportItemVM1.elementReference)
+					else if (reportItem.elementReference != primaryItem.elementReference)
 					{
-						flag1 = false;
-						flag = flag1;
+						linked = false;
+						accepted = linked;
 					}
 					else
 					{
-						flag1 = true;
-						flag = flag1;
+						linked = true;
+						accepted = linked;
 					}
 				}
 				else
 				{
-					flag = false;
+					accepted = false;
 				}
 			}
 			finally
 			{
 				// A row filtered out here loses its selection, so a hidden row does not stay
 				// selected. This runs only when an item was evaluated with a primary selection.
-				if (!flag1 && cRevReportItemVM != null && cRevReportItemVM.IsSelected && cRevReportItemVM1.Id != cRevReportItemVM.Id)
+				if (!linked && reportItem != null && reportItem.IsSelected && primaryItem.Id != reportItem.Id)
 				{
-					cRevReportItemVM.IsSelected = false;
+					reportItem.IsSelected = false;
 				}
 			}
-			return flag;
+			return accepted;
 		}
 
 		/// <summary>

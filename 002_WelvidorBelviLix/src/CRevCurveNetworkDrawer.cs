@@ -949,13 +949,13 @@ namespace Welvidor.BelviLix
 			CRevDetailedElement detailedElem = null;
 			CRevConnector tempConnector;
 			List<CRevConnector> movedConns;
-			string text;
+			string errorText;
 
 			movedConns = null;
 			tempConnector = null;
 			CRevDetailedElement elem = null;
 			CRevConnector conn = null;
-			text = null;
+			errorText = null;
 
 			// Check connections.
 			foreach (CRevDetailedElement elem1 in createdElements)
@@ -970,9 +970,9 @@ namespace Welvidor.BelviLix
 					// and that is reported as an error.
 					if (detailedElem.endConnectors.size != detailedElem.endNeighbours.size)
 					{
-						text = connectionErrorText(detailedElem);
-						if (!String.IsNullOrEmpty(text))
-							results.addResultMessage(text, -1, CRevResultMessage.ResultType.Error, detailedElem.element);
+						errorText = connectionErrorText(detailedElem);
+						if (!String.IsNullOrEmpty(errorText))
+							results.addResultMessage(errorText, -1, CRevResultMessage.ResultType.Error, detailedElem.element);
 					} // if
 				}
 			} // for
@@ -1002,9 +1002,9 @@ namespace Welvidor.BelviLix
 						// value is one more than the current number of results.
 						int resultIndex = results.Count+1;
 						elem = new CRevDetailedElement(conn.owner);
-						text = connectionErrorText(elem);
-						if (!String.IsNullOrEmpty(text))
-							results.addResultMessage(text, resultIndex, CRevResultMessage.ResultType.Error, elem.element);
+						errorText = connectionErrorText(elem);
+						if (!String.IsNullOrEmpty(errorText))
+							results.addResultMessage(errorText, resultIndex, CRevResultMessage.ResultType.Error, elem.element);
 					}
 				} // for
 			} // if	
@@ -1222,12 +1222,12 @@ namespace Welvidor.BelviLix
 					if (!elem.IsValidObject)
 						continue;
 
-					bool flag = false;
+					bool isCurve = false;
 					using (CRevElement revElem = new CRevElement(elem))
 					{
-						flag = revElem.isCurve();
+						isCurve = revElem.isCurve();
 					}
-					if (flag)
+					if (isCurve)
 					{
 						newElem = new CRevCurveElement(elem);
 						if (!newElem.isValid)
@@ -2183,39 +2183,39 @@ namespace Welvidor.BelviLix
 		static private string connectionErrorText(CRevDetailedElement detailElem)
 		{
 			string errorText;
-			string str1;
-			string str2;
-			string str3;
-			string str4;
-			string str5;
-			string str6;
+			string tapPrefix;
+			string teePrefix;
+			string bendPrefix;
+			string conduitPrefix;
+			string ductPrefix;
+			string pipePrefix;
 			errorText = null;
-			str6 = null;
-			str5 = null;
-			str4 = null;
-			str3 = null;
-			str2 = null;
+			pipePrefix = null;
+			ductPrefix = null;
+			conduitPrefix = null;
+			bendPrefix = null;
+			teePrefix = null;
 
 			if (detailElem.category64 == (long)BuiltInCategory.OST_PipeCurves)
 			{
-				str6 = CRevString.localStr(22414, "Pipe connection problem. ElementID:");
-				str6 = str6 + " ";
-				long num4 = detailElem.Id64;
-				errorText = str6 + num4.ToString();
+				pipePrefix = CRevString.localStr(22414, "Pipe connection problem. ElementID:");
+				pipePrefix = pipePrefix + " ";
+				long elementId = detailElem.Id64;
+				errorText = pipePrefix + elementId.ToString();
 			}
 			else if (detailElem.category64 == (long)BuiltInCategory.OST_DuctCurves)
 			{
-				str5 = CRevString.localStr(49124, "Duct connection problem. ElementID:");
-				str5 = str5 + " ";
-				long num5 = detailElem.Id64;
-				errorText = str5 + num5.ToString();
+				ductPrefix = CRevString.localStr(49124, "Duct connection problem. ElementID:");
+				ductPrefix = ductPrefix + " ";
+				long elementId = detailElem.Id64;
+				errorText = ductPrefix + elementId.ToString();
 			}
 			else if (detailElem.category64 == (long)BuiltInCategory.OST_Conduit)
 			{
-				str4 = CRevString.localStr(49134, "Conduit connection problem. ElementID:");
-				str4 = str4 + " ";
-				long num6 = detailElem.Id64;
-				errorText = str4 + num6.ToString();
+				conduitPrefix = CRevString.localStr(49134, "Conduit connection problem. ElementID:");
+				conduitPrefix = conduitPrefix + " ";
+				long elementId = detailElem.Id64;
+				errorText = conduitPrefix + elementId.ToString();
 			}
 			else
 			{
@@ -2225,27 +2225,27 @@ namespace Welvidor.BelviLix
 				{
 					if (detailElem.partType == (int)PartType.Elbow)
 					{
-						str3 = CRevString.localStr(22416, "Bend connection problem. ElementID: ");
-						str3 = str3 + " ";
-						long num1 = detailElem.Id64;
-						return str3 + num1.ToString();
+						bendPrefix = CRevString.localStr(22416, "Bend connection problem. ElementID: ");
+						bendPrefix = bendPrefix + " ";
+						long elementId = detailElem.Id64;
+						return bendPrefix + elementId.ToString();
 					}
 
 					if (detailElem.partType == (int)PartType.Tee)
 					{
-						str2 = CRevString.localStr(22418, "T-branch connection problem. ElementID:");
-						str2 = str2 + " ";
-						long num2 = detailElem.Id64;
-						return str2 + num2.ToString();
+						teePrefix = CRevString.localStr(22418, "T-branch connection problem. ElementID:");
+						teePrefix = teePrefix + " ";
+						long elementId = detailElem.Id64;
+						return teePrefix + elementId.ToString();
 					}
 
 					if (detailElem.partType == (int)PartType.TapAdjustable || detailElem.partType == (int)PartType.TapPerpendicular
 						|| detailElem.partType == SpudAdjustablePartType || detailElem.partType == SpudPerpendicularPartType)
 					{
-						str1 = CRevString.localStr(22236, "Tap connection problem. ElementID:");
-						str1 = str1 + " ";
-						long num = detailElem.Id64;
-						return str1 + num.ToString();
+						tapPrefix = CRevString.localStr(22236, "Tap connection problem. ElementID:");
+						tapPrefix = tapPrefix + " ";
+						long elementId = detailElem.Id64;
+						return tapPrefix + elementId.ToString();
 					}
 				}
 				// Fittings other than elbows, tees, taps and spuds, and all other categories, give

@@ -352,9 +352,9 @@ namespace Welvidor.BelviLix
             bool result;
             checked
             {
-                bool flag = elementsInSystem.Contains(element);
+                bool found = elementsInSystem.Contains(element);
                 GC.KeepAlive(this);
-                result = flag;
+                result = found;
             }
             return result;
         }

@@ -36,30 +36,30 @@ namespace Welvidor.BelviLix
       CRevElement elem,
       MEPSystemClassification classification)
       {
-        CRevConnectorSet return1;
-        CRevConnectorSet connectorSet1 = null;
-        CRevConnectorSet connectorSet2 = null;
-        connectorSet1 = elem.endConnectors.connectorsBySystemClassification((int) classification);
+        CRevConnectorSet result;
+        CRevConnectorSet matchingConnectors = null;
+        CRevConnectorSet connectorsInSelectedSystem = null;
+        matchingConnectors = elem.endConnectors.connectorsBySystemClassification((int) classification);
         // For domestic hot water with a selected system, only connectors that also belong to that
         // system are kept; otherwise every matching end connector is returned.
         if (classification == MEPSystemClassification.DomesticHotWater && this.m_selectedSystemConnectors != null && this.m_selectedSystemConnectors.size != 0)
         {
-          connectorSet2 = new CRevConnectorSet();
-          foreach (CRevConnector connector in connectorSet1)
+          connectorsInSelectedSystem = new CRevConnectorSet();
+          foreach (CRevConnector connector in matchingConnectors)
           {
             if (this.m_selectedSystemConnectors.contains(connector))
             {
-              connectorSet2.addConnector(connector);
+              connectorsInSelectedSystem.addConnector(connector);
             }
           }
           GC.KeepAlive(this);
-          return1 = connectorSet2;
+          result = connectorsInSelectedSystem;
         }
         else
         {
-          return1 = connectorSet1;
+          result = matchingConnectors;
         }
-        return return1;
+        return result;
       }
 
       /// <summary>
@@ -90,9 +90,9 @@ namespace Welvidor.BelviLix
         bool returnValue = false;
         // Equipment owning the connector is disconnected when it is itself among the chosen
         // elements.
-        foreach (CRevElement element1 in this.m_elements)
+        foreach (CRevElement chosenElement in this.m_elements)
         {
-          if (element1.ElemID == baseEquipmentCon.owner.Id)
+          if (chosenElement.ElemID == baseEquipmentCon.owner.Id)
           {
             returnValue = true;
           }
@@ -103,18 +103,18 @@ namespace Welvidor.BelviLix
           // among the chosen elements; a single one outside them keeps the equipment connected.
           foreach (Autodesk.Revit.DB.Element el in CRevSystem.elements(baseEquipmentCon.connector.MEPSystem))
           {
-            long num1 = Common.Element.ElementBase.CategoryOf64(el);
-            if (num1 == -2001140L || num1 == -2008013L || num1 == -2001160L || num1 == -2008099L)
+            long categoryId = Common.Element.ElementBase.CategoryOf64(el);
+            if (categoryId == -2001140L || categoryId == -2008013L || categoryId == -2001160L || categoryId == -2008099L)
             {
-              bool flag2 = false;
-              foreach (CRevElement element3 in this.m_elements)
+              bool isChosen = false;
+              foreach (CRevElement chosenElement in this.m_elements)
               {
-                if (el.Id == element3.ElemID)
+                if (el.Id == chosenElement.ElemID)
                 {
-                  flag2 = true;
+                  isChosen = true;
                 }
               }
-              if (!flag2)
+              if (!isChosen)
               {
                 GC.KeepAlive(this);
                 return false;
@@ -134,7 +134,7 @@ namespace Welvidor.BelviLix
       protected CRevSystemData currentSystemData(Autodesk.Revit.DB.Connector connector, bool createTemporarySystem)
       {
         CRevSystemData returnValue = null;
-        ElementId elementId1 = null;
+        ElementId systemTypeId = null;
         if (!createTemporarySystem)
         {
           returnValue = this.m_systemData;
@@ -146,10 +146,10 @@ namespace Welvidor.BelviLix
           returnValue = new CRevSystemData(this.m_systemData);
           if (connector.MEPSystem != null)
           {
-            elementId1 = connector.MEPSystem.GetTypeId();
-            Autodesk.Revit.DB.Element element = this.m_document.GetElement(elementId1);
+            systemTypeId = connector.MEPSystem.GetTypeId();
+            Autodesk.Revit.DB.Element element = this.m_document.GetElement(systemTypeId);
             returnValue.systemId = 0L;
-            returnValue.systemTypeId = ElemId.GetValue(elementId1);
+            returnValue.systemTypeId = ElemId.GetValue(systemTypeId);
             returnValue.name = "Temp " + element.Name + returnValue.name;
           }
           GC.KeepAlive(this);

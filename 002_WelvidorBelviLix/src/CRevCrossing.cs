@@ -171,16 +171,16 @@ namespace Welvidor.BelviLix
         /// </summary>
         public bool connectNeighbour(Connector neighbour)
         {
-            XYZ point1;
-            XYZ point2;
+            XYZ connectorPlanPoint;
+            XYZ neighbourPlanPoint;
 
             try
             {
                 for (int j = 0; j < m_cSetList.Count; j++)
                 {
-                    foreach (Connector info2 in m_cSetList[j])
+                    foreach (Connector connector in m_cSetList[j])
                     {
-                        if (!info2.IsValidObject)
+                        if (!connector.IsValidObject)
                             return false;
 
                         if (!neighbour.IsValidObject)
@@ -188,12 +188,12 @@ namespace Welvidor.BelviLix
 
                         // Both points are flattened to Z = 0, so connectors at different
                         // elevations but the same plan position still match.
-                        point1 = new XYZ(info2.Origin.X, info2.Origin.Y, 0.0);
-                        point2 = new XYZ(neighbour.Origin.X, neighbour.Origin.Y, 0.0);
+                        connectorPlanPoint = new XYZ(connector.Origin.X, connector.Origin.Y, 0.0);
+                        neighbourPlanPoint = new XYZ(neighbour.Origin.X, neighbour.Origin.Y, 0.0);
 
-                        if ((info2.ConnectorType == ConnectorType.End) && (CRevGeomUtils.isAlmostEqualPoint(point1, point2,0.01)))
+                        if ((connector.ConnectorType == ConnectorType.End) && (CRevGeomUtils.isAlmostEqualPoint(connectorPlanPoint, neighbourPlanPoint,0.01)))
                         {
-                            info2.ConnectTo(neighbour);
+                            connector.ConnectTo(neighbour);
                         }
                     }
                 }
@@ -286,10 +286,10 @@ namespace Welvidor.BelviLix
             m_originalPoint2 = new XYZ(m_originalPoint2.X, m_originalPoint2.Y, value);
 
             XYZ v = null;
-            XYZ point5 = null;
-            XYZ point6 = null;
-            XYZ point7 = null;
-            XYZ point9 = null;
+            XYZ stubEnd1 = null;
+            XYZ stubEnd2 = null;
+            XYZ swappedStubEnd2 = null;
+            XYZ swappedStubEnd1 = null;
 
             // Whichever click lies nearer the original start point decides how m_o3 and m_o4 pair
             // with the original ends. In this branch m_o3 belongs with m_originalPoint1 and m_o4
@@ -302,13 +302,13 @@ namespace Welvidor.BelviLix
                 // yields non-finite components.
                 v = this.m_originalPoint1.Add(this.m_originalPoint2.Negate());
                 v = v.Divide(v.GetLength());
-                // point5 and point6 lie one internal unit (one foot) beyond m_o3 and m_o4, heading
+                // stubEnd1 and stubEnd2 lie one internal unit (one foot) beyond m_o3 and m_o4, heading
                 // outward toward their own original ends.
-                point5 = this.m_o3.Add(v);
-                point6 = this.m_o4.Subtract(v);
+                stubEnd1 = this.m_o3.Add(v);
+                stubEnd2 = this.m_o4.Subtract(v);
 
-                point5 = new XYZ(point5.X, point5.Y, value);
-                point6 = new XYZ(point6.X, point6.Y, value);
+                stubEnd1 = new XYZ(stubEnd1.X, stubEnd1.Y, value);
+                stubEnd2 = new XYZ(stubEnd2.X, stubEnd2.Y, value);
                 m_o3 = new XYZ(m_o3.X, m_o3.Y, value);
                 m_o4 = new XYZ(m_o4.X, m_o4.Y, value);
 
@@ -320,7 +320,7 @@ namespace Welvidor.BelviLix
                         // one foot past m_o3 instead of running out to the original end.
                         if (m_o4.DistanceTo(m_o3) > m_o4.DistanceTo(m_originalPoint1))
                         {
-                            m_ductOriginalLevel1 = Duct.Create(m_rDoc, sType, m_dType.Id, m_originalLevel, m_o3, point5);
+                            m_ductOriginalLevel1 = Duct.Create(m_rDoc, sType, m_dType.Id, m_originalLevel, m_o3, stubEnd1);
 
                         }
                         else
@@ -329,7 +329,7 @@ namespace Welvidor.BelviLix
                         }
                         if (m_o3.DistanceTo(m_o4) > m_o3.DistanceTo(m_originalPoint2))
                         {
-                            m_ductOriginalLevel2 = Duct.Create(m_rDoc, sType, m_dType.Id, m_originalLevel, m_o4, point6);
+                            m_ductOriginalLevel2 = Duct.Create(m_rDoc, sType, m_dType.Id, m_originalLevel, m_o4, stubEnd2);
 
                         }
                         else
@@ -351,7 +351,7 @@ namespace Welvidor.BelviLix
 
                     if (m_o4.DistanceTo(m_o3) > m_o4.DistanceTo(m_originalPoint1))
                     {
-                        m_pipeOriginalLevel1 = Pipe.Create(m_rDoc, sType, m_pType.Id, m_originalLevel, m_o3, point5);
+                        m_pipeOriginalLevel1 = Pipe.Create(m_rDoc, sType, m_pType.Id, m_originalLevel, m_o3, stubEnd1);
 
                     }
                     else
@@ -360,7 +360,7 @@ namespace Welvidor.BelviLix
                     }
                     if (m_o3.DistanceTo(m_o4) > m_o3.DistanceTo(m_originalPoint2))
                     {
-                        m_pipeOriginalLevel2 = Pipe.Create(m_rDoc, sType, m_pType.Id, m_originalLevel, m_o4, point6);
+                        m_pipeOriginalLevel2 = Pipe.Create(m_rDoc, sType, m_pType.Id, m_originalLevel, m_o4, stubEnd2);
 
                     }
                     else
@@ -376,7 +376,7 @@ namespace Welvidor.BelviLix
                 {
                     if (m_o4.DistanceTo(m_o3) > m_o4.DistanceTo(m_originalPoint1))
                     {
-                        m_cabletrayOriginalLevel1 = CableTray.Create(m_rDoc, m_cType.Id, m_o3, point5, m_originalLevel);
+                        m_cabletrayOriginalLevel1 = CableTray.Create(m_rDoc, m_cType.Id, m_o3, stubEnd1, m_originalLevel);
                     }
                     else
                     {
@@ -386,7 +386,7 @@ namespace Welvidor.BelviLix
 
                     if (m_o3.DistanceTo(m_o4) > m_o3.DistanceTo(m_originalPoint2))
                     {
-                        m_cabletrayOriginalLevel2 = CableTray.Create(m_rDoc, m_cType.Id, m_o4, point6, m_originalLevel);
+                        m_cabletrayOriginalLevel2 = CableTray.Create(m_rDoc, m_cType.Id, m_o4, stubEnd2, m_originalLevel);
 
                     }
                     else
@@ -399,7 +399,7 @@ namespace Welvidor.BelviLix
                 {
                     if (m_o4.DistanceTo(m_o3) > m_o4.DistanceTo(m_originalPoint1))
                     {
-                        m_conduitOriginalLevel1 = Conduit.Create(m_rDoc, m_conduitType.Id, m_o3, point5, m_originalLevel);
+                        m_conduitOriginalLevel1 = Conduit.Create(m_rDoc, m_conduitType.Id, m_o3, stubEnd1, m_originalLevel);
 
                     }
                     else
@@ -410,7 +410,7 @@ namespace Welvidor.BelviLix
 
                     if (m_o3.DistanceTo(m_o4) > m_o3.DistanceTo(m_originalPoint2))
                     {
-                        m_conduitOriginalLevel2 = Conduit.Create(m_rDoc, m_conduitType.Id, m_o4, point6, m_originalLevel);
+                        m_conduitOriginalLevel2 = Conduit.Create(m_rDoc, m_conduitType.Id, m_o4, stubEnd2, m_originalLevel);
 
                     }
                     else
@@ -424,14 +424,14 @@ namespace Welvidor.BelviLix
             else
             {
                 // This is the mirror of the branch above. m_o4 pairs with m_originalPoint1 and
-                // m_o3 with m_originalPoint2, and point9 and point7 are the one-foot stubs.
+                // m_o3 with m_originalPoint2, and swappedStubEnd1 and swappedStubEnd2 are the one-foot stubs.
                 v = this.m_originalPoint1.Add(this.m_originalPoint2.Negate());
                 v = v.Divide(v.GetLength());
-                point9 = this.m_o4.Add(v);
-                point7 = this.m_o3.Subtract(v);
+                swappedStubEnd1 = this.m_o4.Add(v);
+                swappedStubEnd2 = this.m_o3.Subtract(v);
 
-                point9 = new XYZ(point9.X, point9.Y, value);
-                point7 = new XYZ(point7.X, point7.Y, value);
+                swappedStubEnd1 = new XYZ(swappedStubEnd1.X, swappedStubEnd1.Y, value);
+                swappedStubEnd2 = new XYZ(swappedStubEnd2.X, swappedStubEnd2.Y, value);
                 m_o3 = new XYZ(m_o3.X, m_o3.Y, value);
                 m_o4 = new XYZ(m_o4.X, m_o4.Y, value);
 
@@ -439,7 +439,7 @@ namespace Welvidor.BelviLix
                 {
                     if (m_o3.DistanceTo(m_o4) > m_o3.DistanceTo(m_originalPoint1))
                     {
-                        m_ductOriginalLevel1 = Duct.Create(m_rDoc, sType, m_dType.Id, m_originalLevel, m_o4, point9);
+                        m_ductOriginalLevel1 = Duct.Create(m_rDoc, sType, m_dType.Id, m_originalLevel, m_o4, swappedStubEnd1);
 
                     }
                     else
@@ -448,7 +448,7 @@ namespace Welvidor.BelviLix
                     }
                     if (m_o4.DistanceTo(m_o3) > m_o4.DistanceTo(m_originalPoint2))
                     {
-                        m_ductOriginalLevel2 = Duct.Create(m_rDoc, sType, m_dType.Id, m_originalLevel, m_o3, point7);
+                        m_ductOriginalLevel2 = Duct.Create(m_rDoc, sType, m_dType.Id, m_originalLevel, m_o3, swappedStubEnd2);
 
                     }
                     else
@@ -465,7 +465,7 @@ namespace Welvidor.BelviLix
 
                     if (m_o3.DistanceTo(m_o4) > m_o3.DistanceTo(m_originalPoint1))
                     {
-                        m_pipeOriginalLevel1 = Pipe.Create(m_rDoc, sType, m_pType.Id, m_originalLevel, m_o4, point9);
+                        m_pipeOriginalLevel1 = Pipe.Create(m_rDoc, sType, m_pType.Id, m_originalLevel, m_o4, swappedStubEnd1);
 
                     }
                     else
@@ -474,7 +474,7 @@ namespace Welvidor.BelviLix
                     }
                     if (m_o4.DistanceTo(m_o3) > m_o4.DistanceTo(m_originalPoint2))
                     {
-                        m_pipeOriginalLevel2 = Pipe.Create(m_rDoc, sType, m_pType.Id, m_originalLevel, m_o3, point7);
+                        m_pipeOriginalLevel2 = Pipe.Create(m_rDoc, sType, m_pType.Id, m_originalLevel, m_o3, swappedStubEnd2);
 
                     }
                     else
@@ -490,7 +490,7 @@ namespace Welvidor.BelviLix
                 {
                     if (m_o3.DistanceTo(m_o4) > m_o3.DistanceTo(m_originalPoint1))
                     {
-                        m_cabletrayOriginalLevel1 = CableTray.Create(m_rDoc, m_cType.Id, m_o4, point9, m_originalLevel);
+                        m_cabletrayOriginalLevel1 = CableTray.Create(m_rDoc, m_cType.Id, m_o4, swappedStubEnd1, m_originalLevel);
                     }
                     else
                     {
@@ -500,7 +500,7 @@ namespace Welvidor.BelviLix
 
                     if (m_o4.DistanceTo(m_o3) > m_o4.DistanceTo(m_originalPoint2))
                     {
-                        m_cabletrayOriginalLevel2 = CableTray.Create(m_rDoc, m_cType.Id, m_o3, point7, m_originalLevel);
+                        m_cabletrayOriginalLevel2 = CableTray.Create(m_rDoc, m_cType.Id, m_o3, swappedStubEnd2, m_originalLevel);
 
                     }
                     else
@@ -513,7 +513,7 @@ namespace Welvidor.BelviLix
                 {
                     if (m_o3.DistanceTo(m_o4) > m_o3.DistanceTo(m_originalPoint1))
                     {
-                        m_conduitOriginalLevel1 = Conduit.Create(m_rDoc, m_conduitType.Id, m_o4, point9, m_originalLevel);
+                        m_conduitOriginalLevel1 = Conduit.Create(m_rDoc, m_conduitType.Id, m_o4, swappedStubEnd1, m_originalLevel);
 
                     }
                     else
@@ -524,7 +524,7 @@ namespace Welvidor.BelviLix
 
                     if (m_o4.DistanceTo(m_o3) > m_o4.DistanceTo(m_originalPoint2))
                     {
-                        m_conduitOriginalLevel2 = Conduit.Create(m_rDoc, m_conduitType.Id, m_o3, point7, m_originalLevel);
+                        m_conduitOriginalLevel2 = Conduit.Create(m_rDoc, m_conduitType.Id, m_o3, swappedStubEnd2, m_originalLevel);
 
                     }
                     else
@@ -544,26 +544,26 @@ namespace Welvidor.BelviLix
             {
                 if (this.m_element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_CableTray)
                 {
-                    foreach (Connector info2 in m_cabletrayOriginalLevel1.ConnectorManager.Connectors)
+                    foreach (Connector segmentConnector in m_cabletrayOriginalLevel1.ConnectorManager.Connectors)
                     {
-                        m_rCon = info2;
+                        m_rCon = segmentConnector;
                     }
                 }
                 else if (this.m_element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Conduit)
                 {
 
-                    foreach (Connector info2 in m_conduitOriginalLevel1.ConnectorManager.Connectors)
+                    foreach (Connector segmentConnector in m_conduitOriginalLevel1.ConnectorManager.Connectors)
                     {
-                        m_rCon = info2;
+                        m_rCon = segmentConnector;
                     }
 
                 }
                 else if (this.m_element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_DuctCurves)
                 {
 
-                    foreach (Connector info2 in m_ductOriginalLevel1.ConnectorManager.Connectors)
+                    foreach (Connector segmentConnector in m_ductOriginalLevel1.ConnectorManager.Connectors)
                     {
-                        m_rCon = info2;
+                        m_rCon = segmentConnector;
                     }
                 }
             }
@@ -762,23 +762,23 @@ namespace Welvidor.BelviLix
             {
                 if (this.m_element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_CableTray)
                 {
-                    foreach (Connector info2 in m_tTray1.ConnectorManager.Connectors)
+                    foreach (Connector segmentConnector in m_tTray1.ConnectorManager.Connectors)
                     {
-                        m_rCon2 = info2;
+                        m_rCon2 = segmentConnector;
                     }
                 }
                 else if (this.m_element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Conduit)
                 {
-                    foreach (Connector info2 in m_tConduit1.ConnectorManager.Connectors)
+                    foreach (Connector segmentConnector in m_tConduit1.ConnectorManager.Connectors)
                     {
-                        m_rCon2 = info2;
+                        m_rCon2 = segmentConnector;
                     }
                 }
                 else if (this.m_element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_DuctCurves)
                 {
-                    foreach (Connector info2 in m_tDuct1.ConnectorManager.Connectors)
+                    foreach (Connector segmentConnector in m_tDuct1.ConnectorManager.Connectors)
                     {
-                        m_rCon2 = info2;
+                        m_rCon2 = segmentConnector;
                     }
                 }
                 
@@ -790,39 +790,39 @@ namespace Welvidor.BelviLix
                 // This is the plan angle, about world Z, from the side segment's connector Y axis
                 // to the reference connector's Z axis. Rotating the owner by that amount about a
                 // vertical line through the connector turns the rectangular profile to match.
-                // Example: if BasisY points along X and the reference BasisZ points along Y, num5
+                // Example: if BasisY points along X and the reference BasisZ points along Y, rotationAngle
                 // is π/2.
-                double num5 = cSystem.BasisY.AngleOnPlaneTo(transform.BasisZ, XYZ.BasisZ);
+                double rotationAngle = cSystem.BasisY.AngleOnPlaneTo(transform.BasisZ, XYZ.BasisZ);
                 Line line = Line.CreateUnbound(m_rCon2.Origin, XYZ.BasisZ);
-                m_rCon2.Owner.Location.Rotate(line, num5);
+                m_rCon2.Owner.Location.Rotate(line, rotationAngle);
 
                 if (this.m_element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_CableTray)
                 {
-                    foreach (Connector info2 in m_tTray2.ConnectorManager.Connectors)
+                    foreach (Connector segmentConnector in m_tTray2.ConnectorManager.Connectors)
                     {
-                        m_rCon2 = info2;
+                        m_rCon2 = segmentConnector;
                     }
                 }
                 else if (this.m_element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Conduit)
                 {
-                    foreach (Connector info2 in m_tConduit2.ConnectorManager.Connectors)
+                    foreach (Connector segmentConnector in m_tConduit2.ConnectorManager.Connectors)
                     {
-                        m_rCon2 = info2;
+                        m_rCon2 = segmentConnector;
                     }
                 }
                 else if (this.m_element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_DuctCurves)
                 {
-                    foreach (Connector info2 in m_tDuct2.ConnectorManager.Connectors)
+                    foreach (Connector segmentConnector in m_tDuct2.ConnectorManager.Connectors)
                     {
-                        m_rCon2 = info2;
+                        m_rCon2 = segmentConnector;
                     }
                 }
                 // The second side segment is turned against the same reference transform, not
                 // against the first side segment.
                 cSystem = m_rCon2.CoordinateSystem;
-                num5 = cSystem.BasisY.AngleOnPlaneTo(transform.BasisZ, XYZ.BasisZ);
+                rotationAngle = cSystem.BasisY.AngleOnPlaneTo(transform.BasisZ, XYZ.BasisZ);
                 line = Line.CreateUnbound(m_rCon2.Origin, XYZ.BasisZ);
-                m_rCon2.Owner.Location.Rotate(line, num5);
+                m_rCon2.Owner.Location.Rotate(line, rotationAngle);
             }
             // Every created segment is given the original's size. The first parameter that exists
             // wins: round duct diameter, pipe diameter, rectangular width and height, or cable
@@ -911,14 +911,14 @@ namespace Welvidor.BelviLix
             CRevElement from = null;
 
             int index;
-            int num4;
+            int curveIndex;
             if ((((this.m_element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_DuctCurves) || (this.m_element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_PipeCurves)) || (this.m_element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_CableTray)) || (this.m_element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Conduit))
             {
                 using (from = new CRevElement(this.m_element))
                 {
-                    for (num4 = 0; num4 < this.m_eList.Count; num4++)
+                    for (curveIndex = 0; curveIndex < this.m_eList.Count; curveIndex++)
                     {
-                        using (eElement = new CRevCurveElement(this.m_eList[num4]))
+                        using (eElement = new CRevCurveElement(this.m_eList[curveIndex]))
                         {
                             eElement.inheritParameters(from);
                             eElement.updateElevation();
@@ -947,19 +947,19 @@ namespace Welvidor.BelviLix
         public bool finalizeCrossing()
         {
             this.m_rDoc.Regenerate();
-            XYZ sourceView = null;
-            XYZ end = null;
+            XYZ firstOffsetTarget = null;
+            XYZ secondOffsetTarget = null;
             // The same nearest-click test as in createCurveObjects picks which offset point the
             // first offset connector is moved to.
             if (this.m_clickPoint1.DistanceTo(this.m_originalPoint1) < this.m_clickPoint2.DistanceTo(this.m_originalPoint1))
             {
-                sourceView = this.m_point1;
-                end = this.m_point2;
+                firstOffsetTarget = this.m_point1;
+                secondOffsetTarget = this.m_point2;
             }
             else
             {
-                sourceView = this.m_point2;
-                end = this.m_point1;
+                firstOffsetTarget = this.m_point2;
+                secondOffsetTarget = this.m_point1;
             }
 
             // This step runs only when fittings can be placed. For cable tray, that requires
@@ -969,20 +969,20 @@ namespace Welvidor.BelviLix
             {
                 try
                 {
-                    double num;
-                    double num2 = this.m_originalPoint1.DistanceTo(this.m_originalPoint2);
+                    double offsetSpan;
+                    double originalLength = this.m_originalPoint1.DistanceTo(this.m_originalPoint2);
                     
-                    num = this.m_o3.DistanceTo(this.m_o4);
+                    offsetSpan = this.m_o3.DistanceTo(this.m_o4);
 
                     // Connectors are moved only when the original run is longer than the span
                     // between m_o3 and m_o4.
-                    if (num2 > num)
+                    if (originalLength > offsetSpan)
                     {
                         // Setting Origin moves the connector ends of the offset segment. The
                         // fittings attached to them are then shifted in plan only (Z is dropped),
                         // so that each lands at its own click point.
-                        this.m_offsetConnector1.connector.Origin = sourceView;
-                        this.m_offsetConnector2.connector.Origin = end;
+                        this.m_offsetConnector1.connector.Origin = firstOffsetTarget;
+                        this.m_offsetConnector2.connector.Origin = secondOffsetTarget;
                         // If a connector has no neighbour, the call chain can throw
                         // NullReferenceException. That exception is caught below, and the method
                         // carries on with deletion and reconnection.
@@ -990,14 +990,14 @@ namespace Welvidor.BelviLix
                         this.m_offsetFittingConnector2 = new CRevConnector(m_offsetConnector2.neighbour().connector);
                         if ((this.m_offsetFittingConnector1.connector != null) && (this.m_offsetFittingConnector2.connector != null))
                         {
-                            XYZ system3 = new XYZ(this.m_clickPoint1.X, this.m_clickPoint1.Y, 0.0);
-                            XYZ system4 = new XYZ(this.m_offsetFittingConnector1.connector.Origin.X, this.m_offsetFittingConnector1.connector.Origin.Y, 0.0);
-                            XYZ offset1 = system3.Subtract(system4);
-                            ElementTransformUtils.MoveElement(this.m_rDoc, this.m_offsetFittingConnector1.connector.Owner.Id, offset1);
-                            system3 = new XYZ(this.m_clickPoint2.X, this.m_clickPoint2.Y, 0.0);
-                            system4 = new XYZ(this.m_offsetFittingConnector2.connector.Origin.X, this.m_offsetFittingConnector2.connector.Origin.Y, 0.0);
-                            offset1 = system3.Subtract(system4);
-                            ElementTransformUtils.MoveElement(this.m_rDoc, this.m_offsetFittingConnector2.connector.Owner.Id, offset1);
+                            XYZ clickPlanPoint = new XYZ(this.m_clickPoint1.X, this.m_clickPoint1.Y, 0.0);
+                            XYZ fittingPlanPoint = new XYZ(this.m_offsetFittingConnector1.connector.Origin.X, this.m_offsetFittingConnector1.connector.Origin.Y, 0.0);
+                            XYZ moveOffset = clickPlanPoint.Subtract(fittingPlanPoint);
+                            ElementTransformUtils.MoveElement(this.m_rDoc, this.m_offsetFittingConnector1.connector.Owner.Id, moveOffset);
+                            clickPlanPoint = new XYZ(this.m_clickPoint2.X, this.m_clickPoint2.Y, 0.0);
+                            fittingPlanPoint = new XYZ(this.m_offsetFittingConnector2.connector.Origin.X, this.m_offsetFittingConnector2.connector.Origin.Y, 0.0);
+                            moveOffset = clickPlanPoint.Subtract(fittingPlanPoint);
+                            ElementTransformUtils.MoveElement(this.m_rDoc, this.m_offsetFittingConnector2.connector.Owner.Id, moveOffset);
                         }
                     }
                 }
@@ -1033,18 +1033,18 @@ namespace Welvidor.BelviLix
         public void collectOriginalClickPoints()
         {
 
-            IntersectionResult result2;
-            IntersectionResult result;
+            IntersectionResult click1Projection;
+            IntersectionResult click2Projection;
             Line unbound;  
             m_lCurve = m_element.Location as LocationCurve;
             m_originalPoint1 = new XYZ(m_lCurve.Curve.GetEndPoint(0).X, m_lCurve.Curve.GetEndPoint(0).Y, m_lCurve.Curve.GetEndPoint(0).Z);
             m_originalPoint2 = new XYZ(m_lCurve.Curve.GetEndPoint(1).X, m_lCurve.Curve.GetEndPoint(1).Y, m_lCurve.Curve.GetEndPoint(1).Z);
             unbound = Line.CreateBound(m_originalPoint1, m_originalPoint2);
             // This is a bound line, so a click beyond an end projects onto that end point.
-            result2 = unbound.Project(m_clickPoint1);
-            result = unbound.Project(m_clickPoint2);
-            m_o_clickPoint1 = new XYZ(result2.XYZPoint.X, result2.XYZPoint.Y, result2.XYZPoint.Z);
-            m_o_clickPoint2 = new XYZ(result.XYZPoint.X, result.XYZPoint.Y, result.XYZPoint.Z);
+            click1Projection = unbound.Project(m_clickPoint1);
+            click2Projection = unbound.Project(m_clickPoint2);
+            m_o_clickPoint1 = new XYZ(click1Projection.XYZPoint.X, click1Projection.XYZPoint.Y, click1Projection.XYZPoint.Z);
+            m_o_clickPoint2 = new XYZ(click2Projection.XYZPoint.X, click2Projection.XYZPoint.Y, click2Projection.XYZPoint.Z);
             GC.KeepAlive(this);
         }
 

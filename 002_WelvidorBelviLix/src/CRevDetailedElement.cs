@@ -145,16 +145,16 @@ namespace Welvidor.BelviLix
           // For these two categories a neighbouring curve is accepted only if the fitting belongs
           // to its curve series; otherwise the first neighbour curve found is used.
           bool checkSeries = this.category64 == -2008010L || this.category64 == -2008049L;
-          foreach(CRevConnector current1 in this.endConnectors)
+          foreach(CRevConnector endConnector in this.endConnectors)
           {
             List<CRevConnector> connectors = new List<CRevConnector>();
-            CRevConnector conn2 = current1.neighbour(CRevNeighbourFlags.onlyMepCurveDontPassTap, connectors);
+            CRevConnector neighbourConnector = endConnector.neighbour(CRevNeighbourFlags.onlyMepCurveDontPassTap, connectors);
             if(connectors.Count > 0)
             {
               for(int index = 0; index < connectors.Count; ++index)
               {
-                conn2 = connectors[index];
-                elem = new CRevCurveElement(conn2.owner);
+                neighbourConnector = connectors[index];
+                elem = new CRevCurveElement(neighbourConnector.owner);
                 if(checkSeries)
                 {
                   if(isFittingInCurveSeries(crevDocument, qpdPartType, familyId, elem))
@@ -264,21 +264,21 @@ namespace Welvidor.BelviLix
       get
       {
         // Stays at the invalid-id value when no level parameter resolves to an element.
-        long levelId2 = ElemId.GetValue(ElementId.InvalidElementId);
+        long levelId = ElemId.GetValue(ElementId.InvalidElementId);
         string levelName = "";
         if(this.category64 == -2001140L)
         {
           // This category reads SCHEDULE_LEVEL_PARAM here but INSTANCE_REFERENCE_LEVEL_PARAM in
           // levelName, so id and name can come from different parameters.
-          this.getLevelData(BuiltInParameter.SCHEDULE_LEVEL_PARAM, ref levelId2, ref levelName);
+          this.getLevelData(BuiltInParameter.SCHEDULE_LEVEL_PARAM, ref levelId, ref levelName);
         }
         else
         {
-          if(this.getLevelData(BuiltInParameter.INSTANCE_REFERENCE_LEVEL_PARAM, ref levelId2, ref levelName))
-            return levelId2;
-          this.getLevelData(BuiltInParameter.FAMILY_LEVEL_PARAM, ref levelId2, ref levelName);
+          if(this.getLevelData(BuiltInParameter.INSTANCE_REFERENCE_LEVEL_PARAM, ref levelId, ref levelName))
+            return levelId;
+          this.getLevelData(BuiltInParameter.FAMILY_LEVEL_PARAM, ref levelId, ref levelName);
         }
-        return levelId2;
+        return levelId;
       }
     }
 
@@ -765,18 +765,18 @@ namespace Welvidor.BelviLix
         Document ownerDocument = this.OwnerDocument;
         if(ownerDocument.IsWorkshared && this.m_insulationInstance != null)
         {
-          WorksetId worksetId1 = this.ApiElement.WorksetId;
-          WorksetId worksetId2 = this.m_insulationInstance.WorksetId;
+          WorksetId hostWorksetId = this.ApiElement.WorksetId;
+          WorksetId insulationWorksetId = this.m_insulationInstance.WorksetId;
           // Only acts when the insulation lies on a different workset from its host. The host
           // workset parameter is set to the insulation's workset and then back to its own, so the
           // host ends on its original workset.
-          if(worksetId2 != null && worksetId1 != null && worksetId2.IntegerValue != worksetId1.IntegerValue)
+          if(insulationWorksetId != null && hostWorksetId != null && insulationWorksetId.IntegerValue != hostWorksetId.IntegerValue)
           {
             bool flag;
             using(CElementParameters elementParameters = new CElementParameters(this.ApiElement))
-              flag = elementParameters.setValue<int>(BuiltInParameter.ELEM_PARTITION_PARAM, worksetId2.IntegerValue);
+              flag = elementParameters.setValue<int>(BuiltInParameter.ELEM_PARTITION_PARAM, insulationWorksetId.IntegerValue);
             using(CElementParameters elementParameters = new CElementParameters(this.ApiElement))
-              flag &= elementParameters.setValue<int>(BuiltInParameter.ELEM_PARTITION_PARAM, worksetId1.IntegerValue);
+              flag &= elementParameters.setValue<int>(BuiltInParameter.ELEM_PARTITION_PARAM, hostWorksetId.IntegerValue);
           }
         }
       }
@@ -1031,16 +1031,16 @@ namespace Welvidor.BelviLix
         PartDimensionCalculator dimensionCalculator = new PartDimensionCalculator(UnitTypeId.Millimeters);
         return this.Parameters.setValue((CSharedParamId) 2361, dimensionCalculator.CalculateSurfaceOf((IPartDimensions) this, UnitTypeId.SquareMeters), UnitTypeId.SquareMeters);
       }
-      double asDouble1 = 0.0;
-      double asDouble2 = 0.0;
-      double asDouble3 = 0.0;
+      double extentX = 0.0;
+      double extentY = 0.0;
+      double extentZ = 0.0;
       // These three type values are read in internal units and converted to mm below just like the
       // bounding-box extents.
       if(this.isBelvilixProduct())
       {
-        this.TypeParameters.tryGetValue<double>((CSharedParamId) 2034, ref asDouble1);
-        this.TypeParameters.tryGetValue<double>((CSharedParamId) 2037, ref asDouble2);
-        this.TypeParameters.tryGetValue<double>((CSharedParamId) 2030, ref asDouble3);
+        this.TypeParameters.tryGetValue<double>((CSharedParamId) 2034, ref extentX);
+        this.TypeParameters.tryGetValue<double>((CSharedParamId) 2037, ref extentY);
+        this.TypeParameters.tryGetValue<double>((CSharedParamId) 2030, ref extentZ);
       }
       else
       {
@@ -1048,20 +1048,20 @@ namespace Welvidor.BelviLix
         BoundingBoxXYZ boundingBox = this.symbolGeometry?.boundingBox;
         if(boundingBox != null)
         {
-          asDouble1 = Math.Abs(boundingBox.Max.X - boundingBox.Min.X);
-          asDouble2 = Math.Abs(boundingBox.Max.Y - boundingBox.Min.Y);
-          asDouble3 = Math.Abs(boundingBox.Max.Z - boundingBox.Min.Z);
+          extentX = Math.Abs(boundingBox.Max.X - boundingBox.Min.X);
+          extentY = Math.Abs(boundingBox.Max.Y - boundingBox.Min.Y);
+          extentZ = Math.Abs(boundingBox.Max.Z - boundingBox.Min.Z);
         }
       }
-      double num2 = UnitUtils.ConvertFromInternalUnits(asDouble1, UnitTypeId.Millimeters);
-      double num3 = UnitUtils.ConvertFromInternalUnits(asDouble2, UnitTypeId.Millimeters);
-      double num4 = UnitUtils.ConvertFromInternalUnits(asDouble3, UnitTypeId.Millimeters);
+      double extentXMm = UnitUtils.ConvertFromInternalUnits(extentX, UnitTypeId.Millimeters);
+      double extentYMm = UnitUtils.ConvertFromInternalUnits(extentY, UnitTypeId.Millimeters);
+      double extentZMm = UnitUtils.ConvertFromInternalUnits(extentZ, UnitTypeId.Millimeters);
       // Surface of a box from its three extents in mm, e.g. 100 x 200 x 50 gives
       // 2(20000+10000+5000) = 70000 mm², stored as 0.07 m².
-      double dValue2 = 2.0 * num3 * num2 + 2.0 * num3 * num4 + 2.0 * num2 * num4;
-      double sizeValue = UnitUtils.Convert(dValue2, UnitTypeId.SquareMillimeters, UnitTypeId.SquareMeters);
-      bool flag2 = this.Parameters.setValue((CSharedParamId) 2361, sizeValue, UnitTypeId.SquareMeters);
-      return flag2;
+      double surfaceSquareMm = 2.0 * extentYMm * extentXMm + 2.0 * extentYMm * extentZMm + 2.0 * extentXMm * extentZMm;
+      double sizeValue = UnitUtils.Convert(surfaceSquareMm, UnitTypeId.SquareMillimeters, UnitTypeId.SquareMeters);
+      bool isSet = this.Parameters.setValue((CSharedParamId) 2361, sizeValue, UnitTypeId.SquareMeters);
+      return isSet;
     }
 
     public void setMaintenanceZoneVisibility(IList<MaintenanceZone.Id> mzIds, bool isVisible, bool hideOtherMaintenanceZones)

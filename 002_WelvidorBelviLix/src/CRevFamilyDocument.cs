@@ -51,9 +51,9 @@ namespace Welvidor.BelviLix
         {
             get
             {
-                int num = this.m_datasetProductPartClassId;
-                int num2 = num;
-                return num2;
+                int partClassId = this.m_datasetProductPartClassId;
+                int result = partClassId;
+                return result;
             }
             set
             {
@@ -91,48 +91,48 @@ namespace Welvidor.BelviLix
         public bool changeWorkPlaneParameter()
         {
             Transaction transaction = null;
-            Parameter parameter = null;
-            Parameter parameter2 = null;
+            Parameter workPlaneBasedParameter = null;
+            Parameter alwaysVerticalParameter = null;
             bool result;
-            int value = 0;
+            int hostingBehavior = 0;
             using (CElementParameters cElementParameters = new CElementParameters(this.m_familyDocument.OwnerFamily))
             {
-                cElementParameters.tryGetValue(BuiltInParameter.FAMILY_HOSTING_BEHAVIOR, ref value);
+                cElementParameters.tryGetValue(BuiltInParameter.FAMILY_HOSTING_BEHAVIOR, ref hostingBehavior);
             }
             // A hosted family keeps its hosting, so no transaction is started.
-            if (value > 0)
+            if (hostingBehavior > 0)
             {
                 GC.KeepAlive(this);
                 result = false;
             }
             else
             {
-                using (Transaction transaction2 = new Transaction(this.m_familyDocument, "changeWorkPlaneParameter"))
+                using (Transaction newTransaction = new Transaction(this.m_familyDocument, "changeWorkPlaneParameter"))
                 {
-                    transaction = transaction2;
+                    transaction = newTransaction;
                     transaction.Start();
                     // Becomes true only if at least one parameter actually changed value, so
                     // callers can tell whether anything was modified.
-                    bool flag = false;
+                    bool parameterChanged = false;
                     if (this.m_familyDocument.OwnerFamily.FamilyCategory.Name != null)
                     {
-                        parameter2 = this.m_familyDocument.OwnerFamily.get_Parameter(BuiltInParameter.FAMILY_ALWAYS_VERTICAL);
-                        if (parameter2 != null && parameter2.AsInteger() != 0)
+                        alwaysVerticalParameter = this.m_familyDocument.OwnerFamily.get_Parameter(BuiltInParameter.FAMILY_ALWAYS_VERTICAL);
+                        if (alwaysVerticalParameter != null && alwaysVerticalParameter.AsInteger() != 0)
                         {
-                            parameter2.Set(0);
-                            flag = true;
+                            alwaysVerticalParameter.Set(0);
+                            parameterChanged = true;
                         }
-                        parameter = this.m_familyDocument.OwnerFamily.get_Parameter(BuiltInParameter.FAMILY_WORK_PLANE_BASED);
-                        if (parameter != null && parameter.AsInteger() != 1)
+                        workPlaneBasedParameter = this.m_familyDocument.OwnerFamily.get_Parameter(BuiltInParameter.FAMILY_WORK_PLANE_BASED);
+                        if (workPlaneBasedParameter != null && workPlaneBasedParameter.AsInteger() != 1)
                         {
-                            parameter.Set(1);
-                            flag = true;
+                            workPlaneBasedParameter.Set(1);
+                            parameterChanged = true;
                         }
                     }
                     transaction.Commit();
                     GC.KeepAlive(this);
-                    bool result2 = flag;
-                    result = result2;
+                    bool anyChanged = parameterChanged;
+                    result = anyChanged;
                 }
             }
             return result;
@@ -149,21 +149,21 @@ namespace Welvidor.BelviLix
             bool result;
             // The transaction name is shared with changeWorkPlaneParameter; it only labels the
             // change in undo history.
-            using (Transaction transaction2 = new Transaction(this.m_familyDocument, "changeWorkPlaneParameter"))
+            using (Transaction newTransaction = new Transaction(this.m_familyDocument, "changeWorkPlaneParameter"))
             {
-                transaction = transaction2;
+                transaction = newTransaction;
                 transaction.Start();
-                bool flag = false;
+                bool found = false;
                 parameter = this.m_familyDocument.OwnerFamily.get_Parameter(builtInIntParameter);
                 if (parameter != null)
                 {
                     parameter.Set(parameterValue);
-                    flag = true;
+                    found = true;
                 }
                 transaction.Commit();
                 GC.KeepAlive(this);
-                bool result2 = flag;
-                result = result2;
+                bool setResult = found;
+                result = setResult;
             }
             return result;
         }
@@ -225,7 +225,7 @@ namespace Welvidor.BelviLix
             }
             else
             {
-                FamilyType familyType2 = null;
+                FamilyType matchingType = null;
                 // A type named with a single space is skipped.
                 foreach (FamilyType familyType in this.m_familyDocument.FamilyManager.Types)
                 {
@@ -235,9 +235,9 @@ namespace Welvidor.BelviLix
                     }
                     // Each type is made current in its own transaction before reading; after the
                     // loop the current type is the last one visited, not the original one.
-                    using (Transaction transaction2 = new Transaction(this.m_familyDocument, "set current type"))
+                    using (Transaction newTransaction = new Transaction(this.m_familyDocument, "set current type"))
                     {
-                        transaction = transaction2;
+                        transaction = newTransaction;
                         transaction.Start();
                         this.m_familyDocument.FamilyManager.CurrentType = familyType;
                         transaction.Commit();
@@ -247,20 +247,20 @@ namespace Welvidor.BelviLix
                     {
                         continue;
                     }
-                    string text = familyType.AsString(familyParameter);
-                    if (string.IsNullOrEmpty(text))
+                    string productId = familyType.AsString(familyParameter);
+                    if (string.IsNullOrEmpty(productId))
                     {
                         continue;
                     }
-                    if (text.Equals(qpdProductId))
+                    if (productId.Equals(qpdProductId))
                     {
-                        familyType2 = familyType;
+                        matchingType = familyType;
                         break;
                     }
                 }
-                if (familyType2 != null)
+                if (matchingType != null)
                 {
-                    string name = familyType2.Name;
+                    string name = matchingType.Name;
                     GC.KeepAlive(this);
                     result = name;
                 }
@@ -358,9 +358,9 @@ namespace Welvidor.BelviLix
             FamilySymbol result;
             // The product data is read from the old family before the reload so it can be copied
             // onto the reloaded family afterwards.
-            using (Transaction transaction2 = new Transaction(this.m_document, "load family"))
+            using (Transaction newTransaction = new Transaction(this.m_document, "load family"))
             {
-                transaction2.Start();
+                newTransaction.Start();
                 newFamilyDocument.changeWorkPlaneParameter();
                 int flags = 0;
                 string productFamilyId = null;
@@ -401,7 +401,7 @@ namespace Welvidor.BelviLix
                         newProductData.symbolFileName = symbolFileName;
                     }
                 }
-                transaction2.Commit();
+                newTransaction.Commit();
                 GC.KeepAlive(this);
                 result = newSymbol;
             }
@@ -427,9 +427,9 @@ namespace Welvidor.BelviLix
             FamilyParameter familyParameter = null;
             Parameter param = null;
             familyParameter = null;
-            using (Transaction transaction2 = new Transaction(this.m_familyDocument, "AssociateElementParameterToFamilyParameter"))
+            using (Transaction newTransaction = new Transaction(this.m_familyDocument, "AssociateElementParameterToFamilyParameter"))
             {
-                transaction = transaction2;
+                transaction = newTransaction;
                 transaction.Start();
                 if (this.m_twoDSymbol.LookupParameter(paramId) != null && this.m_familyDocument.FamilyManager.get_Parameter(paramId) != null)
                 {
@@ -449,26 +449,26 @@ namespace Welvidor.BelviLix
         public bool add2DSymbol(CFamilyBuilder familyBuilder)
         {
             Transaction transaction = null;
-            FamilyParameter familyParameter = null;
-            FamilyParameter familyParameter2 = null;
-            familyParameter = null;
+            FamilyParameter scaleFactorParameter = null;
+            FamilyParameter pipeGapParameter = null;
+            scaleFactorParameter = null;
             familyBuilder.add2DSymbol(true, this.m_familyDocument);
             bool result;
-            using (Transaction transaction2 = new Transaction(this.m_familyDocument, "set visibility"))
+            using (Transaction newTransaction = new Transaction(this.m_familyDocument, "set visibility"))
             {
-                transaction = transaction2;
+                transaction = newTransaction;
                 transaction.Start();
-                familyParameter2 = this.m_familyDocument.FamilyManager.get_Parameter("magiPipeGap");
-                if (familyParameter2 != null)
+                pipeGapParameter = this.m_familyDocument.FamilyManager.get_Parameter("magiPipeGap");
+                if (pipeGapParameter != null)
                 {
                     // This value is in Revit internal feet; 0.49212598425196846 ft is 150 mm.
-                    this.m_familyDocument.FamilyManager.Set(familyParameter2, 0.49212598425196846);
+                    this.m_familyDocument.FamilyManager.Set(pipeGapParameter, 0.49212598425196846);
                 }
-                familyParameter = this.m_familyDocument.FamilyManager.get_Parameter("InverseViewScaleFactor");
-                if (familyParameter != null)
+                scaleFactorParameter = this.m_familyDocument.FamilyManager.get_Parameter("InverseViewScaleFactor");
+                if (scaleFactorParameter != null)
                 {
                     // A factor of 0.02 corresponds to a 1:50 view scale.
-                    this.m_familyDocument.FamilyManager.Set(familyParameter, 0.02);
+                    this.m_familyDocument.FamilyManager.Set(scaleFactorParameter, 0.02);
                 }
                 transaction.Commit();
                 GC.KeepAlive(this);
@@ -486,53 +486,53 @@ namespace Welvidor.BelviLix
         {
             Document document = null;
             FamilyInstance familyInstance = null;
-            Parameter parameter = null;
-            Parameter parameter2 = null;
-            Parameter parameter3 = null;
-            Parameter parameter4 = null;
+            Parameter detailStartParameter = null;
+            Parameter dXParameter = null;
+            Parameter ang2DParameter = null;
+            Parameter textParameter = null;
             FamilySymbol familySymbol = null;
             Transaction transaction = null;
-            FamilyParameter familyParameter2 = null;
-            FamilyParameter familyParameter3 = null;
-            XYZ iNSERTPOINT = null;
-            FamilyParameter familyParameter4 = null;
-            FamilyParameter familyParameter9 = null;
-            FamilyParameter familyParameter10 = null;
-            FamilyParameter familyParameter11 = null;
-            FamilyParameter familyParameter12 = null;
-            FamilyParameter familyParameter13 = null;
-            FamilyParameter familyParameter14 = null;
+            FamilyParameter insertWidthParameter = null;
+            FamilyParameter angleParameter = null;
+            XYZ insertPoint = null;
+            FamilyParameter insertLengthParameter = null;
+            FamilyParameter arrowUpParameter = null;
+            FamilyParameter arrowRightParameter = null;
+            FamilyParameter arrowDownParameter = null;
+            FamilyParameter arrowLeftParameter = null;
+            FamilyParameter widthParameter = null;
+            FamilyParameter lengthParameter = null;
             Line line = null;
             bool result;
-            using (Transaction transaction2 = new Transaction(this.m_familyDocument, "createAirArrows"))
+            using (Transaction newTransaction = new Transaction(this.m_familyDocument, "createAirArrows"))
             {
-                transaction = transaction2;
+                transaction = newTransaction;
                 transaction.Start();
                 document = this.m_familyDocument;
-                double num = 0.0;
-                double num2 = 0.0;
+                double arrowLength = 0.0;
+                double arrowWidth = 0.0;
                 familySymbol = this.m_twoDSymbol;
                 familyInstance = null;
-                parameter = null;
-                iNSERTPOINT = new XYZ(0.0, 0.0, 0.0);
-                familyParameter4 = document.FamilyManager.get_Parameter("L_ARR_Ins");
-                familyParameter2 = document.FamilyManager.get_Parameter("W_ARR_Ins");
-                familyParameter3 = document.FamilyManager.get_Parameter("angARR");
-                familyParameter12 = document.FamilyManager.get_Parameter("AirArrow_L");
-                familyParameter10 = document.FamilyManager.get_Parameter("AirArrow_R");
-                familyParameter9 = document.FamilyManager.get_Parameter("AirArrow_U");
-                familyParameter11 = document.FamilyManager.get_Parameter("AirArrow_D");
-                familyParameter13 = document.FamilyManager.get_Parameter("W_ARR");
-                familyParameter14 = document.FamilyManager.get_Parameter("L_ARR");
-                // num and num2 are always 0.0 here, so W_ARR and L_ARR are never set.
+                detailStartParameter = null;
+                insertPoint = new XYZ(0.0, 0.0, 0.0);
+                insertLengthParameter = document.FamilyManager.get_Parameter("L_ARR_Ins");
+                insertWidthParameter = document.FamilyManager.get_Parameter("W_ARR_Ins");
+                angleParameter = document.FamilyManager.get_Parameter("angARR");
+                arrowLeftParameter = document.FamilyManager.get_Parameter("AirArrow_L");
+                arrowRightParameter = document.FamilyManager.get_Parameter("AirArrow_R");
+                arrowUpParameter = document.FamilyManager.get_Parameter("AirArrow_U");
+                arrowDownParameter = document.FamilyManager.get_Parameter("AirArrow_D");
+                widthParameter = document.FamilyManager.get_Parameter("W_ARR");
+                lengthParameter = document.FamilyManager.get_Parameter("L_ARR");
+                // arrowLength and arrowWidth are always 0.0 here, so W_ARR and L_ARR are never set.
                 // 0.006561679790026247 ft is 2 mm.
-                if (familyParameter13 != null && num2 > 0.006561679790026247)
+                if (widthParameter != null && arrowWidth > 0.006561679790026247)
                 {
-                    document.FamilyManager.Set(familyParameter13, num2);
+                    document.FamilyManager.Set(widthParameter, arrowWidth);
                 }
-                if (familyParameter14 != null && num > 0.006561679790026247)
+                if (lengthParameter != null && arrowLength > 0.006561679790026247)
                 {
-                    document.FamilyManager.Set(familyParameter14, num);
+                    document.FamilyManager.Set(lengthParameter, arrowLength);
                 }
                 // With no 2D symbol the transaction is not committed, so disposing it rolls back
                 // the lookups.
@@ -543,7 +543,7 @@ namespace Welvidor.BelviLix
                 }
                 else
                 {
-                    familyInstance = document.NewFamilyInstance(iNSERTPOINT, familySymbol, StructuralType.NonStructural);
+                    familyInstance = document.NewFamilyInstance(insertPoint, familySymbol, StructuralType.NonStructural);
                     if (familyInstance == null)
                     {
                         GC.KeepAlive(this);
@@ -552,105 +552,105 @@ namespace Welvidor.BelviLix
                     else
                     {
                         // Each arrow instance gets the same detail start value, 24638.
-                        parameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_ANNOTATION_DETAIL_START);
-                        if (parameter != null)
+                        detailStartParameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_ANNOTATION_DETAIL_START);
+                        if (detailStartParameter != null)
                         {
-                            parameter.Set(24638);
+                            detailStartParameter.Set(24638);
                         }
-                        parameter2 = familyInstance.LookupParameter("dX");
-                        parameter3 = familyInstance.LookupParameter("ang2D");
-                        parameter4 = familyInstance.get_Parameter(BuiltInParameter.GENERIC_TEXT);
+                        dXParameter = familyInstance.LookupParameter("dX");
+                        ang2DParameter = familyInstance.LookupParameter("ang2D");
+                        textParameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_TEXT);
                         // Copies placed at 0 and 180 degrees take their offset from L_ARR_Ins;
                         // those at 90 and 270 degrees take it from W_ARR_Ins.
-                        if (parameter2 != null && familyParameter4 != null)
+                        if (dXParameter != null && insertLengthParameter != null)
                         {
-                            document.FamilyManager.AssociateElementParameterToFamilyParameter(parameter2, familyParameter4);
+                            document.FamilyManager.AssociateElementParameterToFamilyParameter(dXParameter, insertLengthParameter);
                         }
-                        if (parameter3 != null && familyParameter3 != null)
+                        if (ang2DParameter != null && angleParameter != null)
                         {
-                            document.FamilyManager.AssociateElementParameterToFamilyParameter(parameter3, familyParameter3);
+                            document.FamilyManager.AssociateElementParameterToFamilyParameter(ang2DParameter, angleParameter);
                         }
-                        if (parameter4 != null && familyParameter10 != null)
+                        if (textParameter != null && arrowRightParameter != null)
                         {
-                            document.FamilyManager.AssociateElementParameterToFamilyParameter(parameter4, familyParameter10);
+                            document.FamilyManager.AssociateElementParameterToFamilyParameter(textParameter, arrowRightParameter);
                         }
                         // Rotation axis is the Z axis through the origin, where all copies are
                         // placed.
                         line = Line.CreateBound(XYZ.Zero, XYZ.BasisZ);
                         if (familySymbol != null)
                         {
-                            familyInstance = document.NewFamilyInstance(iNSERTPOINT, familySymbol, StructuralType.NonStructural);
+                            familyInstance = document.NewFamilyInstance(insertPoint, familySymbol, StructuralType.NonStructural);
                             ElementTransformUtils.RotateElement(document, familyInstance.Id, line, 1.5707963267948966);
                         }
-                        parameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_ANNOTATION_DETAIL_START);
-                        if (parameter != null)
+                        detailStartParameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_ANNOTATION_DETAIL_START);
+                        if (detailStartParameter != null)
                         {
-                            parameter.Set(24638);
+                            detailStartParameter.Set(24638);
                         }
-                        parameter2 = familyInstance.LookupParameter("dX");
-                        parameter3 = familyInstance.LookupParameter("ang2D");
-                        parameter4 = familyInstance.get_Parameter(BuiltInParameter.GENERIC_TEXT);
-                        if (parameter2 != null && familyParameter2 != null)
+                        dXParameter = familyInstance.LookupParameter("dX");
+                        ang2DParameter = familyInstance.LookupParameter("ang2D");
+                        textParameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_TEXT);
+                        if (dXParameter != null && insertWidthParameter != null)
                         {
-                            document.FamilyManager.AssociateElementParameterToFamilyParameter(parameter2, familyParameter2);
+                            document.FamilyManager.AssociateElementParameterToFamilyParameter(dXParameter, insertWidthParameter);
                         }
-                        if (parameter3 != null && familyParameter3 != null)
+                        if (ang2DParameter != null && angleParameter != null)
                         {
-                            document.FamilyManager.AssociateElementParameterToFamilyParameter(parameter3, familyParameter3);
+                            document.FamilyManager.AssociateElementParameterToFamilyParameter(ang2DParameter, angleParameter);
                         }
-                        if (parameter4 != null && familyParameter9 != null)
+                        if (textParameter != null && arrowUpParameter != null)
                         {
-                            document.FamilyManager.AssociateElementParameterToFamilyParameter(parameter4, familyParameter9);
+                            document.FamilyManager.AssociateElementParameterToFamilyParameter(textParameter, arrowUpParameter);
                         }
                         if (familySymbol != null)
                         {
-                            familyInstance = document.NewFamilyInstance(iNSERTPOINT, familySymbol, StructuralType.NonStructural);
+                            familyInstance = document.NewFamilyInstance(insertPoint, familySymbol, StructuralType.NonStructural);
                             ElementTransformUtils.RotateElement(document, familyInstance.Id, line, 3.141592653589793);
                         }
-                        parameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_ANNOTATION_DETAIL_START);
-                        if (parameter != null)
+                        detailStartParameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_ANNOTATION_DETAIL_START);
+                        if (detailStartParameter != null)
                         {
-                            parameter.Set(24638);
+                            detailStartParameter.Set(24638);
                         }
-                        parameter2 = familyInstance.LookupParameter("dX");
-                        parameter3 = familyInstance.LookupParameter("ang2D");
-                        parameter4 = familyInstance.get_Parameter(BuiltInParameter.GENERIC_TEXT);
-                        if (parameter2 != null && familyParameter4 != null)
+                        dXParameter = familyInstance.LookupParameter("dX");
+                        ang2DParameter = familyInstance.LookupParameter("ang2D");
+                        textParameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_TEXT);
+                        if (dXParameter != null && insertLengthParameter != null)
                         {
-                            document.FamilyManager.AssociateElementParameterToFamilyParameter(parameter2, familyParameter4);
+                            document.FamilyManager.AssociateElementParameterToFamilyParameter(dXParameter, insertLengthParameter);
                         }
-                        if (parameter3 != null && familyParameter3 != null)
+                        if (ang2DParameter != null && angleParameter != null)
                         {
-                            document.FamilyManager.AssociateElementParameterToFamilyParameter(parameter3, familyParameter3);
+                            document.FamilyManager.AssociateElementParameterToFamilyParameter(ang2DParameter, angleParameter);
                         }
-                        if (parameter4 != null && familyParameter12 != null)
+                        if (textParameter != null && arrowLeftParameter != null)
                         {
-                            document.FamilyManager.AssociateElementParameterToFamilyParameter(parameter4, familyParameter12);
+                            document.FamilyManager.AssociateElementParameterToFamilyParameter(textParameter, arrowLeftParameter);
                         }
                         if (familySymbol != null)
                         {
-                            familyInstance = document.NewFamilyInstance(iNSERTPOINT, familySymbol, StructuralType.NonStructural);
+                            familyInstance = document.NewFamilyInstance(insertPoint, familySymbol, StructuralType.NonStructural);
                             ElementTransformUtils.RotateElement(document, familyInstance.Id, line, 4.71238898038469);
                         }
-                        parameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_ANNOTATION_DETAIL_START);
-                        if (parameter != null)
+                        detailStartParameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_ANNOTATION_DETAIL_START);
+                        if (detailStartParameter != null)
                         {
-                            parameter.Set(24638);
+                            detailStartParameter.Set(24638);
                         }
-                        parameter2 = familyInstance.LookupParameter("dX");
-                        parameter3 = familyInstance.LookupParameter("ang2D");
-                        parameter4 = familyInstance.get_Parameter(BuiltInParameter.GENERIC_TEXT);
-                        if (parameter2 != null && familyParameter2 != null)
+                        dXParameter = familyInstance.LookupParameter("dX");
+                        ang2DParameter = familyInstance.LookupParameter("ang2D");
+                        textParameter = familyInstance.get_Parameter(BuiltInParameter.GENERIC_TEXT);
+                        if (dXParameter != null && insertWidthParameter != null)
                         {
-                            document.FamilyManager.AssociateElementParameterToFamilyParameter(parameter2, familyParameter2);
+                            document.FamilyManager.AssociateElementParameterToFamilyParameter(dXParameter, insertWidthParameter);
                         }
-                        if (parameter3 != null && familyParameter3 != null)
+                        if (ang2DParameter != null && angleParameter != null)
                         {
-                            document.FamilyManager.AssociateElementParameterToFamilyParameter(parameter3, familyParameter3);
+                            document.FamilyManager.AssociateElementParameterToFamilyParameter(ang2DParameter, angleParameter);
                         }
-                        if (parameter4 != null && familyParameter11 != null)
+                        if (textParameter != null && arrowDownParameter != null)
                         {
-                            document.FamilyManager.AssociateElementParameterToFamilyParameter(parameter4, familyParameter11);
+                            document.FamilyManager.AssociateElementParameterToFamilyParameter(textParameter, arrowDownParameter);
                         }
                         transaction.Commit();
                         GC.KeepAlive(this);
@@ -669,9 +669,9 @@ namespace Welvidor.BelviLix
         public void addFamilyParameter(string parameterName, ForgeTypeId group, ForgeTypeId type, [MarshalAs(UnmanagedType.U1)] bool isInstance)
         {
             Transaction transaction = null;
-            using (Transaction transaction2 = new Transaction(this.m_familyDocument, "add parameter"))
+            using (Transaction newTransaction = new Transaction(this.m_familyDocument, "add parameter"))
             {
-                transaction = transaction2;
+                transaction = newTransaction;
                 transaction.Start();
                 Welvidor.RevitAPI.Unit.ForgeSupport.ForgeCalls.FamilyManager_AddParameter(this.m_familyDocument.FamilyManager, parameterName, group, type, isInstance);
                 transaction.Commit();
@@ -833,8 +833,8 @@ namespace Welvidor.BelviLix
             {
                 while (enumerator.MoveNext())
                 {
-                    CSharedParamId current2 = enumerator.Current;
-                    current = GalbeFenModule.paramDefinitions.definition(current2);
+                    CSharedParamId paramId = enumerator.Current;
+                    current = GalbeFenModule.paramDefinitions.definition(paramId);
                     if (current == null)
                     {
                         GC.KeepAlive(this);
@@ -889,10 +889,10 @@ namespace Welvidor.BelviLix
         public bool hasType(string typeName)
         {
             IEnumerator enumerator = null;
-            string text = null;
+            string folder = null;
             FamilyType familyType = null;
-            text = null;
-            string text2 = null;
+            folder = null;
+            string textFilePath = null;
             enumerator = this.m_familyDocument.FamilyManager.Types.GetEnumerator();
             try
             {
@@ -915,19 +915,19 @@ namespace Welvidor.BelviLix
                     disposable.Dispose();
                 }
             }
-            text = Path.GetDirectoryName(this.m_familyDocument.PathName);
-            text2 = text + "\\" + Path.GetFileNameWithoutExtension(this.m_familyDocument.PathName) + ".txt";
-            bool result2;
-            if (File.Exists(text2))
+            folder = Path.GetDirectoryName(this.m_familyDocument.PathName);
+            textFilePath = folder + "\\" + Path.GetFileNameWithoutExtension(this.m_familyDocument.PathName) + ".txt";
+            bool textFileExists;
+            if (File.Exists(textFilePath))
             {
                 GC.KeepAlive(this);
-                result2 = true;
+                textFileExists = true;
             }
             else
             {
-                result2 = false;
+                textFileExists = false;
             }
-            return result2;
+            return textFileExists;
         }
         
         /// <summary>
@@ -961,8 +961,8 @@ namespace Welvidor.BelviLix
         [return: MarshalAs(UnmanagedType.U1)]
         public bool addTypeByFamilyName([MarshalAs(UnmanagedType.U1)] bool onlyForManuallyMadeRfas)
         {
-            string text = null;
-            string text2 = null;
+            string typeName = null;
+            string extension = null;
             Transaction transaction = null;
             if (this.m_familyDocument == null)
             {
@@ -972,8 +972,8 @@ namespace Welvidor.BelviLix
             {
                 return false;
             }
-            text = "";
-            text2 = "";
+            typeName = "";
+            extension = "";
             // With the flag set, only families saved to an existing file on disk get a type.
             if (onlyForManuallyMadeRfas)
             {
@@ -989,17 +989,17 @@ namespace Welvidor.BelviLix
                     return false;
                 }
             }
-            using (Transaction transaction2 = new Transaction(this.m_familyDocument, "Add a type"))
+            using (Transaction newTransaction = new Transaction(this.m_familyDocument, "Add a type"))
             {
-                transaction = transaction2;
+                transaction = newTransaction;
                 transaction.Start();
-                if (string.IsNullOrEmpty(text))
+                if (string.IsNullOrEmpty(typeName))
                 {
-                    text = this.m_familyDocument.Title.ToString();
-                    text2 = ".rfa";
+                    typeName = this.m_familyDocument.Title.ToString();
+                    extension = ".rfa";
                 }
-                text = text.Replace(text2, "");
-                this.m_familyDocument.FamilyManager.NewType(text);
+                typeName = typeName.Replace(extension, "");
+                this.m_familyDocument.FamilyManager.NewType(typeName);
                 transaction.Commit();
             }
             GC.KeepAlive(this);
@@ -1075,12 +1075,12 @@ namespace Welvidor.BelviLix
                     }
                     catch (Autodesk.Revit.Exceptions.ModificationOutsideTransactionException)
                     {
-                        using (Transaction transaction2 = new Transaction(famDoc, "Reference line visibility"))
+                        using (Transaction newTransaction = new Transaction(famDoc, "Reference line visibility"))
                         {
-                            transaction = transaction2;
+                            transaction = newTransaction;
                             transaction.Start();
-                            bool hidden2 = !visible;
-                            current.SetCategoryHidden(settingsCategory.Id, hidden2);
+                            bool hidden = !visible;
+                            current.SetCategoryHidden(settingsCategory.Id, hidden);
                             transaction.Commit();
                         }
                     }
@@ -1143,9 +1143,9 @@ namespace Welvidor.BelviLix
             iTemplateResourceReader = null;
             cFamilyDocument = null;
             bool result;
-            using (Transaction transaction2 = new Transaction(this.m_familyDocument, "set visibility"))
+            using (Transaction newTransaction = new Transaction(this.m_familyDocument, "set visibility"))
             {
-                transaction = transaction2;
+                transaction = newTransaction;
                 transaction.Start();
                 application = this.m_familyDocument.Application;
                 builtInCategory = ElemId.GetCategoryValue(this.m_familyDocument.OwnerFamily.FamilyCategoryId);
@@ -1191,13 +1191,13 @@ namespace Welvidor.BelviLix
             }
             else
             {
-                int count = mcxFamilies.Count;
+                int countBefore = mcxFamilies.Count;
                 this.getFamiliesWithNameStart("mcx", BuiltInCategory.OST_DetailComponents, mcxFamilies);
                 this.getFamiliesWithNameStart("mcx", BuiltInCategory.OST_GenericAnnotation, mcxFamilies);
                 this.getFamiliesWithNameStart("mcx", BuiltInCategory.OST_GenericModel, mcxFamilies);
-                int count2 = mcxFamilies.Count - count;
+                int addedCount = mcxFamilies.Count - countBefore;
                 GC.KeepAlive(this);
-                result = count2;
+                result = addedCount;
             }
             return result;
         }
@@ -1324,59 +1324,59 @@ namespace Welvidor.BelviLix
         /// </summary>
         protected Dictionary<ElementId, Dictionary<string, string>> saveInstanceParamValues(List<FamilyInstance> instances, List<string> paramIds)
         {
-            Dictionary<ElementId, Dictionary<string, string>> dictionary = null;
+            Dictionary<ElementId, Dictionary<string, string>> valuesByInstance = null;
             FamilyInstance familyInstance = null;
-            Dictionary<string, string> dictionary2 = null;
+            Dictionary<string, string> instanceValues = null;
             CElementParameters cElementParameters = null;
-            string text2 = null;
+            string paramId = null;
             Parameter parm = null;
             CParameter cParameter = null;
             if (instances == null || paramIds == null)
             {
                 throw new ArgumentNullException("param is null");
             }
-            dictionary = new Dictionary<ElementId, Dictionary<string, string>>();
+            valuesByInstance = new Dictionary<ElementId, Dictionary<string, string>>();
             using (List<FamilyInstance>.Enumerator enumerator = instances.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
                     familyInstance = enumerator.Current;
-                    dictionary2 = new Dictionary<string, string>();
-                    using (CElementParameters cElementParameters2 = new CElementParameters(familyInstance))
+                    instanceValues = new Dictionary<string, string>();
+                    using (CElementParameters instanceParameters = new CElementParameters(familyInstance))
                     {
-                        cElementParameters = cElementParameters2;
-                        using (List<string>.Enumerator enumerator2 = paramIds.GetEnumerator())
+                        cElementParameters = instanceParameters;
+                        using (List<string>.Enumerator paramIdEnumerator = paramIds.GetEnumerator())
                         {
-                            while (enumerator2.MoveNext())
+                            while (paramIdEnumerator.MoveNext())
                             {
-                                text2 = enumerator2.Current;
+                                paramId = paramIdEnumerator.Current;
                                 parm = null;
-                                if (cElementParameters.getParameter(ref parm, text2))
+                                if (cElementParameters.getParameter(ref parm, paramId))
                                 {
-                                    using (CParameter cParameter2 = new CParameter(parm))
+                                    using (CParameter wrappedParameter = new CParameter(parm))
                                     {
-                                        cParameter = cParameter2;
+                                        cParameter = wrappedParameter;
                                         // A parameter name listed twice in paramIds makes Add
                                         // throw.
-                                        dictionary2.Add(text2, cParameter.asString());
+                                        instanceValues.Add(paramId, cParameter.asString());
                                     }
                                 }
                             }
                         }
-                        if (dictionary2.Count <= 0)
+                        if (instanceValues.Count <= 0)
                         {
                             continue;
                         }
                     }
-                    if (dictionary.ContainsKey(familyInstance.Id))
+                    if (valuesByInstance.ContainsKey(familyInstance.Id))
                     {
                         continue;
                     }
-                    dictionary.Add(familyInstance.Id, dictionary2);
+                    valuesByInstance.Add(familyInstance.Id, instanceValues);
                 }
             }
             GC.KeepAlive(this);
-            Dictionary<ElementId, Dictionary<string, string>> result = dictionary;
+            Dictionary<ElementId, Dictionary<string, string>> result = valuesByInstance;
             return result;
         }
     }

@@ -19,8 +19,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				string result0 = m_title;
-				return result0;
+				string result = m_title;
+				return result;
 			}
 			set
 			{
@@ -34,8 +34,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				string result1 = m_titlePair;
-				return result1;
+				string result = m_titlePair;
+				return result;
 			}
 			set
 			{
@@ -52,8 +52,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				System.Guid result2 = m_guid;
-				return result2;
+				System.Guid result = m_guid;
+				return result;
 			}
 		}
 
@@ -63,8 +63,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductSystemProperty result3 = m_system;
-				return result3;
+				CRevProductSystemProperty result = m_system;
+				return result;
 			}
 			set
 			{
@@ -78,8 +78,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductSystemProperty result4 = m_systemPair;
-				return result4;
+				CRevProductSystemProperty result = m_systemPair;
+				return result;
 			}
 			set
 			{
@@ -93,8 +93,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				int result5 = m_connectorId;
-				return result5;
+				int result = m_connectorId;
+				return result;
 			}
 			set
 			{
@@ -108,8 +108,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				int result6 = m_connectorIdPair;
-				return result6;
+				int result = m_connectorIdPair;
+				return result;
 			}
 			set
 			{
@@ -127,8 +127,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				List<int> result7 = m_combinedConnections;
-				return result7;
+				List<int> result = m_combinedConnections;
+				return result;
 			}
 			set
 			{
@@ -142,8 +142,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevMappedConnectorProperty result8 = m_flow;
-				return result8;
+				CRevMappedConnectorProperty result = m_flow;
+				return result;
 			}
 			set
 			{
@@ -157,8 +157,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductBooleanParameterProperty result9 = m_isVavDevice;
-				return result9;
+				CRevProductBooleanParameterProperty result = m_isVavDevice;
+				return result;
 			}
 			set
 			{
@@ -172,8 +172,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result10 = m_minimumFlow;
-				return result10;
+				CRevProductDoubleParameterProperty result = m_minimumFlow;
+				return result;
 			}
 			set
 			{
@@ -187,8 +187,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result11 = m_normalFlow;
-				return result11;
+				CRevProductDoubleParameterProperty result = m_normalFlow;
+				return result;
 			}
 			set
 			{
@@ -202,8 +202,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result12 = m_boostFlow;
-				return result12;
+				CRevProductDoubleParameterProperty result = m_boostFlow;
+				return result;
 			}
 			set
 			{
@@ -217,8 +217,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevMappedConnectorProperty result13 = m_flow2;
-				return result13;
+				CRevMappedConnectorProperty result = m_flow2;
+				return result;
 			}
 			set
 			{
@@ -232,8 +232,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevMappedConnectorProperty result14 = m_hotFlow;
-				return result14;
+				CRevMappedConnectorProperty result = m_hotFlow;
+				return result;
 			}
 			set
 			{
@@ -247,8 +247,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevMappedConnectorProperty result15 = m_coldFlow;
-				return result15;
+				CRevMappedConnectorProperty result = m_coldFlow;
+				return result;
 			}
 			set
 			{
@@ -262,8 +262,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevMappedConnectorProperty result16 = m_mappedPressureDrop;
-				return result16;
+				CRevMappedConnectorProperty result = m_mappedPressureDrop;
+				return result;
 			}
 			set
 			{
@@ -277,8 +277,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result17 = m_power;
-				return result17;
+				CRevProductDoubleParameterProperty result = m_power;
+				return result;
 			}
 			set
 			{
@@ -292,8 +292,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result18 = m_pressureDrop;
-				return result18;
+				CRevProductDoubleParameterProperty result = m_pressureDrop;
+				return result;
 			}
 			set
 			{
@@ -307,8 +307,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result19 = m_givenPressureDrop;
-				return result19;
+				CRevProductDoubleParameterProperty result = m_givenPressureDrop;
+				return result;
 			}
 			set
 			{
@@ -322,8 +322,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result20 = m_heatingCapacity;
-				return result20;
+				CRevProductDoubleParameterProperty result = m_heatingCapacity;
+				return result;
 			}
 			set
 			{
@@ -337,8 +337,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result21 = m_roomTemp;
-				return result21;
+				CRevProductDoubleParameterProperty result = m_roomTemp;
+				return result;
 			}
 			set
 			{
@@ -352,8 +352,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result22 = m_dTempByDevice;
-				return result22;
+				CRevProductDoubleParameterProperty result = m_dTempByDevice;
+				return result;
 			}
 			set
 			{
@@ -367,8 +367,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result23 = m_requiredPressure;
-				return result23;
+				CRevProductDoubleParameterProperty result = m_requiredPressure;
+				return result;
 			}
 			set
 			{
@@ -382,8 +382,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result24 = m_givenPower;
-				return result24;
+				CRevProductDoubleParameterProperty result = m_givenPower;
+				return result;
 			}
 			set
 			{
@@ -397,8 +397,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result25 = m_givenFlow;
-				return result25;
+				CRevProductDoubleParameterProperty result = m_givenFlow;
+				return result;
 			}
 			set
 			{
@@ -412,8 +412,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductBooleanParameterProperty result26 = m_useHigherHeatingValue;
-				return result26;
+				CRevProductBooleanParameterProperty result = m_useHigherHeatingValue;
+				return result;
 			}
 			set
 			{
@@ -427,8 +427,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result27 = m_shuntFlow;
-				return result27;
+				CRevProductDoubleParameterProperty result = m_shuntFlow;
+				return result;
 			}
 			set
 			{
@@ -442,8 +442,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result28 = m_shuntPressureDrop;
-				return result28;
+				CRevProductDoubleParameterProperty result = m_shuntPressureDrop;
+				return result;
 			}
 			set
 			{
@@ -457,8 +457,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductBooleanParameterProperty result29 = m_calculateDiffPressure;
-				return result29;
+				CRevProductBooleanParameterProperty result = m_calculateDiffPressure;
+				return result;
 			}
 			set
 			{
@@ -472,8 +472,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductBooleanParameterProperty result30 = m_diffPressureIncludeMeasurer;
-				return result30;
+				CRevProductBooleanParameterProperty result = m_diffPressureIncludeMeasurer;
+				return result;
 			}
 			set
 			{
@@ -487,8 +487,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductParameterProperty<int> result31 = m_appliance;
-				return result31;
+				CRevProductParameterProperty<int> result = m_appliance;
+				return result;
 			}
 			set
 			{
@@ -502,8 +502,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result32 = m_coefficient;
-				return result32;
+				CRevProductDoubleParameterProperty result = m_coefficient;
+				return result;
 			}
 			set
 			{
@@ -517,8 +517,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result33 = m_loadingUnit;
-				return result33;
+				CRevProductDoubleParameterProperty result = m_loadingUnit;
+				return result;
 			}
 			set
 			{
@@ -532,8 +532,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result34 = m_minFlow;
-				return result34;
+				CRevProductDoubleParameterProperty result = m_minFlow;
+				return result;
 			}
 			set
 			{
@@ -547,8 +547,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductBooleanParameterProperty result35 = m_continuousFlow;
-				return result35;
+				CRevProductBooleanParameterProperty result = m_continuousFlow;
+				return result;
 			}
 			set
 			{
@@ -562,8 +562,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductDoubleParameterProperty result36 = m_dischargeUnit;
-				return result36;
+				CRevProductDoubleParameterProperty result = m_dischargeUnit;
+				return result;
 			}
 			set
 			{
@@ -577,8 +577,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				CRevProductParameterProperty<int> result37 = m_sewerApplianceType;
-				return result37;
+				CRevProductParameterProperty<int> result = m_sewerApplianceType;
+				return result;
 			}
 			set
 			{
@@ -593,8 +593,8 @@ namespace Welvidor.BelviLix
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result38 = m_isPaired;
-				return result38;
+				bool result = m_isPaired;
+				return result;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -610,8 +610,8 @@ namespace Welvidor.BelviLix
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result39 = m_isCooling;
-				return result39;
+				bool result = m_isCooling;
+				return result;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -660,21 +660,21 @@ namespace Welvidor.BelviLix
 					return false;
 				}
 
-				bool result45;
+				bool result;
 				if (!isPaired)
 				{
-					result45 = true;
+					result = true;
 				}
 				else if ((int)systemPair.systemTypeQpd != (int)21)
 				{
-					result45 = (int)systemPair.systemTypeQpd == (int)22;
+					result = (int)systemPair.systemTypeQpd == (int)22;
 				}
 				else
 				{
 					System.GC.KeepAlive(this);
-					result45 = true;
+					result = true;
 				}
-				return result45;
+				return result;
 			}
 		}
 
@@ -687,16 +687,16 @@ namespace Welvidor.BelviLix
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result46;
+				bool result;
 				if ((int)system.systemTypeQpd != (int)21)
 				{
-					result46 = false;
+					result = false;
 				}
 				else
 				{
-					result46 = isPaired != true;
+					result = isPaired != true;
 				}
-				return result46;
+				return result;
 			}
 		}
 
@@ -715,7 +715,7 @@ namespace Welvidor.BelviLix
 					return false;
 				}
 
-				bool result47 = false;
+				bool result = false;
 				if (
 					(int)system.systemTypeQpd == (int)11 ||
 					(int)system.systemTypeQpd == (int)12
@@ -730,7 +730,7 @@ namespace Welvidor.BelviLix
 				{
 					if (!isPaired)
 					{
-						result47 = true;
+						result = true;
 					}
 					else if ((int)systemPair.systemTypeQpd == (int)11 ||
 						(int)systemPair.systemTypeQpd == (int)12 ||
@@ -743,10 +743,10 @@ namespace Welvidor.BelviLix
 						|| (int)systemPair.systemTypeQpd == (int)22)
 					{
 						System.GC.KeepAlive(this);
-						result47 = true;
+						result = true;
 					}
 				}
-				return result47;
+				return result;
 			}
 		}
 
@@ -758,20 +758,20 @@ namespace Welvidor.BelviLix
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				int num;
+				int isSupply;
 				if ((int)system.systemTypeQpd != (int)11 &&
 					(int)system.systemTypeQpd != (int)13 &&
 					(int)system.systemTypeQpd != (int)14)
 				{
-					num = (((int)system.systemTypeQpd == (int)22) ? 1 : 0);
+					isSupply = (((int)system.systemTypeQpd == (int)22) ? 1 : 0);
 				}
 				else
 				{
-					num = 1;
+					isSupply = 1;
 				}
-				bool result49 = num != 0;
+				bool result = isSupply != 0;
 				System.GC.KeepAlive(this);
-				return result49;
+				return result;
 			}
 		}
 
@@ -782,8 +782,8 @@ namespace Welvidor.BelviLix
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result50 = m_isFireHydrant;
-				return result50;
+				bool result = m_isFireHydrant;
+				return result;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -799,8 +799,8 @@ namespace Welvidor.BelviLix
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result51 = m_isPrimaryCircuit;
-				return result51;
+				bool result = m_isPrimaryCircuit;
+				return result;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -816,8 +816,8 @@ namespace Welvidor.BelviLix
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result52 = m_isSecondaryCircuit;
-				return result52;
+				bool result = m_isSecondaryCircuit;
+				return result;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -832,8 +832,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				string result53 = m_groupName;
-				return result53;
+				string result = m_groupName;
+				return result;
 			}
 			set
 			{
@@ -851,8 +851,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				Document result54 = m_doc;
-				return result54;
+				Document result = m_doc;
+				return result;
 			}
 		}
 
@@ -865,8 +865,8 @@ namespace Welvidor.BelviLix
 		{
 			get
 			{
-				List<CRevProductPropertyBase> result55 = m_parameterProperties;
-				return result55;
+				List<CRevProductPropertyBase> result = m_parameterProperties;
+				return result;
 			}
 			set
 			{
@@ -882,35 +882,35 @@ namespace Welvidor.BelviLix
 		[return: MarshalAs(UnmanagedType.U1)]
 		public virtual bool applyToElement(Element element)
 		{
-			bool result56 = true;
+			bool result = true;
 			// A low starting value, so that any real flow set below replaces it when the maximum
 			// is taken.
-			double num = -9000000.0;
+			double maxFlow = -9000000.0;
 			CRevConnector cRevConnector = null;
-			List<CSharedParamId> list = null;
-			CRevConnector cRevConnector2 = null;
-			CRevConnector cRevConnector3 = null;
-			double num2 = default(double);
+			List<CSharedParamId> vavParamIds = null;
+			CRevConnector pressureDropConnector = null;
+			CRevConnector pairConnector = null;
+			double connectorFlow = default(double);
 			CRevDocument cRevDocument = null;
-			List<int> list2 = null;
+			List<int> connectorIds = null;
 			List<int>.Enumerator enumerator = default(List<int>.Enumerator);
 			CRevElement cRevElement = new CRevElement(element);
 			// Supplies the domestic water standard that decides whether the hot and cold flows
 			// apply.
 			cRevDocument = CRevDocument.get(element.Document);
-			list2 = new List<int>();
+			connectorIds = new List<int>();
 			// The main connector comes first, then the combined ones. The same values are applied
 			// to each in that order.
-			list2.Add(connectorId);
-			list2.AddRange(combinedConnections);
-			enumerator = list2.GetEnumerator();
-			int current;
+			connectorIds.Add(connectorId);
+			connectorIds.AddRange(combinedConnections);
+			enumerator = connectorIds.GetEnumerator();
+			int currentConnectorId;
 			while (enumerator.MoveNext())
 			{
-				current = enumerator.Current;
+				currentConnectorId = enumerator.Current;
 				// Ids that do not match a connector on the element are skipped for the connector
 				// writes only.
-				cRevConnector = cRevElement.endConnectors.connectorById(current);
+				cRevConnector = cRevElement.endConnectors.connectorById(currentConnectorId);
 				if ((bool)cRevConnector)
 				{
 					// The hot and cold water flows are used only under domestic water standard 15.
@@ -930,10 +930,10 @@ namespace Welvidor.BelviLix
 					else if (flow != null || minimumFlow != null ||
 						normalFlow != null || boostFlow != null)
 					{
-						num2 = 0.0;
+						connectorFlow = 0.0;
 						if (flow != null)
 						{
-							num2 = flow.revitUnitValue;
+							connectorFlow = flow.revitUnitValue;
 						}
 						if (isVavDevice != null)
 						{
@@ -941,29 +941,29 @@ namespace Welvidor.BelviLix
 							// a boost flow. Otherwise the largest of the minimum, normal and boost
 							// flows that are set is used. For example, min 50, normal 120 and
 							// boost 200 give 200.
-							bool num3 = isVavDevice.value != 0 || boostFlow == null;
-							if (!num3)
+							bool useMaximumFlow = isVavDevice.value != 0 || boostFlow == null;
+							if (!useMaximumFlow)
 							{
-								num2 = boostFlow.revitUnitValue;
+								connectorFlow = boostFlow.revitUnitValue;
 							}
 							else
 							{
 								// The maximum is reset for each connector, so one connector's
 								// maximum does not carry over to the next.
-								num = -9000000.0;
-								if (minimumFlow != null && minimumFlow.revitUnitValue > num)
+								maxFlow = -9000000.0;
+								if (minimumFlow != null && minimumFlow.revitUnitValue > maxFlow)
 								{
-									num = minimumFlow.revitUnitValue;
+									maxFlow = minimumFlow.revitUnitValue;
 								}
-								if (normalFlow != null && normalFlow.revitUnitValue > num)
+								if (normalFlow != null && normalFlow.revitUnitValue > maxFlow)
 								{
-									num = normalFlow.revitUnitValue;
+									maxFlow = normalFlow.revitUnitValue;
 								}
-								if (boostFlow != null && boostFlow.revitUnitValue > num)
+								if (boostFlow != null && boostFlow.revitUnitValue > maxFlow)
 								{
-									num = boostFlow.revitUnitValue;
+									maxFlow = boostFlow.revitUnitValue;
 								}
-								num2 = num;
+								connectorFlow = maxFlow;
 							}
 						}
 
@@ -975,19 +975,19 @@ namespace Welvidor.BelviLix
 							if (isVentilation && cRevElement.isBelvilixProduct() &&
 								cRevElement.Parameters.paramExists(CSharedParamId.m_ParamIsblockFlow))
 							{
-								cRevElement.Parameters.setValue(CSharedParamId.m_ParamIsblockFlow, num2);
+								cRevElement.Parameters.setValue(CSharedParamId.m_ParamIsblockFlow, connectorFlow);
 							}
 							else
 							{
 								// Splits the flow evenly over the main connector and every
 								// combined connector. For example, 300 with two combined
 								// connectors gives 300 / (2 + 1) = 100 on each.
-								cRevConnector.setFlow(num2 / ((double)combinedConnections.Count + 1.0));
+								cRevConnector.setFlow(connectorFlow / ((double)combinedConnections.Count + 1.0));
 							}
 						}
 						else
 						{
-							cRevConnector.setFlow(num2);
+							cRevConnector.setFlow(connectorFlow);
 						}
 					}
 
@@ -1000,13 +1000,13 @@ namespace Welvidor.BelviLix
 							// assume all four exist once this step has run.
 							if (!cRevElement.Parameters.paramExists(CSharedParamId.m_ParamIsVavDevice))
 							{
-								list = new List<CSharedParamId>();
-								list.Add(CSharedParamId.m_ParamIsVavDevice);
-								list.Add(CSharedParamId.m_ParamVavDeviceMinFlow);
-								list.Add(CSharedParamId.m_ParamVavDeviceNormFlow);
-								list.Add(CSharedParamId.m_ParamVavDeviceMaxFlow);
-								result56 &=
-									CRevUtil.addSharedParametersToFamily(cRevElement, cRevDocument, list);
+								vavParamIds = new List<CSharedParamId>();
+								vavParamIds.Add(CSharedParamId.m_ParamIsVavDevice);
+								vavParamIds.Add(CSharedParamId.m_ParamVavDeviceMinFlow);
+								vavParamIds.Add(CSharedParamId.m_ParamVavDeviceNormFlow);
+								vavParamIds.Add(CSharedParamId.m_ParamVavDeviceMaxFlow);
+								result &=
+									CRevUtil.addSharedParametersToFamily(cRevElement, cRevDocument, vavParamIds);
 							}
 
 							cRevElement.Parameters.setValue(CSharedParamId.m_ParamIsVavDevice,
@@ -1017,20 +1017,20 @@ namespace Welvidor.BelviLix
 						{
 							// The minimum and normal flows are written as zero when the device is
 							// not VAV. The boost flow is always written as given.
-							double value = ((isVavDevice != null && isVavDevice.value != 0)
+							double minimumFlowValue = ((isVavDevice != null && isVavDevice.value != 0)
 								? minimumFlow.revitUnitValue
 								: 0.0);
 							cRevElement.Parameters.setValue(CSharedParamId.m_ParamVavDeviceMinFlow,
-								value);
+								minimumFlowValue);
 						}
 
 						if (normalFlow != null)
 						{
-							double value2 = ((isVavDevice != null && isVavDevice.value != 0)
+							double normalFlowValue = ((isVavDevice != null && isVavDevice.value != 0)
 								? normalFlow.revitUnitValue
 								: 0.0);
 							cRevElement.Parameters.setValue(CSharedParamId.m_ParamVavDeviceNormFlow,
-								value2);
+								normalFlowValue);
 						}
 
 						if (boostFlow != null)
@@ -1046,7 +1046,7 @@ namespace Welvidor.BelviLix
 					if (system != null && cRevConnector.connector.IsConnected == false &&
 					    !system.ignoreSystemSet)
 					{
-						result56 &= system.applyToElement(cRevConnector, element);
+						result &= system.applyToElement(cRevConnector, element);
 					}
 				}
 
@@ -1055,11 +1055,11 @@ namespace Welvidor.BelviLix
 				// the element.
 				if (mappedPressureDrop != null)
 				{
-					cRevConnector2 =
+					pressureDropConnector =
 						cRevElement.endConnectors.connectorById(mappedPressureDrop.connectorId);
-					if ((bool)cRevConnector2)
+					if ((bool)pressureDropConnector)
 					{
-						cRevConnector2.setPressureDrop(mappedPressureDrop.revitUnitValue);
+						pressureDropConnector.setPressureDrop(mappedPressureDrop.revitUnitValue);
 					}
 				}
 
@@ -1067,123 +1067,123 @@ namespace Welvidor.BelviLix
 				// otherwise flow2. The paired-only parameters are written only in this branch.
 				if (isPaired)
 				{
-					cRevConnector3 = cRevElement.endConnectors.connectorById(connectorIdPair);
-					if ((bool)cRevConnector3)
+					pairConnector = cRevElement.endConnectors.connectorById(connectorIdPair);
+					if ((bool)pairConnector)
 					{
-						result56 &= systemPair.applyToElement(cRevConnector3, element);
-						if (coldFlow != null && cRevConnector3.systemClassification() == (int)MEPSystemClassification.DomesticColdWater &&
+						result &= systemPair.applyToElement(pairConnector, element);
+						if (coldFlow != null && pairConnector.systemClassification() == (int)MEPSystemClassification.DomesticColdWater &&
 						    (int)cRevDocument.domesticWaterStandard == (int)15)
 						{
-							cRevConnector3.setFlow(coldFlow.revitUnitValue);
+							pairConnector.setFlow(coldFlow.revitUnitValue);
 						}
 						else if (flow2 != null)
 						{
-							cRevConnector3.setFlow(flow2.revitUnitValue);
+							pairConnector.setFlow(flow2.revitUnitValue);
 						}
 					}
 
 					if (power != null)
 					{
-						result56 &= power.applyToElement(element);
+						result &= power.applyToElement(element);
 					}
 
 					if (pressureDrop != null)
 					{
-						result56 &= pressureDrop.applyToElement(element);
+						result &= pressureDrop.applyToElement(element);
 					}
 
 					if (givenPressureDrop != null)
 					{
-						result56 &= givenPressureDrop.applyToElement(element);
+						result &= givenPressureDrop.applyToElement(element);
 					}
 
 					if (heatingCapacity != null)
 					{
-						result56 &= heatingCapacity.applyToElement(element);
+						result &= heatingCapacity.applyToElement(element);
 					}
 
 					if (roomTemp != null)
 					{
-						result56 &= roomTemp.applyToElement(element);
+						result &= roomTemp.applyToElement(element);
 					}
 
 					// The temperature difference is skipped when it is marked as optional to
 					// ignore.
 					if (dTempByDevice != null && !dTempByDevice.ignoreOptional)
 					{
-						result56 &= dTempByDevice.applyToElement(element);
+						result &= dTempByDevice.applyToElement(element);
 					}
 
 					if (shuntPressureDrop != null)
 					{
-						result56 &= shuntPressureDrop.applyToElement(element);
+						result &= shuntPressureDrop.applyToElement(element);
 					}
 
 					if (shuntFlow != null)
 					{
-						result56 &= shuntFlow.applyToElement(element);
+						result &= shuntFlow.applyToElement(element);
 					}
 				}
 
 				if (appliance != null)
 				{
-					result56 &= appliance.applyToElement(element);
+					result &= appliance.applyToElement(element);
 				}
 
 				if (minFlow != null)
 				{
-					result56 &= minFlow.applyToElement(element);
+					result &= minFlow.applyToElement(element);
 				}
 
 				if (loadingUnit != null)
 				{
-					result56 &= loadingUnit.applyToElement(element);
+					result &= loadingUnit.applyToElement(element);
 				}
 
 				if (coefficient != null)
 				{
-					result56 &= coefficient.applyToElement(element);
+					result &= coefficient.applyToElement(element);
 				}
 
 				if (dischargeUnit != null)
 				{
-					result56 &= dischargeUnit.applyToElement(element);
+					result &= dischargeUnit.applyToElement(element);
 				}
 
 				if (sewerApplianceType != null)
 				{
-					result56 &= sewerApplianceType.applyToElement(element);
+					result &= sewerApplianceType.applyToElement(element);
 				}
 
 				if (continuousFlow != null)
 				{
 					// The boolean property is written through the int parameter path.
-					result56 &= ((CRevProductParameterProperty<int>) continuousFlow).applyToElement(element);
+					result &= ((CRevProductParameterProperty<int>) continuousFlow).applyToElement(element);
 				}
 
 				if (requiredPressure != null)
 				{
-					result56 &= requiredPressure.applyToElement(element);
+					result &= requiredPressure.applyToElement(element);
 				}
 
 				if (givenPower != null)
 				{
-					result56 &= givenPower.applyToElement(element);
+					result &= givenPower.applyToElement(element);
 				}
 
 				if (givenFlow != null)
 				{
-					result56 &= givenFlow.applyToElement(element);
+					result &= givenFlow.applyToElement(element);
 				}
 
 				if (useHigherHeatingValue != null)
 				{
-					result56 &= ((CRevProductParameterProperty<int>) useHigherHeatingValue).applyToElement(element);
+					result &= ((CRevProductParameterProperty<int>) useHigherHeatingValue).applyToElement(element);
 				}
 			}
 
 			System.GC.KeepAlive(this);
-			return result56;
+			return result;
 		}
 
 		/// <summary>
@@ -1198,8 +1198,8 @@ namespace Welvidor.BelviLix
 			groupName = groupName + " / " + connectorPair.description;
 			if (connectorPair.connector.Domain == Domain.DomainPiping)
 			{
-				int num = connectorPair.systemClassification();
-				titlePair = ((PipeSystemType)num).ToString();
+				int classification = connectorPair.systemClassification();
+				titlePair = ((PipeSystemType)classification).ToString();
 			}
 
 			connectorIdPair = connectorPair.connector.Id;
@@ -1223,20 +1223,20 @@ namespace Welvidor.BelviLix
 
 			CRevProductConnection cRevProductConnection = new CRevProductConnection();
 			cRevProductConnection.groupName = con.description;
-			int num = con.systemClassification();
+			int classification = con.systemClassification();
 			if (con.connector.Domain == Domain.DomainPiping)
 			{
-				cRevProductConnection.title = ((PipeSystemType)num).ToString();
+				cRevProductConnection.title = ((PipeSystemType)classification).ToString();
 				cRevProductConnection.m_isPiping = true;
 			}
 			else if (con.connector.Domain == Domain.DomainHvac)
 			{
-				cRevProductConnection.title = ((DuctSystemType)num).ToString() + " " +
+				cRevProductConnection.title = ((DuctSystemType)classification).ToString() + " " +
 				                              con.connector.AssignedFlowDirection;
 			}
 			else
 			{
-				cRevProductConnection.title = ((MEPSystemClassification)num).ToString();
+				cRevProductConnection.title = ((MEPSystemClassification)classification).ToString();
 			}
 
 			cRevProductConnection.m_doc = con.owner.Document;

@@ -90,11 +90,11 @@ namespace Welvidor.BelviLix
                 else
                 {
                     // The cast to int drops any fractional part of the coil value.
-                    int num = (int)Module1.bbqh(this.m_coil);
-                    int num2 = num;
-                    string text = base.symbolName + "_" + num2.ToString();
+                    int coilValue = (int)Module1.bbqh(this.m_coil);
+                    int coilSuffix = coilValue;
+                    string coilSymbolName = base.symbolName + "_" + coilSuffix.ToString();
                     GC.KeepAlive(this);
-                    result = text;
+                    result = coilSymbolName;
                 }
 
                 return result;
@@ -262,16 +262,16 @@ namespace Welvidor.BelviLix
         /// </summary>
         public CRevRadiator()
         {
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 classification.partClassId = partClassId.PID_RADIATOR;
                 this.attachedProductClass = 303;
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
@@ -284,43 +284,43 @@ namespace Welvidor.BelviLix
         /// </summary>
         public override List<CRevProductPropertyGroup> installationProperties(CRevDocument rdoc)
         {
-            List<CRevProductPropertyGroup> list = null;
-            CRevProductPropertyGroup cRevProductPropertyGroup = null;
-            CRevProductParameterProperty<int> cRevProductParameterProperty = null;
-            List<CRevInputSimpleListProperty> list2 = null;
-            CRevInputSimpleListProperty cRevInputSimpleListProperty = null;
-            CRevInputSimpleListProperty cRevInputSimpleListProperty2 = null;
-            cRevInputSimpleListProperty = null;
-            cRevInputSimpleListProperty2 = null;
-            list2 = null;
-            List<CRevProductPropertyGroup> list3 = null;
-            CRevProductPropertyGroup cRevProductPropertyGroup2 = null;
-            list = new List<CRevProductPropertyGroup>();
+            List<CRevProductPropertyGroup> groups = null;
+            CRevProductPropertyGroup annotationGroup = null;
+            CRevProductParameterProperty<int> fill2DProperty = null;
+            List<CRevInputSimpleListProperty> fillChoices = null;
+            CRevInputSimpleListProperty filledChoice = null;
+            CRevInputSimpleListProperty notFilledChoice = null;
+            filledChoice = null;
+            notFilledChoice = null;
+            fillChoices = null;
+            List<CRevProductPropertyGroup> baseGroups = null;
+            CRevProductPropertyGroup identityGroup = null;
+            groups = new List<CRevProductPropertyGroup>();
             if (this.isMC)
             {
-                cRevProductPropertyGroup = new CRevProductPropertyGroup(CRevProductPropertyGroupType.Annotation);
-                cRevProductParameterProperty = new CRevProductParameterProperty<int>(CRevString.localStr(63341, "Radiator 2D Presentation"), "RadiatorFilled2DSymbolType");
-                list2 = new List<CRevInputSimpleListProperty>();
+                annotationGroup = new CRevProductPropertyGroup(CRevProductPropertyGroupType.Annotation);
+                fill2DProperty = new CRevProductParameterProperty<int>(CRevString.localStr(63341, "Radiator 2D Presentation"), "RadiatorFilled2DSymbolType");
+                fillChoices = new List<CRevInputSimpleListProperty>();
                 // The values 1 and 2 must match those written by setInstanceParameters: 1 means
                 // not filled, 2 means filled. The default is 2 (filled).
-                cRevInputSimpleListProperty2 = new CRevInputSimpleListProperty(CRevString.localStr(63342, "Not Filled"), 1L);
-                list2.Add(cRevInputSimpleListProperty2);
-                cRevInputSimpleListProperty = new CRevInputSimpleListProperty(CRevString.localStr(63343, "Filled"), 2L);
-                list2.Add(cRevInputSimpleListProperty);
-                cRevProductParameterProperty.setDefaultValue(2);
-                cRevProductParameterProperty.inputValues = list2;
-                cRevProductPropertyGroup.add(cRevProductParameterProperty);
-                list.Add(cRevProductPropertyGroup);
+                notFilledChoice = new CRevInputSimpleListProperty(CRevString.localStr(63342, "Not Filled"), 1L);
+                fillChoices.Add(notFilledChoice);
+                filledChoice = new CRevInputSimpleListProperty(CRevString.localStr(63343, "Filled"), 2L);
+                fillChoices.Add(filledChoice);
+                fill2DProperty.setDefaultValue(2);
+                fill2DProperty.inputValues = fillChoices;
+                annotationGroup.add(fill2DProperty);
+                groups.Add(annotationGroup);
             }
 
-            cRevProductPropertyGroup2 = new CRevProductPropertyGroup(CRevProductPropertyGroupType.Identity);
-            base.initInstallationCodeProperty(rdoc, ref cRevProductPropertyGroup2, partClassId.PID_VALVE_CONTROL, groupFlag.GROUP_PRODUCT_INFORMATION);
-            base.initStatusCodeProperty(rdoc, ref cRevProductPropertyGroup2);
-            list.Add(cRevProductPropertyGroup2);
-            list3 = base.installationProperties(rdoc);
-            list.AddRange(list3);
+            identityGroup = new CRevProductPropertyGroup(CRevProductPropertyGroupType.Identity);
+            base.initInstallationCodeProperty(rdoc, ref identityGroup, partClassId.PID_VALVE_CONTROL, groupFlag.GROUP_PRODUCT_INFORMATION);
+            base.initStatusCodeProperty(rdoc, ref identityGroup);
+            groups.Add(identityGroup);
+            baseGroups = base.installationProperties(rdoc);
+            groups.AddRange(baseGroups);
             GC.KeepAlive(this);
-            return list;
+            return groups;
         }
 
         /// <summary>
@@ -422,14 +422,14 @@ namespace Welvidor.BelviLix
         /// </summary>
         public unsafe override bool fetchMrvData(CMrvProject* activePrj, CRevProductElement prElem)
         {
-            double num = default(double);
+            double height = default(double);
             if ((bool)prElem && prElem.famInstance != null && prElem.famInstance.Symbol != null)
             {
                 string familyName = prElem.famInstance.Symbol.FamilyName;
-                double num2 = 0.0;
-                if (prElem.TypeParameters.tryGetValue("Height", ref num, UnitTypeId.Millimeters) && prElem.TypeParameters.tryGetValue("Length", ref num2, UnitTypeId.Millimeters))
+                double length = 0.0;
+                if (prElem.TypeParameters.tryGetValue("Height", ref height, UnitTypeId.Millimeters) && prElem.TypeParameters.tryGetValue("Length", ref length, UnitTypeId.Millimeters))
                 {
-                    DimensionData dimensionData = new DimensionData(num2, num);
+                    DimensionData dimensionData = new DimensionData(length, height);
                     bool result = this.fetchMrvData(activePrj, (partClassId)prElem.PartTypeQpd, prElem.productFamilyId, prElem.productId, familyName, dimensionData);
                     GC.KeepAlive(this);
                     return result;
@@ -461,9 +461,9 @@ namespace Welvidor.BelviLix
             }
 
             Family family = ElementIter.Family(doc, this.category, this.familyName);
-            Tuple<bool, bool> result2 = Tuple.Create<bool, bool>(family != null, false);
+            Tuple<bool, bool> familyResult = Tuple.Create<bool, bool>(family != null, false);
             GC.KeepAlive(this);
-            return result2;
+            return familyResult;
         }
 
         /// <summary>

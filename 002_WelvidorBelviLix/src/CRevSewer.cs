@@ -22,7 +22,7 @@ namespace Welvidor.BelviLix
 
     public unsafe CRevSewer()
     {
-      bool flag = false;
+      bool constructed = false;
       try
       {
         this.m_sanitarySystem = null;
@@ -30,11 +30,11 @@ namespace Welvidor.BelviLix
         this.m_dischargeUnit_ls = 0.0;
         this.m_applianceTypeId = 0;
         this.m_continuousFlow = false;
-        flag = true;
+        constructed = true;
       }
       finally
       {
-        if (!flag)
+        if (!constructed)
           base.Dispose(true);
       }
     }
@@ -142,42 +142,42 @@ namespace Welvidor.BelviLix
 
     public override void fetchCalculationData(CRevProductElement productElement)
     {
-      double num1 = 0.0;
-      CRevConnectorSet crevConnectorSet2 = (CRevConnectorSet) null;
+      double sewerFlow = 0.0;
+      CRevConnectorSet outletConnectors = (CRevConnectorSet) null;
       base.fetchCalculationData(productElement);
-      double num2 = 0.0;
+      double outletFlow = 0.0;
       // Sewer flow comes first from the flow of the first outgoing connector of system
       // classification 16. The "Flow_Sewer" parameter is used only when that flow is exactly 0,
       // and a missing parameter gives 0.
       CRevConnectorSet connectorSet = productElement.endConnectors.connectorsBySystemClassification(16);
       if (connectorSet != null)
       {
-        crevConnectorSet2 = connectorSet.connectorsByFlowDirection(FlowDirectionType.Out);
-        if (crevConnectorSet2 != null && crevConnectorSet2.size > 0)
-          num2 = UnitUtils.ConvertFromInternalUnits(crevConnectorSet2[0].Flow, UnitTypeId.LitersPerSecond);
+        outletConnectors = connectorSet.connectorsByFlowDirection(FlowDirectionType.Out);
+        if (outletConnectors != null && outletConnectors.size > 0)
+          outletFlow = UnitUtils.ConvertFromInternalUnits(outletConnectors[0].Flow, UnitTypeId.LitersPerSecond);
       }
-      if (num2 == 0.0)
+      if (outletFlow == 0.0)
       {
-        if (!productElement.Parameters.tryGetValue2("Flow_Sewer", ref num1, UnitTypeId.LitersPerSecond))
-          num1 = 0.0;
+        if (!productElement.Parameters.tryGetValue2("Flow_Sewer", ref sewerFlow, UnitTypeId.LitersPerSecond))
+          sewerFlow = 0.0;
       }
       else
-        num1 = num2;
-      this.sewerflow_ls = num1;
-      double ta1 = 0.0;
-      if (!productElement.Parameters.tryGetValue2<double>(PredefParamId.RV_SPECIAL_LOAD_UNIT_PARAM_ID, ref ta1))
-        ta1 = 0.0;
-      this.dischargeUnit_ls = ta1;
-      int ta2 = 0;
-      if (!productElement.Parameters.tryGetValue2<int>(PredefParamId.RVT_RBS_FIXTURE_APPLIANCE_TYPE_ENUM, ref ta2))
-        ta2 = 0;
-      this.applianceTypeId = ta2;
-      int ta3 = 0;
+        sewerFlow = outletFlow;
+      this.sewerflow_ls = sewerFlow;
+      double dischargeUnit = 0.0;
+      if (!productElement.Parameters.tryGetValue2<double>(PredefParamId.RV_SPECIAL_LOAD_UNIT_PARAM_ID, ref dischargeUnit))
+        dischargeUnit = 0.0;
+      this.dischargeUnit_ls = dischargeUnit;
+      int applianceType = 0;
+      if (!productElement.Parameters.tryGetValue2<int>(PredefParamId.RVT_RBS_FIXTURE_APPLIANCE_TYPE_ENUM, ref applianceType))
+        applianceType = 0;
+      this.applianceTypeId = applianceType;
+      int continuousDischarge = 0;
       // Any value above 0 counts as continuous discharge; 0 and a missing parameter both count as
       // not continuous.
-      if (!productElement.Parameters.tryGetValue2<int>(PredefParamId.RVT_RBS_FIXRURE_CONTINUOUS_DISCHARGE_PARAM_ID, ref ta3))
-        ta3 = 0;
-      this.isContinuousFlow = ta3 > 0;
+      if (!productElement.Parameters.tryGetValue2<int>(PredefParamId.RVT_RBS_FIXRURE_CONTINUOUS_DISCHARGE_PARAM_ID, ref continuousDischarge))
+        continuousDischarge = 0;
+      this.isContinuousFlow = continuousDischarge > 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]

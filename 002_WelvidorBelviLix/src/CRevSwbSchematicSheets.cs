@@ -36,14 +36,14 @@ namespace Welvidor.BelviLix
     {
       [return: MarshalAs(UnmanagedType.U1)] get
       {
-        bool flag;
+        bool anySheets;
         if (this.m_allPanelSheets != null && this.m_allPanelSheets.Count != 0)
-          flag = true;
+          anySheets = true;
         else
-          flag = false;
-        bool flag1 = flag;
+          anySheets = false;
+        bool result = anySheets;
         GC.KeepAlive((object) this);
-        return flag1;
+        return result;
       }
     }
 
@@ -107,7 +107,7 @@ namespace Welvidor.BelviLix
         sheetTemplatesIncludingDataBlocks = new List<SimpleItemVM>();
       List<SimpleItemVM> simpleItemVmList = new List<SimpleItemVM>();
       IEnumerable<ElementId> allSheetIds = CRevSwbSchematicSheets.get_allSheetIds(doc);
-      IEnumerable<Autodesk.Revit.DB.Element> elements1 = (IEnumerable<Autodesk.Revit.DB.Element>) null;
+      IEnumerable<Autodesk.Revit.DB.Element> sheetAnnotations = (IEnumerable<Autodesk.Revit.DB.Element>) null;
       // Each template sheet lands in exactly one list: feeder block first, then data blocks,
       // otherwise the returned list of plain templates.
       foreach (ElementId id in allSheetIds)
@@ -115,25 +115,25 @@ namespace Welvidor.BelviLix
         Autodesk.Revit.DB.Element element = doc.GetElement(id);
         if (CRevSwbSchematicSheets.isTemplateSheet(element, panelList))
         {
-          elements1 = CRevSwbSchematicSheets.get_allSymbolsManager(doc).InstancesByCategoryAndViewId(BuiltInCategory.OST_GenericAnnotation, id);
-          bool flag1 = false;
-          bool flag2 = false;
-          foreach (Autodesk.Revit.DB.Element element1 in elements1)
+          sheetAnnotations = CRevSwbSchematicSheets.get_allSymbolsManager(doc).InstancesByCategoryAndViewId(BuiltInCategory.OST_GenericAnnotation, id);
+          bool hasFeederRow = false;
+          bool hasDataRow = false;
+          foreach (Autodesk.Revit.DB.Element annotation in sheetAnnotations)
           {
-            CRevSwbSchematicRowType revSwbSchematicRowType = CRevSwbSchematicSheets.rowType(element1);
+            CRevSwbSchematicRowType revSwbSchematicRowType = CRevSwbSchematicSheets.rowType(annotation);
             if (revSwbSchematicRowType == CRevSwbSchematicRowType.FeederRow)
             {
-              flag1 = true;
+              hasFeederRow = true;
               // A feeder row decides the sheet's list, so the rest of its annotations need not be
               // checked.
               break;
             }
-            if (revSwbSchematicRowType != CRevSwbSchematicRowType.None && !flag2)
-              flag2 = true;
+            if (revSwbSchematicRowType != CRevSwbSchematicRowType.None && !hasDataRow)
+              hasDataRow = true;
           }
-          if (flag1)
+          if (hasFeederRow)
             sheetTemplatesIncludingFeederBlock.Add(new SimpleItemVM(CRevSwbSchematicSheets.getSheetFamilyTreeName(element), ElemId.GetValue(id)));
-          else if (flag2)
+          else if (hasDataRow)
             sheetTemplatesIncludingDataBlocks.Add(new SimpleItemVM(CRevSwbSchematicSheets.getSheetFamilyTreeName(element), ElemId.GetValue(id)));
           else
             simpleItemVmList.Add(new SimpleItemVM(CRevSwbSchematicSheets.getSheetFamilyTreeName(element), ElemId.GetValue(id)));
@@ -210,7 +210,7 @@ namespace Welvidor.BelviLix
     public static bool isVerticalSchema(List<FamilyInstance> sheetRowSet)
     {
       XYZ vector = (XYZ) null;
-      bool flag = true;
+      bool isVertical = true;
       // With fewer than two rows there is nothing to measure, so the schema counts as vertical.
       // Only the first two rows are compared, and both must have a point location.
       if (sheetRowSet != null && sheetRowSet.Count > 1)
@@ -218,15 +218,15 @@ namespace Welvidor.BelviLix
         vector = (sheetRowSet[1].Location as LocationPoint).Point - (sheetRowSet[0].Location as LocationPoint).Point;
         // A tie between |X| and |Y| also counts as vertical.
         if (Math.Abs(vector.X) > Math.Abs(vector.Y))
-          flag = false;
+          isVertical = false;
       }
-      return flag;
+      return isVertical;
     }
 
     public static void sortLineEndPointsBySchemaDirection([MarshalAs(UnmanagedType.U1)] bool isVerticalSchema, DetailCurve detCurve, ref XYZ point1, ref XYZ point2)
     {
-      XYZ xyz1 = (XYZ) null;
-      XYZ xyz2 = (XYZ) null;
+      XYZ lowerPoint = (XYZ) null;
+      XYZ rightPoint = (XYZ) null;
       if (detCurve == null)
       {
         point1 = (XYZ) null;
@@ -242,17 +242,17 @@ namespace Welvidor.BelviLix
         {
           if (point1.Y >= point2.Y)
             return;
-          xyz1 = point1;
+          lowerPoint = point1;
           point1 = point2;
-          point2 = xyz1;
+          point2 = lowerPoint;
         }
         else
         {
           if (point1.X <= point2.X)
             return;
-          xyz2 = point1;
+          rightPoint = point1;
           point1 = point2;
-          point2 = xyz2;
+          point2 = rightPoint;
         }
       }
     }

@@ -137,16 +137,16 @@ namespace Welvidor.BelviLix.CablePacketRoute
             }
             else
             {
-                int num;
+                int notEqual;
                 if (!o1.Equals(o2))
                 {
-                    num = 1;
+                    notEqual = 1;
                 }
                 else
                 {
-                    num = 0;
+                    notEqual = 0;
                 }
-                result = num != 0;
+                result = notEqual != 0;
             }
             return result;
         }
@@ -209,10 +209,10 @@ namespace Welvidor.BelviLix.CablePacketRoute
         public override int GetHashCode()
         {
             int result = default(int);
-            long num = ownerId;
+            long ownerIdValue = ownerId;
             // Uses the same three fields as Equals, so equal ids always hash equally. Overflow in
             // the sum wraps around in unchecked arithmetic.
-            result = document.GetHashCode() + num.GetHashCode() + connectorId * 4096;
+            result = document.GetHashCode() + ownerIdValue.GetHashCode() + connectorId * 4096;
             return result;
         }
 
@@ -222,9 +222,9 @@ namespace Welvidor.BelviLix.CablePacketRoute
         /// </summary>
         public static bool areSame(CRevConnector conn1, CRevConnector conn2)
         {
-            CRevConnectorId cRevConnectorId = null;
-            CRevConnectorId cRevConnectorId2 = null;
-            cRevConnectorId = null;
+            CRevConnectorId secondId = null;
+            CRevConnectorId firstId = null;
+            secondId = null;
             if (conn1 == null)
             {
                 throw new ArgumentException("conn1 is null");
@@ -233,9 +233,9 @@ namespace Welvidor.BelviLix.CablePacketRoute
             {
                 throw new ArgumentException("conn2 is null");
             }
-            cRevConnectorId2 = new CRevConnectorId(conn1);
-            cRevConnectorId = new CRevConnectorId(conn2);
-            bool result = cRevConnectorId2 == cRevConnectorId;
+            firstId = new CRevConnectorId(conn1);
+            secondId = new CRevConnectorId(conn2);
+            bool result = firstId == secondId;
             return result;
         }
 
@@ -513,18 +513,18 @@ namespace Welvidor.BelviLix.CablePacketRoute
             bool result;
             if (m_checkCancel != null)
             {
-                int num;
+                int notCancelled;
                 if (!m_checkCancel.isCancelled())
                 {
-                    num = 1;
+                    notCancelled = 1;
                 }
                 else
                 {
-                    num = 0;
+                    notCancelled = 0;
                 }
-                bool flag = num != 0;
+                bool continueSearch = notCancelled != 0;
                 GC.KeepAlive(this);
-                result = flag;
+                result = continueSearch;
             }
             else
             {
@@ -541,9 +541,9 @@ namespace Welvidor.BelviLix.CablePacketRoute
         protected BoundingBox getCheckBox_mm(RConnectorEx conn)
         {
             DimensionData dimensionData = null;
-            double num;
-            double num2;
-            double num3;
+            double edgeMargin;
+            double boxHeight;
+            double boxWidth;
             BoundingBox result;
             BoundingBox boundingBox = null;
             if (conn == null)
@@ -558,25 +558,25 @@ namespace Welvidor.BelviLix.CablePacketRoute
             }
             else
             {
-                num3 = 0.0;
-                num2 = 0.0;
+                boxWidth = 0.0;
+                boxHeight = 0.0;
                 // A fixed 0.2 mm margin is added to every tolerance so that items touching the box
                 // edge exactly still fall inside.
-                num = 0.2;
+                edgeMargin = 0.2;
                 if (dimensionData.Shape == ConnectorProfileType.Rectangular)
                 {
                     // The cross-section grows by the tolerance plus margin on both sides. Example:
                     // width 100 with toleranceY 300 gives 100 + (300 + 0.2) * 2 = 700.4, so Y runs
                     // from -350.2 to 350.2.
-                    num3 = dimensionData.Width + (m_config.toleranceY_mm + num) * 2.0;
-                    num2 = dimensionData.Height + (m_config.toleranceZ_mm + num) * 2.0;
+                    boxWidth = dimensionData.Width + (m_config.toleranceY_mm + edgeMargin) * 2.0;
+                    boxHeight = dimensionData.Height + (m_config.toleranceZ_mm + edgeMargin) * 2.0;
                 }
                 else if (dimensionData.Shape == ConnectorProfileType.Round)
                 {
                     // A round profile uses its diameter for both cross-section extents, with Y and
                     // Z tolerances applied separately.
-                    num3 = dimensionData.Diameter + (m_config.toleranceY_mm + num) * 2.0;
-                    num2 = dimensionData.Diameter + (m_config.toleranceZ_mm + num) * 2.0;
+                    boxWidth = dimensionData.Diameter + (m_config.toleranceY_mm + edgeMargin) * 2.0;
+                    boxHeight = dimensionData.Diameter + (m_config.toleranceZ_mm + edgeMargin) * 2.0;
                 }
                 else
                 {
@@ -585,7 +585,7 @@ namespace Welvidor.BelviLix.CablePacketRoute
                 }
                 // X starts at 0, so the box reaches only one side of the connector, to toleranceX
                 // + 0.2. With the default 300 that is 300.2.
-                boundingBox = new BoundingBox(new XYZ(0.0, (0.0 - num3) / 2.0, (0.0 - num2) / 2.0), new XYZ(m_config.toleranceX_mm + num, num3 / 2.0, num2 / 2.0));
+                boundingBox = new BoundingBox(new XYZ(0.0, (0.0 - boxWidth) / 2.0, (0.0 - boxHeight) / 2.0), new XYZ(m_config.toleranceX_mm + edgeMargin, boxWidth / 2.0, boxHeight / 2.0));
                 GC.KeepAlive(this);
                 result = boundingBox;
             }
@@ -742,7 +742,7 @@ namespace Welvidor.BelviLix.CablePacketRoute
             CRevElement cRevElement = null;
             IEnumerator<CRevElement> enumerator = null;
             cRevElement = null;
-            string text = null;
+            string uniqueId = null;
             m_startPoint_mm = startPoint_mm;
             m_endPoint_mm = endPoint_mm;
             m_elements = null;
@@ -767,7 +767,7 @@ namespace Welvidor.BelviLix.CablePacketRoute
             m_direction = m_direction.Normalize();
             if (elems != null)
             {
-                string text2 = null;
+                string previousUniqueId = null;
                 enumerator = elems.GetEnumerator();
                 try
                 {
@@ -778,14 +778,14 @@ namespace Welvidor.BelviLix.CablePacketRoute
                         {
                             throw new ArgumentException("Null object in elems");
                         }
-                        text = cRevElement.element.UniqueId;
+                        uniqueId = cRevElement.element.UniqueId;
                         // Only consecutive repeats are dropped, compared by UniqueId without
                         // regard to case. The same element appearing again later is kept.
-                        if (text2 != null && string.Compare(text2, text, StringComparison.OrdinalIgnoreCase) == 0)
+                        if (previousUniqueId != null && string.Compare(previousUniqueId, uniqueId, StringComparison.OrdinalIgnoreCase) == 0)
                         {
                             continue;
                         }
-                        text2 = text;
+                        previousUniqueId = uniqueId;
                         if (m_elements == null)
                         {
                             m_elements = new List<CRevElement>();

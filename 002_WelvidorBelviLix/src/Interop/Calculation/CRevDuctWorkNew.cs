@@ -144,8 +144,8 @@ namespace Welvidor.BelviLix.Interop.Calculation
         /// </summary>
         unsafe public CRevDuctWorkNew(Autodesk.Revit.DB.Document activeDoc, CRevNetworkNew obj) : base(activeDoc, obj)
         {
-            bool flag;
-            flag = false;
+            bool constructed;
+            constructed = false;
             try
             {
                 this.m_mrvNetwork = default(CMrvDwpNetwork*);
@@ -161,11 +161,11 @@ namespace Welvidor.BelviLix.Interop.Calculation
                 this.isPressureDropCalculation = false;
                 this.calcThisProjectOnly = false;
                 this.m_insulationTypes = null;
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }
@@ -311,7 +311,7 @@ namespace Welvidor.BelviLix.Interop.Calculation
             bool result;
             CRevReportWindowManager manager;
             UIDocument activeUIDocument;
-            short num;
+            short reportFlags;
             Autodesk.Revit.DB.ElementSet set;
             manager = null;
             GenericTask<ElementId> task;
@@ -367,15 +367,15 @@ namespace Welvidor.BelviLix.Interop.Calculation
                     {
                         // By default the report gets the value 1. With flow analysis it gets 2 | 4
                         // = 6, and the 1 is not kept.
-                        num = 1;
+                        reportFlags = 1;
                         if (this.isFlowAnalysis)
                         {
-                            num = 2;
-                            num = (short)(num | 4);
+                            reportFlags = 2;
+                            reportFlags = (short)(reportFlags | 4);
                         }
                         IntPtr windowHandle;
                         windowHandle = GalbeFenModule.activeAddIn.WindowHandle;
-                        if (!Module1.bcnv((HWND__*)windowHandle.ToPointer(), this.m_mrvNetwork, true, num))
+                        if (!Module1.bcnv((HWND__*)windowHandle.ToPointer(), this.m_mrvNetwork, true, reportFlags))
                         {
                             this.endTransactionGroups();
                             return false;
@@ -464,13 +464,13 @@ namespace Welvidor.BelviLix.Interop.Calculation
         public override void removeExternalNeighbourConnectors()
         {
             CRevDetailedElement part;
-            int num;
+            int index;
             List<CRevDetailedElement> items;
             part = null;
             items = this.revElements;
-            for (num = 0; num < items.Count; num++)
+            for (index = 0; index < items.Count; index++)
             {
-                part = items[num];
+                part = items[index];
                 // Parts whose bool conversion is false are skipped without touching their
                 // neighbours.
                 if (!(bool)part)
@@ -484,13 +484,13 @@ namespace Welvidor.BelviLix.Interop.Calculation
                         continue;
                     }
                     // A part in this category that has a neighbour outside the network is dropped
-                    // from the element dictionary. Setting num to -1 and breaking makes the loop
+                    // from the element dictionary. Setting index to -1 and breaking makes the loop
                     // increment restart the scan at index 0, so the whole list is checked again
                     // after the removal.
                     if (part.category64 == (-2008010))
                     {
                         this.m_revElemDict.Remove(part.element.GetObjectId(ObjectIdScope.Revit));
-                        num = (-1);
+                        index = (-1);
                         break;
                     }
                     // For this category only the first outside neighbour found is kept as the
@@ -508,14 +508,14 @@ namespace Welvidor.BelviLix.Interop.Calculation
         }
         public void remAllIllegalNeighbourConnectors()
         {
-            int num;
+            int index;
             CRevDetailedElement part;
             List<CRevDetailedElement> items;
             part = null;
             items = this.revElements;
-            for (num = 0; num < items.Count; num++)
+            for (index = 0; index < items.Count; index++)
             {
-                part = items[num];
+                part = items[index];
                 if ((bool)part)
                 {
                     // Unlike removeExternalNeighbourConnectors, every outside HVAC neighbour on
@@ -583,11 +583,11 @@ namespace Welvidor.BelviLix.Interop.Calculation
         {
             CMrvDwp* result;
             CMrvDwp* dwp;
-            long num;
+            long mappedId;
             // A revElem the id manager cannot map is passed on to bcdq unchanged; the caller must
             // handle a null part.
-            num = this.m_elemIdManager.Mapping(revElem);
-            dwp = Module1.bcdq(this.m_mrvNetwork, num);
+            mappedId = this.m_elemIdManager.Mapping(revElem);
+            dwp = Module1.bcdq(this.m_mrvNetwork, mappedId);
             GC.KeepAlive(this);
             result = dwp;
             return result;
@@ -671,13 +671,13 @@ namespace Welvidor.BelviLix.Interop.Calculation
         private bool flipAccordingToFlow(CRevProductElement productElement, int shapeNumber)
         {
             bool result;
-            CRevElement crevelement1;
-            CRevConnector crevconnector1;
-            XYZ xyz1, xyz2;
-            xyz2 = null;
-            xyz1 = null;
-            crevelement1 = null;
-            bool flag1;
+            CRevElement neighbourElement;
+            CRevConnector referenceConnector;
+            XYZ connectorDirection, familyAxis;
+            familyAxis = null;
+            connectorDirection = null;
+            neighbourElement = null;
+            bool flipsByFacing;
             double maxFlow;
             bool flag;
             CRevConnectorsNeighboursMapping pair;
@@ -689,37 +689,37 @@ namespace Welvidor.BelviLix.Interop.Calculation
             {
                 flag = true;
             }
-            flag1 = false;
+            flipsByFacing = false;
             if (shapeNumber == 4522 || shapeNumber == 4524)
             {
-                flag1 = true;
+                flipsByFacing = true;
             }
-            if (flag || flag1)
+            if (flag || flipsByFacing)
             {
-                crevconnector1 = null;
-                if (flag1)
+                referenceConnector = null;
+                if (flipsByFacing)
                 {
                     // The facing-flipped shapes need exactly two neighbours. The curve-type
                     // neighbour is taken if it is first, otherwise the second neighbour is used.
                     // Its end with the higher flow is the reference, and on equal flow end 1 wins.
                     if (productElement.endNeighbours.size == 2)
                     {
-                        crevelement1 = null;
+                        neighbourElement = null;
                         if (productElement.endNeighbours.op_Subscript(0).ConnectorType == ConnectorType.Curve)
                         {
-                            crevelement1 = new CRevElement(productElement.endNeighbours.op_Subscript(0).Owner);
+                            neighbourElement = new CRevElement(productElement.endNeighbours.op_Subscript(0).Owner);
                         }
                         else
                         {
-                            crevelement1 = new CRevElement(productElement.endNeighbours.op_Subscript(1).Owner);
+                            neighbourElement = new CRevElement(productElement.endNeighbours.op_Subscript(1).Owner);
                         }
-                        if (crevelement1.endConnectors.op_Subscript(0).Flow > crevelement1.endConnectors.op_Subscript(1).Flow)
+                        if (neighbourElement.endConnectors.op_Subscript(0).Flow > neighbourElement.endConnectors.op_Subscript(1).Flow)
                         {
-                            crevconnector1 = new CRevConnector(crevelement1.endConnectors.op_Subscript(0));
+                            referenceConnector = new CRevConnector(neighbourElement.endConnectors.op_Subscript(0));
                         }
                         else
                         {
-                            crevconnector1 = new CRevConnector(crevelement1.endConnectors.op_Subscript(1));
+                            referenceConnector = new CRevConnector(neighbourElement.endConnectors.op_Subscript(1));
                         }
                     }
                 }
@@ -734,36 +734,36 @@ namespace Welvidor.BelviLix.Interop.Calculation
                         if (part.connector.Flow >= maxFlow)
                         {
                             maxFlow = part.connector.Flow;
-                            crevconnector1 = part;
+                            referenceConnector = part;
                         }
                     }
                 }
-                xyz2 = null;
-                if (flag1)
+                familyAxis = null;
+                if (flipsByFacing)
                 {
-                    xyz2 = productElement.famInstance.FacingOrientation.Normalize();
+                    familyAxis = productElement.famInstance.FacingOrientation.Normalize();
                 }
                 else
                 {
-                    xyz2 = productElement.famInstance.HandOrientation.Normalize();
+                    familyAxis = productElement.famInstance.HandOrientation.Normalize();
                 }
-                if (crevconnector1 == null)
+                if (referenceConnector == null)
                 {
                     GC.KeepAlive(this);
                     result = false;
                 }
                 else
                 {
-                    xyz1 = crevconnector1.direction;
+                    connectorDirection = referenceConnector.direction;
                     // The connector direction is reversed before the comparison. An angle above
                     // pi/2 (90 degrees) means the family axis points against the flow, so a flip
                     // is needed. For example, an angle of pi (180 degrees) flips and an angle of 0
                     // does not.
-                    xyz1 = xyz1.Negate();
+                    connectorDirection = connectorDirection.Negate();
                     flag = false;
-                    if (xyz1.AngleTo(xyz2) > 1.5707963267948966)
+                    if (connectorDirection.AngleTo(familyAxis) > 1.5707963267948966)
                     {
-                        if (flag1)
+                        if (flipsByFacing)
                         {
                             flag = productElement.famInstance.flipFacing();
                         }

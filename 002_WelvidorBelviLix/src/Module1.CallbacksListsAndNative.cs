@@ -358,8 +358,8 @@ internal partial class Module1
             {
                 builder.Append(", ");
             }
-            int num = item;
-            builder.Append(num.ToString());
+            int itemValue = item;
+            builder.Append(itemValue.ToString());
         }
         return builder.ToString();
     }
@@ -378,8 +378,8 @@ internal partial class Module1
             {
                 builder.Append(", ");
             }
-            long num = item;
-            builder.Append(num.ToString());
+            long itemValue = item;
+            builder.Append(itemValue.ToString());
         }
         return builder.ToString();
     }
@@ -401,8 +401,8 @@ internal partial class Module1
             {
                 builder.Append(", ");
             }
-            int num = (int)item;
-            builder.Append(num.ToString());
+            int itemValue = (int)item;
+            builder.Append(itemValue.ToString());
         }
         return builder.ToString();
     }
@@ -607,18 +607,18 @@ internal partial class Module1
     /// </summary>
     internal unsafe static ulong CalculateGrowth(std.agc* vector, ulong newSize)
     {
-        ulong num = azyx(vector);
-        ulong num2 = azyw(vector);
-        if (num > num2 - num / 2)
+        ulong capacity = azyx(vector);
+        ulong maxSize = azyw(vector);
+        if (capacity > maxSize - capacity / 2)
         {
-            return num2;
+            return maxSize;
         }
-        ulong num3 = num + num / 2;
-        if (num3 < newSize)
+        ulong grownCapacity = capacity + capacity / 2;
+        if (grownCapacity < newSize)
         {
             return newSize;
         }
-        return num3;
+        return grownCapacity;
     }
 
     internal unsafe static std.agd* GetAllocatorConst(std.agc* vector)
@@ -787,15 +787,15 @@ internal partial class Module1
         {
             throw new ArgumentOutOfRangeException("Size of string exceeds INT_MAX.");
         }
-        ulong num = (uint)MultiByteToWideChar(3u, 0u, str, (int)count, 0, 0);
+        ulong wideCharCount = (uint)MultiByteToWideChar(3u, 0u, str, (int)count, 0, 0);
         // A zero result for a non-empty input means the conversion failed. An empty input returns
         // 1.
-        if (num == 0 && count != 0L)
+        if (wideCharCount == 0 && count != 0L)
         {
             throw new ArgumentException("Conversion from MultiByte to WideChar failed.  Please check the content of the string and/or locale settings.");
         }
-        num++;
-        return num;
+        wideCharCount++;
+        return wideCharCount;
     }
 
     /// <summary>
@@ -826,11 +826,11 @@ internal partial class Module1
     /// </summary>
     internal unsafe static msclr.interop.details.wy* InitCharBuffer(msclr.interop.details.wy* buffer, ulong size)
     {
-        ulong num = size;
+        ulong charCount = size;
         // If doubling would overflow, the size saturates to the maximum so the allocation fails
         // instead of wrapping to a small buffer.
-        ulong num2 = ((num > 9223372036854775807L) ? ulong.MaxValue : (num * 2));
-        char* data = (char*)bbhl(num2);
+        ulong byteCount = ((charCount > 9223372036854775807L) ? ulong.MaxValue : (charCount * 2));
+        char* data = (char*)bbhl(byteCount);
         *(char**)buffer = data;
         return buffer;
     }

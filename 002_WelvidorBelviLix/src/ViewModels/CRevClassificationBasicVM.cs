@@ -227,16 +227,16 @@ namespace Welvidor.BelviLix.ViewModels
     {
       get
       {
-        int num;
+        int treeChanged;
         if (classificationTree != null && classificationTree.changesDone)
-          num = 1;
+          treeChanged = 1;
         else
-          num = 0;
-        bool flag;
-        int num1 = (num != 0 ? 1 : 0);
+          treeChanged = 0;
+        bool result;
+        int changed = (treeChanged != 0 ? 1 : 0);
         GC.KeepAlive((object) this);
-        flag = num1 != 0;
-        return flag;
+        result = changed != 0;
+        return result;
       }
     }
 
@@ -276,13 +276,13 @@ namespace Welvidor.BelviLix.ViewModels
       TreeItemVMEventArgs args)
     {
       Classification classification = (Classification) null;
-      Dictionary<string, string> info4 = (Dictionary<string, string>) null;
+      Dictionary<string, string> infoRows = (Dictionary<string, string>) null;
       if (args.Item is CRevClassificationBasicTreeItemVM classificationBasicTreeItemVm && classificationBasicTreeItemVm.Model != null)
       {
         classification = (Classification) classificationBasicTreeItemVm.Model;
         if (classificationInfoPanel.Info4 != null && classification.Level == 4)
         {
-          info4 = new Dictionary<string, string>();
+          infoRows = new Dictionary<string, string>();
           switch (m_classificationType)
           {
             case ClassificationType.SystemClassification:
@@ -290,21 +290,21 @@ namespace Welvidor.BelviLix.ViewModels
               // as in the general case below.
               if (m_isElecSystemClassification)
               {
-                info4.Add(CRevString.localStr(71265, "MC Instance System Classification") + ":", classification.Parent != null && classification.Parent.Parent != null ? classification.Parent.Parent.Description : string.Empty);
-                info4.Add(CRevString.localStr(71266, "MC Instance System Classification Class") + ":", classification.Parent != null ? classification.Parent.Description : string.Empty);
-                info4.Add(CRevString.localStr(71267, "MC Instance System Classification Type Code") + ":", classification.Code);
-                info4.Add(CRevString.localStr(71268, "MC Instance System Classification Type") + ":", classification.Description);
-                info4.Add(CRevString.localStr(71269, "MC Instance System Classification Abbreviation") + ":", classification.Abbreviation);
+                infoRows.Add(CRevString.localStr(71265, "MC Instance System Classification") + ":", classification.Parent != null && classification.Parent.Parent != null ? classification.Parent.Parent.Description : string.Empty);
+                infoRows.Add(CRevString.localStr(71266, "MC Instance System Classification Class") + ":", classification.Parent != null ? classification.Parent.Description : string.Empty);
+                infoRows.Add(CRevString.localStr(71267, "MC Instance System Classification Type Code") + ":", classification.Code);
+                infoRows.Add(CRevString.localStr(71268, "MC Instance System Classification Type") + ":", classification.Description);
+                infoRows.Add(CRevString.localStr(71269, "MC Instance System Classification Abbreviation") + ":", classification.Abbreviation);
                 break;
               }
-              info4.Add(CRevString.localStr(74356, "MC System Classification") + ":", classification.Parent != null && classification.Parent.Parent != null ? classification.Parent.Parent.Description : string.Empty);
-              info4.Add(CRevString.localStr(74393, "MC System Classification Class") + ":", classification.Parent != null ? classification.Parent.Description : string.Empty);
-              info4.Add(CRevString.localStr(74394, "MC System Classification Type Code") + ":", classification.Code);
-              info4.Add(CRevString.localStr(74395, "MC System Classification Type") + ":", classification.Description);
-              info4.Add(CRevString.localStr(74396, "MC System Classification Abbreviation") + ":", classification.Abbreviation);
+              infoRows.Add(CRevString.localStr(74356, "MC System Classification") + ":", classification.Parent != null && classification.Parent.Parent != null ? classification.Parent.Parent.Description : string.Empty);
+              infoRows.Add(CRevString.localStr(74393, "MC System Classification Class") + ":", classification.Parent != null ? classification.Parent.Description : string.Empty);
+              infoRows.Add(CRevString.localStr(74394, "MC System Classification Type Code") + ":", classification.Code);
+              infoRows.Add(CRevString.localStr(74395, "MC System Classification Type") + ":", classification.Description);
+              infoRows.Add(CRevString.localStr(74396, "MC System Classification Abbreviation") + ":", classification.Abbreviation);
               break;
           }
-          setInfoPanel(classification.Code, classification.Abbreviation, classification.Description, info4);
+          setInfoPanel(classification.Code, classification.Abbreviation, classification.Description, infoRows);
         }
         else
           setInfoPanel(classification.Code, classification.Abbreviation, classification.Description);
@@ -405,14 +405,14 @@ namespace Welvidor.BelviLix.ViewModels
     /// </summary>
     protected void removeInvalidChildren(Classification item, Predicate<Classification> removalRule)
     {
-      Classification classification = null;
+      Classification childClassification = null;
       if (item.Classifications.Count <= 0)
         return;
       item.Classifications.RemoveAll(removalRule);
-      foreach (Classification classification1 in item.Classifications)
+      foreach (Classification child in item.Classifications)
       {
-        classification = classification1;
-        removeInvalidChildren(classification, removalRule);
+        childClassification = child;
+        removeInvalidChildren(childClassification, removalRule);
       }
     }
 
@@ -426,18 +426,18 @@ namespace Welvidor.BelviLix.ViewModels
       bool isMapped,
       ref bool typeNodeIsMapped)
     {
-      bool flag1 = true;
+      bool itemIsMapped = true;
       switch (m_classificationType)
       {
         case ClassificationType.NationalClassification:
-          bool flag2;
+          bool firstPartClassMapped;
           // National: only the first part class is checked. Example: PartClasses {3,7} and
           // m_partClasses[0] = 7 gives a mapped item.
           if (item.PartClasses.Count > 0)
-            flag2 = item.PartClasses.Contains(m_partClasses[0]);
+            firstPartClassMapped = item.PartClasses.Contains(m_partClasses[0]);
           else
-            flag2 = isMapped;
-          flag1 = flag2;
+            firstPartClassMapped = isMapped;
+          itemIsMapped = firstPartClassMapped;
           break;
         case ClassificationType.SystemClassification:
           if (item.CategoryIds.Count > 0)
@@ -445,21 +445,21 @@ namespace Welvidor.BelviLix.ViewModels
             // System: every requested part class must be among the item's category ids; if any one
             // is missing, the item is unmapped.
             foreach (int partClass in m_partClasses)
-              flag1 &= item.CategoryIds.Contains(partClass);
+              itemIsMapped &= item.CategoryIds.Contains(partClass);
             break;
           }
-          flag1 = isMapped;
+          itemIsMapped = isMapped;
           break;
       }
       // The value computed here, not the parent's, is passed down to the children.
-      isMapped = flag1;
+      isMapped = itemIsMapped;
       item.IsMapped = isMapped;
       typeNodeIsMapped = false;
       foreach (Classification classification in item.Classifications)
       {
-        bool typeNodeIsMapped1 = false;
-        this.setIsMappedData(classification, isMapped, ref typeNodeIsMapped1);
-        typeNodeIsMapped = typeNodeIsMapped || typeNodeIsMapped1;
+        bool childTypeNodeIsMapped = false;
+        this.setIsMappedData(classification, isMapped, ref childTypeNodeIsMapped);
+        typeNodeIsMapped = typeNodeIsMapped || childTypeNodeIsMapped;
       }
       switch (m_classificationType)
       {

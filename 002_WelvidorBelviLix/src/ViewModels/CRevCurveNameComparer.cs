@@ -13,18 +13,18 @@ namespace Welvidor.BelviLix.ViewModels
 		/// </summary>
 		public virtual int Compare(SimpleItemVM a, SimpleItemVM b)
 		{
-			int num = NaturalStringOrderComparer.CompareNatural(a.Text1, b.Text1);
+			int text1Order = NaturalStringOrderComparer.CompareNatural(a.Text1, b.Text1);
 			int result;
-			int num2;
-			if (num == 0)
+			int text2Order;
+			if (text1Order == 0)
 			{
-				num2 = NaturalStringOrderComparer.CompareNatural(a.Text2, b.Text2);
+				text2Order = NaturalStringOrderComparer.CompareNatural(a.Text2, b.Text2);
 				GC.KeepAlive(this);
-				result = num2;
+				result = text2Order;
 			}
 			else
 			{
-				result = num;
+				result = text1Order;
 			}
 			return result;
 		}

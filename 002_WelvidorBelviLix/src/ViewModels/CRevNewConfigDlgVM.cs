@@ -108,9 +108,9 @@ namespace Welvidor.BelviLix.ViewModels
           List<TreeItemVM> list = null;
           treeItemVM = null;
           TreeItemVM childNode = null;
-          string text;
-          string text2 = null;
-          text = null;
+          string objectKindText;
+          string provisionText = null;
+          objectKindText = null;
           tvm = new TreeVM();
           list = new List<TreeItemVM>();
           treeItemVM = null;
@@ -390,17 +390,17 @@ namespace Welvidor.BelviLix.ViewModels
           {
               treeItemVM = new TreeItemVM(tvm, null, CRevString.localStr((int)CPrBase.ETexts.eTxt_Others, "Other"));
               list.Add(treeItemVM);
-              text2 = CRevString.localStr((int)CPrBase.ETexts.eTxt_Provision, "Provision for builders work opening");
-              text = CRevString.localStr((int)CPrBase.ETexts.eTxt_GenericModel, "Generic model");
+              provisionText = CRevString.localStr((int)CPrBase.ETexts.eTxt_Provision, "Provision for builders work opening");
+              objectKindText = CRevString.localStr((int)CPrBase.ETexts.eTxt_GenericModel, "Generic model");
               // The label is "<provision text> (<object kind>)", for example "Provision for
-              // builders work opening (Generic model)" with the fallback strings. text2 is kept
-              // and reused for the next entry, and only text changes.
-              childNode = new TreeItemVM(tvm, treeItemVM, string.Format("{0} ({1})", text2, text), new Tuple<long, int>(EBmBase.ETypeName.EGenericModels_.F_GetNumeric(), EFpBase.EFunctionName.eProvisionOpening.F_GetNumeric()));
+              // builders work opening (Generic model)" with the fallback strings. provisionText is kept
+              // and reused for the next entry, and only objectKindText changes.
+              childNode = new TreeItemVM(tvm, treeItemVM, string.Format("{0} ({1})", provisionText, objectKindText), new Tuple<long, int>(EBmBase.ETypeName.EGenericModels_.F_GetNumeric(), EFpBase.EFunctionName.eProvisionOpening.F_GetNumeric()));
               treeItemVM.Nodes.Add(childNode);
-              text = CRevString.localStr((int)CPrBase.ETexts.eTxt_MechEquipment, "Mechanical equipment");
+              objectKindText = CRevString.localStr((int)CPrBase.ETexts.eTxt_MechEquipment, "Mechanical equipment");
               // Same function as the entry above, but on the eEquipments_ type, so the two
               // provision entries differ only in their type numeric.
-              childNode = new TreeItemVM(tvm, treeItemVM, string.Format("{0} ({1})", text2, text), new Tuple<long, int>(EBmBase.ETypeName.eEquipments_.F_GetNumeric(), EFpBase.EFunctionName.eProvisionOpening.F_GetNumeric()));
+              childNode = new TreeItemVM(tvm, treeItemVM, string.Format("{0} ({1})", provisionText, objectKindText), new Tuple<long, int>(EBmBase.ETypeName.eEquipments_.F_GetNumeric(), EFpBase.EFunctionName.eProvisionOpening.F_GetNumeric()));
               treeItemVM.Nodes.Add(childNode);
               childNode = new TreeItemVM(tvm, treeItemVM, CRevString.localStr((int)CPrBase.ETexts.eTxt_Fabrication_Hangers, "MEP fabrication hangers"), new Tuple<long, int>(EBmBase.ETypeName.eHangerFabricationPart.F_GetNumeric(), 0));
               treeItemVM.Nodes.Add(childNode);

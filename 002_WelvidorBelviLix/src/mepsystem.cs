@@ -126,9 +126,9 @@ namespace Welvidor.BelviLix
         /// </summary>
         public int addConditions(List<MEPSystemType> conditions)
         {
-            int num;
+            int addedCount;
             MEPSystemType mEPSystemType = null;
-            num = 0;
+            addedCount = 0;
             using (List<MEPSystemType>.Enumerator enumerator = conditions.GetEnumerator())
             {
                 while (enumerator.MoveNext())
@@ -136,19 +136,19 @@ namespace Welvidor.BelviLix
                     mEPSystemType = enumerator.Current;
                     if (addCondition(ElemId.GetValue(mEPSystemType.Id)))
                     {
-                        num++;
+                        addedCount++;
                     }
                 }
             }
-            int result = num;
+            int result = addedCount;
             return result;
         }
 
         public int addConditions(List<MEPSystem> conditions)
         {
-            int num;
+            int addedCount;
             MEPSystem mEPSystem = null;
-            num = 0;
+            addedCount = 0;
             using (List<MEPSystem>.Enumerator enumerator = conditions.GetEnumerator())
             {
                 while (enumerator.MoveNext())
@@ -156,11 +156,11 @@ namespace Welvidor.BelviLix
                     mEPSystem = enumerator.Current;
                     if (addCondition(ElemId.GetValue(mEPSystem.Id)))
                     {
-                        num++;
+                        addedCount++;
                     }
                 }
             }
-            int result = num;
+            int result = addedCount;
             return result;
         }
 
@@ -179,31 +179,31 @@ namespace Welvidor.BelviLix
             }
             else
             {
-                bool flag;
-                bool flag2;
-                int num;
+                bool systemMatches;
+                bool bothModes;
+                int bothModesSet;
                 if (filterMode.HasFlag(SystemFilterMode.Systems) && filterMode.HasFlag(SystemFilterMode.SystemTypes))
                 {
-                    num = 1;
+                    bothModesSet = 1;
                 }
                 else
                 {
-                    num = 0;
+                    bothModesSet = 0;
                 }
                 // True only when both modes are set, allowing a match on either system or type
                 // when matchExactly is off.
-                flag2 = num != 0;
+                bothModes = bothModesSet != 0;
                 // Starts true so that in type-only mode the system check does not block a match.
-                flag = true;
+                systemMatches = true;
                 if (filterMode.HasFlag(SystemFilterMode.Systems))
                 {
-                    flag = m_ruleConditions.Contains(ElemId.GetValue(con.connector.MEPSystem.Id));
+                    systemMatches = m_ruleConditions.Contains(ElemId.GetValue(con.connector.MEPSystem.Id));
                 }
-                if (flag && flag2 && !matchExactly)
+                if (systemMatches && bothModes && !matchExactly)
                 {
                     result = true;
                 }
-                else if (flag && !flag2 && filterMode.HasFlag(SystemFilterMode.Systems))
+                else if (systemMatches && !bothModes && filterMode.HasFlag(SystemFilterMode.Systems))
                 {
                     result = true;
                 }
@@ -211,26 +211,26 @@ namespace Welvidor.BelviLix
                 {
                     // Starts true so that in system-only mode a missing type check does not block
                     // a match.
-                    bool flag3 = true;
+                    bool typeMatches = true;
                     if (filterMode.HasFlag(SystemFilterMode.SystemTypes))
                     {
-                        flag3 = m_ruleConditions.Contains(ElemId.GetValue(con.connector.MEPSystem.GetTypeId()));
+                        typeMatches = m_ruleConditions.Contains(ElemId.GetValue(con.connector.MEPSystem.GetTypeId()));
                     }
-                    if (flag && flag3)
+                    if (systemMatches && typeMatches)
                     {
                         result = true;
                     }
-                    else if ((flag || flag3) && flag2 && !matchExactly)
+                    else if ((systemMatches || typeMatches) && bothModes && !matchExactly)
                     {
                         result = true;
                     }
                     else if (filterMode.HasFlag(SystemFilterMode.SystemTypes))
                     {
-                        result = flag3 && flag;
+                        result = typeMatches && systemMatches;
                     }
                     else if (filterMode.HasFlag(SystemFilterMode.Systems))
                     {
-                        result = flag;
+                        result = systemMatches;
                     }
                     else
                     {

@@ -116,8 +116,8 @@ namespace Welvidor.BelviLix.ViewModels
 						// An element with no level compares as the empty string, which matches the
 						// "Undefined" entry built from an empty name in setFilters.
 						string levelName = level == null ? string.Empty : level.Name;
-						String text2 = levelName;
-						levelAccepted = (levelAccepted.Value || String.Equals(text2, itemVM.Text2));
+						String filterValue = levelName;
+						levelAccepted = (levelAccepted.Value || String.Equals(filterValue, itemVM.Text2));
 					}
 					else if ((spaceFilterEnabled) && (itemVM.Role == (int)CRevFilterListVM.FilterType.Space))
 					{
@@ -128,8 +128,8 @@ namespace Welvidor.BelviLix.ViewModels
 						if (space == null && item.element.famInstance != null)
 							space = item.element.famInstance.Space;
 						string spaceName = space == null ? string.Empty : space.Name;
-						String text2 = spaceName;
-						spaceAccepted = (spaceAccepted.Value || String.Equals(text2, itemVM.Text2));
+						String filterValue = spaceName;
+						spaceAccepted = (spaceAccepted.Value || String.Equals(filterValue, itemVM.Text2));
 					}
 					else if ((systemFilterEnabled) && (itemVM.Role == (int)CRevFilterListVM.FilterType.System))
 					{
@@ -137,8 +137,8 @@ namespace Welvidor.BelviLix.ViewModels
 							systemAccepted = false;
 						if (!itemVM.IsActive)
 							continue;
-						String text2 = item.system;
-						systemAccepted = (systemAccepted.Value || String.Equals(text2, itemVM.Text2));
+						String filterValue = item.system;
+						systemAccepted = (systemAccepted.Value || String.Equals(filterValue, itemVM.Text2));
 					}
 					else if ((systemTypeFilterEnabled) && (itemVM.Role == (int)CRevFilterListVM.FilterType.SystemType))
 					{
@@ -146,8 +146,8 @@ namespace Welvidor.BelviLix.ViewModels
 							systemTypeAccepted = false;
 						if (!itemVM.IsActive)
 							continue;
-						String text2 = item.systemType;
-						systemTypeAccepted = (systemTypeAccepted.Value || String.Equals(text2, itemVM.Text2));
+						String filterValue = item.systemType;
+						systemTypeAccepted = (systemTypeAccepted.Value || String.Equals(filterValue, itemVM.Text2));
 					}
 
 					// Stops early only when all four categories have accepted. A disabled category
@@ -201,36 +201,36 @@ namespace Welvidor.BelviLix.ViewModels
 			long index = 1;
 			foreach (String filterTxt in systems)
 			{
-				String text1 = String.IsNullOrEmpty(filterTxt) ? CRevString.localStr(11108, "Undefined") : filterTxt;
-				String text2 = CRevString.localStr(11110, "System");
-				SimpleItemVM item = new SimpleItemVM(text1, filterTxt, text2, index++);
+				String displayText = String.IsNullOrEmpty(filterTxt) ? CRevString.localStr(11108, "Undefined") : filterTxt;
+				String categoryLabel = CRevString.localStr(11110, "System");
+				SimpleItemVM item = new SimpleItemVM(displayText, filterTxt, categoryLabel, index++);
 				item.Role = (int)CRevFilterListVM.FilterType.System;
 				items.Add(item);
 			}
 
 			foreach (String filterTxt in systemTypess)
 			{
-				String text1 = String.IsNullOrEmpty(filterTxt) ? CRevString.localStr(11108, "Undefined") : filterTxt;
-				String text2 = CRevString.localStr(11112, "System types");
-				SimpleItemVM item = new SimpleItemVM(text1, filterTxt, text2, index++);
+				String displayText = String.IsNullOrEmpty(filterTxt) ? CRevString.localStr(11108, "Undefined") : filterTxt;
+				String categoryLabel = CRevString.localStr(11112, "System types");
+				SimpleItemVM item = new SimpleItemVM(displayText, filterTxt, categoryLabel, index++);
 				item.Role = (int)CRevFilterListVM.FilterType.SystemType;
 				items.Add(item);
 			}
 
 			foreach (String filterTxt in levels)
 			{
-				String text1 = String.IsNullOrEmpty(filterTxt) ? CRevString.localStr(11108, "Undefined") : filterTxt;
-				String text2 = CRevString.localStr(11114, "Level");
-				SimpleItemVM item = new SimpleItemVM(text1, filterTxt, text2, index++);
+				String displayText = String.IsNullOrEmpty(filterTxt) ? CRevString.localStr(11108, "Undefined") : filterTxt;
+				String categoryLabel = CRevString.localStr(11114, "Level");
+				SimpleItemVM item = new SimpleItemVM(displayText, filterTxt, categoryLabel, index++);
 				item.Role = (int)CRevFilterListVM.FilterType.Level;
 				items.Add(item);
 			}
 
 			foreach (String filterTxt in spaces)
 			{
-				String text1 = String.IsNullOrEmpty(filterTxt) ? CRevString.localStr(11108, "Undefined") : filterTxt;
-				String text2 = CRevString.localStr(11116, "Space");
-				SimpleItemVM item = new SimpleItemVM(text1, filterTxt, text2, index++);
+				String displayText = String.IsNullOrEmpty(filterTxt) ? CRevString.localStr(11108, "Undefined") : filterTxt;
+				String categoryLabel = CRevString.localStr(11116, "Space");
+				SimpleItemVM item = new SimpleItemVM(displayText, filterTxt, categoryLabel, index++);
 				item.Role = (int)CRevFilterListVM.FilterType.Space;
 				items.Add(item);
 			}

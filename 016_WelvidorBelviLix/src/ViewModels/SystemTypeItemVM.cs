@@ -696,18 +696,18 @@ namespace Welvidor.BelviLix.ViewModels
 				CElementParameters.tryGetValue(SystemType, BuiltInParameter.RBS_DUCT_PIPE_SYSTEM_ABBREVIATION_PARAM, ref originalAbbreviation);
 				string mcSystemCode = "";
 				CElementParameters.tryGetValue(SystemType, eMCSParam.P_Code, ref mcSystemCode);
-				string mcSystemCode2 = "";
-				CElementParameters.tryGetValue(SystemType, eMCSParam.P_Text1, ref mcSystemCode2);
+				string mcSystemText1 = "";
+				CElementParameters.tryGetValue(SystemType, eMCSParam.P_Text1, ref mcSystemText1);
 				string mcSystemCode3 = "";
 				CElementParameters.tryGetValue(SystemType, eMCSParam.P_Code3, ref mcSystemCode3);
-				string mcSystemCode4 = "";
-				CElementParameters.tryGetValue(SystemType, eMCSParam.P_Text2, ref mcSystemCode4);
+				string mcSystemText2 = "";
+				CElementParameters.tryGetValue(SystemType, eMCSParam.P_Text2, ref mcSystemText2);
 				string mcSystemCode5 = "";
 				CElementParameters.tryGetValue(SystemType, eMCSParam.P_Code5, ref mcSystemCode5);
 				// The argument order is code, text1, text2, code3, code5, which differs from the
 				// order the values are read in.
-				originalClassification = new SystemClassificationCodeItemVM( mcSystemCode, mcSystemCode2, mcSystemCode4, mcSystemCode3, mcSystemCode5 );
-				Classification = new SystemClassificationCodeItemVM( mcSystemCode, mcSystemCode2, mcSystemCode4, mcSystemCode3, mcSystemCode5 );
+				originalClassification = new SystemClassificationCodeItemVM( mcSystemCode, mcSystemText1, mcSystemText2, mcSystemCode3, mcSystemCode5 );
+				Classification = new SystemClassificationCodeItemVM( mcSystemCode, mcSystemText1, mcSystemText2, mcSystemCode3, mcSystemCode5 );
 			}
 
 			if( IsNew )

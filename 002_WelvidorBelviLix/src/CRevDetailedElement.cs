@@ -858,11 +858,11 @@ namespace Welvidor.BelviLix
       ElementId elementId = null;
       bool flag = false;
       // Type names are matched case-sensitively, and the first match is used.
-      foreach(ElementType elementType2 in elementTypesByCategory)
+      foreach(ElementType liningType in elementTypesByCategory)
       {
-        if(elementType2.Name.Equals(liningSeries))
+        if(liningType.Name.Equals(liningSeries))
         {
-          elementId = elementType2.Id;
+          elementId = liningType.Id;
           flag = true;
           break;
         }
@@ -1138,44 +1138,44 @@ namespace Welvidor.BelviLix
         currentThread.CurrentCulture = new CultureInfo("en-US");
       try
       {
-        CRevConnector crevConnector1 = null;
-        DimensionData dimensionData1 = null;
+        CRevConnector biggestConnector = null;
+        DimensionData biggestSize = null;
         // Picks the largest requested size; on ties the first connector found keeps it, since
         // IsBiggerThan must be strictly bigger to replace it.
-        foreach(CRevConnector crevConnector2 in this.endConnectors)
+        foreach(CRevConnector endConnector in this.endConnectors)
         {
-          DimensionData dimensionData2 = newSize.get_size_mm(crevConnector2);
-          if(dimensionData2 != null)
+          DimensionData requestedSize = newSize.get_size_mm(endConnector);
+          if(requestedSize != null)
           {
-            if(dimensionData1 == null)
+            if(biggestSize == null)
             {
-              crevConnector1 = crevConnector2;
-              dimensionData1 = dimensionData2;
+              biggestConnector = endConnector;
+              biggestSize = requestedSize;
             }
-            else if(dimensionData2.IsBiggerThan(dimensionData1))
+            else if(requestedSize.IsBiggerThan(biggestSize))
             {
-              crevConnector1 = crevConnector2;
-              dimensionData1 = dimensionData2;
+              biggestConnector = endConnector;
+              biggestSize = requestedSize;
             }
           }
         }
         // The size is applied only when the requested shape matches the connector's current shape.
-        if((bool) crevConnector1 && crevConnector1.shape == dimensionData1.Shape)
+        if((bool) biggestConnector && biggestConnector.shape == biggestSize.Shape)
         {
-          if(crevConnector1.shape == ConnectorProfileType.Rectangular)
+          if(biggestConnector.shape == ConnectorProfileType.Rectangular)
           {
             // Rectangular sizes are skipped when both sides are already within 0.0001 of the
             // current values, or when either side is zero.
-            if(!(Math.Abs(dimensionData1.Width - crevConnector1.connector.Width) < 0.0001 && Math.Abs(dimensionData1.Height - crevConnector1.connector.Height) < 0.0001) && dimensionData1.Width != 0.0 && dimensionData1.Height != 0.0)
-              crevConnector1.size = dimensionData1;
+            if(!(Math.Abs(biggestSize.Width - biggestConnector.connector.Width) < 0.0001 && Math.Abs(biggestSize.Height - biggestConnector.connector.Height) < 0.0001) && biggestSize.Width != 0.0 && biggestSize.Height != 0.0)
+              biggestConnector.size = biggestSize;
           }
           else
           {
             // Round sizes are compared by radius, so a diameter of 200 becomes 100 against
             // connector.Radius.
-            double dValue = dimensionData1.Diameter / 2.0;
-            if(!(Math.Abs(dValue - crevConnector1.connector.Radius) < 0.0001) && dValue != 0.0)
-              crevConnector1.size = dimensionData1;
+            double dValue = biggestSize.Diameter / 2.0;
+            if(!(Math.Abs(dValue - biggestConnector.connector.Radius) < 0.0001) && dValue != 0.0)
+              biggestConnector.size = biggestSize;
           }
         }
       }
@@ -1269,7 +1269,7 @@ namespace Welvidor.BelviLix
     protected MaintenanceZone createMaintenanceZone()
     {
       MaintenanceZone maintenanceZone = new MaintenanceZone();
-      List<Solid> solidList1 = null;
+      List<Solid> hiddenZoneSolids = null;
       Options options = null;
       for(MaintenanceZone.Id index = MaintenanceZone.Id.ClearanceBottom; index <= MaintenanceZone.Id.ClearanceRight; ++index)
       {
@@ -1298,13 +1298,13 @@ namespace Welvidor.BelviLix
             mzIds.Add(index);
             // The baseline with every zone hidden is captured once, on the first zone that has a
             // visibility parameter, and reused for the rest.
-            if(solidList1 == null)
+            if(hiddenZoneSolids == null)
             {
               this.setMaintenanceZoneVisibility(mzIds, false, true);
-              solidList1 = symbolGeometry.getGeometrySolids(options);
+              hiddenZoneSolids = symbolGeometry.getGeometrySolids(options);
             }
             this.setMaintenanceZoneVisibility(mzIds, true, true);
-            List<Solid> solidList2 = symbolGeometry.getGeometrySolids(options);
+            List<Solid> shownZoneSolids = symbolGeometry.getGeometrySolids(options);
             // The group is rolled back so the visibility toggles never persist; only the geometry
             // read while they were active is kept, and refresh drops cached state read during the
             // group.
@@ -1312,14 +1312,14 @@ namespace Welvidor.BelviLix
             this.refresh();
             // Equal solid counts with the zone shown and hidden means this zone adds no geometry,
             // so this zone is skipped and the scan moves on to the next zone id.
-            if(solidList1.Count == solidList2.Count)
+            if(hiddenZoneSolids.Count == shownZoneSolids.Count)
               continue;
             List<Solid> solids = new List<Solid>();
-            foreach(Solid solid in solidList2)
+            foreach(Solid solid in shownZoneSolids)
             {
               // A shown-state solid that matches no hidden-state solid within 0.01 is taken to
               // belong to this zone.
-              if(CRevGeomUtils.findSolidWithSameGeometry(solidList1, solid, 0.01) == null)
+              if(CRevGeomUtils.findSolidWithSameGeometry(hiddenZoneSolids, solid, 0.01) == null)
                 solids.Add(solid);
             }
             if(solids.Count > 0)

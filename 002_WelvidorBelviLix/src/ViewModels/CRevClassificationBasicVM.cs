@@ -502,12 +502,12 @@ namespace Welvidor.BelviLix.ViewModels
         {
           // The root itself is flagged as found so that it is never a removal candidate.
           rootClassification.MappedTypeFound = true;
-          foreach (Classification classification1 in rootClassification.Classifications)
+          foreach (Classification topLevelBranch in rootClassification.Classifications)
           {
             bool typeNodeIsMapped = false;
             // Each top-level branch starts unmapped, so only explicit mappings lower down make its
             // nodes mapped.
-            this.setIsMappedData(classification1, false, ref typeNodeIsMapped);
+            this.setIsMappedData(topLevelBranch, false, ref typeNodeIsMapped);
           }
           this.removeInvalidChildren(rootClassification, removalRule);
           // If everything is pruned, the dialog explains that no codes are mapped to this product

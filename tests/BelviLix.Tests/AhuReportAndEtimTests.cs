@@ -15,8 +15,8 @@ using Xunit;
 
 namespace BelviLix.Tests;
 
-// 008's Generic AHU report (GAHUExport, with GAHUDrawing's preview) through 004's Excel
-// template export, and 004's ETIM classification update from the REST server it is given.
+// SelvaLin's Generic AHU report (GAHUExport, with GAHUDrawing's preview) through BelviLix.Common's Excel
+// template export, and BelviLix.Common's ETIM classification update from the REST server it is given.
 [Collection("RevitHost start")]
 public class AhuReportAndEtimTests
 {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace BelviLix.Tests;
 
-// Folder 002's core jobs that run without WPF: the 3D section box around elements (what
+// The BelviLix core's jobs that run without WPF: the 3D section box around elements (what
 // CExt3DSectionBox and the BCF manager run once the settings window, WPF, has filled the dialog data)
 // and the branch selection of the branch tools (picks stand in the model's selection).
 [Collection("RevitHost start")]

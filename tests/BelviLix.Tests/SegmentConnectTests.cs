@@ -12,7 +12,7 @@ using Xunit;
 
 namespace BelviLix.Tests;
 
-// 001's segment connect tool, which PluginInit (run by every command) hands to
+// The segment connect tool (Welvidor.BelviLix.Modify), which PluginInit (run by every command) hands to
 // ModifyInterfaceManager, over ducts.
 [Collection("RevitHost start")]
 public class SegmentConnectTests

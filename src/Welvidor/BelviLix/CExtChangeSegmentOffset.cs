@@ -4,7 +4,7 @@ using Welvidor.BelviLix.Features.External;
 namespace Welvidor.BelviLix
 {
     /// <summary>
-    /// The segment offset tool: 016's segment adjustment, which picks the segments through the
+    /// The segment offset tool: the feature layer's segment adjustment, which picks the segments through the
     /// offset filter.
     /// </summary>
     [Transaction(TransactionMode.Manual)]

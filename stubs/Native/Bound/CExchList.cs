@@ -1,4 +1,4 @@
-// Stand-in for the native engine's CExchList list helpers over connection-host arrays (count, items); comes in with folder 002.
+// Stand-in for the native engine's CExchList list helpers over connection-host arrays (count, items).
 
 internal static unsafe class CExchList
 {

@@ -1,4 +1,4 @@
-// Stand-in for the native engine's release of the fluid type CRevFluid holds; comes in with folder 002.
+// Stand-in for the native engine's release of the fluid type CRevFluid holds.
 
 namespace Welvidor.BelviLix
 {

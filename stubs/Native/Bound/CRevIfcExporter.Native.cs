@@ -1,4 +1,4 @@
-// Stand-in for the native engine's copy of CIfcProjectInformation that CRevIfcExporter calls; comes in with folder 002.
+// Stand-in for the native engine's copy of CIfcProjectInformation that CRevIfcExporter calls.
 
 namespace Welvidor.BelviLix
 {

@@ -1,4 +1,4 @@
-// Stand-in for the native engine's delete of CMrvPressureDropOptions that CRevPipeWorkPressureDropCalculation calls; comes in with folder 002.
+// Stand-in for the native engine's delete of CMrvPressureDropOptions that CRevPipeWorkPressureDropCalculation calls.
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {

@@ -1,4 +1,4 @@
-// Stand-in for the native engine's delete of CMrvWaterBalancingOptions that CRevPipeWorkWaterBalancing calls; comes in with folder 002.
+// Stand-in for the native engine's delete of CMrvWaterBalancingOptions that CRevPipeWorkWaterBalancing calls.
 
 namespace Welvidor.BelviLix.Interop.Calculation
 {

@@ -1,4 +1,4 @@
-// Stand-in for the native engine's wide-string marshalling and resource lookup that CRevString calls (X* helpers); comes in with folder 002.
+// Stand-in for the native engine's wide-string marshalling and resource lookup that CRevString calls (X* helpers).
 
 namespace Welvidor.BelviLix
 {

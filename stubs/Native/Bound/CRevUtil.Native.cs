@@ -1,4 +1,4 @@
-// Stand-in for the native engine's product 3D model lookup that CRevUtil.getQmodel3DGeometry calls; comes in with folder 002. No product database here: no model is found.
+// Stand-in for the native engine's product 3D model lookup that CRevUtil.getQmodel3DGeometry calls. No product database here: no model is found.
 using System.Collections.Generic;
 
 namespace Welvidor.BelviLix

@@ -1,4 +1,4 @@
-// Stand-in for the native engine's product data (product property sets and 2D symbol models) that the engine's update-to-project callbacks bring into the open project; comes in with folder 002. No product database here: no product has anything to bring, nothing is updated.
+// Stand-in for the native engine's product data (product property sets and 2D symbol models) that the engine's update-to-project callbacks bring into the open project. No product database here: no product has anything to bring, nothing is updated.
 using System.Runtime.InteropServices;
 
 namespace Welvidor.BelviLix

@@ -109,7 +109,7 @@ public abstract class MCCPlatformAppBase
 	}
 
 	/// <summary>
-	/// Links the reload command (011's ReloadCommandLogic) to this application's ribbon and
+	/// Links the reload command (DalneNex.Connect.Common's ReloadCommandLogic) to this application's ribbon and
 	/// configuration: the ribbon is brought in step with the configuration in use, then the online
 	/// configuration is loaded and applied. No module's settings name a reload button, so the
 	/// button links stay unset.

@@ -71,6 +71,24 @@ public class ProjectUpkeepTests
 		Assert.Equal(0.0, Value(document, 32, "Sound total"));
 	}
 
+	[Fact]
+	public void LightingTypeWithoutSymbolIdIsSkippedAndTheOthersAreConverted()
+	{
+		Document document = Open("<Model title='Old project'>"
+			+ "<Element id='1' class='ProjectInfo' name='Project Information'><Parameter name='Saved version' guid='" + SavedVersion + "'>2011.5</Parameter></Element>"
+			+ "<Element id='2' class='Level' name='Level 1'/><Element id='3' class='ViewPlan' name='Level 1' level='2' viewType='FloorPlan'/>"
+			+ "<Element id='20' class='Family' name='Lamp' category='OST_LightingFixtures'/>"
+			+ "<Element id='21' class='FamilySymbol' name='Lamp 1' category='OST_LightingFixtures' family='20'><Parameter name='magi2DFilename'>old.dwg</Parameter></Element>"
+			+ "<Element id='22' class='FamilySymbol' name='Lamp 2' category='OST_LightingFixtures' family='20'>"
+			+ "<Parameter name='magi2DFilename'>lamp.dwg</Parameter><Parameter name='magi_symbolId'></Parameter></Element><ActiveView id='3'/></Model>");
+
+		Assert.True(new CRevMCEnvironmentManager(document, new CRevSilentModeMsgHandler()).initProject());
+
+		// Lamp 1 has no symbol id parameter: it keeps its file name, and the conversion goes on to Lamp 2.
+		Assert.Equal("old.dwg", Text(document, 21, "magi2DFilename"));
+		Assert.Equal("lamp.dwg", Text(document, 22, "magi_symbolId"));
+	}
+
 	// 2011.4: an old insulation series family becomes insulation types of the same names; a name the project
 	// already has an insulation type for is not made again.
 	[Fact]
@@ -90,6 +108,35 @@ public class ProjectUpkeepTests
 		Assert.Equal(new[] { "13 mm", "25 mm" }, new FilteredElementCollector(document).OfClass(typeof(ElementType)).Cast<ElementType>()
 			.Where(t => t.Category?.Id == new ElementId(BuiltInCategory.OST_DuctInsulations)).Select(t => t.Name).OrderBy(n => n));
 		Assert.Null(document.GetElement(new ElementId(20L)));
+	}
+
+	[Fact]
+	public void InsulationSeriesBecomeInsulationTypesAndTheirDuctsAreInsulated()
+	{
+		Document document = Open("<Model title='Old project'>"
+			+ "<Element id='1' class='ProjectInfo' name='Project Information'><Parameter name='Saved version' guid='" + SavedVersion + "'>2011.3</Parameter></Element>"
+			+ "<Element id='2' class='Level' name='Level 1'/><Element id='3' class='ViewPlan' name='Level 1' level='2' viewType='FloorPlan'/>"
+			+ "<Element id='40' class='Family' name='BelviLix Duct Insulation Series' category='OST_DuctAccessory'/>"
+			+ "<Element id='41' class='FamilySymbol' name='Mineral wool 50' category='OST_DuctAccessory' family='40'>"
+			+ "<Parameter name='magiQPD'>QPD-50</Parameter><Parameter builtIn='-1010103' type='Double'>0.25</Parameter></Element>"
+			+ "<Element id='45' class='ElementType' name='Insulation' category='OST_DuctInsulations'>"
+			+ "<Parameter name='magiQPD'></Parameter><Parameter builtIn='-1010103' type='Double'>0</Parameter></Element>"
+			+ "<Element id='10' class='Duct'><Parameter name='Symbol id' guid='" + SymbolId + "'>Mineral wool 50</Parameter>"
+			+ "<Parameter builtIn='-1150431' type='Double'>0.16</Parameter><Location start='0,0,9' end='10,0,9'/></Element>"
+			+ "<Element id='11' class='Duct'><Parameter name='Symbol id' guid='" + SymbolId + "'>Mineral wool 50</Parameter><Location start='10,0,9' end='20,0,9'/></Element>"
+			+ "<ActiveView id='3'/></Model>");
+
+		Assert.True(new CRevMCEnvironmentManager(document, new CRevSilentModeMsgHandler()).initProject());
+
+		// 2011.4: the old series type becomes an insulation type with its QPD and thermal resistance, and the
+		// duct naming it gets insulated; duct 11 has no diameter and the conversion goes on past it.
+		ElementType converted = new FilteredElementCollector(document).OfCategory(BuiltInCategory.OST_DuctInsulations).OfType<ElementType>().Single(t => t.Name == "Mineral wool 50");
+		Assert.Equal("QPD-50", converted.LookupParameter("magiQPD").AsString());
+		Assert.Equal(0.25, converted.get_Parameter((BuiltInParameter)(-1010103)).AsDouble());
+		Assert.Null(document.GetElement(new ElementId(40L)));
+		DuctInsulation insulation = new FilteredElementCollector(document).OfClass(typeof(DuctInsulation)).Cast<DuctInsulation>().Single();
+		Assert.Equal(10L, insulation.HostElementId.Value);
+		Assert.Equal(converted.Id, insulation.GetTypeId());
 	}
 
 	// A type change of several mechanical equipment elements at once: CRevDocument's type change updater
@@ -123,52 +170,5 @@ public class ProjectUpkeepTests
 
 		Assert.Equal(2, document.GetElement(new ElementId(61L)).LookupParameter("inletConnectionId").AsInteger());
 		Assert.Equal(4, document.GetElement(new ElementId(61L)).LookupParameter("outletConnectionId").AsInteger());
-	}
-
-	[Fact]
-	public void LightingTypeWithoutSymbolIdIsSkippedAndTheOthersAreConverted()
-	{
-		Document document = Open("<Model title='Old project'>"
-			+ "<Element id='1' class='ProjectInfo' name='Project Information'><Parameter name='Saved version' guid='" + SavedVersion + "'>2011.5</Parameter></Element>"
-			+ "<Element id='2' class='Level' name='Level 1'/><Element id='3' class='ViewPlan' name='Level 1' level='2' viewType='FloorPlan'/>"
-			+ "<Element id='20' class='Family' name='Lamp' category='OST_LightingFixtures'/>"
-			+ "<Element id='21' class='FamilySymbol' name='Lamp 1' category='OST_LightingFixtures' family='20'><Parameter name='magi2DFilename'>old.dwg</Parameter></Element>"
-			+ "<Element id='22' class='FamilySymbol' name='Lamp 2' category='OST_LightingFixtures' family='20'>"
-			+ "<Parameter name='magi2DFilename'>lamp.dwg</Parameter><Parameter name='magi_symbolId'></Parameter></Element><ActiveView id='3'/></Model>");
-
-		Assert.True(new CRevMCEnvironmentManager(document, new CRevSilentModeMsgHandler()).initProject());
-
-		// Lamp 1 has no symbol id parameter: it keeps its file name, and the conversion goes on to Lamp 2.
-		Assert.Equal("old.dwg", Text(document, 21, "magi2DFilename"));
-		Assert.Equal("lamp.dwg", Text(document, 22, "magi_symbolId"));
-	}
-
-	[Fact]
-	public void InsulationSeriesBecomeInsulationTypesAndTheirDuctsAreInsulated()
-	{
-		Document document = Open("<Model title='Old project'>"
-			+ "<Element id='1' class='ProjectInfo' name='Project Information'><Parameter name='Saved version' guid='" + SavedVersion + "'>2011.3</Parameter></Element>"
-			+ "<Element id='2' class='Level' name='Level 1'/><Element id='3' class='ViewPlan' name='Level 1' level='2' viewType='FloorPlan'/>"
-			+ "<Element id='40' class='Family' name='BelviLix Duct Insulation Series' category='OST_DuctAccessory'/>"
-			+ "<Element id='41' class='FamilySymbol' name='Mineral wool 50' category='OST_DuctAccessory' family='40'>"
-			+ "<Parameter name='magiQPD'>QPD-50</Parameter><Parameter builtIn='-1010103' type='Double'>0.25</Parameter></Element>"
-			+ "<Element id='45' class='ElementType' name='Insulation' category='OST_DuctInsulations'>"
-			+ "<Parameter name='magiQPD'></Parameter><Parameter builtIn='-1010103' type='Double'>0</Parameter></Element>"
-			+ "<Element id='10' class='Duct'><Parameter name='Symbol id' guid='" + SymbolId + "'>Mineral wool 50</Parameter>"
-			+ "<Parameter builtIn='-1150431' type='Double'>0.16</Parameter><Location start='0,0,9' end='10,0,9'/></Element>"
-			+ "<Element id='11' class='Duct'><Parameter name='Symbol id' guid='" + SymbolId + "'>Mineral wool 50</Parameter><Location start='10,0,9' end='20,0,9'/></Element>"
-			+ "<ActiveView id='3'/></Model>");
-
-		Assert.True(new CRevMCEnvironmentManager(document, new CRevSilentModeMsgHandler()).initProject());
-
-		// 2011.4: the old series type becomes an insulation type with its QPD and thermal resistance, and the
-		// duct naming it gets insulated; duct 11 has no diameter and the conversion goes on past it.
-		ElementType converted = new FilteredElementCollector(document).OfCategory(BuiltInCategory.OST_DuctInsulations).OfType<ElementType>().Single(t => t.Name == "Mineral wool 50");
-		Assert.Equal("QPD-50", converted.LookupParameter("magiQPD").AsString());
-		Assert.Equal(0.25, converted.get_Parameter((BuiltInParameter)(-1010103)).AsDouble());
-		Assert.Null(document.GetElement(new ElementId(40L)));
-		DuctInsulation insulation = new FilteredElementCollector(document).OfClass(typeof(DuctInsulation)).Cast<DuctInsulation>().Single();
-		Assert.Equal(10L, insulation.HostElementId.Value);
-		Assert.Equal(converted.Id, insulation.GetTypeId());
 	}
 }

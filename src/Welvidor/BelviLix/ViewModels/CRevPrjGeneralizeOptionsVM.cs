@@ -370,33 +370,8 @@ namespace Welvidor.BelviLix.ViewModels
             }
             else
             {
-                // A plain string comparison, so differences in case or separators in the same path
-                // are not seen as the same file.
-                failed = path == currentProjectPath;
-                if (failed)
-                {
-                    showFileSameError = true;
-                    showFileSameError = false;
-                }
-                else if (File.Exists(path))
-                {
-                    if (CRevUtil.IsFileLocked(new FileInfo(path)))
-                    {
-                        showFileUsedError = true;
-                        showFileUsedError = false;
-                        failed = true;
-                    }
-                    else
-                    {
-                        showFileExistsWarning = true;
-                        showFileExistsWarning = false;
-                        if (warningResult == MessageBoxResult.No)
-                        {
-                            failed = true;
-                        }
-                    }
-                }
-                else
+                failed = targetPathFails(path);
+                if (!failed && !File.Exists(path))
                 {
                     try
                     {
@@ -412,30 +387,7 @@ namespace Welvidor.BelviLix.ViewModels
                             path = rvtPath;
                             // Changing the extension can make the path equal to the open project
                             // or to an existing file, so it is checked again.
-                            failed = rvtPath == currentProjectPath;
-                            if (failed)
-                            {
-                                showFileSameError = true;
-                                showFileSameError = false;
-                            }
-                            else if (File.Exists(rvtPath))
-                            {
-                                if (CRevUtil.IsFileLocked(new FileInfo(rvtPath)))
-                                {
-                                    showFileUsedError = true;
-                                    showFileUsedError = false;
-                                    failed = true;
-                                }
-                                else
-                                {
-                                    showFileExistsWarning = true;
-                                    showFileExistsWarning = false;
-                                    if (warningResult == MessageBoxResult.No)
-                                    {
-                                        failed = true;
-                                    }
-                                }
-                            }
+                            failed = targetPathFails(rvtPath);
                         }
                     }
                     catch (ArgumentException)
@@ -457,6 +409,41 @@ namespace Welvidor.BelviLix.ViewModels
                 }
             }
             return r;
+        }
+
+        /// <summary>
+        /// The open project's own path is an error; an existing file is an error when locked and
+        /// otherwise asks to overwrite. Returns true when the path can't be used.
+        /// </summary>
+        private bool targetPathFails(string path)
+        {
+            // A plain string comparison, so differences in case or separators in the same path
+            // are not seen as the same file.
+            bool failed = path == currentProjectPath;
+            if (failed)
+            {
+                showFileSameError = true;
+                showFileSameError = false;
+            }
+            else if (File.Exists(path))
+            {
+                if (CRevUtil.IsFileLocked(new FileInfo(path)))
+                {
+                    showFileUsedError = true;
+                    showFileUsedError = false;
+                    failed = true;
+                }
+                else
+                {
+                    showFileExistsWarning = true;
+                    showFileExistsWarning = false;
+                    if (warningResult == MessageBoxResult.No)
+                    {
+                        failed = true;
+                    }
+                }
+            }
+            return failed;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]

@@ -483,22 +483,9 @@ namespace Welvidor.BelviLix.ViewModels
             int aTmp;
 
             // Each row is keyed by its model cell text, or by its schema cell text when it has no
-            // model cell.
-            if ( a.modelItem != null )
-            {
-                aTmp = string.Compare( a.modelItem.Text2, rowText( b ) );
-                GC.KeepAlive( this );
-            }
-            else if ( a.schemaItem != null )
-            {
-                aTmp = string.Compare( a.schemaItem.Text2, rowText( b ) );
-                GC.KeepAlive( this );
-            }
-            else
-            {
-                // Rows with neither cell compare equal to each other and sort before filled rows.
-                aTmp = string.Compare( null, rowText( b ) );
-            }
+            // model cell; rows with neither compare equal to each other and sort before filled rows.
+            aTmp = string.Compare( rowText( a ), rowText( b ) );
+            GC.KeepAlive( this );
 
             return aTmp;
         }       // Method

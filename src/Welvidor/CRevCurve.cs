@@ -115,9 +115,7 @@ namespace Welvidor
             CRevDuctType duct_type = new CRevDuctType(curve_type.curveType);
 
             // Elements are returned undisposed; callers own the returned wrappers.
-            {
-              dudtypes.Add(duct_type);
-            }
+            dudtypes.Add(duct_type);
 
           }
         }

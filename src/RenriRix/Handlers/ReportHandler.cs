@@ -193,7 +193,6 @@ namespace RenriRix.Handlers
             // built below.
             ErrorHandler.AssignLastErrorShownValueIfInOfflineModeAndHiddenConfigLoadErrorExists();
             
-            Process emailProc = null;
             bool emailOpened = false;
             try
             {
@@ -210,7 +209,7 @@ namespace RenriRix.Handlers
                     : "&" + string.Format(string.Join("&",attachmentArgNames.ConvertAll(agn => agn += "={0}")), Uri.EscapeDataString($"\"{report.DataFilePath}\""));
 
                 // Open email with all information filled in including LogData as attachment
-                emailProc = Process.Start(new ProcessStartInfo(
+                Process.Start(new ProcessStartInfo(
                     $"mailto:{ConfigManager.Report.SupportEmailAddress}?subject={GetSubject(report)}&body={Uri.EscapeUriString(GetBody(report))}{attachmentArgs}")
                 {
                     UseShellExecute = true

@@ -260,8 +260,6 @@ namespace Welvidor.BelviLix
 
             ICollection<ElementId> dependentElems = null;
 
-            HashSet<long> nestedAttachedCollector = null;
-
             Element dependent = null;
 
             // Passing null takes all dependents without filtering.
@@ -293,11 +291,6 @@ namespace Welvidor.BelviLix
                 // Recursion gathers dependents of dependents into the same set, so the set holds
                 // the whole tree under elem.
                 collectSubComponents(dependent, attachedComponentsErg);
-
-                if (nestedAttachedCollector != null)
-                {						
-                    attachedComponentsErg.UnionWith(nestedAttachedCollector);
-                }
             }
 
             return (attachedComponentsErg);

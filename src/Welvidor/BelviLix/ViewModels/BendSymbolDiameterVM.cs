@@ -109,7 +109,6 @@ namespace Welvidor.BelviLix.ViewModels
                 // otherwise Remove would throw on the view.
                 if (!DiameterList.IsAddingNew && !DiameterList.IsEditingItem)
                 {
-                    var currentPos = DiameterList.CurrentPosition;
                     // Removes the item passed in.
                     DiameterList.Remove(obj);
                 }

@@ -386,7 +386,6 @@ namespace Welvidor.BelviLix.ViewModels
     /// </summary>
     private void CreateLabelList()
     {
-      List<SimpleItemVM> listForSorting = currentLabels.ToList();
       LabelCollectionView = new ListCollectionView(currentLabels);
       LabelCollectionView.SortDescriptions.Add(new SortDescription("Text1", ListSortDirection.Ascending));
 

@@ -164,16 +164,8 @@ namespace Welvidor.BelviLix.ViewModels
             this.diffTemperature.doubleValue.IsEnabled = this.isManualValues.booleanValue                                                               //If manual values enabled, also temp reset should be possible
                                                 && this.diffTemperature.isValueOptional;                                                           //And value should be such that can be reset (value cannot be reset if reset invalid)
 
-            // The whole temperature field is disabled when manual values are off and re-enabled
-            // when the flag is turned on.
-            if (!this.isManualValues.booleanValue)
-            {
-                this.diffTemperature.IsEnabled = false;
-            }
-            else
-            {
-                this.diffTemperature.IsEnabled = true;
-            }
+            // The whole temperature field is enabled exactly when manual values are on.
+            this.diffTemperature.IsEnabled = this.isManualValues.booleanValue;
 
             this.givenPower.IsEnabled = this.isManualValues.booleanValue;
             this.givenPressure.IsEnabled = this.isManualValues.booleanValue;

@@ -47,11 +47,16 @@ public class CalculationNetworkTests
   <Connection from='1003:2' to='1004:0'/>
   <Connection from='1004:1' to='1005:1'/>";
 
-	private static IRevNetworProvider PickProvider(string picked)
+	private static UIDocument Open(string model)
 	{
 		string modelFile = Path.Combine(Path.GetTempPath(), "calc-net-" + Guid.NewGuid().ToString("N") + ".xml");
-		File.WriteAllText(modelFile, "<Model title='Ducts'>" + Elements + "<Selection ids='" + picked + "'/><ActiveView id='401'/></Model>");
-		UIDocument uiDocument = new UIApplication(new Autodesk.Revit.ApplicationServices.Application()).OpenAndActivateDocument(modelFile);
+		File.WriteAllText(modelFile, model);
+		return new UIApplication(new Autodesk.Revit.ApplicationServices.Application()).OpenAndActivateDocument(modelFile);
+	}
+
+	private static IRevNetworProvider PickProvider(string picked)
+	{
+		UIDocument uiDocument = Open("<Model title='Ducts'>" + Elements + "<Selection ids='" + picked + "'/><ActiveView id='401'/></Model>");
 		return new CRevPickNetworkProvider(uiDocument, CalculationDiscipline.Ventilation, false, false, false);
 	}
 
@@ -79,8 +84,7 @@ public class CalculationNetworkTests
 	[Fact]
 	public void RingNetworkGivesTheElementOutsideItOnce()
 	{
-		string modelFile = Path.Combine(Path.GetTempPath(), "calc-ring-" + Guid.NewGuid().ToString("N") + ".xml");
-		File.WriteAllText(modelFile, "<Model title='Ring'>"
+		Document document = Open("<Model title='Ring'>"
 			+ "<Element id='311' class='Level' name='Level 1' elevation='0'/>"
 			+ "<Element id='510' class='Family' category='OST_DuctTerminal' name='Supply Diffuser'/>"
 			+ "<Element id='511' class='FamilySymbol' category='OST_DuctTerminal' family='510' name='600x600'/>"
@@ -104,8 +108,7 @@ public class CalculationNetworkTests
 			+ "<Connector id='1' domain='DomainHvac' origin='0,0,9' direction='0,0,1' shape='Round' radius='0.328'/></Element>"
 			+ "<Connection from='2001:1' to='2002:0'/><Connection from='2002:1' to='2003:0'/>"
 			+ "<Connection from='2003:1' to='2004:2'/><Connection from='2004:1' to='2001:0'/><Connection from='2004:3' to='2005:1'/>"
-			+ "</Model>");
-		Document document = new UIApplication(new Autodesk.Revit.ApplicationServices.Application()).OpenAndActivateDocument(modelFile).Document;
+			+ "</Model>").Document;
 		CRevNetworkNew network = new CRevNetworkNew(new long[] { 2001, 2002, 2003, 2004 }.Select(id => document.GetElement(new ElementId(id))).ToList(), false);
 
 		Assert.Equal(new long[] { 2005 }, network.getExternalNeighbours(false).Select(e => e.Id.Value).Distinct());

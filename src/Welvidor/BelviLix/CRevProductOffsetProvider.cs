@@ -81,6 +81,7 @@ namespace Welvidor.BelviLix
 			{
 				CQmodel* qmodelP = m_qModel;
 				void* deleter = Module1.freeCQmodel( qmodelP );
+				m_qModel = null;
 			}
 			GC.KeepAlive( this );
 		}

@@ -436,7 +436,7 @@ namespace Welvidor.BelviLix
 			}
 			else if( point == CRevCollarAdjustmentPoint.Connection )
 			{
-				offsetAdjustmentPoint = m_offsetConn;
+				offsetAdjustmentPoint = offsetConn;
 			}
 			else
 			{

@@ -744,8 +744,6 @@ namespace Welvidor.BelviLix.Interop.Calculation
                     connector = connectors.connectorAt(0);
                 }
             }
-            (startEl)?.Dispose();
-            (endEl)?.Dispose();
             return connector;
         }
 

@@ -12,9 +12,8 @@ namespace Welvidor.BelviLix
 {
     /// <summary>
     /// Installs thread-local mouse and keyboard hooks on the calling thread and turns hook
-    /// callbacks into mouse and key events. The hook handles are static, so every instance on this
-    /// thread shares one pair of hooks: Start on a second instance installs nothing if a hook
-    /// already exists, and Stop on any instance removes both hooks for all of them.
+    /// callbacks into mouse and key events. Each instance has its own pair of hooks, which call
+    /// its own handlers; Stop removes only that instance's hooks.
     /// </summary>
     public class MagiThreadHook : IDisposable
     {
@@ -22,8 +21,8 @@ namespace Welvidor.BelviLix
         /// Zero means "no hook installed"; Start and Stop both test for zero, so these must be
         /// reset to zero after unhooking.
         /// </summary>
-        static int hMouseHook;
-        static int hKeyboardHook;
+        int hMouseHook;
+        int hKeyboardHook;
         /// <summary>
         /// Remembers that the middle button is held, because a plain WM_MOUSEMOVE says nothing
         /// about which buttons are down. Static, so it is shared across instances.
@@ -458,8 +457,7 @@ namespace Welvidor.BelviLix
                 return;
             }
 
-            // Stop() removes the static hooks shared by every instance on this thread, so
-            // terminating one owning reactor also silences other reactors that use the same hooks.
+            // Only a hook this reactor created is stopped; Stop() removes that hook's own pair.
             if (m_ownsThreadHook)
             {
                 m_threadHook.Stop();

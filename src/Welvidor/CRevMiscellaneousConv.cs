@@ -39,7 +39,14 @@ namespace BelviLix
         return false;
       }
 
-      // Every target runs the same 2013.4 step; the version is updated only if that step succeeds.
+      // Only 2013.4 has a step here; any other target is rejected as ErrVersion.
+      if(toVersion->majorRevision() != 2013 || toVersion->minorRevision() != 4)
+      {
+        m_status = CRevConversionError.ErrVersion;
+        return false;
+      }
+
+      // The version is updated only if the 2013.4 step succeeds.
       if(convertTo2013_4() == true)
       {
         m_version->assign(toVersion);

@@ -28,11 +28,16 @@ namespace Welvidor.BelviLix
 				return false;
 			}
 
+			// Only year 2013, version 4 has a conversion here; any other target is a version error.
+			if ( CMrvVersionUtil0.getYear( toVersion ) != 2013 || CMrvVersionUtil0.getVersion( toVersion ) != 4 )
+			{
+				m_status = CRevConversionError.ErrVersion;
+				return false;
+			}
+
 			// convert to actual version
 			if ( convertTo2013_4() )
 			{
-				// This runs whatever the target version is, because only the 2013/4 conversion
-				// exists here.
 				CMrvVersionUtil0.copyToInfo( m_version, toVersion );
 				System.GC.KeepAlive( this );
 				return true;

@@ -44,6 +44,13 @@ namespace BelviLix
           return false;
         }
 
+        // Only 2011.4 has a step here; any other target is rejected as ErrVersion.
+        if(toVersion->majorRevision() != 2011 || toVersion->minorRevision() != 4)
+        {
+          m_status = CRevConversionError.ErrVersion;
+          return false;
+        }
+
         if(convertTo2011_4() == true)
         {
           m_version->assign(toVersion);

@@ -31,6 +31,13 @@ namespace Welvidor.BelviLix
 				return false;
 			}
 
+			// Only year 2011, version 4 has a conversion here; any other target is a version error.
+			if ( CMrvVersionUtil0.getYear( toVersion ) != 2011 || CMrvVersionUtil0.getVersion( toVersion ) != 4 )
+			{
+				m_status = CRevConversionError.ErrVersion;
+				return false;
+			}
+
 			// convert to actual version
 			if ( convertTo2011_4() )
 			{

@@ -117,7 +117,7 @@ namespace Welvidor.BelviLix
     public partial class CRevConnectionTypeSelector
     {
         /// <summary>
-        /// flags is a bit mask of ConnectionType values that enables the matching buttons.
+        /// flags is a bit mask that enables the matching buttons: 1 point, 2 line, 4 area.
         /// </summary>
         public CRevConnectionTypeSelector(UIDocument uiDoc, int flags)
         {
@@ -163,7 +163,7 @@ namespace Welvidor.BelviLix
             toolVm.AddButton(toolBarButton);
 
             toolBarButton = new CRevToolBarButtonVM(3, relayCommand);
-            if ((m_flags & (int)ConnectionType.ConnectionArea) != 0)
+            if ((m_flags & (1 << ((int)ConnectionType.ConnectionArea - 1))) != 0)
             {
                 toolBarButton.IsEnabled = true;
             }

@@ -35,12 +35,6 @@ namespace BelviLix.Plugins.Features1.UI.Views.Behavior
 			typeof(DataGridExtenders), new UIPropertyMetadata(false, OnAllowCustomSortChanged));
 
 		/// <summary>
-		/// Keyed by each grid's Uid, so grids with the same Uid share one entry and the last
-		/// observer set wins. Entries are never removed.
-		/// </summary>
-		private static readonly Dictionary<string, ISelectionObserverVM> Observers = new Dictionary<string, ISelectionObserverVM>();
-
-		/// <summary>
 		/// Returns null when the row or its cells presenter is not realized. If the cell is
 		/// virtualized, it is scrolled into view and looked up again, and it can still be null.
 		/// columnIndex must be within grid.Columns or the scroll step throws.
@@ -214,11 +208,10 @@ namespace BelviLix.Plugins.Features1.UI.Views.Behavior
 			}
 
 			// Each non-null observer set adds another subscription. Setting null leaves the
-			// earlier subscription and map entry in place.
+			// earlier subscription in place, and it then finds no observer on the grid.
 			if (e.NewValue is ISelectionObserverVM)
 			{
 				dataGrid!.SelectionChanged += HandleDataGridSelectionChanged;
-				Observers[dataGrid.Uid] = (ISelectionObserverVM)e.NewValue;
 			}
 		}
 
@@ -230,10 +223,12 @@ namespace BelviLix.Plugins.Features1.UI.Views.Behavior
 			}
 
 
-			if (Observers.ContainsKey(dataGrid.Uid))
+			// The observer is read from the grid itself, so each grid flags its own.
+			var observer = GetSelectionObserver(dataGrid);
+			if (observer != null)
 			{
 				// Only raises the flag; nothing here clears it.
-				Observers[dataGrid.Uid].SelectionHasChanged = true;
+				observer.SelectionHasChanged = true;
 			}
 		}
 

@@ -46,20 +46,20 @@ namespace RalreRen
         var value = gridAndGridValue.Value;
         if (!leftBottom && !rightBottom && !rightTop && !leftTop)
         {
-          value.m_gridPosition = GridPosition.InnerOfBoundary;
+          value.m_gridPosition = GridPosition.OuterOfBoundary;
         }
         else if (leftBottom && rightBottom && rightTop && leftTop)
         {
-          value.m_gridPosition = GridPosition.OuterOfBoundary;
+          value.m_gridPosition = GridPosition.InnerOfBoundary;
         }
         else
         {
           value.m_gridPosition = GridPosition.IntersectionWithBoundary;
         }
-        value.m_isLeftBottomPointInner = !leftBottom;
-        value.m_isRightBottomPointInner = !rightBottom;
-        value.m_isRightTopPointInner = !rightTop;
-        value.m_isLeftTopPointInner = !leftTop;
+        value.m_isLeftBottomPointInner = leftBottom;
+        value.m_isRightBottomPointInner = rightBottom;
+        value.m_isRightTopPointInner = rightTop;
+        value.m_isLeftTopPointInner = leftTop;
       }
     }
 

@@ -679,27 +679,26 @@ namespace RalreRen
         bool isEndPoint1ZInRoom = room.IsPointInRoom(realEndPoint);
         bool isEndPoint2ZInRoom = room.IsPointInRoom(resultAEndPoint);
         bool isEndPoint3ZInRoom = room.IsPointInRoom(resultBEndPoint);
-        // The labels here are inverted relative to room membership: all corners outside the room
-        // gives InnerOfBoundary, all inside gives OuterOfBoundary; the corner flags below are
-        // inverted the same way.
+        // All corners inside the room gives InnerOfBoundary, all outside gives OuterOfBoundary;
+        // a corner flag below is true when that corner is inside.
         if (!isStartPointZInRoom && !isEndPoint1ZInRoom
           && !isEndPoint2ZInRoom && !isEndPoint3ZInRoom)
         {
-          gridAndGridValue.Value.m_gridPosition = GridPosition.InnerOfBoundary;
+          gridAndGridValue.Value.m_gridPosition = GridPosition.OuterOfBoundary;
         }
         else if (isStartPointZInRoom && isEndPoint1ZInRoom
           && isEndPoint2ZInRoom && isEndPoint3ZInRoom)
         {
-          gridAndGridValue.Value.m_gridPosition = GridPosition.OuterOfBoundary;
+          gridAndGridValue.Value.m_gridPosition = GridPosition.InnerOfBoundary;
         }
         else
         {
           gridAndGridValue.Value.m_gridPosition = GridPosition.IntersectionWithBoundary;
         }
-        gridAndGridValue.Value.m_isLeftBottomPointInner = (isStartPointZInRoom ? false : true);
-        gridAndGridValue.Value.m_isRightBottomPointInner = isEndPoint1ZInRoom ? false : true;
-        gridAndGridValue.Value.m_isRightTopPointInner = isEndPoint2ZInRoom ? false : true;
-        gridAndGridValue.Value.m_isLeftTopPointInner = isEndPoint3ZInRoom ? false : true;
+        gridAndGridValue.Value.m_isLeftBottomPointInner = isStartPointZInRoom;
+        gridAndGridValue.Value.m_isRightBottomPointInner = isEndPoint1ZInRoom;
+        gridAndGridValue.Value.m_isRightTopPointInner = isEndPoint2ZInRoom;
+        gridAndGridValue.Value.m_isLeftTopPointInner = isEndPoint3ZInRoom;
       }
       GC.KeepAlive(this);
     }

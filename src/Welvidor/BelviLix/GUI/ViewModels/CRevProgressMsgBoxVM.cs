@@ -43,9 +43,10 @@ namespace Welvidor.BelviLix.GUI.ViewModels
 		{
 			cancelAction = onCancel;
 			// The continuation runs on any completion, whether the task finished, faulted or was
-			// cancelled, and it is attached before IsOpen is set.
+			// cancelled, and it is attached before IsOpen is set; a task already done opens nothing.
 			task.ContinueWith(t => { IsOpen = false; }); // when task complete close window
-			IsOpen = true;
+			if (!task.IsCompleted)
+				IsOpen = true;
 		}
 
 		#region overrides

@@ -624,10 +624,12 @@ namespace Welvidor.BelviLix
             System.Windows.Media.Imaging.BitmapSource bitmapSource = null;
             var bitmapHandle = default(System.IntPtr);
             System.Windows.Int32Rect rect = default(System.Windows.Int32Rect);
-            // GetHbitmap creates a GDI bitmap handle that is not released in this method.
+            // GetHbitmap creates a GDI bitmap handle; it is deleted once the bitmap source has
+            // copied it.
             bitmapHandle = bitmap.GetHbitmap();
             rect = System.Windows.Int32Rect.Empty;
             bitmapSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bitmapHandle, IntPtr.Zero, rect, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            UserDefinedWin32Functions.DeleteObject(bitmapHandle);
             System.Windows.Media.Imaging.BitmapSource retObj = bitmapSource;
             return retObj;
         }

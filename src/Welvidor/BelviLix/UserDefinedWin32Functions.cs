@@ -12,5 +12,11 @@ namespace Welvidor.BelviLix
         /// </summary>
         [DllImport("user32.dll", SetLastError = false)]
         public static extern bool EnumChildWindows(IntPtr hwnd, WindowEnumProc func, IntPtr lParam);
+
+        /// <summary>
+        /// Deletes a GDI object, such as the bitmap handle that Bitmap.GetHbitmap creates.
+        /// </summary>
+        [DllImport("gdi32.dll")]
+        public static extern bool DeleteObject(IntPtr hObject);
     }
 }

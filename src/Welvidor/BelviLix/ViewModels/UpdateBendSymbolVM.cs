@@ -98,8 +98,8 @@ namespace Welvidor.BelviLix.ViewModels
         {
             var items = SymbolDiameter.Diameters;
             var def = items[0];
-            // Removes the default row from the Diameters list itself, so calling this twice drops
-            // a second row.
+            // Diameters builds a new list on each call, so removing the default row here leaves
+            // the bound rows as they are.
             items.Remove(def);
 
             // Parsing uses the current culture; a non-numeric text or a duplicate key throws, and

@@ -72,8 +72,8 @@ namespace Welvidor.BelviLix.ViewModels
     }
 
     /// <summary>
-    /// Sets codePrefix before code, so that validation triggered by assigning code.Value sees the
-    /// current prefix. m_valDelegate and m_guid are assigned only after that assignment.
+    /// Sets codePrefix, m_valDelegate and m_guid before code, so that validation triggered by
+    /// assigning code.Value sees the current prefix, delegate and item.
     /// </summary>
     public void setValues(
       string guid,
@@ -84,11 +84,11 @@ namespace Welvidor.BelviLix.ViewModels
       ValidationDelegate valDelegate)
     {
       this.codePrefix = codePrefix;
+      m_valDelegate = valDelegate;
+      m_guid = guid;
       this.code.Value = code;
       this.shortText = shortText;
       this.longText = longText;
-      m_valDelegate = valDelegate;
-      m_guid = guid;
     }
 
     /// <summary>

@@ -364,10 +364,9 @@ namespace Welvidor.BelviLix.ViewModels
                     hasSecondAngleList = true;
                     showAutoFloorOffsetSettings = true;
                 }
+                // Feet to millimetres: a connector 1.5 ft above its level gives a maximum of 457 mm.
+                _floorOffsetMax = (int)((deviceConnector.connector.Origin.Z - deviceLevel) * 304.8);
             }
-            // Feet to millimetres: a connector 1.5 ft above its level gives a maximum of 457 mm.
-            // deviceConnector is read here even when the check above was false.
-            _floorOffsetMax = (int)((deviceConnector.connector.Origin.Z - deviceLevel) * 304.8);
 
 
             double connectorMin = 0;

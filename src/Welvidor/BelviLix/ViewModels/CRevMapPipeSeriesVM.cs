@@ -532,8 +532,8 @@ namespace Welvidor.BelviLix.ViewModels
             return canExec;
         }
         /// <summary>
-        /// Both lists must have a current item, or this throws on null. It does not set isLinked on
-        /// either item. The original item's linkIdString shows the replacement's nominal text.
+        /// Both lists must have a current item, or this throws on null. Both items are marked
+        /// linked. The original item's linkIdString shows the replacement's nominal text.
         /// </summary>
         protected void createLinkClicked(object obj)
         {
@@ -544,6 +544,8 @@ namespace Welvidor.BelviLix.ViewModels
             replItem = replacementSizes.CurrentItem as CRevPipeSizeItemVM;
             origItem.linkId = (int)replItem.Id;
             replItem.linkId = (int)origItem.Id;
+            origItem.isLinked = true;
+            replItem.isLinked = true;
             origItem.linkIdString = replItem.Text1;
             replItem.linkIdString = CRevString.localStr(73252, "Linked");
             origItem.replaceDn = replItem.originalDn;

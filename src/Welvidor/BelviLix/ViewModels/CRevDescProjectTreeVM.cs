@@ -29,20 +29,16 @@ namespace Welvidor.BelviLix.ViewModels
         {
             set
             {
-                // Selection grows with each tree item chosen and is emptied only when something
-                // that is not a description item is set. Remove Mappings acts on every item
-                // gathered this way.
+                // Selection holds the description item just chosen, and nothing when something
+                // that is not a description item is set. Remove Mappings acts on it.
                 CRevDescProjectTreeItemVM sel = null;
 
                 base.SelectedItem = value;
                 sel = value as CRevDescProjectTreeItemVM;
+                m_selection.Clear();
                 if (sel != null)
                 {
                     m_selection.Add(sel);
-                }
-                else
-                {
-                    m_selection.Clear();
                 }
                 GC.KeepAlive(this);
             }

@@ -151,8 +151,8 @@ namespace Welvidor.BelviLix.ViewModels
     public override int ContextMenuId { get { return 1; } }
 
     /// <summary>
-    /// Each selected tree item is appended, so the selection keeps building up; selecting a
-    /// non-tree item or null clears it.
+    /// The selection holds the tree item just selected; selecting a non-tree item or null leaves
+    /// it empty.
     /// </summary>
     public override TreeItemVM SelectedItem
     {
@@ -162,14 +162,11 @@ namespace Welvidor.BelviLix.ViewModels
 
         base.SelectedItem = value;
         treeitem = value as CRevIfcTypeProjectTreeItemVM;
+        m_selection.Clear();
         if (treeitem != null)
         {
-          // The same item can be added more than once, and removeMappings then runs its command
-          // once per entry.
           m_selection.Add(treeitem);
         }
-        else
-          m_selection.Clear();
 
       } // set
     } // SelectedItem

@@ -133,9 +133,8 @@ namespace Welvidor.BelviLix
                     return m_preSelectedCircuits;
                 }
 
-                // The list is filled in place before validation, so an early return of null still
-                // leaves it in the field; any later read then sees a non-null list that may be
-                // partly filled.
+                // The list is filled in place before validation; a rejected selection empties it
+                // again, so a later read returns null as the first did.
                 m_preSelectedCircuits = new List<CRevCircuit>();
                 CRevProjectCircuit projectCircuit = null;
                 CRevSchematicCircuit sheetCircuit = null;
@@ -185,6 +184,7 @@ namespace Welvidor.BelviLix
                     {
                         // Any selected element that is neither a circuit nor a schematic data row
                         // rejects the whole selection.
+                        m_preSelectedCircuits.Clear();
                         return null;
                     }
 
@@ -196,6 +196,7 @@ namespace Welvidor.BelviLix
                         {
                             if (!currPanel.Equals(prevPanel))
                             {
+                                m_preSelectedCircuits.Clear();
                                 return null;
                             }
                         }
@@ -205,6 +206,7 @@ namespace Welvidor.BelviLix
                 // Project and schematic circuits selected?
                 if (foundProjectCircuit && foundSheetCircuit)
                 {
+                    m_preSelectedCircuits.Clear();
                     return null;
                 }
                 else if (m_preSelectedCircuits.Count == 0)

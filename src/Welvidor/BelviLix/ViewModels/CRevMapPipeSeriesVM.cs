@@ -577,12 +577,13 @@ namespace Welvidor.BelviLix.ViewModels
         public RelayCommand unLinkClickedCmd { get; set; }
         protected bool canUnLinkExecute(object dmy)
         {
-            bool canExec = true;
+            bool canExec = (originalSizes?.CurrentItem as CRevPipeSizeItemVM)?.isLinked == true;
             return canExec;
         }
         /// <summary>
         /// linkId is used as a position in replacementSizes, which holds because replacement Ids
-        /// equal their list positions. An unlinked item with linkId -1 makes GetItemAt fail.
+        /// equal their list positions. Only a linked item is unlinked (canUnLinkExecute): an
+        /// unlinked item's linkId -1 would make GetItemAt fail.
         /// </summary>
         protected void unLinkClicked(object obj)
         {

@@ -542,7 +542,7 @@ namespace Welvidor.BelviLix
             {
                 if (functionReturnValue.endConnectors.connectorAt(0).isRound())
                 {
-                    functionReturnValue.Parameters.setValue(BuiltInParameter.RBS_DUCT_FLOOR_OFFSET_LOCK_PARAM, settings.lockDiameter ? 1 : 0);
+                    functionReturnValue.Parameters.setValue(BuiltInParameter.RBS_DUCT_FITTING_SIZE_LOCK, settings.lockDiameter ? 1 : 0);
                 }
                 else
                 {

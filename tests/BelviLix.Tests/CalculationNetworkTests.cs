@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using Welvidor.BelviLix;
 using Welvidor.BelviLix.Interop.Calculation;
 using Xunit;
 
@@ -112,5 +113,25 @@ public class CalculationNetworkTests
 		CRevNetworkNew network = new CRevNetworkNew(new long[] { 2001, 2002, 2003, 2004 }.Select(id => document.GetElement(new ElementId(id))).ToList(), false);
 
 		Assert.Equal(new long[] { 2005 }, network.getExternalNeighbours(false).Select(e => e.Id.Value).Distinct());
+	}
+
+	// The sizes a calculation gives a round reducer with the all setting (as the eccentric reducers
+	// get theirs) are its two diameters, not a width and height.
+	[Fact]
+	public void RoundReducerTakesItsDiametersWithTheAllSetting()
+	{
+		Document document = Open("<Model title='Reducer'>"
+			+ "<Element id='540' class='Family' category='OST_DuctFitting' name='Round Reducer'/>"
+			+ "<Element id='541' class='FamilySymbol' category='OST_DuctFitting' family='540' name='Standard' partType='Transition'/>"
+			+ "<Element id='3001' class='FamilyInstance' type='541'><Location point='0,0,9'/>"
+			+ "<Connector id='1' domain='DomainHvac' origin='0,0,9' direction='-1,0,0' shape='Round' radius='0.328'/>"
+			+ "<Connector id='2' domain='DomainHvac' origin='1,0,9' direction='1,0,0' shape='Round' radius='0.328'/></Element>"
+			+ "</Model>").Document;
+		CRevDetailedElement reducer = CRevElementFactory.instance.createDetailedElement(document.GetElement(new ElementId(3001L)));
+		reducer.calculationData.setDiameterByIndex(0, 0.82);
+		reducer.calculationData.setDiameterByIndex(1, 0.656);
+
+		Assert.True(reducer.calculationData.applySizes(CRevElemDimensions.widthAndHeight));
+		Assert.Equal(new[] { 0.41, 0.328 }, reducer.endConnectors.Cast<CRevConnector>().Select(c => Math.Round(c.connector.Radius, 6)));
 	}
 }

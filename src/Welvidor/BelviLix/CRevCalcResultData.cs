@@ -210,6 +210,12 @@ namespace Welvidor.BelviLix
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool applySizes(CRevElemDimensions dimension)
 		{
+			// The all setting gives a round element its diameters, and any other its widths and
+			// height.
+			if (dimension == CRevElemDimensions.widthAndHeight && m_revElem.endConnectors.connectorAt(0)?.isRound() == true)
+			{
+				dimension = CRevElemDimensions.diameter;
+			}
 			// Widths go to every end connector by index; a zero or negative width leaves that
 			// connector unchanged.
 			if (dimension == CRevElemDimensions.widthAndHeight || dimension == CRevElemDimensions.width)
@@ -233,8 +239,8 @@ namespace Welvidor.BelviLix
 					item.Height = height;
 				}
 			}
-			// Diameter is applied only when requested on its own; the all setting writes width and
-			// height but never diameter.
+			// Diameter is applied when requested on its own, or by the all setting on a round
+			// element.
 			if (dimension == CRevElemDimensions.diameter)
 			{
 				// For these two categories the diameter is written as an element parameter, not

@@ -3057,9 +3057,9 @@ namespace Welvidor.BelviLix
                 neighbourConnectionToDetach = null;
 
                 // Keep the connection whose neighbour is not a tap.
-                using (var n2 = new CRevDetailedElement(neighbour2.owner))
+                using (var n1 = new CRevDetailedElement(neighbour1.owner))
                 {
-                    neighbourIsTap = n2.isTap();
+                    neighbourIsTap = n1.isTap();
                 }
 
                 // The end whose neighbour is not a tap is kept; if both neighbours are taps,
@@ -3073,9 +3073,9 @@ namespace Welvidor.BelviLix
                 }
                 else
                 {
-                    using (var n1 = new CRevDetailedElement(neighbour1.owner))
+                    using (var n2 = new CRevDetailedElement(neighbour2.owner))
                     {
-                        neighbourIsTap = n1.isTap();
+                        neighbourIsTap = n2.isTap();
                     }
 
                     if (!neighbourIsTap)

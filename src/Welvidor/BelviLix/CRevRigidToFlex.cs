@@ -297,7 +297,7 @@ namespace Welvidor.BelviLix
 			// and then removed straight after.
 			cRevNetWorkBuilderNew.maxCount = maxCount + 1;
 			cRevNetwork = cRevNetWorkBuilderNew.buildNetwork(element, Domain.DomainPiping, 0);
-			cRevNetwork.removeElement(deviceCon.owner);
+			cRevNetwork?.removeElement(deviceCon.owner);
 			bool result;
 			if (cRevNetwork != null)
 			{

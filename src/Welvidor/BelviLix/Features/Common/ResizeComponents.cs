@@ -204,10 +204,10 @@ namespace Welvidor.BelviLix.Features.Common {
                                             }
                                         }
                                         sizeSolver.updateComponentSizeData(elem, partClass, elem.product.productFamilyId, newSize);
-                                        // A matching product id or a matching product code is
-                                        // enough to count as unchanged. No edit is queued and only
-                                        // an info message is added.
-                                        if(elem.productId == elem.calculationData.newProductId || elem.productCode == elem.calculationData.newProductCode) {
+                                        // A matching product id counts as unchanged; the product
+                                        // code can be empty or shared by several sizes. No edit is
+                                        // queued and only an info message is added.
+                                        if(elem.productId == elem.calculationData.newProductId) {
                                             results.addResultMessage(CRevString.localStr(75605, "No resizing needed."),
                                                 75605,
                                                 CRevResultMessage.ResultType.Info,

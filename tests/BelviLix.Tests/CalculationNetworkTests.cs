@@ -134,4 +134,27 @@ public class CalculationNetworkTests
 		Assert.True(reducer.calculationData.applySizes(CRevElemDimensions.widthAndHeight));
 		Assert.Equal(new[] { 0.41, 0.328 }, reducer.endConnectors.Cast<CRevConnector>().Select(c => Math.Round(c.connector.Radius, 6)));
 	}
+
+	// A size given by the neighbour goes to the end facing it, past an end still open.
+	[Fact]
+	public void SizeByNeighbourPassesAnOpenEnd()
+	{
+		Document document = Open("<Model title='Reducer'><Element id='311' class='Level' name='Level 1' elevation='0'/>"
+			+ "<Element id='540' class='Family' category='OST_DuctFitting' name='Round Reducer'/>"
+			+ "<Element id='541' class='FamilySymbol' category='OST_DuctFitting' family='540' name='Standard' partType='Transition'/>"
+			+ "<Element id='600' class='DuctType' name='Round Duct' familyName='Round Duct'/>"
+			+ "<Element id='3001' class='FamilyInstance' type='541'><Location point='0,0,9'/>"
+			+ "<Connector id='1' domain='DomainHvac' origin='0,0,9' direction='-1,0,0' shape='Round' radius='0.328'/>"
+			+ "<Connector id='2' domain='DomainHvac' origin='1,0,9' direction='1,0,0' shape='Round' radius='0.328'/></Element>"
+			+ "<Element id='3002' class='Duct' type='600' level='311'><Location start='1,0,9' end='5,0,9'/>"
+			+ "<Connector id='0' domain='DomainHvac' origin='1,0,9' direction='-1,0,0' shape='Round' radius='0.328'/>"
+			+ "<Connector id='1' domain='DomainHvac' origin='5,0,9' direction='1,0,0' shape='Round' radius='0.328'/></Element>"
+			+ "<Connection from='3001:2' to='3002:0'/></Model>").Document;
+		CRevCalcResultData data = CRevElementFactory.instance.createDetailedElement(document.GetElement(new ElementId(3001L))).calculationData;
+
+		Assert.True(data.setDiameterByNeighbour(new ElementId(3002L), 0.656));
+		Assert.True(data.setWidthByNeighbour(new ElementId(3002L), 0.5));
+		Assert.Equal(0.656, data.diameterByIndex(1));
+		Assert.Equal(0.5, data.widthByIndex(1));
+	}
 }

@@ -352,7 +352,7 @@ namespace Welvidor.BelviLix
 			for (int i = 0; i < m_revElem.endConnectors.size; i++)
 			{
 				connector = m_revElem.endConnectors.connectorAt(i);
-				if (!(connector.neighbour().ownerElemId != neighbour))
+				if (!(connector.neighbour()?.ownerElemId != neighbour))
 				{
 					// Indices above 3 match but store nothing, yet still return true.
 					switch (i)
@@ -412,7 +412,7 @@ namespace Welvidor.BelviLix
 			for (int i = 0; i < m_revElem.endConnectors.size; i++)
 			{
 				connector = m_revElem.endConnectors.connectorAt(i);
-				if (!(connector.neighbour().ownerElemId != neighbour))
+				if (!(connector.neighbour()?.ownerElemId != neighbour))
 				{
 					switch (i)
 					{

@@ -218,12 +218,11 @@ namespace Welvidor.BelviLix.ViewModels
                 bool isOldInStorage = false;
                 if (storedOriginalPipeSizeItems != null)
                 {
-                    // This matches on replacement series and the three rounded diameters but not
-                    // on original series. If several stored items match, the last one wins,
-                    // because the loop does not break.
+                    // This matches on the series pair and the three rounded diameters. If several
+                    // stored items match, the last one wins, because the loop does not break.
                     foreach (CRevPipeSizeItemVM item in storedOriginalPipeSizeItems)
                     {
-                        if (item.replacePipeSeries.Equals(replacementSeries) && nominal == item.originalDn && inner == item.originalDin && outer == item.originalDout )
+                        if (item.originalPipeSeries.Equals(originalSeries) && item.replacePipeSeries.Equals(replacementSeries) && nominal == item.originalDn && inner == item.originalDin && outer == item.originalDout )
                         {
                             orItem.Text1 = item.Text1;
                             orItem.Text2 = item.Text2;

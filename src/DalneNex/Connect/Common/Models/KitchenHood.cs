@@ -208,8 +208,8 @@ namespace DalneNex.Connect.Common.Models
             // Hoods are equal when product code matches and the same set of ';'-separated QModel
             // parameters appears, regardless of order; duplicates must also match in count.
             if (!this.ProductCode.Equals(anotherHood.ProductCode)) return false;
-            // Throws if either QmodelParams is null, which happens when SetQmodelParams found
-            // nothing.
+            // Throws if either QmodelParams is null; SetQmodelParams sets an empty one when it
+            // finds nothing.
             var oldQmodelParams = this.QmodelParams.Split(';').ToList();
             var newQmodelParams = anotherHood.QmodelParams.Split(';').ToList();
 
@@ -262,13 +262,14 @@ namespace DalneNex.Connect.Common.Models
             try
             {
                 // Throws when no "dOtherPartType" entry, modification or QModelParams attribute
-                // exists; the catch then leaves QmodelParams unchanged.
+                // exists; the catch then keeps a value already set, else sets an empty one.
                 var dOtherPart = SelectionToolProductDatas.ProductDataList.First(pdList => pdList.ClassName.Equals("dOtherPartType"));
                 var QmodelParams = dOtherPart.Modifications[0].ProductAttributes.First(attr => attr.Name.Equals("QModelParams")).Value;
                 this.QmodelParams = QmodelParams;
             }
             catch (Exception)
             {
+                this.QmodelParams = this.QmodelParams ?? "";
             }
         }
     }

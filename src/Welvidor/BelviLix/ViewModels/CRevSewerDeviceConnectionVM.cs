@@ -387,7 +387,7 @@ namespace Welvidor.BelviLix.ViewModels
                     }
                 }
             }
-            else if (curvePartElem.isFitting() && fittingConn != null)
+            else if ((bool)curvePartElem && curvePartElem.isFitting() && fittingConn != null)
             {
                 connectorMax = fittingConn.connector.Origin.Z;
             }

@@ -126,8 +126,8 @@ namespace Welvidor.BelviLix.ViewModels
 
         /// <summary>
         /// Looks in the loaded items first. With none loaded, it asks the current source directly
-        /// and adds nothing to the list. This branch needs SourceList, so with an empty local list
-        /// it only works on a remote selection.
+        /// and adds nothing to the list. A local selection has no SourceList, so with an empty list
+        /// it finds nothing.
         /// </summary>
         public CRevParameterItemVM FindParameter(ParameterReference paramRef)
         {
@@ -135,7 +135,7 @@ namespace Welvidor.BelviLix.ViewModels
                 return paramItems.FirstOrDefault(param => string.Equals(param.IdentifierString, paramRef.IdentifierString));
             }
 
-            if (SourceList.CurrentItem is not SimpleItemVM curSource) {
+            if (SourceList?.CurrentItem is not SimpleItemVM curSource) {
                 return null;
             }
 

@@ -64,8 +64,8 @@ namespace Welvidor.BelviLix.ViewModels
       {
         ErrorTabVisible = "Collapsed";
       }
-      // The error tab's index depends on which tab is collapsed: 1 when mapping is hidden, 2 when
-      // the mapping tab stays in front of it.
+      // With errors the dialog opens on the tab left visible: the error tab (index 1) when mapping
+      // is hidden, else the mapping tab (index 2) that follows it.
       if (ErrorDataView.Count > 0)
       {
         if (!this.model.IsGUIDControlled)

@@ -40,8 +40,7 @@ namespace BelviLix
     }
 
     bool rval = false;
-    // Each supported target has its own step; 2019 matches on base revision 0 and not on the minor
-    // revision.
+    // Each supported target has its own step, matched on major and minor revision.
     if(toVersion->majorRevision() == 2011 && toVersion->minorRevision() == 11)
     {
       rval = convertTo2011_11();
@@ -50,7 +49,7 @@ namespace BelviLix
     {
       rval = convertTo2012_11();
     }
-    else if(toVersion->majorRevision() == 2019 && toVersion->baseRevision() == 0)
+    else if(toVersion->majorRevision() == 2019 && toVersion->minorRevision() == 0)
     {
       rval = convertTo2019();
     }

@@ -31,13 +31,12 @@ namespace Welvidor.BelviLix
 
 			// convert to actual version
 			bool retVal = false;
-			// Year and version must both match; for 2019 the release number is checked instead of
-			// the version, so 2019 is only accepted with release 0.
+			// Year and version must both match.
 			if ( CMrvVersionUtil0.getYear( toVersion ) == 2011 && CMrvVersionUtil0.getVersion( toVersion ) == 11 )
 				retVal = convertTo2011_11();
 			else if ( CMrvVersionUtil0.getYear( toVersion ) == 2012 && CMrvVersionUtil0.getVersion( toVersion ) == 11 )
 				retVal = convertTo2012_11();
-			else if ( CMrvVersionUtil0.getYear( toVersion ) == 2019 && CMrvVersionUtil0.getRelease( toVersion ) == 0 )
+			else if ( CMrvVersionUtil0.getYear( toVersion ) == 2019 && CMrvVersionUtil0.getVersion( toVersion ) == 0 )
 				retVal = convertTo2019();
 			else
 				m_status = CRevConversionError.ErrVersion;

@@ -640,15 +640,14 @@ namespace Welvidor.BelviLix
         // Method resets all selected values.
         public void resetSelectedValues()
         {
-            // The counts and the rating reset to 0, not to a negative value, so after a reset
-            // setCircuitProperties would write 0 to every selected circuit for these fields.
+            // The counts and the rating reset to -1, which setCircuitProperties reads as "not set".
             selectedCircuitNumber = null;
             selectedWireTypeId = null;
             selectedSystemData = null;
             selectedInstallationCode = null;
             selectedInstallationCodeDescription = null;
-            selectedNumberOfTrays = 0;
-            selectedNumberOfTouchingCircuits = 0;
+            selectedNumberOfTrays = -1;
+            selectedNumberOfTouchingCircuits = -1;
             selectedCircuitType = null;
             selectedDescription1 = null;
             selectedDescription2 = null;
@@ -658,7 +657,7 @@ namespace Welvidor.BelviLix
             selectedManufacturer = null;
             selectedTripUnit = null;
             selectedDeviceDesc = null;
-            selectedRating = 0.0;
+            selectedRating = -1.0;
             selectedSymbolId = null;
             selectedLoadName = null;
             selectedComments = null;

@@ -482,14 +482,14 @@ namespace Welvidor.BelviLix
                 productSymbol.Parameters.setValue(BuiltInParameter.RBS_FP_SPRINKLER_TEMPERATURE_PARAM, releaseTemperature_C, Autodesk.Revit.DB.UnitTypeId.Celsius);
                 productSymbol.Parameters.setValue(BuiltInParameter.RBS_FP_SPRINKLER_ORIFICE_SIZE_PARAM, orificeSize, Autodesk.Revit.DB.UnitTypeId.Millimeters);
                 value = "";
-                // The spread code follows the operating area shape: rectangle gives "R", pie gives
-                // "S", arc gives "RECT"; any other shape leaves it empty.
+                // The spread code follows the operating area shape: rectangle gives "RECT", pie
+                // gives "S", arc gives "R"; any other shape leaves it empty.
                 if (operatingAreaMMDeg.shapeType == CMrvShapeType.mrvShapeTypeRect)
-                    value = "R";
+                    value = "RECT";
                 else if (operatingAreaMMDeg.shapeType == CMrvShapeType.mrvShapeTypePie)
                     value = "S";
                 else if (operatingAreaMMDeg.shapeType == CMrvShapeType.mrvShapeTypeArc)
-                    value = "RECT";
+                    value = "R";
 
                 productSymbol.Parameters.setValue<string>(CSharedParamId.MagiSprinklerSpread, value);
                 // Only the first angle of the operating area is stored as the sprinkler angle.

@@ -3814,24 +3814,29 @@ namespace Welvidor.BelviLix
 			BelviLixforRevit.instance.reportExceptions = save;
 
 			// When no family document could be obtained, image is still null, so the caller
-			// receives null and shows no preview.
-			if (fdoc == null)
+			// receives null and shows no preview; so does one the user has open but never saved,
+			// as it has no file to copy (see below).
+			if (fdoc == null || alreadyOpen && string.IsNullOrEmpty(fdoc.PathName))
 				return image;
 
 			SaveAsOptions options = new SaveAsOptions();
 			options.OverwriteExistingFile = true;
 			CRevFamilyDocument.setReferenceLineVisibility(fdoc, false);
 
-			fdoc.SaveAs(file, options);
+			// SaveAs would make the temporary file the path of a family document the user already
+			// has open, so that the user's later saves went to the temp folder; such a document is
+			// not saved here, the file it was saved to is copied instead.
+			if (alreadyOpen == false)
+				fdoc.SaveAs(file, options);
 
 			try
 			{
 				// The saved copy gets "-1" appended before the extension, so "...-1-4120.tmp"
 				// becomes "...-1-4120-1.tmp". Later steps read the copy rather than the file just
-				// written by SaveAs.
+				// written by SaveAs (or the file of the family document the user has open).
 				string file2 = file.Substring(0, file.Length - 4) + "-1.tmp";
 
-				File.Copy(file, file2, true);
+				File.Copy(alreadyOpen ? fdoc.PathName : file, file2, true);
 				file = file2;
 			}
 			catch (System.IO.IOException)

@@ -604,6 +604,7 @@ namespace Welvidor.BelviLix
                     else if (availableSystems.Count > 0)
                     {
                         systems.Add(CRevSystem.create((Autodesk.Revit.DB.MEPSystem)availableSystems[0]));
+                        sysClassVisited.Add(cSysClass);
                     }
                 }
             }
